@@ -1,0 +1,24 @@
+using IoC.Attributes;
+
+namespace IoC
+{
+    /// <summary>
+    /// Wraps a single injected value; the constructor fills _ref at once, so Ref is set only if T
+    /// was registered beforehand.
+    /// </summary>
+    public class InjectedValue<T>
+    {
+        public InjectedValue(bool inhibitExceptions = false)
+        {
+            // Not recursive: only fields declared on this class are injected.
+            DependencyContainer.Solve(this, false, inhibitExceptions);
+        }
+
+        [Inject]
+        private T _ref = default(T);
+        public T Ref
+        {
+            get { return _ref; }
+        }
+    }
+}

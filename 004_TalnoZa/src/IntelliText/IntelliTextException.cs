@@ -1,0 +1,11 @@
+using System;
+
+namespace TalnoZa.IntelliText
+{
+    public class IntelliTextException : Exception
+    {
+        public IntelliTextException()
+        { 
+        }
+    }
+}

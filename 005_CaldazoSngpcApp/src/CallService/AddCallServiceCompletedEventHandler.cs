@@ -1,0 +1,7 @@
+using System.CodeDom.Compiler;
+
+namespace Caldazo.Sngpc.App.CallService
+{
+	[GeneratedCode("System.Web.Services", "4.0.30319.17929")]
+	public delegate void AddCallServiceCompletedEventHandler(object sender, AddCallServiceCompletedEventArgs e);
+}

@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace Caldazo.Sngpc.App.Importers
+{
+    public interface IFileImporter
+    {
+        void Import(Stream stream);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Caldazo.Sngpc.App.Sections.Common.Attributes
+{
+    /// <summary>
+    /// Marker attribute with no members.
+    /// </summary>
+    public class GridOwnerDrawAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Caldazo.Sngpc.App.Security
+{
+	public class DatabaseSetup
+	{
+	}
+}

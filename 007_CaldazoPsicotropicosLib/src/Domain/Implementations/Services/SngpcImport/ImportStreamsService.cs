@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
+using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services.SngpcImport;
+using IoC;
+using IoC.Attributes;
+
+namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport
+{
+    /// <summary>
+    /// Registered under this name as the implementation of IImportStreamsService; the injected
+    /// fields are filled in by the constructor.
+    /// </summary>
+    [DependencyForSetup(typeof (IImportStreamsService), "caldazo.sngpc.release")]
+    public class ImportStreamsService : IImportStreamsService
+    {
+        [Inject]
+        private IFileSystemService _fileSystemService;
+
+        public ImportStreamsService()
+        {
+            // Fills the [Inject] fields; until this runs _fileSystemService is null.
+            I.Solve(this);
+        }
+
+        public bool HavePendingStreams()
+        {
+            return GetFilenamesToImport().Any();
+        }
+
+        public IEnumerable<Stream> GetPendingStreams()
+        {
+            // ToArray opens every file right away, so the caller owns all returned streams at once
+            // and must dispose them.
+            return GetFilenamesToImport().Select(x => _fileSystemService.OpenRead(x)).ToArray();
+        }
+
+        public void Cleanup()
+        {
+            // Searches the folder again, so a file that arrives after GetPendingStreams is deleted
+            // without having been read.
+            foreach (string filename in GetFilenamesToImport())
+            {
+                _fileSystemService.DeleteFile(filename);
+            }
+        }
+
+        private string[] GetFilenamesToImport()
+        {
+            var importPath = GetImportPath();
+            return _fileSystemService.SearchFileNames(importPath);
+        }
+
+        private static string GetImportPath()
+        {
+            // The search pattern only matches files with the .ibk extension in this one folder.
+            return @"c:\meu\diretorio\*.ibk";
+        }
+    }
+}

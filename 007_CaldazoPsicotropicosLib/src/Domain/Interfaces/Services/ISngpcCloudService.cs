@@ -1,0 +1,10 @@
+namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services
+{
+	/// <summary>
+	/// Synchronizes cloud info; returns whether it succeeded.
+	/// </summary>
+	public interface ISngpcCloudService
+	{
+		bool SyncCloudInfo();
+	}
+}

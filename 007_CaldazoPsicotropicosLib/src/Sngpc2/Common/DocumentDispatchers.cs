@@ -1,0 +1,62 @@
+namespace Caldazo.Psicotropicos.Lib.Sngpc2.Common
+{
+	/// <summary>
+	/// Implicit numbering follows the declared order, so new entries go only at the end and
+	/// existing ones are never reordered, or stored values shift.
+	/// </summary>
+	public enum DocumentDispatchers
+	{
+		CRA,
+		CRE,
+		CREA,
+		CRF,
+		DGPC,
+		DPF,
+		IDAMP,
+		IFP,
+		IN,
+		JUNTA,
+		MAER,
+		MEX,
+		MM,
+		OAB,
+		SEJSP,
+		SES,
+		SESP,
+		SJS,
+		SJTC,
+		SSIPT,
+		SSP,
+		VACIV,
+		VAMEN,
+		PM,
+		ITB,
+		CRM,
+		CBM,
+		DIC,
+		CFP,
+		CRO,
+		COREN,
+		CFN,
+		MRE,
+		CRCI,
+		CRB,
+		CRN,
+		CFE,
+		CRC,
+		CRP,
+		CRQ,
+		ANVISA,
+		GOVEST,
+		PREF,
+		CRBM,
+		IPF,
+		CREFITO,
+		CRMV,
+		MTE,
+		CRFA,
+		CORECON,
+		SDS,
+		SRF
+	}
+}
