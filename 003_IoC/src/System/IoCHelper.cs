@@ -10,7 +10,7 @@ namespace System
     {
         public static void SolveIoC(this Object o)
         {
-            IoC.DependencyContainer.Solve(o);
+            IoC.I.Solve(o);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHel
             if (filename == null)
                 throw new ArgumentNullException(nameof(filename));
 
-            I.Solve(this, doInject:true, flexibleBind:false);
+            I.Solve(this, true, false);
             _inventoryDate = inventoryDate;
             _filename = filename;
         }

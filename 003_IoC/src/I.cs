@@ -13,7 +13,7 @@ namespace IoC
     /// Static container; all registrations live in one shared node map, so every caller sees the
     /// same singletons.
     /// </summary>
-    public class DependencyContainer
+    public class I
     {
         #region Static and vars
 
@@ -94,7 +94,7 @@ namespace IoC
         /// With recursive false only the runtime type's own declared fields are looked at, not
         /// inherited private ones.
         /// </summary>
-        public static void Solve(Object o, bool recursive, bool inhibitExceptions)
+        public static void Solve(Object o, bool recursive, bool inhibitExceptions = false)
         {
             InjectHierarchy(o.GetType(), o, recursive, inhibitExceptions);
         }

@@ -6,12 +6,12 @@ namespace IoC
     /// Wraps a single injected value; the constructor fills _ref at once, so Ref is set only if T
     /// was registered beforehand.
     /// </summary>
-    public class InjectedValue<T>
+    public class D<T>
     {
-        public InjectedValue(bool inhibitExceptions = false)
+        public D(bool inhibitExceptions = false)
         {
             // Not recursive: only fields declared on this class are injected.
-            DependencyContainer.Solve(this, false, inhibitExceptions);
+            I.Solve(this, false, inhibitExceptions);
         }
 
         [Inject]
