@@ -104,6 +104,31 @@ public class SQLFormat
         }
     }
 
+    /// <summary>
+    /// Fields joined by OR, words of the expression by AND: a row matches when one field holds
+    /// every word, in any order.
+    /// </summary>
+    public static string SuperLike(string[] strFieldsList, string strFindExpression)
+    {
+        return SuperLike(strFieldsList, strFindExpression, EnumSQLLogic.OR, EnumSQLLogic.AND);
+    }
+
+    /// <summary>
+    /// Words of the expression joined by AND, fields by the given logic.
+    /// </summary>
+    public static string SuperLike(string[] strFieldsList, string strFindExpression, EnumSQLLogic udtLogicBetweenFields)
+    {
+        return SuperLike(strFieldsList, strFindExpression, udtLogicBetweenFields, EnumSQLLogic.AND);
+    }
+
+    /// <summary>
+    /// The field must hold every word of the expression, in any order.
+    /// </summary>
+    public static string SuperLike(string strField, string strFindExpression)
+    {
+        return SuperLike(strField, strFindExpression, EnumSQLLogic.AND);
+    }
+
     public static string SuperLike(string strField, string strFindExpression, EnumSQLLogic udtLogicBetweenExpressionParts)
     {
         InstallFactory();
@@ -136,6 +161,15 @@ public class SQLFormat
         InstallFactory();
         Factory objFactory = FactoryManager.Instance.DefaultFactory;
         return objFactory.Like(strField, strFindExpression, blnStartFree, blnEndFree);
+    }
+
+    /// <summary>
+    /// blnFree opens both ends of the pattern; false asks for the whole value (case and accents
+    /// still ignored where the engine allows).
+    /// </summary>
+    public static string Like(string strField, string strFindExpression, bool blnFree)
+    {
+        return Like(strField, strFindExpression, blnFree, blnFree);
     }
 
     protected static void InstallFactory()

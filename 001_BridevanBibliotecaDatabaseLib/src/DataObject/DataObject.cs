@@ -1,7 +1,7 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Data;
-using Bridevan.Biblioteca.DatabaseLib.DataAccess;
 using Bridevan.Biblioteca.DatabaseLib.Factories;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -262,4 +262,324 @@ namespace Bridevan.Biblioteca.DatabaseLib.DataObject
         }
     }
 
+    /// <summary>
+    /// Base of every table object. The fields live in FieldsHash under lower-case names, as read
+    /// from the database; a missing name reads as null. Commands run in Transaction when one is
+    /// set, otherwise on a connection taken from IntelliConnection and freed afterwards.
+    /// </summary>
+    public abstract class DataObject
+    {
+        private readonly Hashtable _mobjFieldsHash = new Hashtable();
+        private readonly string _mstrTableName;
+
+        protected DataObject(string strTableName, IDbTransaction transaction = null)
+        {
+            _mstrTableName = strTableName;
+            Transaction = transaction;
+        }
+
+        protected Hashtable FieldsHash
+        {
+            get { return _mobjFieldsHash; }
+        }
+
+        protected virtual object this[string strField]
+        {
+            get { return _mobjFieldsHash[strField.ToLower()]; }
+            set
+            {
+                _mobjFieldsHash[strField.ToLower()] = value;
+                HasChanged = true;
+            }
+        }
+
+        public bool HasChanged { get; set; }
+
+        public string TableName
+        {
+            get { return _mstrTableName; }
+        }
+
+        public IDbTransaction Transaction { get; set; }
+
+        public abstract DataObject CreateNew();
+
+        protected abstract string[] ReadOnlyFields { get; }
+
+        protected abstract string[] PrimaryKeyFields { get; }
+
+        /// <summary>
+        /// Grava os campos que não são somente leitura. No Firebird as chaves primárias voltam do
+        /// banco (RETURNING), então um id gerado por trigger fica no objeto.
+        /// </summary>
+        public virtual DataObject Insert()
+        {
+            var objFields = new List<string>();
+            var objValues = new List<object>();
+            foreach (string strField in FieldsHash.Keys)
+            {
+                if (!Contains(ReadOnlyFields, strField))
+                {
+                    objFields.Add(strField);
+                    objValues.Add(FieldsHash[strField]);
+                }
+            }
+
+            string strSQL = "INSERT INTO " + TableName + (objFields.Count == 0
+                ? " DEFAULT VALUES"
+                : " (" + string.Join(", ", objFields.ToArray()) + ") VALUES (" + string.Join(", ", objFields.ConvertAll(f => "?").ToArray()) + ")");
+
+            if (PrimaryKeyFields.Length > 0 && FactoryManager.Instance.DefaultFactory is FirebirdFactory)
+            {
+                strSQL += " RETURNING " + string.Join(", ", PrimaryKeyFields);
+
+                Execute(strSQL, objValues.ToArray(), delegate(IDbCommand objCommand)
+                {
+                    using (IDataReader objReader = objCommand.ExecuteReader())
+                    {
+                        if (objReader.Read())
+                        {
+                            ReadRow(objReader, this);
+                        }
+                    }
+                    return 0;
+                });
+            }
+            else
+            {
+                InternalExecuteNonQuery(strSQL, objValues.ToArray());
+            }
+
+            HasChanged = false;
+            return this;
+        }
+
+        /// <summary>
+        /// Grava os campos que não são somente leitura nem chave, no registro da chave primária.
+        /// </summary>
+        public virtual DataObject Update()
+        {
+            var objSets = new List<string>();
+            var objValues = new List<object>();
+            foreach (string strField in FieldsHash.Keys)
+            {
+                if (!Contains(ReadOnlyFields, strField) && !Contains(PrimaryKeyFields, strField))
+                {
+                    objSets.Add(strField + " = ?");
+                    objValues.Add(FieldsHash[strField]);
+                }
+            }
+
+            if (objSets.Count > 0)
+            {
+                InternalExecuteNonQuery("UPDATE " + TableName + " SET " + string.Join(", ", objSets.ToArray()) + KeyCondition(objValues), objValues.ToArray());
+            }
+
+            HasChanged = false;
+            return this;
+        }
+
+        /// <summary>
+        /// Remove o registro da chave primária.
+        /// </summary>
+        public virtual void Delete()
+        {
+            var objValues = new List<object>();
+            InternalExecuteNonQuery("DELETE FROM " + TableName + KeyCondition(objValues), objValues.ToArray());
+        }
+
+        /// <summary>
+        /// Adiciona a objList um objeto (CreateNew) por registro retornado.
+        /// </summary>
+        protected virtual IList SelectInternal(IList objList, string strSQL, params object[] objParams)
+        {
+            return Execute(strSQL, objParams, delegate(IDbCommand objCommand)
+            {
+                using (IDataReader objReader = objCommand.ExecuteReader())
+                {
+                    while (objReader.Read())
+                    {
+                        objList.Add(ReadRow(objReader, CreateNew()));
+                    }
+                }
+                return objList;
+            });
+        }
+
+        /// <summary>
+        /// Carrega neste objeto o primeiro registro retornado. Sem registros, os campos ficam como
+        /// estão.
+        /// </summary>
+        protected virtual DataObject SelectInternal(string strSQL, params object[] objParams)
+        {
+            Execute(strSQL, objParams, delegate(IDbCommand objCommand)
+            {
+                using (IDataReader objReader = objCommand.ExecuteReader())
+                {
+                    if (objReader.Read())
+                    {
+                        ReadRow(objReader, this);
+                    }
+                }
+                return 0;
+            });
+            return this;
+        }
+
+        /// <summary>
+        /// Carrega o registro de id informado e retorna quantos registros a consulta trouxe.
+        /// </summary>
+        protected int InternalSelect(long lngID)
+        {
+            return Execute("SELECT * FROM " + TableName + " WHERE id = ?", new object[] { lngID }, delegate(IDbCommand objCommand)
+            {
+                int intCount = 0;
+                using (IDataReader objReader = objCommand.ExecuteReader())
+                {
+                    while (objReader.Read())
+                    {
+                        if (intCount == 0)
+                        {
+                            ReadRow(objReader, this);
+                        }
+                        intCount++;
+                    }
+                }
+                return intCount;
+            });
+        }
+
+        protected void InternalFill(DataSet objDataSet, string strTable, string strSQL, params object[] objParams)
+        {
+            Execute(strSQL, objParams, delegate(IDbCommand objCommand)
+            {
+                DbDataAdapter objAdapter = FactoryManager.Instance.DefaultFactory.CreateDbDataAdapter();
+                objAdapter.SelectCommand = (DbCommand)objCommand;
+                return objAdapter.Fill(objDataSet, strTable);
+            });
+        }
+
+        protected bool InternalHasRows(string strSQL, params object[] objParams)
+        {
+            return Execute(strSQL, objParams, delegate(IDbCommand objCommand)
+            {
+                using (IDataReader objReader = objCommand.ExecuteReader())
+                {
+                    return objReader.Read();
+                }
+            });
+        }
+
+        protected virtual long InternalExecuteNonQuery(string strSQL, params object[] objParams)
+        {
+            return Execute(strSQL, objParams, objCommand => (long)objCommand.ExecuteNonQuery());
+        }
+
+        protected virtual object InternalExecuteScalar(string strSQL, params object[] objParams)
+        {
+            return Execute(strSQL, objParams, objCommand => objCommand.ExecuteScalar());
+        }
+
+        protected static object ExecuteScalar(string strSQL, params object[] objParams)
+        {
+            return DataObjectRow.ExecuteScalar(strSQL, null, objParams);
+        }
+
+        protected static long ExecuteNonQuery(string strSQL, params object[] objParams)
+        {
+            return DataObjectRow.ExecuteNonQuery(strSQL, null, objParams);
+        }
+
+        private static bool Contains(string[] strFields, string strField)
+        {
+            foreach (string strItem in strFields)
+            {
+                if (string.Equals(strItem, strField, StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// " WHERE pk1 = ? AND ...", com os valores das chaves acrescentados a objValues.
+        /// </summary>
+        private string KeyCondition(List<object> objValues)
+        {
+            if (PrimaryKeyFields.Length == 0)
+            {
+                throw new DataException("A tabela " + TableName + " não tem chave primária definida");
+            }
+
+            var objConditions = new List<string>();
+            foreach (string strKey in PrimaryKeyFields)
+            {
+                objConditions.Add(strKey + " = ?");
+                objValues.Add(FieldsHash[strKey.ToLower()]);
+            }
+            return " WHERE " + string.Join(" AND ", objConditions.ToArray());
+        }
+
+        private static DataObject ReadRow(IDataRecord objRecord, DataObject objTarget)
+        {
+            for (int intField = 0; intField < objRecord.FieldCount; intField++)
+            {
+                objTarget.FieldsHash[objRecord.GetName(intField).ToLower()] = objRecord.GetValue(intField);
+            }
+            objTarget.HasChanged = false;
+            return objTarget;
+        }
+
+        /// <summary>
+        /// Monta o comando com os parâmetros "?" na ordem de objParams e o entrega a objAction. Uma
+        /// conexão perdida é tentada de novo uma vez quando RecoverConnection a recupera.
+        /// </summary>
+        private T Execute<T>(string strSQL, object[] objParams, Func<IDbCommand, T> objAction, bool blnRetry = true)
+        {
+            Factory objFactory = FactoryManager.Instance.DefaultFactory;
+            IDbCommand objCommand = objFactory.CreateCommand();
+            IntelliConnection objConnection = null;
+            try
+            {
+                if (Transaction != null)
+                {
+                    objCommand.Connection = Transaction.Connection;
+                    objCommand.Transaction = Transaction;
+                }
+                else
+                {
+                    objConnection = IntelliConnection.GetFreeConnection();
+                    objCommand.Connection = objConnection.Connection;
+                }
+
+                objCommand.CommandText = objFactory.ReplaceParametersSQL(strSQL);
+                if (objParams != null)
+                {
+                    for (int intParam = 0; intParam < objParams.Length; intParam++)
+                    {
+                        objCommand.Parameters.Add(objFactory.CreateDbParameter("@p" + intParam, objParams[intParam] ?? DBNull.Value));
+                    }
+                }
+
+                return objAction(objCommand);
+            }
+            catch (Exception objException)
+            {
+                if (blnRetry && Transaction == null && RecoverConnection.Instance.TryRecover(objException))
+                {
+                    return Execute(strSQL, objParams, objAction, false);
+                }
+                throw new DataObjectException(objCommand, objException);
+            }
+            finally
+            {
+                objCommand.Dispose();
+                if (objConnection != null)
+                {
+                    objConnection.Free();
+                }
+            }
+        }
+    }
 }
