@@ -41,6 +41,17 @@ namespace TalnoZa
         }
 
         /// <summary>
+        /// Enumera os objetos desta Collection já tipados.
+        /// </summary>
+        public new System.Collections.Generic.IEnumerator<TYPE> GetEnumerator()
+        {
+            foreach (TYPE value in List)
+            {
+                yield return value;
+            }
+        }
+
+        /// <summary>
         /// Adiciona o objeto especificado à esta collection
         /// </summary>
         /// <param name="value">Objeto a ser adicionado.</param>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using DatabaseLib;
+using Bridevan.Biblioteca.DatabaseLib;
 using TalnoZa.Security;
 
 namespace TalnoZa

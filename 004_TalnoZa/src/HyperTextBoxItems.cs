@@ -155,7 +155,7 @@ namespace TalnoZa {
 				CreateParams cp = base.CreateParams;
 				// WS_EX_TOOLWINDOW keeps this borderless pop-down out of the taskbar and Alt+Tab,
 				// together with ShowInTaskbar = false.
-				cp.ExStyle = cp.ExStyle | (int)Win32.ExtendedWindowStyles.WS_EX_TOOLWINDOW;
+				cp.ExStyle = cp.ExStyle | (int)Win32.WindowExStyles.WS_EX_TOOLWINDOW;
 				return (cp);
 			}
 		}

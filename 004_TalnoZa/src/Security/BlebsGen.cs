@@ -4,7 +4,7 @@ using System.Text;
 
 namespace TalnoZa.Security
 {
-    internal class BlebsGen
+    public class BlebsGen
 	{
         static string ToHexString(byte[] objBuffer)
         {

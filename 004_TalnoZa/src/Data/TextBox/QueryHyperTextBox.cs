@@ -5,7 +5,6 @@ using System.Data;
 using System.Text;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
-using DatabaseLib.DataObject;
 using TalnoZa.Security;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 

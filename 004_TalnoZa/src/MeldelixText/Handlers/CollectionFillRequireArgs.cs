@@ -10,12 +10,12 @@ namespace TalnoZa.MeldelixText.Handlers
         /// </summary>
         public CollectionFillRequireArgs()
         {
-            ItemsList = new List<Meldelix.MeldelixTextItem>();
+            ItemsList = new List<MeldelixTextItem>();
         }
 
         public long Offset { get; set; }
         public bool IsFilterOn { get; set; }
         public string FilterText { get; set; }
-        public IList<Meldelix.MeldelixTextItem> ItemsList { get; set; }
+        public IList<MeldelixTextItem> ItemsList { get; set; }
     }
 }

@@ -143,7 +143,7 @@ namespace TalnoZa.MeldelixText.Data.TextBox
 
             if (e.IsFilterOn)
             {
-                sql.Append(" WHERE ").Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText, SQLFormat.EnumSQLLogic.None));
+                sql.Append(" WHERE ").Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText, SQLFormat.EnumSQLLogic.AND));
             }
             sql.Append(" ORDER BY  ").Append(this._mstrDataFieldText);
 
@@ -173,7 +173,7 @@ namespace TalnoZa.MeldelixText.Data.TextBox
 
             if (e.IsFilterOn)
             {
-                sql.Append(" WHERE ").Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText, SQLFormat.EnumSQLLogic.None));
+                sql.Append(" WHERE ").Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText, SQLFormat.EnumSQLLogic.AND));
             }
 
             object result;
