@@ -33,7 +33,11 @@ namespace SoftwareERP.Lib
             CANCELADO = 3,
             DESISTENCIA = 4,
             EM_NEGOCIACAO = 5,
-            NENHUM = 99
+            NAO_IDENTIFICADO = 6,
+            AGUARDANDO_VERIFICACAO = 7,
+            NENHUM = 99,
+            // Só para busca: aguardando pagamento com o prazo vencido (negativo, fora dos estados gravados).
+            Late = -2
         }
 
         public enum EnumReceivableStatus
@@ -84,6 +88,16 @@ namespace SoftwareERP.Lib
         {
             PRODUTO=0,
             SERVICO=1
+        }
+
+        public enum EnumPurchaseTypes
+        {
+            Normal = 0
+        }
+
+        public enum EnumPurchaseSituation
+        {
+            INDIFERENTE = 0
         }
         #endregion
 
@@ -244,6 +258,35 @@ namespace SoftwareERP.Lib
         {
             public const int CUSTOMER_EMPLOYEE = 1;
             public const int EMPLOYEE_CUSTOMER = 2;
+        }
+
+        public class CALLSERVICE_STATUS
+        {
+            public const int QUEUED = CallServiceStatus.WAITING;
+            public const int READED = CallServiceStatus.ANALYZE;
+            public const int WAITING_CUSTOMER = CallServiceStatus.WAITING_CUSTOMER;
+            public const int WAITING_TECH = CallServiceStatus.WAITING_OPERATOR;
+            public const int CANCELED = CallServiceStatus.FINISH_BY_SYSTEM;
+            public const int FINISHED = CallServiceStatus.FINISH_BY_CUSTOMER;
+            public const int WAITING = CallServiceStatus.FINISH_BY_OPERATOR;
+            // A partir deste valor o chamado está finalizado.
+            public const int CLOSED = CallServiceStatus.FINISH_BY_SYSTEM;
+        }
+
+        public class CALLSERVICE_TYPE
+        {
+            public const int INSERV = CallServiceNature.SUPPORT;
+        }
+
+        public class CALLSERVICE_ORIGIN
+        {
+            public const int FROM_CUSTOMER = CallServiceInputType.PAGE;
+        }
+
+        public class CALLSERVICE_DIRECTION
+        {
+            public const int INCOMING = CallServiceDirection.CUSTOMER_EMPLOYEE;
+            public const int OUTGOING = CallServiceDirection.EMPLOYEE_CUSTOMER;
         }
 
         public class CallServiceUrl

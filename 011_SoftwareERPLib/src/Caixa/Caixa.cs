@@ -37,7 +37,7 @@ namespace SoftwareERP.Lib.Caixa
                 {
                     string responseFullUrl = string.Empty;
                     Trace.WriteLine("-> " + newUri.ToString());
-                    Stream stream = webMethods.Post(ref newUri, out responseFullUrl, keyValues);
+                    Stream stream = webMethods.Post(ref newUri, ref responseFullUrl, keyValues);
                     lap = DateTime.Now - DTStart;
                     using (StreamReader streamReader = new StreamReader(stream, Encoding.UTF7))
                     {

@@ -248,7 +248,7 @@ namespace SoftwareERP.Lib.DataObjects
                                     "c.telephone","c.email","c.state"};
 
 			string sql = "select c.name,c.id,c.city,c.state,c.email from customer c where " +
-							SQLFormat.SuperLike(arrFields, strFindExpression, SQLFormat.EnumSQLLogic.SQL_OR, SQLFormat.EnumSQLLogic.SQL_AND)
+							SQLFormat.SuperLike(arrFields, strFindExpression, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND)
 								+ " order by name ";
 
 			return SoftwareErpDataObjectRow.DataSource(sql);
@@ -262,7 +262,7 @@ namespace SoftwareERP.Lib.DataObjects
                                     "c.telephone","c.email","c.state"};
 
 			string sql = "select c.name,c.id,c.city,c.state,c.email from customer c where " +
-							SQLFormat.SuperLike(arrFields, strFindExpression, SQLFormat.EnumSQLLogic.SQL_OR, SQLFormat.EnumSQLLogic.SQL_AND)
+							SQLFormat.SuperLike(arrFields, strFindExpression, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND)
 								+ " AND c.vendor_id = ?" + " order by name ";
 
 			return SoftwareErpDataObjectRow.DataSource(sql,VendorID);

@@ -12,7 +12,7 @@ namespace SoftwareERP.Lib.DataObjects
 	/// indexer by column name.
 	/// </summary>
 	[System.ComponentModel.DataObject]
-	public class Product : DataObject.DataObject
+	public class Product : Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject
 	{
 		public Product() : base("PRODUCT", null) {}
 		/// <summary>
@@ -323,7 +323,7 @@ namespace SoftwareERP.Lib.DataObjects
 		}
 	}
 
-	public override DataObject.DataObject CreateNew()
+	public override Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject CreateNew()
 	{
 		return new Product();
 	}
@@ -389,7 +389,7 @@ namespace SoftwareERP.Lib.DataObjects
 
 		// SuperLike builds the search condition over name and short description.
 		return SoftwareErpDataObjectRow.DataSource("select * from product p " +
-					"where " + SQLFormat.SuperLike(findFields, strFindExpression, SQLFormat.EnumSQLLogic.Or, SQLFormat.EnumSQLLogic.And) + " " +
+					"where " + SQLFormat.SuperLike(findFields, strFindExpression, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND) + " " +
 					"order by name ");
 	}
 

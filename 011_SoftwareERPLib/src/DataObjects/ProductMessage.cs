@@ -9,7 +9,7 @@ using  Bridevan.Biblioteca.DatabaseLib.Util;
 namespace SoftwareERP.Lib.DataObjects
 {
 	[DataObject]	
-	public class ProductMessage : DataObject.DataObject
+	public class ProductMessage : Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject
 	{
 		#region Constructors
 		public ProductMessage() : base("PRODUCT_MESSAGE")
@@ -120,7 +120,7 @@ namespace SoftwareERP.Lib.DataObjects
                 this["content"] = value;
             }
         }
-		public override DataObject.DataObject CreateNew()
+		public override Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject CreateNew()
 		{
 			return new ProductMessage();
 		}		

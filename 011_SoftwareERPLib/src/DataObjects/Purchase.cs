@@ -62,9 +62,9 @@ namespace SoftwareERP.Lib.DataObjects
 
 			// Only purchases in Progress with a purchase date after the given time are returned.
 			string strSQL = "select * from purchase where vendor_id=? and purchase_date > ?  and status=?";
-            object[] parameters = new object[] { vendorId, dateTime, (int) Constants.EnumPurchaseStatus.Progress};
+            object[] parameters = new object[] { vendorId, dateTime, (int) Constants.EnumPurchaseStatus.AGUARDANDO_PAGAMENTO};
 
-			return DataObject.SelectInternalList<Purchase>(null, strSQL, parameters);
+			return new Purchase().SelectInternal(new List<Purchase>(), strSQL, parameters) as List<Purchase>;
 		}
 
 #region INDEXED FIELDS
@@ -346,7 +346,7 @@ namespace SoftwareERP.Lib.DataObjects
         /// <summary>
         /// Obtém ou define o valor do campo status.
         /// </summary>
-        public int Status
+        public Constants.EnumPurchaseStatus Status
         {
             get
             {
@@ -354,11 +354,11 @@ namespace SoftwareERP.Lib.DataObjects
                 {
                     return 0;
                 }
-                return Convert.ToInt16(this["status"]);
+                return (Constants.EnumPurchaseStatus)Convert.ToInt16(this["status"]);
             }
             set
             {
-                this["status"] = value;
+                this["status"] = (int)value;
             }
         }
 
@@ -625,7 +625,7 @@ namespace SoftwareERP.Lib.DataObjects
 
 			if (blnHideCanceled)
 			{
-				sbSQL.Append(string.Format("   AND p.status <> {0}", (int)Constants.EnumPurchaseStatus.Canceled));
+				sbSQL.Append(string.Format("   AND p.status <> {0}", (int)Constants.EnumPurchaseStatus.CANCELADO));
 			}
 			sbSQL.Append("  ORDER BY p.id DESC");
 			return new Purchase().SelectInternal(new List<Purchase>(), sbSQL.ToString(),  objParameters.ToArray()) as List<Purchase>;
@@ -684,12 +684,12 @@ namespace SoftwareERP.Lib.DataObjects
 				// A purchase is late when its maturity plus the payment type deadline, in minutes,
 				// is before now, or when the payment type has no deadline. For example, maturity
 				// at 10:00 with a deadline of 60 is late after 11:00.
-				strSQL += string.Format("   AND  p.status={0} AND( ( (p.maturity+ pt.deadline*'1 minutes'::interval)<? ) or ( pt.deadline is null ) ) ", (int)Constants.EnumPurchaseStatus.Progress);
+				strSQL += string.Format("   AND  p.status={0} AND( ( (p.maturity+ pt.deadline*'1 minutes'::interval)<? ) or ( pt.deadline is null ) ) ", (int)Constants.EnumPurchaseStatus.AGUARDANDO_PAGAMENTO);
                 objParameters.Add(DateTime.Now);
 			}
 			if (blnHideCanceled)
 			{
-				strSQL += string.Format("   AND p.status<>{0}", (int)Constants.EnumPurchaseStatus.Canceled);
+				strSQL += string.Format("   AND p.status<>{0}", (int)Constants.EnumPurchaseStatus.CANCELADO);
 			}
 			if (lngCompanyID > 0)
 			{
@@ -737,7 +737,7 @@ namespace SoftwareERP.Lib.DataObjects
 			}
 			if (blnHideCanceled)
 			{
-				strSQL += string.Format("   AND p.status<>{0}", (int)Constants.EnumPurchaseStatus.Canceled);
+				strSQL += string.Format("   AND p.status<>{0}", (int)Constants.EnumPurchaseStatus.CANCELADO);
 			}
 
             string strSQLDirectly = @"select p.*, c.name as CustomerName,c.city as CustomerCity,c.state as CustomerState, v.id as vendor_id, pt.description as paymant_type_description ";
@@ -765,7 +765,7 @@ namespace SoftwareERP.Lib.DataObjects
             }
             if (blnHideCanceled)
             {
-                strSQLDirectly += string.Format("   AND p.status<>{0}", (int)Constants.EnumPurchaseStatus.Canceled);
+                strSQLDirectly += string.Format("   AND p.status<>{0}", (int)Constants.EnumPurchaseStatus.CANCELADO);
             }
 
             // The union merges purchases sold by the vendor itself (p.vendor_id set) with
@@ -809,7 +809,7 @@ namespace SoftwareERP.Lib.DataObjects
             // Reports count only Registered purchases and group them by the month and year of
             // payment_date, not of purchase_date.
             strSQL += " EXTRACT(MONTH FROM (p.paymant_date)) = ? and EXTRACT(YEAR from (p.paymant_date)) = ? and p.status=? order by p.paymant_date";
-            objParameters.AddRange(new object[] { intMonth, intYear, (int)Constants.EnumPurchaseStatus.Registered });
+            objParameters.AddRange(new object[] { intMonth, intYear, (int)Constants.EnumPurchaseStatus.PAGO });
 
             DataSet dtsInfo = SoftwareErpDataObjectRow.DataSource(strSQL, objParameters.ToArray());
 
@@ -870,7 +870,7 @@ namespace SoftwareERP.Lib.DataObjects
 			{
 				strSQL = strSQL + " p.vendor_id = " + lngVendorID + " and ";
 			}
-			strSQL += string.Format(@" EXTRACT(MONTH FROM (p.paymant_date)) = ? and EXTRACT(YEAR from (p.paymant_date)) = ? and p.status={0} order by p.purchase_date desc ", (int)Constants.EnumPurchaseStatus.Registered);
+			strSQL += string.Format(@" EXTRACT(MONTH FROM (p.paymant_date)) = ? and EXTRACT(YEAR from (p.paymant_date)) = ? and p.status={0} order by p.purchase_date desc ", (int)Constants.EnumPurchaseStatus.PAGO);
 
             // Month and year are added after the first profile id and before the second, to match
             // the placeholder order of the union.
@@ -906,7 +906,7 @@ namespace SoftwareERP.Lib.DataObjects
             {
                 strSQLDirectly = strSQLDirectly + " cust.vendor_id = " + lngVendorID + " and ";
             }
-            strSQLDirectly += string.Format(@" EXTRACT(MONTH FROM (p.paymant_date)) = ? and EXTRACT(YEAR from (p.paymant_date)) = ? and p.status={0} order by p.purchase_date desc", (int)Constants.EnumPurchaseStatus.Registered);
+            strSQLDirectly += string.Format(@" EXTRACT(MONTH FROM (p.paymant_date)) = ? and EXTRACT(YEAR from (p.paymant_date)) = ? and p.status={0} order by p.purchase_date desc", (int)Constants.EnumPurchaseStatus.PAGO);
 
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
@@ -975,7 +975,7 @@ namespace SoftwareERP.Lib.DataObjects
             strSQL += @" EXTRACT(MONTH FROM (p.paymant_date)) = ? and EXTRACT(YEAR from (p.paymant_date)) = ? and p.status=? ";
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             // Direct sales exclude renewal purchases, which are reported by the indirect method.
             strSQL += @" AND p.id not in ( SELECT rpp.purchase_id FROM rel_purchase_product rpp where rpp.purchase_id=p.id and rpp.renew=? )  ";
@@ -1050,7 +1050,7 @@ cust.email as customer_email,
             strSQL += @" EXTRACT(MONTH FROM (p.paymant_date)) = ? and EXTRACT(YEAR from (p.paymant_date)) = ? and p.status=? ";
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             // The indirect report keeps only purchases with a product marked as renewal.
             strSQL += @" AND p.id in ( SELECT rpp.purchase_id FROM rel_purchase_product rpp where rpp.purchase_id=p.id and rpp.renew=? )  ";
@@ -1112,7 +1112,7 @@ cust.email as customer_email,
             
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
             
             strSQL += " group by (c.name)";
             strSQL += " order by (c.name)";
@@ -1203,7 +1203,7 @@ cust.email as customer_email,
 
             strSQL += " EXTRACT(YEAR from (p.paymant_date)) = ? and p.status=?";
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             strSQL += " group by (c.name)";
             strSQL += " order by (c.name)";
@@ -1303,7 +1303,7 @@ cust.email as customer_email,
 
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             strSQL += " AND p.id not in ( SELECT rpp.purchase_id FROM rel_purchase_product rpp where rpp.purchase_id=p.id and rpp.renew=? )  ";
             objParameters.Add(true);
@@ -1377,7 +1377,7 @@ cust.email as customer_email,
 
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             strSQL += " AND p.id  in ( SELECT rpp.purchase_id FROM rel_purchase_product rpp where rpp.purchase_id=p.id and rpp.renew=? )  ";
             objParameters.Add(true);
@@ -1455,7 +1455,7 @@ cust.email as customer_email,
 
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
             strSQL += " AND p.id not in ( SELECT rpp.purchase_id FROM rel_purchase_product rpp where rpp.purchase_id=p.id and rpp.renew=? )  ";
             objParameters.Add(true);
 
@@ -1492,7 +1492,7 @@ cust.email as customer_email,
 
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             strVendorIndirect += " AND p.id in ( SELECT rpp.purchase_id FROM rel_purchase_product rpp where rpp.purchase_id=p.id and rpp.renew=? )  ";
             objParameters.Add(true);
@@ -1585,7 +1585,7 @@ cust.email as customer_email,
             strSQL += " EXTRACT(MONTH from (p.paymant_date)) = ? and EXTRACT(YEAR from (p.paymant_date)) = ? and p.status=?";
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             strSQL += " group by EXTRACT(DAY from (p.paymant_date))";
             strSQL += " order by EXTRACT(DAY from (p.paymant_date))";
@@ -1615,7 +1615,7 @@ cust.email as customer_email,
 
             strSQL += " EXTRACT(YEAR from (p.paymant_date)) = ? and p.status=?";
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             strSQL += " group by EXTRACT(MONTH from (p.paymant_date))";
             strSQL += " order by EXTRACT(MONTH from (p.paymant_date))";
@@ -1648,7 +1648,7 @@ cust.email as customer_email,
             strSQL += " EXTRACT(MONTH from (p.paymant_date)) = ? and EXTRACT(YEAR from (p.paymant_date)) = ? and p.status=?";
             objParameters.Add(intMonth);
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             strSQL += " group by pt.description, pt.id";
             strSQL += " order by pt.description";
@@ -1695,7 +1695,7 @@ cust.email as customer_email,
 
             strSQL += " EXTRACT(YEAR from (p.paymant_date)) = ? and p.status=?";
             objParameters.Add(intYear);
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             strSQL += " group by pt.description, pt.id";
             strSQL += " order by pt.description";
@@ -1796,7 +1796,7 @@ cust.email as customer_email,
             }
             if (blnHideCanceled)
             {
-                strSQL += string.Format("   AND p.status<>{0}", (int)Constants.EnumPurchaseStatus.Canceled);
+                strSQL += string.Format("   AND p.status<>{0}", (int)Constants.EnumPurchaseStatus.CANCELADO);
             }
 
             strSQL += " order by p.id desc ";
@@ -1825,7 +1825,7 @@ cust.email as customer_email,
             StringBuilder sbSQL = new StringBuilder();
             // The update leaves alone the reference purchase itself and any purchase already
             // Registered.
-            sbSQL.Append(" UPDATE Purchase set status=").Append((int)Constants.EnumPurchaseStatus.Canceled);
+            sbSQL.Append(" UPDATE Purchase set status=").Append((int)Constants.EnumPurchaseStatus.CANCELADO);
             sbSQL.Append(" WHERE ( purchase_date > ? AND purchase_date < ? AND customer_id = ? AND status <> ? AND id <> ? ) ");
 
             bool blnFoundOne = false;
@@ -1867,7 +1867,7 @@ cust.email as customer_email,
                 sbSQL.Append(" ) ");
             }
 
-            DataObjectRow.ExecuteNonQuery(sbSQL.ToString(), dtStart, dtEnd, objFind.CustomerID, (int)Constants.EnumPurchaseStatus.Registered, objFind.ID);
+            DataObjectRow.ExecuteNonQuery(sbSQL.ToString(), dtStart, dtEnd, objFind.CustomerID, (int)Constants.EnumPurchaseStatus.PAGO, objFind.ID);
         }
 
         /// <summary>
@@ -1950,7 +1950,7 @@ cust.email as customer_email,
             strSQL +=@"  inner join paymant_type pt on (pt.id=p.paymant_type_id )
                                WHERE 1=1  and  p.status<>?  ";
 
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
 
             // The payment type is found by searching its string_config for the text "type="
             // followed by the given type.
@@ -1981,7 +1981,7 @@ cust.email as customer_email,
                                where ";
             // Backlogs are Progress or Backlog purchases past maturity plus the payment deadline,
             // or with no deadline; the rule is the same as the Late filter in SelectByFind.
-            strSQL += string.Format("    ( p.status={0} OR p.status={1}  ) AND( ( (p.maturity+ pt.deadline*'1 minutes'::interval)<? ) or ( pt.deadline is null ) ) ", (int)Constants.EnumPurchaseStatus.Progress, (int)Constants.EnumPurchaseStatus.Backlog);
+            strSQL += string.Format("    ( p.status={0} OR p.status={1}  ) AND( ( (p.maturity+ pt.deadline*'1 minutes'::interval)<? ) or ( pt.deadline is null ) ) ", (int)Constants.EnumPurchaseStatus.AGUARDANDO_PAGAMENTO, (int)Constants.EnumPurchaseStatus.EM_NEGOCIACAO);
             objParameters.Add(DateTime.Now);
 
             return new Purchase().SelectInternal(new List<Purchase>(), strSQL, objParameters.ToArray()) as List<Purchase>;
@@ -2005,7 +2005,7 @@ cust.email as customer_email,
                             and  ( p.notified_waiting_paymant=? or  notified_waiting_paymant is null ) 
                             and  (p.paymant_type_id = ? and p.purchase_date<= ? ) and p.purchase_date>?";
 
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Progress);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.AGUARDANDO_PAGAMENTO);
             objParameters.Add(false);
 
             objParameters.Add(lngPaymentTypeID);
@@ -2083,15 +2083,15 @@ cust.email as customer_email,
             // test.
             strSQL += @"    where p.status=?  and p.purchase_type = ? and p.release_ticket_sale<>?  and p.paymant_date >= ? and p.id  not in  (select ts.purchase_id from ticket_sale ts where ts.status = ? or ts.status=?)  ";
                                     
-            objParameters.Add((int)Constants.EnumPurchaseStatus.Registered);
+            objParameters.Add((int)Constants.EnumPurchaseStatus.PAGO);
             objParameters.Add((int)Constants.EnumPurchaseTypes.Normal); //somente compras do show 
                                     
 
             objParameters.Add(true);
             objParameters.Add(startDate);
                                     
-            objParameters.Add((int)PlugInTicketSale.Constants.EnumTicketSaleStatus.NewTicket);
-            objParameters.Add((int)PlugInTicketSale.Constants.EnumTicketSaleStatus.Payed);
+            objParameters.Add((int)TicketSale.TicketSaleStatuses.AGUARDANDO_CRIACAO);
+            objParameters.Add((int)TicketSale.TicketSaleStatuses.AUTORIZADA);
 
             if (lngCompanyID > 0)
             {
@@ -2139,10 +2139,10 @@ cust.email as customer_email,
             }
 
             // Canceled purchases are hidden unless the Canceled status is the one asked for.
-            if ( intStatus !=(int)Constants.EnumPurchaseStatus.Canceled)
+            if ( intStatus !=(int)Constants.EnumPurchaseStatus.CANCELADO)
             {
                 strSQL += "   AND     ?<>p.status";
-                objParameters.Add((int)Constants.EnumPurchaseStatus.Canceled);
+                objParameters.Add((int)Constants.EnumPurchaseStatus.CANCELADO);
             }
 
             strSQL += " ORDER BY ID DESC";

@@ -330,7 +330,7 @@ namespace SoftwareERP.Lib.DataObjects {
             if (blnHideCanceled) {
                 // The enum value is an integer, so formatting it into the SQL adds no quoting
                 // concerns. The customer ID still goes in as a parameter.
-                strSql += String.Format(@"   AND r.status <> {0}", (int)EnumReceivablesStatus.Cancelado);
+                strSql += String.Format(@"   AND r.status <> {0}", (int)Constants.EnumReceivableStatus.CANCELADO);
             }
 
 
@@ -384,7 +384,7 @@ namespace SoftwareERP.Lib.DataObjects {
             String strSql = @" select r.*, c.name as CustomerName,c.city as CustomerCity,c.state as CustomerState, pt.deadline
                                from receivable r inner join customer c on(c.id = r.customer_id) 
                                                left join paymant_type pt on (pt.id=r.paymant_type_id)
-                               where " + SQLFormat.SuperLike(FIELD_LIST, strFindExpression, SQLFormat.EnumSQLLogic.la_or, SQLFormat.EnumSQLLogic.ln_and);
+                               where " + SQLFormat.SuperLike(FIELD_LIST, strFindExpression, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND);
 
             // Same status rules as SelectByCustomerID: negative means any status, and hiding
             // canceled ones applies on top.
@@ -393,7 +393,7 @@ namespace SoftwareERP.Lib.DataObjects {
             }
 
             if (blnHideCanceled) {
-                strSql += String.Format(@"   AND r.status<>{0}", (int)EnumReceivablesStatus.Cancelado);
+                strSql += String.Format(@"   AND r.status<>{0}", (int)Constants.EnumReceivableStatus.CANCELADO);
             }
 
 
@@ -443,7 +443,7 @@ namespace SoftwareERP.Lib.DataObjects {
             // Month and year go in as parameters, while the company filter is concatenated above;
             // only receivables with status Quitada are returned, so open or canceled ones never
             // count toward the month.
-            System.Data.DataSet oDataSet = SoftwareErpDataObjectRow.DataSource(strSql, intMonth, intYear, (int)EnumReceivablesStatus.Quitada);
+            System.Data.DataSet oDataSet = SoftwareErpDataObjectRow.DataSource(strSql, intMonth, intYear, (int)Constants.EnumReceivableStatus.PAGO);
 
             Decimal decTotalValue = 0;
             Decimal decTotalDiscount = 0;
@@ -495,7 +495,7 @@ namespace SoftwareERP.Lib.DataObjects {
             strSql += " group by pt.description, pt.id";
             strSql += " order by pt.description";
 
-            System.Data.DataSet oDataSet = SoftwareErpDataObjectRow.DataSource(strSql, intMonth, intYear, (int)EnumReceivablesStatus.Quitada);
+            System.Data.DataSet oDataSet = SoftwareErpDataObjectRow.DataSource(strSql, intMonth, intYear, (int)Constants.EnumReceivableStatus.PAGO);
 
             Decimal decTotalValue = 0;
 

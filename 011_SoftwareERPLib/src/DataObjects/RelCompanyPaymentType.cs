@@ -158,7 +158,7 @@ namespace SoftwareERP.Lib.DataObjects
 @"select prod.name as product_name, rpp.* from rel_company_paymant_type rpp
 inner join product prod on(prod.id = rpp.product_id)
 inner join purchase purc on(purc.id = rpp.purchase_id)
-where " + SQLFormat.SuperLike(FIELD_LIST, strFindExpression, SQLFormat.EnumSQLLogic.la_or, SQLFormat.EnumSQLLogic.ln_and);
+where " + SQLFormat.SuperLike(FIELD_LIST, strFindExpression, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND);
 
             strSql += " order by prod.name ";
 

@@ -11,7 +11,7 @@ namespace SoftwareERP.Lib.DataObjects
 	/// Row wrapper for REL_PURCHASE_PRODUCT, one product line of a purchase.
 	/// </summary>
 	[System.ComponentModel.DataObject]
-	public class RelPurchaseProduct : DataObject.DataObject
+	public class RelPurchaseProduct : Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject
 	{
 		public RelPurchaseProduct():base("REL_PURCHASE_PRODUCT",null){}
 		      
@@ -103,7 +103,7 @@ namespace SoftwareERP.Lib.DataObjects
   
 
 
-	public override DataObject.DataObject CreateNew()
+	public override Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject CreateNew()
 	{
 		return new RelPurchaseProduct();
 	}
@@ -157,7 +157,7 @@ namespace SoftwareERP.Lib.DataObjects
 					"from rel_purchase_product rpp " +
 					"  inner join product prod on(prod.id = rpp.product_id)  " +
 					"  inner join purchase purc on(purc.id = rpp.purchase_id)  " +
-					"where " + SQLFormat.SuperLike(findFields, strFindExpression, SQLFormat.EnumSQLLogic.Or, SQLFormat.EnumSQLLogic.And) + " " +
+					"where " + SQLFormat.SuperLike(findFields, strFindExpression, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND) + " " +
 					"order by prod.name ");
 	}
 

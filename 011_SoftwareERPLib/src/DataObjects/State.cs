@@ -8,7 +8,7 @@ using Bridevan.Biblioteca.DatabaseLib.DataObject;
 namespace SoftwareERP.Lib.DataObjects
 {
 	[DataObject]	
-	public class State : DataObject.DataObject
+	public class State : Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject
 	{
 		#region Constructors
 		/// <summary>
@@ -76,7 +76,7 @@ namespace SoftwareERP.Lib.DataObjects
                 this["ibge_code"] = value;
             }
         }
-		public override DataObject.DataObject CreateNew()
+		public override Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject CreateNew()
 		{
 			return new State();
 		}		

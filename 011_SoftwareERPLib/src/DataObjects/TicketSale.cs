@@ -9,7 +9,7 @@ using Bridevan.Biblioteca.DatabaseLib.Util;
 namespace SoftwareERP.Lib.DataObjects
 {
 	[DataObject]	
-	public class TicketSale : DataObject.DataObject
+	public class TicketSale : Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject
 	{
 		
 		#region Constructors
@@ -167,7 +167,7 @@ namespace SoftwareERP.Lib.DataObjects
                 this["total_value"] = value;
             }
         }
-		public override DataObject.DataObject CreateNew()
+		public override Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject CreateNew()
 		{
 			return new TicketSale();
 		}		
@@ -389,7 +389,7 @@ namespace SoftwareERP.Lib.DataObjects
         		arrParams.Add(lngNewCustomerID);
         	}
         	strSQL +=" order by number desc ";
-        	return SelectInternalList<TicketSale>(null, strSQL, arrParams.ToArray());
+        	return new TicketSale().SelectInternal(new List<TicketSale>(), strSQL, arrParams.ToArray()) as List<TicketSale>;
         }
 
 

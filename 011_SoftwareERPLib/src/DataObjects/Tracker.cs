@@ -9,7 +9,7 @@ using  Bridevan.Biblioteca.DatabaseLib.Util;
 namespace SoftwareERP.Lib.DataObjects
 {
 	[DataObject]	
-	public class Tracker : DataObject.DataObject
+	public class Tracker : Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject
 	{
 		#region Constructors
 		public Tracker() : base("tracker")
@@ -112,7 +112,7 @@ namespace SoftwareERP.Lib.DataObjects
             }
         }
 			
-		public override DataObject.DataObject CreateNew()
+		public override Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject CreateNew()
 		{
 			return new Tracker();
 		}

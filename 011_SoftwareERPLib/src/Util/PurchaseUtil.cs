@@ -46,7 +46,7 @@ namespace SoftwareERP.Lib.Util
             {
                 Product objProduct = new Product(objRel.ProductID);
 
-                if (objProduct.ProductType != Constants.EnumProductType.SOFTWARE)
+                if (objProduct.ProductType != (int)Constants.EnumProductType.LICENSE)
                 {
                     continue;
                 }
@@ -192,7 +192,7 @@ namespace SoftwareERP.Lib.Util
             {
                 // This is a static setting on EmailSender, so it also affects other e-mails sent
                 // later until something changes it.
-                EmailSender.mblnSendCopyToRenmero = blnSendCopy;
+                EmailSender.mblnSendCopyToAndre = blnSendCopy;
                 EmailSender.SendEmailToInclompletePurchases(objPurchase);
 
                 objPurchase.NotifiedIncompletePurchase = true;
@@ -215,7 +215,7 @@ namespace SoftwareERP.Lib.Util
             {
                 if (!objPurchase.NotifiedWatingPayment)
                 {
-                    EmailSender.mblnSendCopyToRenmero = blnSendCopy;
+                    EmailSender.mblnSendCopyToAndre = blnSendCopy;
                     EmailSender.SendEmailToWaitingPayment(objPurchase);
 
                     objPurchase.NotifiedWatingPayment = true;
@@ -314,7 +314,7 @@ namespace SoftwareERP.Lib.Util
 
             Purchase objPurchase = new Purchase(objPurchaseVisanet.PurchaseID);
             PaymentType objPayment = new PaymentType((long)objPurchase.PaymentTypeID);
-            NameValueCollection objConfig = SoftwareERP.Lib.Convert.StringToCollection(objPayment.StringConfig, true);
+            NameValueCollection objConfig = SoftwareERP.Lib.Util.Convert.StringToCollection(objPayment.StringConfig, true);
 
             // When the key is absent or empty, the XML request cannot be signed, so the older
             // route is used.
@@ -414,7 +414,7 @@ namespace SoftwareERP.Lib.Util
             Purchase objPurchase = new Purchase(objVisa.PurchaseID);
             PaymentType objPayment = new PaymentType((long)objPurchase.PaymentTypeID);
 
-            NameValueCollection objConfig = SoftwareERP.Lib.Convert.StringToCollection(objPayment.StringConfig, true);
+            NameValueCollection objConfig = SoftwareERP.Lib.Util.Convert.StringToCollection(objPayment.StringConfig, true);
 
             string LocawebID = objConfig["LocawebID"];
 

@@ -92,7 +92,7 @@ namespace SoftwareERP.Lib.Util
                         strContent = strContent.Substring(0, i) + strReplace2 + strContent.Substring(strReplace1.Length + i);
 
                         // Together with the loop's i++, this moves past the whole inserted text.
-                        i += strReplace2.Length;
+                        i += strReplace2.Length - 1;
                     }
                 }
 
