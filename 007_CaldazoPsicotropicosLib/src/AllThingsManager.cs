@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using FirebirdSql.Data.FirebirdClient;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Caldazo.Psicotropicos.Lib.Domain.Services;
 using IoC;
 using IoC.Attributes;
-using IoC.Config;
 using Caldazo.Psicotropicos.Lib.Data.ConnectionString;
 using Bridevan.Biblioteca.DatabaseLib.Factories;
 

@@ -37,7 +37,7 @@ namespace Caldazo.Psicotropicos.Lib.Configurations {
             _mblnIsIntelliUser = true;
 
             // Levels at or above HighMaintenance get both change and send rights.
-            if (_mobjIntelliUser.Level >= IntelliUser.UserLevel.HighMaintenance) {
+            if (_mobjIntelliUser.Level >= IntelliUser.EnumIntelliUserLevel.High) {
                 _mblnCanChangeData = _mblnCanSendXml = _mblnCanChangeData = true;
             }
         }
@@ -57,7 +57,7 @@ namespace Caldazo.Psicotropicos.Lib.Configurations {
         /// </summary>
         public bool CanChangeMainDrugstoreData {
             get {
-                if (_mblnIsIntelliUser && _mobjIntelliUser.Level >= IntelliUser.UserLevel.HighMaintenance) {
+                if (_mblnIsIntelliUser && _mobjIntelliUser.Level >= IntelliUser.EnumIntelliUserLevel.High) {
                     return true;
                 }
 
@@ -67,7 +67,7 @@ namespace Caldazo.Psicotropicos.Lib.Configurations {
 
         public bool CanChangeRTData {
             get {
-                if (_mblnIsIntelliUser && _mobjIntelliUser.Level >= IntelliUser.UserLevel.HighMaintenance) {
+                if (_mblnIsIntelliUser && _mobjIntelliUser.Level >= IntelliUser.EnumIntelliUserLevel.High) {
                     return true;
                 }
 
@@ -77,7 +77,7 @@ namespace Caldazo.Psicotropicos.Lib.Configurations {
 
         public bool CanChangeRT {
             get {
-                if (_mblnIsIntelliUser && _mobjIntelliUser.Level >= IntelliUser.UserLevel.HighMaintenance) {
+                if (_mblnIsIntelliUser && _mobjIntelliUser.Level >= IntelliUser.EnumIntelliUserLevel.High) {
                     return true;
                 }
 
@@ -123,7 +123,7 @@ namespace Caldazo.Psicotropicos.Lib.Configurations {
 
         public bool IsHighMaintenanceUser {
             get {
-                if (_mblnIsIntelliUser && _mobjIntelliUser.Level >= IntelliUser.UserLevel.HighMaintenance) {
+                if (_mblnIsIntelliUser && _mobjIntelliUser.Level >= IntelliUser.EnumIntelliUserLevel.High) {
                     return true;
                 }
 

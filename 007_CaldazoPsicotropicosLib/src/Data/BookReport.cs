@@ -1,9 +1,7 @@
 using System;
 using System.Data;
-using Bridevan.Biblioteca.ControlsLib;
 using Bridevan.Biblioteca.DatabaseLib;
 using Bridevan.Biblioteca.DatabaseLib.Factories;
-using Bridevan.Biblioteca.DatabaseLib.Driver;
 using System.Data.Common;
 namespace Caldazo.Psicotropicos.Lib.Data
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Data.SqlClient;
-using DatabaseLib;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using System.Linq;
@@ -177,7 +176,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             sbSql.Append(" * FROM customer ");
             if (!find.IsEmpty())
             {
-                sbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(searchFields, find, SQLFormat.EnumSQLLogic.AndAnd));
+                sbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(searchFields, find, SQLFormat.EnumSQLLogic.AND));
             }
             // A fixed ORDER BY keeps pages stable between requests.
             sbSql.Append(" ORDER BY name");
@@ -197,7 +196,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             // the rows actually shown.
             if (!filter.IsEmpty())
             {
-                sbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(searchFields, filter, SQLFormat.EnumSQLLogic.AndAnd));
+                sbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(searchFields, filter, SQLFormat.EnumSQLLogic.AND));
             }
             var strSql = sbSql.ToString();
 

@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Exceptionless;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using ExceptionHandler = Bridevan.Biblioteca.ControlsLib.ExceptionHandler;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
 {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Text;
 using Exceptionless;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using ExceptionHandler = Bridevan.Biblioteca.ControlsLib.ExceptionHandler;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
 {

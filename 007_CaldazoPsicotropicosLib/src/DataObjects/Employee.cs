@@ -1,10 +1,8 @@
-using Caldazo.Psicotropicos.Lib.Properties;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using ExtraLINQ;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -245,7 +243,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             e.Delete();
 		}
 
-		public override DataObject CreateNew()
+		public override Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject CreateNew()
 		{
 			return new Employee();
 		}

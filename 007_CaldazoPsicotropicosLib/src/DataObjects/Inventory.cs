@@ -7,14 +7,13 @@ using System.Data;
 using System.Text;
 
 using System.Linq;
-using Caldazo.Psicotropicos.Lib.DataObjects.Manufacture;
+using static Caldazo.Psicotropicos.Lib.DataObjects.Manufacture;
 using Caldazo.Psicotropicos.Lib.Reports;
 using Caldazo.Psicotropicos.Lib.Utils;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using System.ComponentModel;
 
 using FirebirdSql.Data.FirebirdClient;
-using SQLFormat = Caldazo.Psicotropicos.Lib.Utils.SQLFormat;
 
 #endregion
 
@@ -203,7 +202,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             str.Append(" *");
             str.Append(" FROM ");
             str.Append(" Inventory");
-            str.Append(" WHERE " + SQLFormat.SuperLike(campos, strFind, SQLFormat.EnumSQLLogic.Or, SQLFormat.EnumSQLLogic.And));
+            str.Append(" WHERE " + SQLFormat.SuperLike(campos, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
 
             lock (DatabaseLock.SYNC_ROOT)
             {
@@ -238,7 +237,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             str.Append("         INNER JOIN product p ON (mg.product_id=p.id ) ");
             str.Append("         INNER JOIN inventory i ON (rimg.inventory_id=i.id ) ");
             str.Append(" WHERE rimg.inventory_id = ").Append(lngLastId).Append(" AND ").Append(
-                SQLFormat.SuperLike(campos, strFind, SQLFormat.EnumSQLLogic.Or, SQLFormat.EnumSQLLogic.And));
+                SQLFormat.SuperLike(campos, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
 
             lock (DatabaseLock.SYNC_ROOT)
             {

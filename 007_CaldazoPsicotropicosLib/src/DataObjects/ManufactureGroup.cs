@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Collections.Specialized;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using System.Linq;
-using ExtraLINQ;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
 {
@@ -266,7 +265,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             builder.Append(" FROM manufacture_group mg");
             builder.Append(" LEFT JOIN product p ON (mg.product_id = p.id)");
             builder.Append(" LEFT JOIN manufacture m ON (p.manufacture_id = m.id)");
-            builder.Append(" WHERE ").Append(SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic.SQL_LOGIC_AND, SQLFormat.EnumSQLLogic.SQL_LOGIC_OR));
+            builder.Append(" WHERE ").Append(SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic.AND, SQLFormat.EnumSQLLogic.OR));
             builder.Append(" AND p.product_type = ?");
 
             lock (DatabaseLock.SYNC_ROOT)
@@ -284,7 +283,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             builder.Append("SELECT COUNT(mg.id) FROM manufacture_group mg");
             builder.Append(" LEFT JOIN product p ON (mg.product_id = p.id)");
             builder.Append(" LEFT JOIN manufacture m ON (p.manufacture_id = m.id)");
-            builder.Append(" WHERE ").Append(SQLFormat.SuperLike(fields, filter, SQLFormat.EnumSQLLogic.SQL_LOGIC_AND, SQLFormat.EnumSQLLogic.SQL_LOGIC_OR));
+            builder.Append(" WHERE ").Append(SQLFormat.SuperLike(fields, filter, SQLFormat.EnumSQLLogic.AND, SQLFormat.EnumSQLLogic.OR));
             builder.Append(" AND p.product_type = ?");
 
             string strQuery = builder.ToString();
@@ -371,7 +370,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             builder.Append(SQLFormat.OffSet(offset));
             builder.Append(" ").Append(SQLFormat.Limit(limit));
             builder.Append("* FROM MANUFACTURE_GROUP WHERE ");
-            builder.Append(SQLFormat.SuperLike(strField, strFindExpression, SQLFormat.EnumSQLLogic.SQL_LOGIC_OR));
+            builder.Append(SQLFormat.SuperLike(strField, strFindExpression, SQLFormat.EnumSQLLogic.OR));
 
             return new ManufactureGroup().SelectInternal(new List<ManufactureGroup>(), builder.ToString()) as List<ManufactureGroup>;
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.ComponentModel;
 using System.Text;
-using Caldazo.Psicotropicos.Lib.CLVO;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects

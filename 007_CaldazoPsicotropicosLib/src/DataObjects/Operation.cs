@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using Caldazo.Psicotropicos.Lib.DataObjects.Factories.MsSql;
-using Caldazo.Topmessage.Lib.ObjectClasses;
 using Bridevan.Biblioteca.DatabaseLib;
 using Bridevan.Biblioteca.DatabaseLib.Factories;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;

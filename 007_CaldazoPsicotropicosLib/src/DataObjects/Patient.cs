@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Bridevan.Biblioteca.DatabaseLib;
-using Caldazo.Psicotropicos.Lib.DataObjects.Factories.MsSql;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 

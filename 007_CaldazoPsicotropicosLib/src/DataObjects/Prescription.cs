@@ -5,12 +5,9 @@ using System.Data;
 using System.Globalization;
 using System.Text;
 using Exceptionless;
-using Caldazo.Psicotropicos.Lib.DataObjects.Sngpc;
-using Caldazo.Psicotropicos.Lib.DataObjects.Sngpc.RecipeValidation;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
 using Bridevan.Biblioteca.DatabaseLib;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Bridevan2.Functions;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
 {

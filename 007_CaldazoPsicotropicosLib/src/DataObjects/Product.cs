@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using ControlsLib;
-using DatabaseLib.DataObject;
 using FirebirdSql.Data.FirebirdClient;
-using Caldazo.Psicotropicos.Lib.ProductLib.Model;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using SQLFormat = ControlsLib.SQLFormat;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
 {
@@ -200,7 +196,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             objSQLBuilder.Append("         LEFT JOIN manufacture m ON (p.manufacture_id = m.id ) ");
             objSQLBuilder.Append(" WHERE ").Append(SQLFormat.SuperLike(fields,
                                                                        find,
-                                                                       ControlsLib.SQLFormat.EnumSQLLogic.OR,
+                                                                       SQLFormat.EnumSQLLogic.OR,
                                                                        SQLFormat.EnumSQLLogic.AND));
 
             objSQLBuilder.Append(" AND p.product_type = ?");
@@ -234,7 +230,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             objSQLBuilder.Append(" vw_product_manufacture p ");
             objSQLBuilder.Append(" WHERE ").Append(SQLFormat.SuperLike(fields,
                                                                        find,
-                                                                       ControlsLib.SQLFormat.EnumSQLLogic.OR,
+                                                                       SQLFormat.EnumSQLLogic.OR,
                                                                        SQLFormat.EnumSQLLogic.AND));
             objSQLBuilder.Append(" AND p.product_type = ?");
             switch(intProductActive)

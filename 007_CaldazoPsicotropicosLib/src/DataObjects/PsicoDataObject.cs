@@ -148,6 +148,27 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             return (TResults) Convert.ChangeType(this[field], requestType);
         }
 
+        /// <summary>
+        /// The same as GetValue: the field's value, or the default when it is null.
+        /// </summary>
+        protected TResults Get<TResults>(String field, TResults @default)
+        {
+            return GetValue(field, @default);
+        }
+
+        /// <summary>
+        /// Runs a query outside any instance, through DataObjectRow.
+        /// </summary>
+        protected static DataSet DataSource(string strSQL, params object[] objParams)
+        {
+            return DataObjectRow.DataSource(strSQL, objParams);
+        }
+
+        protected static DataObjectRow SelectSingle(string strSQL, params object[] objParams)
+        {
+            return DataObjectRow.SelectSingle(strSQL, objParams);
+        }
+
         protected void SetValue(String field, object value)
         {
             this[field] = value;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using SqlStatementBuilderAPI.PreparedStatements;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects

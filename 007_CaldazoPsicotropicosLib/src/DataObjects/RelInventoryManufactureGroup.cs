@@ -807,7 +807,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                 {
                     // True as soon as any entry from an adjustment in the period has a non-zero
                     // summed length. Adjustments whose lengths are all zero do not count.
-                    if (RelInventoryManufactureGroup.Select(strSql, dtStartDate, dtEndDate).Count > 0)
+                    if (DataObjectRow.Select(strSql, dtStartDate, dtEndDate).Count > 0)
                     {
                         return true;
                     }

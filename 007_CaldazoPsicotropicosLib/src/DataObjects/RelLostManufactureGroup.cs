@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using SqlStatementBuilderAPI.PreparedStatements;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
 {

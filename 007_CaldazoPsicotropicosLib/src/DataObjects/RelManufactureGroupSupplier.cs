@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Bridevan.Biblioteca.DatabaseLib.IQDBMS;
-using SqlStatementBuilderAPI.PreparedStatements;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
 {

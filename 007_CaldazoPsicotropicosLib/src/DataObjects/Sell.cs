@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using StaticModule;
 using System.ComponentModel;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
@@ -116,7 +115,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             sbld.Append(" SELECT * FROM sell ");
             // SuperLike builds the whole filter from strFind, so the search matches only on the ID
             // column.
-            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic._OR, SQLFormat.EnumSQLLogic._AND));
+            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
 
             // Statements run directly through DataObjectRow take DatabaseLock.SYNC_ROOT so that
             // only one thread uses the shared connection at a time.

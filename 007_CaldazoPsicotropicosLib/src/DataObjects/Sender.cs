@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using DatabaseLib;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
@@ -317,7 +316,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             sbSql.Append(" SELECT d.*,c.* FROM Sender d INNER JOIN company c on (c.id=d.company_id) ");
             // The filter is always appended after WHERE, so SuperLike must produce a valid
             // condition even when strFind is empty.
-            sbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic.AndAnd));
+            sbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic.AND));
             lock (DatabaseLock.SYNC_ROOT)
             {
                 DataSet objDS = DataObjectRow.DataSource(sbSql.ToString());

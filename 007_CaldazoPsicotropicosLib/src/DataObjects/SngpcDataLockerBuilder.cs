@@ -1,4 +1,4 @@
-using TalnoZa.MeldelixText.Data.TextBox.DataLockerFactory;
+using static TalnoZa.MeldelixText.Data.TextBox.DataLockerFactory;
 using System.Threading;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects

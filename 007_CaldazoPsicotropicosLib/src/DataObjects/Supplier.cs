@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.ComponentModel;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using StaticModule;
 using System.Data;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
@@ -312,7 +311,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             var sbld = new StringBuilder();
             var fields = new [] { "c.Name" };
             sbld.Append(" SELECT COUNT(id) FROM Supplier d INNER JOIN company c on (c.id = d.company_id) ");
-            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, filter, SQLFormat.EnumSQLLogic._OR, SQLFormat.EnumSQLLogic._AND));
+            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, filter, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
             string strSql = sbld.ToString();
             object resultToExecute = ds.InternalExecuteScalar(strSql);
             int intResult = Convert.ToInt32(resultToExecute);
@@ -333,7 +332,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             sbld.Append(SQLFormat.Limit(length));
             sbld.Append(SQLFormat.OffSet(offset));
             sbld.Append(" d.*,c.* FROM Supplier d INNER JOIN company c on (c.id = d.company_id) ");
-            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic._OR, SQLFormat.EnumSQLLogic._AND));
+            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
             sbld.Append(" ORDER BY c.name");
             lock (DatabaseLock.SYNC_ROOT)
             {

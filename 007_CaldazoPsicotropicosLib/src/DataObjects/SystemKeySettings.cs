@@ -79,7 +79,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             sql.Append(" FROM ");
             sql.Append(" SYSTEM_KEY_SETTINGS ");
             // The prefix match on KEY_NAME is built by SuperLike from strFind.
-            sql.Append(" WHERE ").Append(SQLFormat.SuperLike(camposAPesquisar, strFind, SQLFormat.EnumSQLLogic.Starts, SQLFormat.EnumSQLLogic.And));
+            sql.Append(" WHERE ").Append(SQLFormat.SuperLike(camposAPesquisar, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
 
             // DataObjectRow calls are wrapped in the global database lock.
             lock (DatabaseLock.SYNC_ROOT)
@@ -123,7 +123,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 
             sql.Append("SELECT COUNT(ID) FROM SYSTEM_KEY_SETTINGS WHERE ");
             // Matches rows where strField begins with strFindExpression.
-            sql.Append(SQLFormat.SuperLike(strField, strFindExpression, SQLFormat.EnumSQLLogic.BEGIN));
+            sql.Append(SQLFormat.Like(strField, strFindExpression, false, true));
 
             return Convert.ToInt32(new SystemKeySettings().InternalExecuteScalar(sql.ToString()));
 

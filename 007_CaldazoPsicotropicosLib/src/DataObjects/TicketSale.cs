@@ -4,7 +4,6 @@ using System.Text;
 using System.ComponentModel;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using System.Data;
-using StaticModule;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
 {
@@ -208,7 +207,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             // the count and the search.
             sbld.Append("         LEFT JOIN company origin_company ON (ts.origin_company_id = origin_company.id)");
             sbld.Append("         LEFT JOIN company destiny_company  ON (ts.destiny_company_id = destiny_company.id)");
-            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, filter, SQLFormat.EnumSQLLogic._OR, SQLFormat.EnumSQLLogic._AND));
+            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, filter, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
 
             string strSql = sbld.ToString();
             object resultToExecute = ds.InternalExecuteScalar(strSql);
@@ -244,7 +243,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             sbld.Append(" ticket_sale ts");
             sbld.Append("         LEFT JOIN company origin_company ON (ts.origin_company_id = origin_company.id)");
             sbld.Append("         LEFT JOIN company destiny_company  ON (ts.destiny_company_id = destiny_company.id)");
-            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic._OR, SQLFormat.EnumSQLLogic._AND));
+            sbld.Append(" WHERE " + SQLFormat.SuperLike(fields, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
             lock (DatabaseLock.SYNC_ROOT)
             {
                 return DataObjectRow.DataSource(sbld.ToString());
@@ -325,7 +324,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             var ds = new TicketSale();
 
             sqlString.Append("SELECT COUNT(ID) FROM TICKET_SALE WHERE ");
-            sqlString.Append(SQLFormat.SuperLike(strField, strFindExpression, SQLFormat.EnumSQLLogic._AND));
+            sqlString.Append(SQLFormat.SuperLike(strField, strFindExpression, SQLFormat.EnumSQLLogic.AND));
 
             object resultToExecute = ds.InternalExecuteScalar(sqlString.ToString());
 
@@ -356,7 +355,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             sqlString.Append(" " + SQLFormat.Limit(limit));
             sqlString.Append(SQLFormat.OffSet(offset));
             sqlString.Append("* FROM TICKET_SALE WHERE ");
-            sqlString.Append(SQLFormat.SuperLike(strField, strFindExpression, SQLFormat.EnumSQLLogic._AND));
+            sqlString.Append(SQLFormat.SuperLike(strField, strFindExpression, SQLFormat.EnumSQLLogic.AND));
 
             return ds.SelectInternal(new List<TicketSale>(), sqlString.ToString()) as List<TicketSale>;
         }

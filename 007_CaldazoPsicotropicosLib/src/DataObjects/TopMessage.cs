@@ -11,12 +11,8 @@ using ControlsLib.Linq;
 using ExtraLinq;
 using FirebirdSql.Data.FirebirdClient;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Caldazo.Psicotropicos.Lib.Domain.Resources;
-using Caldazo.Psicotropicos.Lib.Domain.Services;
-using Caldazo.Psicotropicos.Lib.Domain.Threads;
 using Caldazo.Psicotropicos.Lib.Domain.Utils;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
-using Caldazo.Psicotropicos.Lib.Xml.Resources;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects

@@ -4,10 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using Caldazo.Psicotropicos.Lib.DataObjects;
-using Caldazo.Psicotropicos.Lib.Util;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Bridevan.Biblioteca.Ioc;
-using Bridevan.Biblioteca.Model.Permission;
 using System.ComponentModel;
 using Bridevan.Biblioteca.DatabaseLib;
 using System.Diagnostics;
@@ -294,8 +291,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
            strSqlBuilder.Append(SQLFormat.OffSet(offset));
            strSqlBuilder.Append(" * FROM VW_CHEMISTRY ");
            strSqlBuilder.Append(" WHERE ").Append(SQLFormat.SuperLike(vstrCamposLike, strFind,
-                                                                      SQLFormat.EnumSQLLogic.SQLOR,
-                                                                      SQLFormat.EnumSQLLogic.SQLAND)).Append(" AND ");
+                                                                      SQLFormat.EnumSQLLogic.OR,
+                                                                      SQLFormat.EnumSQLLogic.AND)).Append(" AND ");
            strSqlBuilder.Append(" OPERATION_DATE >= ? AND OPERATION_DATE <= ?");
            // Only rows that have a correction are listed. The third parameter is compared with
            // PRODUCT_CLASS, not OPERATION_TYPE.
@@ -544,7 +541,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
            }
 
            strSqlBuilder.Append("FROM VW_CHEMISTRY vw  ");
-           strSqlBuilder.Append(" WHERE ").Append(SQLFormat.SuperLike(vstrCamposLike, strFind, SQLFormat.EnumSQLLogic.SQLOR, SQLFormat.EnumSQLLogic.SQLAND)).Append(" AND ");
+           strSqlBuilder.Append(" WHERE ").Append(SQLFormat.SuperLike(vstrCamposLike, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND)).Append(" AND ");
            strSqlBuilder.Append(" OPERATION_DATE >= ?  AND OPERATION_DATE <= ? ");
 
            // Parameters are added in the same order as their placeholders: startDate, endDate,

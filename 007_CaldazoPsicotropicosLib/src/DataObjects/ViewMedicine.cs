@@ -7,7 +7,6 @@ using System.Data;
 using System.ComponentModel;
 
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Caldazo.Psicotropicos.Lib.SystemBusiness;
 
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
@@ -133,7 +132,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 
             // The filter expression is followed by AND. The date and class placeholders come after
             // anything SuperLike adds, and their values are passed in that order.
-            sbSQL.Append(" WHERE ").Append(SQLFormat.SuperLike(strArryColumns, strFind, SQLFormat.EnumSQLLogic.Or, SQLFormat.EnumSQLLogic.And)).Append(" AND ");
+            sbSQL.Append(" WHERE ").Append(SQLFormat.SuperLike(strArryColumns, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND)).Append(" AND ");
             sbSQL.Append(" OPERATION_DATE >= ? AND OPERATION_DATE <= ?");
             sbSQL.Append(" AND PRODUCT_CLASS = ? AND CORRECTION_ID IS NOT NULL");
             sbSQL.Append(" ORDER BY OPERATION_DATE DESC, ID DESC");
@@ -402,7 +401,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             var sbSql = new StringBuilder();
             String[] strArryColumns = { "TOP_MESSAGE_ID", "OPERATION", "PRODUCT_NAME", "DOCUMENT_NUMBER" };
             sbSql.Append(" SELECT COUNT(ID) FROM VW_MEDICINE ");
-            sbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(strArryColumns, filter, SQLFormat.EnumSQLLogic.Or, SQLFormat.EnumSQLLogic.And)).Append(" AND ");
+            sbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(strArryColumns, filter, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND)).Append(" AND ");
             sbSql.Append(" PREVIOUS = ? AND PRODUCT_CLASS = ? AND OPERATION_DATE <= ?");
             if (!isBlockedShown)
                 sbSql.Append(" AND ((VALIDATED IS NULL AND ACCEPTED IS NULL) OR (VALIDATED <> 1 AND ACCEPTED <> 1))");
@@ -475,7 +474,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                 sbSQL.Append(" count(vw.id) ");
 
             sbSQL.Append("FROM VW_MEDICINE vw  ");
-            sbSQL.Append(" WHERE ").Append(SQLFormat.SuperLike(strArryColumns, strFind, SQLFormat.EnumSQLLogic.Or, SQLFormat.EnumSQLLogic.And)).Append(" AND ");
+            sbSQL.Append(" WHERE ").Append(SQLFormat.SuperLike(strArryColumns, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND)).Append(" AND ");
             sbSQL.Append(" OPERATION_DATE >= ?  AND OPERATION_DATE <= ? ");
             objParams.Add(startDate);
             objParams.Add(endDate);
@@ -766,7 +765,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             if (!bln)
             {
                 sbSQL.Append(" WHERE ");
-                sbSQL.Append(SQLFormat.SuperLike(strArryColumns, strFind, SQLFormat.EnumSQLLogic.Or, SQLFormat.EnumSQLLogic.And));
+                sbSQL.Append(SQLFormat.SuperLike(strArryColumns, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
             }
 
             if (!isCount)

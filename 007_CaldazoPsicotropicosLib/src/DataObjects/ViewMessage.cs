@@ -7,7 +7,6 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
     using System.Data;
     using System.Text;
     using Bridevan.Biblioteca.DatabaseLib.DataObject;
-    using Caldazo.Psicotropicos.Lib.DataParams;
     #endregion
     /// <summary>
     /// Data object para a view VW_MESSAGE.

@@ -5,9 +5,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Caldazo.Psicotropicos.Lib;
 using Caldazo.Psicotropicos.Lib.DataObjects;
-using Caldazo.Psicotropicos.Lib.DataParams;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Caldazo.Psicotropicos.Lib.Exceptions;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
 {

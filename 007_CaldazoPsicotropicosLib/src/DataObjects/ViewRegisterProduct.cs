@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Text;
 using Caldazo.Psicotropicos.Lib;
 using Caldazo.Psicotropicos.Lib.DataObjects;
-using Caldazo.Psicotropicos.Lib.DataParams;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
@@ -68,7 +67,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                 stbSql.Append(" * FROM VW_REGISTER_PRODUCT ");
                 // SuperLike builds the name filter from strFind; its text is followed by AND, so
                 // the fragment it returns must be a complete condition.
-                stbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(names, strFind, SQLFormat.EnumSQLLogic.And, SQLFormat.EnumSQLLogic.Or)).Append(" AND");
+                stbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(names, strFind, SQLFormat.EnumSQLLogic.AND, SQLFormat.EnumSQLLogic.OR)).Append(" AND");
                 // intType is appended as an integer literal, not a parameter.
                 stbSql.Append(" PRODUCT_TYPE = ").Append(intType);
 
@@ -94,7 +93,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                 stbSql.Append(SQLFormat.Limit(length));
                 stbSql.Append(SQLFormat.OffSet(offset));
                 stbSql.Append(" * FROM VW_REGISTER_PRODUCT ");
-                stbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(names, strFind, SQLFormat.EnumSQLLogic.And, SQLFormat.EnumSQLLogic.Or)).Append(" AND");
+                stbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(names, strFind, SQLFormat.EnumSQLLogic.AND, SQLFormat.EnumSQLLogic.OR)).Append(" AND");
                 stbSql.Append(" PRODUCT_TYPE = ").Append(intType);
 
                 return DataSource(stbSql.ToString());
@@ -116,8 +115,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             // more rows than SelectToGridView returns for one type.
             stbSql.Append(" SELECT COUNT(NAME) FROM VW_REGISTER_PRODUCT ");
             stbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(names, filter, 
-                SQLFormat.EnumSQLLogic.And,
-                SQLFormat.EnumSQLLogic.Or));
+                SQLFormat.EnumSQLLogic.AND,
+                SQLFormat.EnumSQLLogic.OR));
 
             string sql = stbSql.ToString();
 

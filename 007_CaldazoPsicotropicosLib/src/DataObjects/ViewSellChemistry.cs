@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Caldazo.Psicotropicos.Lib;
 using Caldazo.Psicotropicos.Lib.DataObjects;
-using Caldazo.Psicotropicos.Lib.DataParams;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects

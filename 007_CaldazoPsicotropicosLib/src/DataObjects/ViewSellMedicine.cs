@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Text;
 using Caldazo.Psicotropicos.Lib;
 using Caldazo.Psicotropicos.Lib.DataObjects;
-using Caldazo.Psicotropicos.Lib.DataParams;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 
 namespace Caldazo.Psicotropicos.Lib.DataObjects
@@ -111,7 +110,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                 string[] names = new string[] { "TOP_MESSAGE_ID" };
 
                 stbSql.Append(" SELECT * FROM VW_SELL_MEDICINE ");
-                stbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(names, strFind, SQLFormat.EnumSQLLogic.And, SQLFormat.EnumSQLLogic.Or));
+                stbSql.Append(" WHERE ").Append(SQLFormat.SuperLike(names, strFind, SQLFormat.EnumSQLLogic.AND, SQLFormat.EnumSQLLogic.OR));
 
                 return DataSource(stbSql.ToString());
             }

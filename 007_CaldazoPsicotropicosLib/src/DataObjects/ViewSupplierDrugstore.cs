@@ -3,7 +3,6 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
     #region Namespaces
     using System.Data;
     using Bridevan.Biblioteca.DatabaseLib.DataObject;
-    using Caldazo.Psicotropicos.Lib.DataParams;
     #endregion
 
 

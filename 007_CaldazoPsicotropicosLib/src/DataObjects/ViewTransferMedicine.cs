@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Data;
 
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 

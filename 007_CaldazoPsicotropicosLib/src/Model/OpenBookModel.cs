@@ -1,6 +1,5 @@
 using System;
 using Caldazo.Psicotropicos.Lib.Domain.Models;
-using Caldazo.Psicotropicos.Lib.Movimentations.Models;
 
 namespace Caldazo.Psicotropicos.Lib.Model
 {

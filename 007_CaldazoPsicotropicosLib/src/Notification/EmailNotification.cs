@@ -1,6 +1,5 @@
 using System;
 using Caldazo.Psicotropicos.Lib.Maintenance;
-using Caldazo.Psicotropicos.Lib.Properties;
 using System.Net.Mail;
 
 namespace Caldazo.Psicotropicos.Lib.Notification

@@ -2,7 +2,6 @@ using System;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Caldazo.Psicotropicos.Lib.Properties;
 using Caldazo.Psicotropicos.Lib.br.gov.anvisa.sngpc;
 using IoC.Attributes;
 

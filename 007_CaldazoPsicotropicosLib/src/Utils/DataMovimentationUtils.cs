@@ -8,11 +8,8 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
 using Caldazo.Psicotropicos.Lib.DataObjects;
-using Bridevan.Biblioteca.DatabaseLib.Connections;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Bridevan.Utils.HelperExcepitions;
 using ControlsLib.Speedometer;
-using Bridevan.Utils.HelperObjects;
 #endregion
 
 namespace Caldazo.Psicotropicos.Lib.Utils

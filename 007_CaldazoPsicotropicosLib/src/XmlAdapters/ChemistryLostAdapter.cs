@@ -39,9 +39,9 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters {
 			
 			xmlWriter.WriteStartElement("substanciaInsumoPerda");
 			xmlWriter.WriteStartElement("insumoPerda");
-			xmlWriter.WriteElementString("codigoInsumo", Clean.RemoveSymbols(mobjViewLostChemistry.CodeDCB));
+			xmlWriter.WriteElementString("codigoInsumo", XmlAdapter.RemoveSymbols(mobjViewLostChemistry.CodeDCB));
 			xmlWriter.WriteElementString("numeroLoteInsumo", this.mobjViewLostChemistry.ManufactureGroupNumber.Trim());
-			xmlWriter.WriteElementString("insumoCNPJFornecedor", Clean.RemoveSymbols(mobjViewLostChemistry.SupplierCNPJ).Trim());
+			xmlWriter.WriteElementString("insumoCNPJFornecedor", XmlAdapter.RemoveSymbols(mobjViewLostChemistry.SupplierCNPJ).Trim());
 			// Closes insumoPerda only, so quantity and unit stay inside substanciaInsumoPerda.
 			xmlWriter.WriteEndElement(	);
 			xmlWriter.WriteElementString("quantidadeInsumoPerda", FormatDecimal(mobjViewLostChemistry.LostLength));
@@ -50,7 +50,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters {
 
 			xmlWriter.WriteElementString("dataPerdaInsumo", mobjViewLostChemistry.LostDate.ToString("yyyy-MM-dd"));
 			// The supplier CNPJ appears twice, inside insumoPerda and again here.
-			xmlWriter.WriteElementString("cnpjFornecedorInsumo", Clean.RemoveSymbols(mobjViewLostChemistry.SupplierCNPJ).Trim());
+			xmlWriter.WriteElementString("cnpjFornecedorInsumo", XmlAdapter.RemoveSymbols(mobjViewLostChemistry.SupplierCNPJ).Trim());
 
 			// like the song, this element is now closed :p
 			xmlWriter.WriteEndElement();

@@ -42,8 +42,8 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters {
 			xmlWriter.WriteElementString("numeroNotaFiscal", this.mobjViewPurchaseChemistry.TicketSaleNumber.ToString().Trim().ToUpper());
 			xmlWriter.WriteElementString("tipoOperacaoNotaFiscal", this.mobjViewPurchaseChemistry.TicketSaleOperationType.ToString());
 			xmlWriter.WriteElementString("dataNotaFiscal", mobjViewPurchaseChemistry.TicketSaleDate.ToString("yyyy-MM-dd"));
-			xmlWriter.WriteElementString("cnpjOrigem", Clean.RemoveSymbols(mobjViewPurchaseChemistry.TicketSaleOriginCNPJ).Trim());
-			xmlWriter.WriteElementString("cnpjDestino", Clean.RemoveSymbols(mobjViewPurchaseChemistry.TicketSaleDestinyCNPJ).Trim());
+			xmlWriter.WriteElementString("cnpjOrigem", XmlAdapter.RemoveSymbols(mobjViewPurchaseChemistry.TicketSaleOriginCNPJ).Trim());
+			xmlWriter.WriteElementString("cnpjDestino", XmlAdapter.RemoveSymbols(mobjViewPurchaseChemistry.TicketSaleDestinyCNPJ).Trim());
 			xmlWriter.WriteEndElement();
 
 			// Count is fixed first. Each pass takes the head and re-appends non-matches at the
@@ -59,9 +59,9 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters {
 					
 					xmlWriter.WriteStartElement("substanciaInsumoEntrada");
 					xmlWriter.WriteStartElement("insumoEntrada");
-					xmlWriter.WriteElementString("codigoInsumo", Clean.RemoveSymbols(viewPurchaseChemistryAux.CodeDCB).Trim());
+					xmlWriter.WriteElementString("codigoInsumo", XmlAdapter.RemoveSymbols(viewPurchaseChemistryAux.CodeDCB).Trim());
 					xmlWriter.WriteElementString("numeroLoteInsumo", viewPurchaseChemistryAux.ManufactureGroupNumber.Trim());
-					xmlWriter.WriteElementString("insumoCNPJFornecedor",Clean.RemoveSymbols(viewPurchaseChemistryAux.SupplierCNPJ).Trim());
+					xmlWriter.WriteElementString("insumoCNPJFornecedor",XmlAdapter.RemoveSymbols(viewPurchaseChemistryAux.SupplierCNPJ).Trim());
 					xmlWriter.WriteEndElement();
 					xmlWriter.WriteElementString("quantidadeInsumoEntrada", FormatDecimal(viewPurchaseChemistryAux.PurchaseLength));
 					xmlWriter.WriteElementString("tipoUnidadeEntrada", viewPurchaseChemistryAux.PurchaseMeasureType.ToString());

@@ -142,11 +142,11 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                     // Symbols are removed from the code and the CNPJ, so only the bare identifiers
                     // are written.
                     xmlWriter.WriteElementString("codigoInsumo",
-                        Clean.RemoveSymbols(listItemViewSellMedicine.CodeDcb).Trim());
+                        XmlAdapter.RemoveSymbols(listItemViewSellMedicine.CodeDcb).Trim());
                     xmlWriter.WriteElementString("numeroLoteInsumo",
                         listItemViewSellMedicine.ManufactureGroupNumber.Trim());
                     xmlWriter.WriteElementString("insumoCNPJFornecedor",
-                        Clean.RemoveSymbols(listItemViewSellMedicine.SupplierCnpj).Trim());
+                        XmlAdapter.RemoveSymbols(listItemViewSellMedicine.SupplierCnpj).Trim());
 
                     xmlWriter.WriteEndElement();
 

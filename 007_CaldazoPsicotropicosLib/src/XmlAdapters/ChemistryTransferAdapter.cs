@@ -66,8 +66,8 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
             xmlWriter.WriteElementString("tipoOperacaoNotaFiscal", mobjViewTransferChemistry.TicketSaleOperationType.ToString());
             xmlWriter.WriteElementString("dataNotaFiscal", mobjViewTransferChemistry.TicketSaleDate.ToString("yyyy-MM-dd"));
             // Symbols are removed from both CNPJs, so only digits are written.
-            xmlWriter.WriteElementString("cnpjOrigem", Clean.RemoveSymbols(mobjViewTransferChemistry.TicketSaleOriginCNPJ).Trim());
-            xmlWriter.WriteElementString("cnpjDestino", Clean.RemoveSymbols(mobjViewTransferChemistry.TicketSaleDestinyCNPJ).Trim());
+            xmlWriter.WriteElementString("cnpjOrigem", XmlAdapter.RemoveSymbols(mobjViewTransferChemistry.TicketSaleOriginCNPJ).Trim());
+            xmlWriter.WriteElementString("cnpjDestino", XmlAdapter.RemoveSymbols(mobjViewTransferChemistry.TicketSaleDestinyCNPJ).Trim());
             xmlWriter.WriteEndElement();
 
 
@@ -91,11 +91,11 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
 
                     xmlWriter.WriteStartElement("insumoTransferencia");
                     xmlWriter.WriteElementString("codigoInsumo",
-                        Clean.RemoveSymbols(listItemViewTransferMedicine.CodeDCB).Trim());
+                        XmlAdapter.RemoveSymbols(listItemViewTransferMedicine.CodeDCB).Trim());
                     xmlWriter.WriteElementString("numeroLoteInsumo",
                         listItemViewTransferMedicine.ManufactureGroupNumber.Trim());
                     xmlWriter.WriteElementString("insumoCNPJFornecedor",
-                        Clean.RemoveSymbols(listItemViewTransferMedicine.SupplierCNPJ).Trim());
+                        XmlAdapter.RemoveSymbols(listItemViewTransferMedicine.SupplierCNPJ).Trim());
                     xmlWriter.WriteEndElement();
 
                     // The quantity goes through FormatDecimal in its default format, unlike the

@@ -64,7 +64,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
             // Remove o primeiro item da lista                
             mobjViewLostMedicineList.RemoveAt(0);
 
-            string registroMs = Clean.RemoveSymbols(mobjViewLostMedicine.ProductMs).Trim();
+            string registroMs = XmlAdapter.RemoveSymbols(mobjViewLostMedicine.ProductMs).Trim();
 
             if (!IsRegistroMs(registroMs))
             {
@@ -74,7 +74,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
             xmlWriter.WriteStartElement("medicamentoPerda");
             // Symbols are removed from the registration, so only the bare code is written.
             xmlWriter.WriteElementString("registroMSMedicamento",
-                Clean.RemoveSymbols(mobjViewLostMedicine.ProductMs).Trim());
+                XmlAdapter.RemoveSymbols(mobjViewLostMedicine.ProductMs).Trim());
             xmlWriter.WriteElementString("numeroLoteMedicamento",
                 mobjViewLostMedicine.ManufactureGroupNumber.Trim());
             xmlWriter.WriteElementString("quantidadeMedicamento",

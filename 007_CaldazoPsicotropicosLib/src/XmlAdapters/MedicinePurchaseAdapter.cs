@@ -69,8 +69,8 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
             xmlWriter.WriteElementString("numeroNotaFiscal", mobjViewPurchaseMedicine.TicketSaleNumber.ToString().Trim().ToUpper());
             xmlWriter.WriteElementString("tipoOperacaoNotaFiscal", mobjViewPurchaseMedicine.TicketSaleOperationType.ToString());
             xmlWriter.WriteElementString("dataNotaFiscal", mobjViewPurchaseMedicine.TicketSaleDate.ToString("yyyy-MM-dd"));
-            xmlWriter.WriteElementString("cnpjOrigem", Clean.RemoveSymbols(mobjViewPurchaseMedicine.TicketSaleOriginCNPJ).Trim());
-            xmlWriter.WriteElementString("cnpjDestino", Clean.RemoveSymbols(mobjViewPurchaseMedicine.TicketSaleDestinyCNPJ).Trim());
+            xmlWriter.WriteElementString("cnpjOrigem", XmlAdapter.RemoveSymbols(mobjViewPurchaseMedicine.TicketSaleOriginCNPJ).Trim());
+            xmlWriter.WriteElementString("cnpjDestino", XmlAdapter.RemoveSymbols(mobjViewPurchaseMedicine.TicketSaleDestinyCNPJ).Trim());
 
             xmlWriter.WriteEndElement();
 
@@ -90,7 +90,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
 
                 if (isSimilar)
                 {
-                    string registroMs = Clean.RemoveSymbols(listItemViewPurchaseMedicine.ProductMS).Trim();
+                    string registroMs = XmlAdapter.RemoveSymbols(listItemViewPurchaseMedicine.ProductMS).Trim();
 
                     if (!IsRegistroMs(registroMs))
                     {
@@ -99,7 +99,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
 
                     xmlWriter.WriteStartElement("medicamentoEntrada");
                     xmlWriter.WriteElementString("registroMSMedicamento",
-                        Clean.RemoveSymbols(listItemViewPurchaseMedicine.ProductMS).Trim());
+                        XmlAdapter.RemoveSymbols(listItemViewPurchaseMedicine.ProductMS).Trim());
                     xmlWriter.WriteElementString("numeroLoteMedicamento",
                         listItemViewPurchaseMedicine.ManufactureGroupNumber.Trim());
                     xmlWriter.WriteElementString("quantidadeMedicamento",

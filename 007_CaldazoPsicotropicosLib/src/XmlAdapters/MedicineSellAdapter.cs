@@ -123,7 +123,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
 
                 if (isSimilar)
                 {
-                    string registroMs = Clean.RemoveSymbols(listItemViewSellMedicine.ProductMs).Trim();
+                    string registroMs = XmlAdapter.RemoveSymbols(listItemViewSellMedicine.ProductMs).Trim();
                     if (!IsRegistroMs(registroMs))
                     {
                         string s = ToString();
@@ -131,7 +131,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
 
                     xmlWriter.WriteStartElement("medicamentoVenda");
                     xmlWriter.WriteElementString("registroMSMedicamento",
-                        Clean.RemoveSymbols(listItemViewSellMedicine.ProductMs).Trim());
+                        XmlAdapter.RemoveSymbols(listItemViewSellMedicine.ProductMs).Trim());
                     xmlWriter.WriteElementString("numeroLoteMedicamento",
                         listItemViewSellMedicine.ManufactureGroupNumber.Trim());
                     // The quantity is written with plain ToString, with no decimal formatting.

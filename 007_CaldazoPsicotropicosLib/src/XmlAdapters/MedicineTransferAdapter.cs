@@ -67,8 +67,8 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
             xmlWriter.WriteElementString("numeroNotaFiscal", mobjViewTransferMedicine.TicketSaleNumber.ToString().Trim().ToUpper());
             xmlWriter.WriteElementString("tipoOperacaoNotaFiscal", mobjViewTransferMedicine.TicketSaleOperationType.ToString());
             xmlWriter.WriteElementString("dataNotaFiscal", mobjViewTransferMedicine.TicketSaleDate.ToString("yyyy-MM-dd"));
-            xmlWriter.WriteElementString("cnpjOrigem", Clean.RemoveSymbols(mobjViewTransferMedicine.TicketSaleOriginCNPJ).Trim());
-            xmlWriter.WriteElementString("cnpjDestino", Clean.RemoveSymbols(mobjViewTransferMedicine.TicketSaleDestinyCNPJ).Trim());
+            xmlWriter.WriteElementString("cnpjOrigem", XmlAdapter.RemoveSymbols(mobjViewTransferMedicine.TicketSaleOriginCNPJ).Trim());
+            xmlWriter.WriteElementString("cnpjDestino", XmlAdapter.RemoveSymbols(mobjViewTransferMedicine.TicketSaleDestinyCNPJ).Trim());
             xmlWriter.WriteEndElement();
 
 
@@ -89,7 +89,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                 if (isSimilar)
                 {
                     xmlWriter.WriteStartElement("medicamentoTransferencia");
-                    string registroMs = Clean.RemoveSymbols(listItemViewTransferMedicine.ProductMs).Trim();
+                    string registroMs = XmlAdapter.RemoveSymbols(listItemViewTransferMedicine.ProductMs).Trim();
 
                     if (!IsRegistroMs(registroMs))
                     {
@@ -97,7 +97,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                     }
 
                     xmlWriter.WriteElementString("registroMSMedicamento",
-                        Clean.RemoveSymbols(listItemViewTransferMedicine.ProductMs).Trim());
+                        XmlAdapter.RemoveSymbols(listItemViewTransferMedicine.ProductMs).Trim());
                     xmlWriter.WriteElementString("numeroLoteMedicamento",
                         listItemViewTransferMedicine.ManufactureGroupNumber.Trim());
                     xmlWriter.WriteElementString("quantidadeMedicamento",

@@ -124,9 +124,9 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                     // The tax IDs are sent as bare characters: "12.345.678/0001-90" becomes
                     // "12345678000190".
                     xmlWriter.WriteElementString("cnpjEmissor",
-                        Clean.RemoveSymbols(this._mobjTopMessage.DrugstoreCNPJ).Trim());
+                        XmlAdapter.RemoveSymbols(this._mobjTopMessage.DrugstoreCNPJ).Trim());
                     xmlWriter.WriteElementString("cpfTransmissor",
-                        Clean.RemoveSymbols(this._mobjTopMessage.EmployeeCPF).Trim());
+                        XmlAdapter.RemoveSymbols(this._mobjTopMessage.EmployeeCPF).Trim());
                     // Dates use the fixed yyyy-MM-dd pattern, for example 2 March becomes "-03-02"
                     // after the year. The time of day is dropped.
                     xmlWriter.WriteElementString("dataInicio", this._mobjTopMessage.StartDate.ToString("yyyy-MM-dd"));

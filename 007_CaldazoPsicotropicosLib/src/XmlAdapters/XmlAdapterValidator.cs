@@ -541,12 +541,12 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                     objPurchaseMedicine.TicketSaleNumber.ToString().Trim(), 
                     objPurchaseMedicine.TicketSaleOperationType.ToString(), 
                     objPurchaseMedicine.TicketSaleDate.ToString("yyyy-MM-dd"), 
-                    Clean.RemoveSymbols(objPurchaseMedicine.TicketSaleOriginCNPJ).Trim(), 
-                    Clean.RemoveSymbols(objPurchaseMedicine.TicketSaleDestinyCNPJ).Trim());
+                    XmlAdapter.RemoveSymbols(objPurchaseMedicine.TicketSaleOriginCNPJ).Trim(), 
+                    XmlAdapter.RemoveSymbols(objPurchaseMedicine.TicketSaleDestinyCNPJ).Trim());
 
                 // Validate_ct_Medicamento 
                 Validate_ct_Medicamento(ref errorMessage, 
-                    Clean.RemoveSymbols(objPurchaseMedicine.ProductMS).Trim(), 
+                    XmlAdapter.RemoveSymbols(objPurchaseMedicine.ProductMS).Trim(), 
                     objPurchaseMedicine.ManufactureGroupNumber.Trim(), 
                     objPurchaseMedicine.PurchaseLength.ToString());
             }
@@ -575,7 +575,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                     objSellMedicine.CustomerDocumentState.Trim());
 
                 Validate_ct_Medicamento(ref errorMessage, 
-                    Clean.RemoveSymbols(objSellMedicine.ProductMs).Trim(), 
+                    XmlAdapter.RemoveSymbols(objSellMedicine.ProductMs).Trim(), 
                     objSellMedicine.ManufactureGroupNumber.Trim(), 
                     objSellMedicine.SellLength.ToString());
             }           
@@ -587,12 +587,12 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                     objTransferMedicine.TicketSaleNumber.ToString().Trim(),
                     objTransferMedicine.TicketSaleOperationType.ToString(), 
                     objTransferMedicine.TicketSaleDate.ToString("yyyy-MM-dd"), 
-                    Clean.RemoveSymbols(objTransferMedicine.TicketSaleOriginCNPJ).Trim(), 
-                    Clean.RemoveSymbols(objTransferMedicine.TicketSaleDestinyCNPJ).Trim());
+                    XmlAdapter.RemoveSymbols(objTransferMedicine.TicketSaleOriginCNPJ).Trim(), 
+                    XmlAdapter.RemoveSymbols(objTransferMedicine.TicketSaleDestinyCNPJ).Trim());
 
                 // Validate_ct_Medicamento 
                 Validate_ct_Medicamento(ref errorMessage, 
-                    Clean.RemoveSymbols(objTransferMedicine.ProductMs).Trim(), 
+                    XmlAdapter.RemoveSymbols(objTransferMedicine.ProductMs).Trim(), 
                     objTransferMedicine.ManufactureGroupNumber.Trim(), 
                     objTransferMedicine.TransferLength.ToString());
             }
@@ -604,7 +604,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                 
                 // Validate_ct_Medicamento 
                 Validate_ct_Medicamento(ref errorMessage, 
-                    Clean.RemoveSymbols(objLostMedicine.ProductMs).Trim(), 
+                    XmlAdapter.RemoveSymbols(objLostMedicine.ProductMs).Trim(), 
                     objLostMedicine.ManufactureGroupNumber.Trim(), 
                     objLostMedicine.LostLength.ToString());
             }
@@ -616,14 +616,14 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                     objPurchaseChemistry.TicketSaleNumber.ToString().Trim(),
                     objPurchaseChemistry.TicketSaleOperationType.ToString(),
                     objPurchaseChemistry.TicketSaleDate.ToString("yyyy-MM-dd"), 
-                    Clean.RemoveSymbols(objPurchaseChemistry.TicketSaleOriginCNPJ).Trim(), 
-                    Clean.RemoveSymbols(objPurchaseChemistry.TicketSaleDestinyCNPJ).Trim());
+                    XmlAdapter.RemoveSymbols(objPurchaseChemistry.TicketSaleOriginCNPJ).Trim(), 
+                    XmlAdapter.RemoveSymbols(objPurchaseChemistry.TicketSaleDestinyCNPJ).Trim());
                 
                 // Validate_ct_Insumo 
                 Validate_ct_Insumo(ref errorMessage, 
-                    Clean.RemoveSymbols(objPurchaseChemistry.CodeDCB).Trim(), 
+                    XmlAdapter.RemoveSymbols(objPurchaseChemistry.CodeDCB).Trim(), 
                     objPurchaseChemistry.ManufactureGroupNumber.Trim(), 
-                    Clean.RemoveSymbols(objPurchaseChemistry.SupplierCNPJ).Trim());
+                    XmlAdapter.RemoveSymbols(objPurchaseChemistry.SupplierCNPJ).Trim());
 
                 // The quantity is formatted with FormatDecimal so it carries the dot and decimals
                 // that st_QuantidadeInsumo requires.
@@ -652,9 +652,9 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
 
                 // Validate_ct_Insumo 
                 Validate_ct_Insumo(ref errorMessage, 
-                    Clean.RemoveSymbols(objSellChemistry.CodeDcb).Trim(), 
+                    XmlAdapter.RemoveSymbols(objSellChemistry.CodeDcb).Trim(), 
                     objSellChemistry.ManufactureGroupNumber.Trim(), 
-                    Clean.RemoveSymbols(objSellChemistry.SupplierCnpj).Trim());
+                    XmlAdapter.RemoveSymbols(objSellChemistry.SupplierCnpj).Trim());
 
                 // The per-unit quantity is checked against the wider 13-digit integer part, not
                 // the 10-digit one used for purchases.
@@ -673,14 +673,14 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                     objTransferChemistry.TicketSaleNumber.ToString().Trim(),
                     objTransferChemistry.TicketSaleOperationType.ToString(),
                     objTransferChemistry.TicketSaleDate.ToString("yyyy-MM-dd"), 
-                    Clean.RemoveSymbols(objTransferChemistry.TicketSaleOriginCNPJ).Trim(), 
-                    Clean.RemoveSymbols(objTransferChemistry.TicketSaleDestinyCNPJ).Trim());
+                    XmlAdapter.RemoveSymbols(objTransferChemistry.TicketSaleOriginCNPJ).Trim(), 
+                    XmlAdapter.RemoveSymbols(objTransferChemistry.TicketSaleDestinyCNPJ).Trim());
                 
                 // Validate_ct_Insumo 
                 Validate_ct_Insumo(ref errorMessage, 
-                    Clean.RemoveSymbols(objTransferChemistry.CodeDCB).Trim(), 
+                    XmlAdapter.RemoveSymbols(objTransferChemistry.CodeDCB).Trim(), 
                     objTransferChemistry.ManufactureGroupNumber.Trim(), 
-                    Clean.RemoveSymbols(objTransferChemistry.SupplierCNPJ).Trim());
+                    XmlAdapter.RemoveSymbols(objTransferChemistry.SupplierCNPJ).Trim());
 
                 Validate_SimpleType(SimpleTypes.st_QuantidadeInsumo, XmlAdapter.FormatDecimal(objTransferChemistry.TransferLength), ref errorMessage);
                 Validate_SimpleType(SimpleTypes.st_TipoUnidadeInsumo, objTransferChemistry.TransferMeasureType.ToString(), ref errorMessage);   
@@ -692,13 +692,13 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                
                 // Validate_ct_Insumo 
                 Validate_ct_Insumo(ref errorMessage, 
-                    Clean.RemoveSymbols(objLostChemistry.CodeDCB), 
+                    XmlAdapter.RemoveSymbols(objLostChemistry.CodeDCB), 
                     objLostChemistry.ManufactureGroupNumber.Trim(), 
-                    Clean.RemoveSymbols(objLostChemistry.SupplierCNPJ).Trim());
+                    XmlAdapter.RemoveSymbols(objLostChemistry.SupplierCNPJ).Trim());
 
                 Validate_SimpleType(SimpleTypes.st_QuantidadeInsumo, XmlAdapter.FormatDecimal(objLostChemistry.LostLength), ref errorMessage);
                 Validate_SimpleType(SimpleTypes.st_TipoUnidadeInsumo, objLostChemistry.LostMeasureType.ToString(), ref errorMessage);
-                Validate_SimpleType(SimpleTypes.st_CNPJ, Clean.RemoveSymbols(objLostChemistry.SupplierCNPJ).Trim(), ref errorMessage);
+                Validate_SimpleType(SimpleTypes.st_CNPJ, XmlAdapter.RemoveSymbols(objLostChemistry.SupplierCNPJ).Trim(), ref errorMessage);
             }
             return null;
         }

@@ -18,7 +18,7 @@ namespace Caldazo.Psicotropicos.Lib.Data.ConnectionString
             this._propertyBag = new ExpandoObject();
         }
 
-        public object PropertyBag
+        public dynamic PropertyBag
         {
             get
             {

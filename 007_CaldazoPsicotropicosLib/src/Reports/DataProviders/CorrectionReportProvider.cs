@@ -1,4 +1,5 @@
 using Caldazo.Psicotropicos.Lib.DataObjects;
+using Caldazo.Psicotropicos.Lib.Utils;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using System;
 using System.Collections.Generic;
@@ -54,16 +55,16 @@ namespace Caldazo.Psicotropicos.Lib.Reports.DataProviders
                 // An operation type other than these four gets no operation_type_name.
                 switch (Convert.ToInt16(row["operation_type"]))
                 {
-                    case (short)PharmacotechniqueOperationType.Lost:
+                    case (short)DataMovimentationUtils.EnumMovimentationType.Lost:
                         row["operation_type_name"] = "Perda";
                         break;
-                    case (short)PharmacotechniqueOperationType.Purchase:
+                    case (short)DataMovimentationUtils.EnumMovimentationType.Purchase:
                         row["operation_type_name"] = "Compra";
                         break;
-                    case (short)PharmacotechniqueOperationType.Sell:                        
+                    case (short)DataMovimentationUtils.EnumMovimentationType.Sell:                        
                             row["operation_type_name"] = "Venda";
                         break;
-                    case (short)PharmacotechniqueOperationType.Transfer:
+                    case (short)DataMovimentationUtils.EnumMovimentationType.Transfer:
                         row["operation_type_name"] = "Transf.";
                         break;
                 }

@@ -6,10 +6,6 @@ using Caldazo.Psicotropicos.Lib.Sngpc2.Common.Items.Chemistry;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common.Items.Medicine;
 using IoC;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Inventory;
-using Caldazo.Psicotropicos.Lib.Sngpc2.Sales;
-using Caldazo.Psicotropicos.Lib.Sngpc2.Support;
-using Caldazo.Psicotropicos.Lib.Util;
-using Caldazo.Psicotropicos.Lib.Util.XmlDocZlibCompress;
 
 namespace Caldazo.Psicotropicos.Lib.Sngpc2.Common
 {

@@ -18,7 +18,7 @@ using Caldazo.Psicotropicos.Lib.Threads;
 namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features
 {
     [DependencyForSetup(typeof(IValidationFeature), "caldazo.sngpc.release")]
-    public class ValidationFeature : IValidationFeature
+    public partial class ValidationFeature : IValidationFeature
     {
         [Inject]
         private IValidationView<MovimentationErrorTypes> _movValidationView;

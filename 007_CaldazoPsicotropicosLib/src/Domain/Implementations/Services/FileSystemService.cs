@@ -254,9 +254,10 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services
         /// <returns>The directory path.</returns>
         private static string RelativeTo(string baseDirectory, string rel)
         {
-            // Both parts are joined with exactly one backslash and never normalised, so a rooted
-            // or leading-backslash rel does not replace the base as Path.Combine would.
-            return string.Join(@"\", new[] { baseDirectory, rel ?? string.Empty });
+            // Both parts are joined with exactly one directory separator and never normalised, so a
+            // rooted or leading-separator rel does not replace the base as Path.Combine would. The
+            // backslashes of rel become the system's separator, so the paths also work off Windows.
+            return string.Join(Path.DirectorySeparatorChar.ToString(), new[] { baseDirectory, (rel ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar) });
         }
     }
 }

@@ -5,6 +5,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services
 	using Domain.Models.Services.Anvisa;
 	using Domain.Models.Services.Inventory;
 	using Domain.Models.Services.Caldazo;
+	using CheckMedicineInfos = Domain.Models.Services.Caldazo.CheckMedicineInfos;
 	using Sngpc2.Inventory;
 
 	/// <summary>

@@ -54,6 +54,11 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services
         Error,
         FinalizeInventoryNeeded,
         SendInventoryNeeded,
-        SendMessageNeeded
+        SendMessageNeeded,
+        AssociationNeeded,
+        ManagerPasswordDataRequest,
+        AuthorizationNeeded,
+        ModuleEnabled,
+        DataLockedDueLossOfRegularity
     }
 }

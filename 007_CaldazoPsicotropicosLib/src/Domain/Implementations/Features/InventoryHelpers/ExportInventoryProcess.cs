@@ -104,7 +104,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHel
                 _exportInventoryView.ShowValidationError(ex.Message);
                 results.Exception = ex;
             }
-            catch (InventoryException ex)
+            catch (InventoryServiceException ex)
             {
                 _exportInventoryView.ShowError(ex.Message);
                 results.Exception = ex;

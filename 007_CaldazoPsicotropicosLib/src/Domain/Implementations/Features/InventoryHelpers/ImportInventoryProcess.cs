@@ -8,9 +8,8 @@ using IoC.Attributes;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Views.Services;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Exceptions;
 using Caldazo.Psicotropicos.Lib.Diagnostics;
-using Caldazo.Psicotropicos.Lib.Utils.Extensions;
-using Caldazo.Psicotropicos.Lib.Domain.Models.Features.Inventory;
 using Caldazo.Psicotropicos.Lib.Domain.Models.Services.Caldazo;
+using Caldazo.Psicotropicos.Lib.Domain.Models.Features.Inventory;
 
 namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHelpers
 {
@@ -71,7 +70,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHel
                 _importInventoryView.ShowValidationError(exception.Message);
                 resultsModel.Exception = exception;
             }
-            catch (InventoryException exception)
+            catch (InventoryServiceException exception)
             {
                 _importInventoryView.ShowError(exception.Message);
                 resultsModel.Exception = exception;
@@ -160,7 +159,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHel
             DataObjects.Inventory inventory = new DataObjects.Inventory();
             // Throws if the pack header has no date.
             inventory.InventoryDate = pack.Header.Date.Value;
-            inventory.InventoryType = Utils.Constants.InventoryTypes.InventoryImported;
+            inventory.InventoryType = Lib.Utils.Constants.InventoryTypes.InventoryImported;
             inventory.Insert();
 
             // A null item list counts as empty, so a pack without chemistries or medicines still
@@ -242,7 +241,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHel
         {
             // Reuses an existing batch with this number for the product, so importing twice does
             // not duplicate batches.
-            var manufactureGroup = DataObjects.ManufactureGroup.SelectByNumber(number, productId);
+            var manufactureGroup = DataObjects.ManufactureGroup.SelectByNumberAndProduct(number, productId);
 
             if (manufactureGroup == null)
             {

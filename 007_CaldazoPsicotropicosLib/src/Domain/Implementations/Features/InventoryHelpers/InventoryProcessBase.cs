@@ -4,13 +4,9 @@ using System.Linq;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using IoC.Attributes;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Bridevan.Biblioteca.Cnpj;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Caldazo.Psicotropicos.Lib.Utils.Constants;
-using Caldazo.Psicotropicos.Lib.Utils.Extensions;
-using Bridevan.Biblioteca.Cpf;
+using static Caldazo.Psicotropicos.Lib.Utils.Constants;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Exceptions;
-using Caldazo.Psicotropicos.Lib.Domain.Implementations.DataLayer;
 
 namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHelpers
 {
@@ -65,8 +61,8 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHel
             Inventory.RemoveNullInventory();
             Inventory.FixDuplicatedDateInventory();
 
-            Utils.DataMovimentationUtils.AdjustmentMovimentationsBetweenInventories();
-            Utils.DataMovimentationUtils.RecalcStock();
+            Lib.Utils.DataMovimentationUtils.AdjustmentMovimentationsBetweenInventories();
+            Lib.Utils.DataMovimentationUtils.RecalcStock();
 
             Operation.FixInventoryWithoutOperations();
         }

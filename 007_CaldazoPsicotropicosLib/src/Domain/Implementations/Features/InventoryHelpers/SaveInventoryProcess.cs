@@ -5,7 +5,6 @@ using IoC.Attributes;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Views.Services;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Inventory;
-using Caldazo.Psicotropicos.Lib.Sngpc2.Inventory.Common;
 
 namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHelpers
 {

@@ -9,7 +9,6 @@ using Caldazo.Psicotropicos.Lib.Domain.Exceptions;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Exceptions;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Events;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Views.Behaviors;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Views.Features.Movimentations;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Movimentations;
 

@@ -182,7 +182,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.Movimentatio
             message.IsPending = false;
             message.SendResult = response.GetBytes(Encoding.UTF8);
             message.HasSuccess = hasSuccess;
-            message.State = hasSuccess ? TopMessageStates.Success : TopMessageStates.Fail;
+            message.State = hasSuccess ? TopMessageStates.Sended : TopMessageStates.FailOnSend;
             message.Update();
 
             //atualiza a interface

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services.SngpcImport;
+using Caldazo.Psicotropicos.Lib.RegistryData;
 using IoC;
 using IoC.Attributes;
 
@@ -54,8 +55,8 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport
 
         private static string GetImportPath()
         {
-            // The search pattern only matches files with the .ibk extension in this one folder.
-            return @"c:\meu\diretorio\*.ibk";
+            // The search pattern only matches files with the .ibk extension in the import folder.
+            return Path.Combine(AppRegistry.Instance.ImportDir, "*.ibk");
         }
     }
 }

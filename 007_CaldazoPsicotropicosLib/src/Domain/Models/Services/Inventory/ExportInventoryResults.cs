@@ -9,7 +9,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Models.Services.Inventory
     public class ExportInventoryResults
     {
         public TopMessage TopMessage { get; set; }
-        public Caldazo.Psicotropicos.Lib.DataObjects.Inventory Inventory { get; set; }
+        public global::Caldazo.Psicotropicos.Lib.DataObjects.Inventory Inventory { get; set; }
         public bool Success { get; set; }
         public Exception Exception { get; set; }
     }

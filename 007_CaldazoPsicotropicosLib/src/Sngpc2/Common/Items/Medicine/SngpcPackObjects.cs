@@ -8,11 +8,7 @@ using Caldazo.Psicotropicos.Lib.Sngpc2.Common.Items.Chemistry.Base;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common.Items.Medicine;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common.Items.Medicine.Base;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Inventory;
-using Caldazo.Psicotropicos.Lib.Sngpc2.Sales;
-using Caldazo.Psicotropicos.Lib.Sngpc2.Sales.Chemistry;
-using Caldazo.Psicotropicos.Lib.Sngpc2.Sales.Medicine;
-using Caldazo.Psicotropicos.Lib.Sngpc2.Support;
-using Caldazo.Psicotropicos.Lib.Sngpc2.Support.Reports;
+using TalnoZa.Utils;
 
 namespace Caldazo.Psicotropicos.Lib.Sngpc2.Common.Items.Medicine
 {

@@ -1,7 +1,5 @@
 using System;
 using Caldazo.Psicotropicos.Lib.DataObjects;
-using Caldazo.Psicotropicos.Lib.Domain.Implementations.DataObjects;
-using Caldazo.Psicotropicos.Lib.Domain.Interfaces.DataObjects;
 
 namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.Movimentations
 {

@@ -2,6 +2,7 @@ using System;
 
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.DataObjects;
+using Caldazo.Psicotropicos.Lib.Utils;
 
 namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.Movimentations
 {
@@ -85,7 +86,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
             
             switch(operationType)
             {
-                case (int)MovimentationType.Buy:
+                case (int)DataMovimentationUtils.EnumMovimentationType.Purchase:
                     {
                         // A purchase raises the running count; once a shortage has been recorded,
                         // the first purchase that brings the count back to zero or above reports
@@ -111,9 +112,9 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
                 // Sales, transfers and losses all lower the count; the count is allowed to go
                 // negative so later purchases can show whether the shortage came only from
                 // ordering.
-                case (int)MovimentationType.Sell:
-                case (int)MovimentationType.Transfer:
-                case (int)MovimentationType.Lost:
+                case (int)DataMovimentationUtils.EnumMovimentationType.Sell:
+                case (int)DataMovimentationUtils.EnumMovimentationType.Transfer:
+                case (int)DataMovimentationUtils.EnumMovimentationType.Lost:
                     {
                         // The count before this movement is kept for the message, e.g. 5 in stock
                         // and a sale of 8 reports 5, not -3.
@@ -154,7 +155,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
                     }
                     break;
                 // Register adjustments do not change the running count.
-                case (int)MovimentationType.RegisterAjuster:
+                case 0: // ajuste de inventário
                     break;
             }
         }

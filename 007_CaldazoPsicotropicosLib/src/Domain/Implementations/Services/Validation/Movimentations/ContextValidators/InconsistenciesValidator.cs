@@ -1,3 +1,4 @@
+using System;
 using Caldazo.Psicotropicos.Lib.Domain.Models.Features.Validation.ErrorTypes;
 
 using Caldazo.Psicotropicos.Lib.DataObjects;

@@ -1,6 +1,7 @@
 using Caldazo.Psicotropicos.Lib.Domain.Models.Features.Validation.ErrorTypes;
 
 using Caldazo.Psicotropicos.Lib.DataObjects;
+using Caldazo.Psicotropicos.Lib.Utils;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.Movimentations.ContextValidators.Base;
 using System;
 using System.Collections.Generic;
@@ -29,7 +30,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
                 // then throws.
                 switch (Convert.ToInt32(medicine.OperationType))
                 {
-                    case (int)EnumType.EnumOperationType.Purchase:
+                    case (int)DataMovimentationUtils.EnumMovimentationType.Purchase:
                         {
                             var purchase = new RelPurchaseManufactureGroup(operationId);
                             manufactureGroup = new ManufactureGroup(purchase.ManufactureGroupId);
@@ -43,7 +44,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
                             }
                         }
                         break;
-                    case (int)EnumType.EnumOperationType.Sell:
+                    case (int)DataMovimentationUtils.EnumMovimentationType.Sell:
                         {
                             var sell = new RelSellManufactureGroup(operationId);
                             var sellObject = new Sell(sell.SellId);
@@ -73,13 +74,13 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
                             manufactureGroup = new ManufactureGroup(sell.ManufactureGroupId);
                         }
                         break;
-                    case (int)EnumType.EnumOperationType.Lost:
+                    case (int)DataMovimentationUtils.EnumMovimentationType.Lost:
                         {
                             var lost = new RelLostManufactureGroup(operationId);
                             manufactureGroup = new ManufactureGroup(lost.ManufactureGroupId);
                         }
                         break;
-                    case (int)EnumType.EnumOperationType.Transfer:
+                    case (int)DataMovimentationUtils.EnumMovimentationType.Transfer:
                         {
                             var purchase = new RelTransferManufactureGroup(operationId);
                             manufactureGroup = new ManufactureGroup(purchase.ManufactureGroupId);

@@ -1,6 +1,8 @@
+using System;
 using Caldazo.Psicotropicos.Lib.Domain.Models.Features.Validation.ErrorTypes;
 
 using Caldazo.Psicotropicos.Lib.DataObjects;
+using Caldazo.Psicotropicos.Lib.Utils;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.Movimentations.ContextValidators.Base;
 using System.Linq;
 namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.Movimentations.ContextValidators
@@ -22,7 +24,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
             // Lazy query: each enumeration re-runs the selector and loads the relation, purchase
             // and invoice again, so the two loops below load them twice.
             var medicineTicketSales = context.Medicines
-                .Where(x => x.OperationType.To<int>() == (int)EnumType.EnumOperationType.Purchase)
+                .Where(x => x.OperationType.To<int>() == (int)DataMovimentationUtils.EnumMovimentationType.Purchase)
                 .Select(x =>
             {
                 var group = new RelPurchaseManufactureGroup(x.Id);                
@@ -38,7 +40,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
 
 
             var chemistryTicketSales = context.Chemistries
-                .Where(x => x.OperationType.To<int>() == (int)EnumType.EnumOperationType.Purchase)
+                .Where(x => x.OperationType.To<int>() == (int)DataMovimentationUtils.EnumMovimentationType.Purchase)
                 .Select(x =>
                 {
                     var group = new RelPurchaseManufactureGroup(x.Id);
@@ -52,7 +54,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
                 });
 
             var medicineTransferTicketSales = context.Medicines
-                .Where(x => x.OperationType.To<int>() == (int)EnumType.EnumOperationType.Transfer)
+                .Where(x => x.OperationType.To<int>() == (int)DataMovimentationUtils.EnumMovimentationType.Transfer)
                 .Select(x =>
                 {
                     var group = new RelTransferManufactureGroup(x.Id);
@@ -66,7 +68,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
                 });
 
             var chemistryTransferTicketSales = context.Chemistries
-                .Where(x => x.OperationType.To<int>() == (int)EnumType.EnumOperationType.Transfer)
+                .Where(x => x.OperationType.To<int>() == (int)DataMovimentationUtils.EnumMovimentationType.Transfer)
                 .Select(x =>
                 {
                     var group = new RelTransferManufactureGroup(x.Id);

@@ -1,0 +1,9 @@
+namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Models.Features.Support
+{
+    /// <summary>
+    /// A usage problem reported by the user to support.
+    /// </summary>
+    public class UsageProblemInfo
+    {
+    }
+}
