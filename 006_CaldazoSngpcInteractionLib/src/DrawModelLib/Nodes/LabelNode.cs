@@ -61,7 +61,7 @@ namespace Caldazo.Sngpc.Interaction.Lib.DrawModelLib.Nodes
         public override Size GetSize()
         {
             // Empty text is measured as a single space so a blank label still has a height.
-            var noEmptyText = Utils.String.IsEmpty(Text) ? " " : Text;
+            var noEmptyText = TalnoZa.Utils.String.IsEmpty(Text) ? " " : Text;
             var size = _dummyGraphics.MeasureString(noEmptyText, Font);
             // Measured sizes are truncated toward zero, not rounded.
             return new Size((int)size.Width, (int)size.Height);

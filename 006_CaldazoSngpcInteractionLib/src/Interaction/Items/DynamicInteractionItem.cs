@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using Caldazo.Sngpc.Interaction.Lib.DrawModelLib.Extensions;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Animation;
 
 namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Items

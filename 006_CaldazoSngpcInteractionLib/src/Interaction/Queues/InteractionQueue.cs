@@ -10,7 +10,7 @@ using Caldazo.Sngpc.Interaction.Lib.Interaction.Animation;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Items;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Queues.Controllers;
 using Caldazo.Sngpc.Interaction.Lib.Utils;
-using String = Caldazo.Sngpc.Interaction.Lib.Utils.String;
+using TalnoZa.Utils;
 
 namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues
 {

@@ -1,4 +1,5 @@
 namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Animation.Animations {
+    using System;
     using System.Collections.Generic;
     using System.Drawing;
     using System.Linq;

@@ -38,6 +38,13 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Animation.Animations {
             g.FillRectangle(new SolidBrush(Color.FromArgb(_currentAlpha, Color.Black)), canvasRect);
         }
 
+        /// <summary>
+        /// Paint takes the steps, so this only tells whether any are left.
+        /// </summary>
+        public bool NextFrame() {
+            return _alphaTranstions.Any();
+        }
+
         #endregion IAnimation Members
 
         #region Methods

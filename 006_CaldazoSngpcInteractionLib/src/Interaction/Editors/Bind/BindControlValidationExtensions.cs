@@ -16,10 +16,10 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Editors.Bind {
         }
 
         /// <summary>
-        /// Fails when the text read from the control is empty according to Utils.String.IsEmpty.
+        /// Fails when the text read from the control is empty according to TalnoZa.Utils.String.IsEmpty.
         /// </summary>
         public static BindControl<TControl, TModel> Required<TControl, TModel>(this BindControl<TControl, TModel> bindControl, Func<TControl, string> func, string errorMessage = "") where TControl : Control {
-            bindControl.Validate(x => !Utils.String.IsEmpty(func(x)), errorMessage);
+            bindControl.Validate(x => !TalnoZa.Utils.String.IsEmpty(func(x)), errorMessage);
 
             return bindControl;
         }
@@ -35,7 +35,7 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Editors.Bind {
         }
 
         public static BindControl<TControl, TModel> Required<TControl, TModel>(this BindControl<TControl, TModel> bindControl, Func<TControl, string> func, Func<string> errorMessageFunc = null) where TControl : Control {
-            bindControl.Validate(x => !Utils.String.IsEmpty(func(x)), errorMessageFunc);
+            bindControl.Validate(x => !TalnoZa.Utils.String.IsEmpty(func(x)), errorMessageFunc);
 
             return bindControl;
         }
