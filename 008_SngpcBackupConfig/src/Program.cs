@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
+using Caldazo.Sngpc.App;
 using Caldazo.Sngpc.App.Utils;
 using IoC;
 using Sngpc.Backup.Config.Ui.Dialogs;

@@ -1,5 +1,6 @@
 using System;
 using Caldazo.Psicotropicos.Lib.DataObjects;
+using static TalnoZa.Utils.String;
 
 namespace Caldazo.Sngpc.App.Anvisa
 {

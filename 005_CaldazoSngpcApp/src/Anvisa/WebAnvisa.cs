@@ -14,6 +14,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using ControlsLib.WebControls;
 
 using Exceptionless;
 
@@ -3092,7 +3093,7 @@ namespace Caldazo.Sngpc.App.Anvisa
                             var result = sr.ReadToEnd();
                             if (ATTACK_DETECTED_REGEX.IsMatch(result))
                             {
-                                _connectionStatusService.NotifyConnectionStatus(ConnectionStatus.ConnectionError);
+                                _connectionStatusService.NotifyConnectionStatus(ConnectionStatus.AttackDetected);
                                 throw new WebAnvisaAttackDetectedException();
                             }
                             if (NO_PROFILE_DETECTED_REGEX.IsMatch(result))

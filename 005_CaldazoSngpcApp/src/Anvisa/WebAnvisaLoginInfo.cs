@@ -1,4 +1,5 @@
 using System;
+using ControlsLib.WebControls;
 
 namespace Caldazo.Sngpc.App.Anvisa
 {

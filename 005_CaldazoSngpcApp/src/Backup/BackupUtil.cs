@@ -16,7 +16,7 @@ namespace Caldazo.Sngpc.App.Backup
 
         public static void CleanStartupBackups()
         {
-            DirectoryInfo pathInfo = new D<IFileSystemService>(false).Ref.GetUserDir(StartupBackupDir, enable_fallback:true);
+            DirectoryInfo pathInfo = new D<IFileSystemService>(false).Ref.GetUserDir(StartupBackupDir, true);
             if (pathInfo.Exists)
             {
                 var filesPerDay = pathInfo.GetFiles("*.ibk")
@@ -40,7 +40,7 @@ namespace Caldazo.Sngpc.App.Backup
             var fileystemService = new D<IFileSystemService>(false).Ref;
             string fileRelative = Path.Combine(StartupBackupDir, MountBackupNameHelper(null));
 
-            return fileystemService.GetUserFile(fileRelative, enable_fallback:true).FullName;
+            return fileystemService.GetUserFile(fileRelative, true).FullName;
         }
         public static string MountBackupName()
         {

@@ -13,7 +13,7 @@ namespace Caldazo.Sngpc.App.Backup {
     /// Gerencia backup da base de dados em arquivo, copiando o arquivo para um diretorio de rede.
     /// Esta classe detem a instancia Singleton do objeto.
     /// </summary>
-    public class SimpleBackupCopyProvider : Caldazo.Sngpc.App.IBackupProvider, System.IDisposable {
+    public class SimpleBackupCopyProvider : IBackupProvider, System.IDisposable {
         /// <summary>
         /// Properties read and write the registry on every access, so this instance holds no cached
         /// state.

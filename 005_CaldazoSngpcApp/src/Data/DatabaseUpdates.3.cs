@@ -3,12 +3,11 @@ using System.Linq;
 using FirebirdSql.Data.FirebirdClient;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
-using Caldazo.Psicotropicos.Lib.Utils.Constants;
+using static Caldazo.Psicotropicos.Lib.Utils.Constants;
 using Caldazo.Sngpc.App.Sections;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Transaction;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Bridevan.Biblioteca.DatabaseLib.Utils.Extensions;
 
 namespace Caldazo.Sngpc.App.Data
 {

@@ -6,16 +6,11 @@ using System.Linq;
 using System.Text;
 using Exceptionless;
 using FirebirdSql.Data.FirebirdClient;
-using Caldazo.Sngpc.App.Controls;
 using Caldazo.Sngpc.App.Lib.Enums;
 using Caldazo.Sngpc.App.Singleton;
-using Caldazo.Sngpc.App.Tools;
-using Caldazo.Psicotropicos.Lib.Comercial;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Enums;
-using SoftwareERPLib;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Bridevan.Biblioteca.DatabaseLib.Tools;
 using Caldazo.Sngpc.App.Data.res;
 
 namespace Caldazo.Sngpc.App.Data

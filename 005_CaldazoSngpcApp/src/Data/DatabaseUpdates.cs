@@ -4,13 +4,11 @@ using System.Data;
 using System.IO;
 using System.Text;
 using TalnoZa;
-using Caldazo.Sngpc.App.Library;
 using IoC.Attributes;
 using IoC;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Caldazo.Psicotropicos.Lib.Domain.Services;
 
 namespace Caldazo.Sngpc.App.Data
 {
@@ -313,7 +311,7 @@ namespace Caldazo.Sngpc.App.Data
                     {
                         // Doctors already registered with the same state and CRM number are not
                         // inserted again.
-                        Doctor doctor = Doctor.GetFromCRM(state, Convert.ToInt64(crcNumber));
+                        Doctor doctor = Doctor.GetFromCRM(state, Convert.ToInt64(crcNumber)) as Doctor;
                         if (doctor == null)
                         {
                             new Doctor()

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using Caldazo.Psicotropicos.Lib.DataObjects;
-using Bridevan.Biblioteca.IoC;
 
 namespace Caldazo.Sngpc.App.Messages {
     public class MessageProvider {
@@ -39,7 +38,7 @@ namespace Caldazo.Sngpc.App.Messages {
                 SystemMessage.DeleteOldMessages();
                 var sm = new SystemMessage {
                     MessageDate = DateTime.Now,
-                    MessageType = messageIcon,
+                    MessageType = (SystemMessage.MessageTypes)messageIcon,
                     Text = message
                 };
                 if(stream != null) {

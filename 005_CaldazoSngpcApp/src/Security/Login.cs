@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Caldazo.Psicotropicos.Lib.Domain.Services;
 using Caldazo.Psicotropicos.Lib.Employees;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
-using Caldazo.Psicotropicos.Lib.Utils.Security;
 using Caldazo.Sngpc.App.Singleton;
 using System.Windows.Forms;
 using Caldazo.Psicotropicos.Lib.Configurations;

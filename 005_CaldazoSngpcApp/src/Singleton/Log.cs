@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Web.Hosting;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
-using Caldazo.Psicotropicos.Lib.Utils.Constants;
+using static Caldazo.Psicotropicos.Lib.Utils.Constants;
 
 namespace Caldazo.Sngpc.App.Singleton
 {

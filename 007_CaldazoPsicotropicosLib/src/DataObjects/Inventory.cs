@@ -82,6 +82,14 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         }
 
         /// <summary>
+        /// True when the message's period (start to end date) holds this inventory's date.
+        /// </summary>
+        public bool DateAndInterval(TopMessage topMessage)
+        {
+            return topMessage.StartDate.Date <= InventoryDate.Date && InventoryDate.Date <= topMessage.EndDate.Date;
+        }
+
+        /// <summary>
         /// Is this inventario already confirmed?
         /// </summary>
         public int Confirmed

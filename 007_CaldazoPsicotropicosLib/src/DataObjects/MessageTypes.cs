@@ -11,6 +11,10 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects {
         /// <summary>
         /// Mensagens de inventário
         /// </summary>
-        Inventory = 1
+        Inventory = 1,
+
+        // Names the app (005) reads the movements messages under.
+        Movimentation = Movimentations,
+        Registry = Movimentations
     }
 }

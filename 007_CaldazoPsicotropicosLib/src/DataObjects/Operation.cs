@@ -27,6 +27,19 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         public const int OP_LOST = 3;
         public const int OP_ADJUST = 4;
         public const int OP_INVENTORY = 5;
+
+        /// <summary>
+        /// The same codes under the names the app's database updates use.
+        /// </summary>
+        public static class OperationKind
+        {
+            public const int purchase = OP_PURCHASE;
+            public const int sell = OP_SELL;
+            public const int transference = OP_TRANSFER;
+            public const int lost = OP_LOST;
+            public const int adjust = OP_ADJUST;
+            public const int inventory = OP_INVENTORY;
+        }
         #endregion
 
         public Operation(): base("OPERATION")

@@ -54,5 +54,10 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects {
         /// Erro ao validar arquivo localmente
         /// </summary>
         FailOnValidation = 9,
+
+        // Names the app (005) reads the same states under.
+        NotSended = FailOnSend,
+        DoesntExist = Processed,
+        ValidationError = FailOnValidation,
     }
 }

@@ -6,6 +6,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services {
         Insert = 0,
         Update = 1,
         Delete = 2,
-        Login = 3
+        Login = 3,
+        Exists = 4
     }
 }
