@@ -6,6 +6,7 @@ using IoC;
 using IoC.Attributes;
 using Sngpc.Service.Cl.Domain.Services.Interfaces;
 using Sngpc.Service.Lib.Guard;
+using Sngpc.Service.Lib.IPC;
 using Sngpc.Service.Lib.IPC.Interfaces;
 
 namespace Sngpc.Service.Cl.Operations
@@ -41,12 +42,12 @@ namespace Sngpc.Service.Cl.Operations
 
         private void InitializeIpc()
         {
-            // Named pipes only accept connections from the same machine, and security is off, so
-            // any local process can call the handler.
-            var binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
+            // The loopback address only accepts connections from the same machine, and security is
+            // off, so any local process can call the handler.
+            var binding = Addresses.CreateBinding();
             _host = new ServiceHost(typeof(SngpcServiceHandler));
             _host.AddServiceEndpoint(typeof(ISngpcServiceHandler), binding,
-                                    "net.pipe://localhost/sngpc/service");
+                                    Addresses.SngpcServiceHost);
             // Opened before the wait starts; the host is kept in a field so it lives as long as
             // the operation.
             _host.Open();

@@ -9,6 +9,8 @@ using Sngpc.Backup.Config.Domain.Services.Interfaces;
 namespace Sngpc.Backup.Config.Domain.Services.Impl
 {
   using Sngpc.Backup.Config.IPC;
+  using Sngpc.Service.Lib.IPC;
+  using ISngpcService = Sngpc.Backup.Config.Domain.Services.Interfaces.ISngpcService;
 
   [DependencyForSetup(typeof(ISngpcService))]
   internal class SngpcService : ISngpcService
@@ -77,9 +79,9 @@ namespace Sngpc.Backup.Config.Domain.Services.Impl
     /// </summary>
     private static SngpcServiceClient CreateSngpcServiceClient()
     {
-      // Named pipe on the local machine with security mode None; the address must match the one
-      // the service listens on.
-      return new SngpcServiceClient(new NetNamedPipeBinding(NetNamedPipeSecurityMode.None), new EndpointAddress("net.pipe://localhost/sngpc/service"));
+      // Binding and address come from the IPC library, so they match the ones the service
+      // listens on.
+      return new SngpcServiceClient(Addresses.CreateBinding(), new EndpointAddress(Addresses.SngpcServiceHost));
     }
   }
 }
