@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using Caldazo.Sngpc.App.Dialogs.Inconsistencies;
 
 namespace Caldazo.Sngpc.App.Helpers
 {

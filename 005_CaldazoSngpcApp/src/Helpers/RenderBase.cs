@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Caldazo.Sngpc.App.Dialogs.Inconsistencies;
 
 namespace Caldazo.Sngpc.App.Helpers
 {

@@ -4,7 +4,6 @@ using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.Movimentations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
-using Caldazo.Psicotropicos.Lib.Runtime;
 using Caldazo.Sngpc.App.Anvisa;
 using Caldazo.Sngpc.App.Singleton;
 using IoC;

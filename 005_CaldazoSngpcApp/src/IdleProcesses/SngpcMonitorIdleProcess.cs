@@ -6,7 +6,7 @@ using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Psicotropicos.Lib.Utils;
 using IoC;
 using IoC.Attributes;
-using With = Caldazo.Psicotropicos.Lib.Patterns.General;
+using ControlsLib.Timers;
 
 namespace Caldazo.Sngpc.App.IdleProcesses
 {
