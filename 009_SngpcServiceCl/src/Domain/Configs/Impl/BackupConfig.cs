@@ -26,6 +26,9 @@ namespace Sngpc.Service.Cl.Domain.Configs.Impl
         private void InitializeWatcher()
         {
             this._watcher = LocalSettings.CreateLocalSettingsWatcher();
+            // Only writes: on Linux every read of the file (as each refresh does) is an access
+            // event, so watching access times would refresh without end.
+            this._watcher.NotifyFilter = NotifyFilters.LastWrite;
             this._watcher.Changed += Watcher_OnChanged;
             this._watcher.EnableRaisingEvents = true;
         }
