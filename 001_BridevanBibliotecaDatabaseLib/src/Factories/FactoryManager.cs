@@ -274,6 +274,13 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
 
         private void ExpandFirebirdEmbedded ()
             {
+            // Off Windows there is nothing to unpack: the embedded engine is the system's client
+            // library (Debian: libfbclient.so.2), which FirebirdFactory names in the connection.
+            if (Environment.OSVersion.Platform == PlatformID.Unix || Environment.OSVersion.Platform == PlatformID.MacOSX)
+                {
+                return;
+                }
+
             Stream embeddedFilesStorage = null;
 
             // The bitness of the running process, not of Windows, picks the archive. A 32-bit

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Data;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 
 using FirebirdSql.Data;
 using FirebirdSql.Data.FirebirdClient;
@@ -21,9 +22,25 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
         
         #region Costrutores
 
+        /// <summary>
+        /// Client library of the embedded engine off Windows, where no fbembed is unpacked.
+        /// </summary>
+        public const string UNIX_EMBEDDED_CLIENT_LIBRARY = "libfbclient.so.2";
+
         public FirebirdFactory (string connectionString)
             {
             this.connection.ConnectionString = connectionString;
+
+            // Embedded mode (ServerType=1) loads "fbembed" unless the string names a client
+            // library; off Windows that name does not exist, so the system's libfbclient is used.
+            FbConnectionStringBuilder builder = new FbConnectionStringBuilder (connectionString);
+            if ((Environment.OSVersion.Platform == PlatformID.Unix || Environment.OSVersion.Platform == PlatformID.MacOSX)
+                && builder.ServerType == FbServerType.Embedded
+                && !Regex.IsMatch (connectionString, @"client\s*library\s*=", RegexOptions.IgnoreCase))
+                {
+                builder.ClientLibrary = UNIX_EMBEDDED_CLIENT_LIBRARY;
+                this.connection.ConnectionString = builder.ToString ();
+                }
             }
 
         #endregion
