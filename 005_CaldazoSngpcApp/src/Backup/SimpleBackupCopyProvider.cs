@@ -255,7 +255,7 @@ namespace Caldazo.Sngpc.App.Backup {
 
         private string GetFileNameFromFilePath(string filePath) {
             //seleciona o nome do arquivo a partir do endereço...
-            int selStart = filePath.LastIndexOf(@"\");
+            int selStart = filePath.LastIndexOfAny(new[] { '\\', '/' });
             return filePath.Substring(selStart + 1);
         }
 

@@ -153,12 +153,13 @@ namespace Caldazo.Sngpc.App.IdleProcesses
             }
 
             /// <summary>
-            /// Returns everything after the last backslash; a path without one is returned whole,
-            /// because LastIndexOf gives -1.
+            /// Returns everything after the last backslash or slash; a path without one is returned whole,
+            /// because LastIndexOfAny gives -1.
             /// </summary>
             public static string GetFileNameFromFilePath(string filePath)
             {
-                int index = filePath.LastIndexOf(@"\");
+                // Paths under Mono are joined with '/'.
+                int index = filePath.LastIndexOfAny(new[] { '\\', '/' });
                 return filePath.Substring(index + 1);
             }
 
