@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 using IoC;
 using IoC.Attributes;
+using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Domain.Exceptions;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Exceptions;
@@ -78,10 +79,25 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.Movimentatio
 
         private void RemoveErrorMessages()
         {
+            // Messages that failed to send or to validate are dropped, so the new period takes
+            // their place.
+            TopMessage.RemoveWithError();
         }
 
         private void ValidateMessageDates(DateTime startDate, DateTime endDate)
         {
+            if (startDate.Date > endDate.Date)
+                throw new ValidationException("A data inicial deve ser anterior ou igual à data final.");
+
+            // The current day is still open, so only closed days can be sent.
+            if (endDate.Date >= DateTime.Now.Date)
+                throw new ValidationException("Não é possível enviar as movimentações do dia de hoje ou de datas futuras.\r\nInforme uma data final anterior a hoje.");
+
+            // Days already in a pending, sent, imported or accepted message, or before the last
+            // confirmed inventory, are closed.
+            var lastLockedDate = TopMessage.SelectLastLockedEndDate();
+            if (startDate.Date <= lastLockedDate.Date)
+                throw new ValidationException(string.Format("As movimentações até {0:dd/MM/yyyy} já foram informadas para a ANVISA.\r\nInforme uma data inicial posterior a essa data.", lastLockedDate));
         }
 
         private void ValidateSngpcStatus()
@@ -93,14 +109,27 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.Movimentatio
 
         private void ValidatePasswordRequired()
         {
+            if (!MainConfig.Instance.RequiredPasswordToSendXML)
+                return;
+
+            if (string.IsNullOrEmpty(_currentConfig.AnvisaEmail) || string.IsNullOrEmpty(_currentConfig.AnvisaPassword))
+                throw new ValidationException("Não é possível enviar as movimentações.\r\nInforme o e-mail e a senha de acesso ao SNGPC nos dados da drogaria.");
         }
 
         private void ValidateDrugstoreInfo()
         {
+            // The message header carries the drugstore's CNPJ and the sender's CPF, digits only.
+            if ((_currentConfig.Cnpj.NumbersOnly() ?? "").Length != 14)
+                throw new ValidationException("Não é possível enviar as movimentações.\r\nO CNPJ da drogaria não está cadastrado corretamente.");
+
+            if ((_currentConfig.Cpf.NumbersOnly() ?? "").Length != 11)
+                throw new ValidationException("Não é possível enviar as movimentações.\r\nO CPF do responsável técnico não está cadastrado corretamente.");
         }
 
         private void ValidateEmptyMessage(TopMessage topMessage)
         {
+            if (!TopMessage.HaveMovimentations(topMessage))
+                throw new ValidationException("Não há movimentações no período informado.\r\nNenhuma mensagem foi criada.");
         }
 
         private void CreateNewPendingMessage(DateTime startDate, DateTime endDate)
