@@ -108,6 +108,16 @@ namespace DatabaseLib.Tests
         }
 
         [Fact]
+        public void DatabaseUpdaterKeepsTheVersionWhenAStepFails()
+        {
+            long version = DatabaseUpdater.Instance.GetVersionField();
+
+            Assert.ThrowsAny<Exception>(() => DatabaseUpdater.Instance.AddSQL(100, "INSERT INTO TABELA_QUE_NAO_EXISTE (N) VALUES (1)"));
+
+            Assert.Equal(version, DatabaseUpdater.Instance.GetVersionField());
+        }
+
+        [Fact]
         public void SuperLikeFindsWordsInAnyOrder()
         {
             DataObjectRow.ExecuteNonQuery("INSERT INTO PESSOA (NOME) VALUES (?)", "JOÃO DA SILVA");
