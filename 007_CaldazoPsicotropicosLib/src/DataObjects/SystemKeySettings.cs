@@ -78,8 +78,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             sql.Append(" SELECT * ");
             sql.Append(" FROM ");
             sql.Append(" SYSTEM_KEY_SETTINGS ");
-            // The prefix match on KEY_NAME is built by SuperLike from strFind.
-            sql.Append(" WHERE ").Append(SQLFormat.SuperLike(camposAPesquisar, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND));
+            // The match on KEY_NAME is built by SuperLike from strFind: every word, in any order.
+            sql.Append(" WHERE ").Append(SQLFormat.SuperLike(camposAPesquisar, strFind, SQLFormat.EnumSQLLogic.AND, SQLFormat.EnumSQLLogic.AND));
 
             // DataObjectRow calls are wrapped in the global database lock.
             lock (DatabaseLock.SYNC_ROOT)
