@@ -34,10 +34,9 @@ namespace Caldazo.Psicotropicos.Lib.Reports.DataProviders
             int productClass = Convert.ToInt32(parameters[4]);
 
             var query = new StringBuilder();
-            // The argument order must match the placeholder order: the first date placeholder
-            // takes date2 and the second takes date1, then the operation type, then each optional
-            // filter in the order it is appended below.
-            var queryArgs = new List<object> { date2, date1, listOptionFilter };
+            // The argument order must match the placeholder order: the start date, the end date,
+            // then the operation type, then each optional filter in the order it is appended below.
+            var queryArgs = new List<object> { date1, date2, listOptionFilter };
 
             if (productType == 0)
             {
