@@ -27,7 +27,8 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
             {
                 using (var dialog = new FolderBrowserDialog { SelectedPath = FileName ?? "" })
                 {
-                    if (dialog.ShowDialog() != DialogResult.OK)
+                    // The tree's top nodes (Desktop, My Computer) are no folder.
+                    if (dialog.ShowDialog() != DialogResult.OK || string.IsNullOrEmpty(dialog.SelectedPath))
                         return CommonFileDialogResult.Cancel;
                     FileName = dialog.SelectedPath;
                     return CommonFileDialogResult.Ok;

@@ -217,9 +217,7 @@ namespace Sngpc.Service.Cl.Domain.Services.Impl
                     var fileInfo = filesInfos.First().Info;
                     fileInfo.Delete();
                     Trace.WriteLine("Removendo Backup Antigo '" + fileInfo.FullName + "'...");
-                    // The checksum path is lowercased whole, so it only matches on a file system
-                    // that ignores case.
-                    File.Delete(fileInfo.FullName.ToLower().Replace(".ibk", ".md5"));
+                    File.Delete(Path.ChangeExtension(fileInfo.FullName, ".md5"));
                     filesInfos.RemoveAt(0);
                 }
             }
