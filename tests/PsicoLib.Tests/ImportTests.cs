@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport.Lines.Ex.Medicine;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services.SngpcImport;
@@ -39,6 +41,22 @@ namespace PsicoLib.Tests
             Assert.Equal(20m, line.Count);
             Assert.Equal("4567", line.TicketSaleNumber);
             Assert.True(new ImportBufferService().Contains(line));
+        }
+
+        [Fact]
+        public void ABadLineInTheLastFileUndoesTheLinesOfTheFilesBeforeIt()
+        {
+            var buffer = new ImportBufferService();
+            var pendingBefore = buffer.GetPendingLines().Count();
+            var files = new Stream[]
+            {
+                new MemoryStream(Encoding.UTF8.GetBytes(PurchaseLine.Replace("[4567]", "[4568]") + "\r\n")),
+                new MemoryStream(Encoding.UTF8.GetBytes("[0][0][9][10/10/2015]\r\n"))
+            };
+
+            Assert.ThrowsAny<Exception>(() => new ImportCollectorService().CollectToBuffer(files));
+
+            Assert.Equal(pendingBefore, buffer.GetPendingLines().Count());
         }
 
         private class PendingView : IImportServiceView
