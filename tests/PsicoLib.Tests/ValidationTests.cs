@@ -28,12 +28,11 @@ namespace PsicoLib.Tests
             product.Insert();
             var batch = new ManufactureGroup { ProductId = product.Id, Number = "L5", MaturityDate = new DateTime(2030, 1, 31) };
             batch.Insert();
-            var prescription = new Prescription { Number = "RX1", PrescriptionDate = new DateTime(2015, 11, 9), DoctorId = 1 };
-            prescription.Insert();
-            var sell = new Sell { SellDate = new DateTime(2015, 11, 10), PatientId = 1 };
-            sell.Insert();
-            var rel = new RelSellManufactureGroup { SellId = sell.Id, PrescriptionId = prescription.Id, ManufactureGroupId = batch.Id, ProductLength = 8, OperationId = 1 };
-            rel.Insert();
+            var customer = PsicoDatabase.Insert("INSERT INTO CUSTOMER (NAME) VALUES (?)", "MARIA DA SILVA");
+            var prescription = PsicoDatabase.Insert("INSERT INTO PRESCRIPTION (CUSTOMER_ID, DOCTOR_ID, NUMBER, PRESCRIPTION_DATE) VALUES (?, ?, ?, ?)", customer, 1, "RX1", new DateTime(2015, 11, 9));
+            var sell = PsicoDatabase.Insert("INSERT INTO SELL (CUSTOMER_ID, PATIENT_ID, SELL_DATE) VALUES (?, ?, ?)", customer, customer, new DateTime(2015, 11, 10));
+            PsicoDatabase.Insert("INSERT INTO REL_SELL_MANUFACTURE_GROUP (SELL_ID, PRESCRIPTION_ID, MANUFACTURE_GROUP_ID, PROD_LENGTH, OPERATION_ID) VALUES (?, ?, ?, ?, ?)",
+                                 sell, prescription, batch.Id, 8m, 1);
             I.Reg<ISngpcSyncService>(new AnvisaInventory("1003300410031", "L5", 5));
 
             var results = new DependencyHolder<IValidationService>().Dependency.ValidateMovimentations(new DateTime(2015, 11, 1), new DateTime(2015, 11, 30));
