@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -23,23 +24,45 @@ namespace SngpcApp.Tests
             public readonly HashSet<string> Forms = new HashSet<string>();
         }
 
+        // Every start runs on this one STA thread: the program's single-instance mutex is never
+        // released as many times as it is taken, so it stays with the thread that ran Main.
+        private static readonly BlockingCollection<Action> Starts = new BlockingCollection<Action>();
+        private static readonly Thread MainThread = StartMainThread();
+
+        private static Thread StartMainThread()
+        {
+            var thread = new Thread(() => { foreach (var start in Starts.GetConsumingEnumerable()) start(); });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            return thread;
+        }
+
         public static Result Run(string databaseDir, TimeSpan timeout)
         {
             WriteLocalSettings(databaseDir);
 
             var result = new Result();
-            var main = new Thread(() => App.EntryPoint.Invoke(null, new object[] { new string[0] }));
-            main.SetApartmentState(ApartmentState.STA);
-            main.Start();
+            var finished = new ManualResetEventSlim();
+            Starts.Add(() =>
+            {
+                try { App.EntryPoint.Invoke(null, new object[] { new string[0] }); }
+                finally { finished.Set(); }
+            });
 
             var end = DateTime.Now + timeout;
-            while (main.IsAlive && DateTime.Now < end)
+            while (!finished.IsSet && DateTime.Now < end)
             {
                 Thread.Sleep(100);
                 foreach (var form in OpenForms())
                 {
                     result.Forms.Add(form.GetType().Name);
                     var text = MessageBoxText(form);
+                    // The feedback asked on leaving is answered "Fechar".
+                    if (form is Caldazo.Sngpc.App.DlgFeedback && form.IsHandleCreated && !form.IsDisposed)
+                    {
+                        try { form.BeginInvoke(new Action(form.Close)); } catch (InvalidOperationException) { }
+                    }
                     if (text != null && form.IsHandleCreated && !form.IsDisposed)
                     {
                         lock (result.Messages)
@@ -51,9 +74,8 @@ namespace SngpcApp.Tests
                 }
             }
 
-            if (main.IsAlive)
+            if (!finished.IsSet)
             {
-                main.Abort();
                 throw new TimeoutException("O programa não terminou. Mensagens: " + string.Join(" | ", result.Messages));
             }
 

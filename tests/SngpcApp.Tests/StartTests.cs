@@ -6,20 +6,26 @@ using Xunit;
 
 namespace SngpcApp.Tests
 {
-    [Collection("App")]
+    [Collection(AppCollection.Name)]
     public class StartTests
     {
+        private readonly AppDatabase _database;
+
+        public StartTests(AppDatabase database)
+        {
+            _database = database;
+        }
+
         [Fact]
         public void WithoutDatabase_ShowsSplash_RunsModuleUpdates_AndStopsWithItsMessage()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "sngpc_nodb_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            var dir = _database.Dir;
             var updateClient = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateClient.exe");
             File.Delete(updateClient);
             var errorsLog = new FileInfo(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Caldazo", "Sngpc", "Errors", "__database_errors.log"));
             var logLength = errorsLog.Exists ? errorsLog.Length : 0;
 
-            var result = AppStart.Run(dir, TimeSpan.FromMinutes(2));
+            var result = _database.WithoutFile(() => AppStart.Run(dir, TimeSpan.FromMinutes(2)));
 
             Assert.Contains("FrmSplash", result.Forms);
             Assert.True(File.Exists(updateClient), "a atualização de módulos não gravou o UpdateClient.exe");

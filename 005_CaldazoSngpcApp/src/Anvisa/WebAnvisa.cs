@@ -15,6 +15,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using ControlsLib.WebControls;
+using static TalnoZa.Utils.String;
 
 using Exceptionless;
 

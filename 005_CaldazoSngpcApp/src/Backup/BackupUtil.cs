@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using IoC;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
+using static TalnoZa.Utils.String;
 
 namespace Caldazo.Sngpc.App.Backup
 {

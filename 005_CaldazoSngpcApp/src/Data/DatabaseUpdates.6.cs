@@ -107,30 +107,10 @@ namespace Caldazo.Sngpc.App.Data
             }
         }
 
-        // Batches repeated for the same product, number (and supplier, for chemistry): the movements
-        // of the copies move to the first batch and the copies are removed.
+        // Batches repeated for the same product and number are merged into the first one.
         private void FixDuplicatedManGroups()
         {
-            var groups = DataObjectRow.Select(@"SELECT mg.ID, mg.NUMBER, mg.PRODUCT_ID, mgc.SUPPLIER_COMPANY_ID FROM MANUFACTURE_GROUP mg
-                                                LEFT JOIN MANUFACTURE_GROUP_CHEMISTRY mgc ON (mgc.MANUFACTURE_GROUP_ID = mg.ID) ORDER BY mg.ID")
-                .GroupBy(x => string.Format("{0}|{1}|{2}", x["NUMBER"], x["PRODUCT_ID"], x["SUPPLIER_COMPANY_ID"]))
-                .Where(x => x.Count() > 1);
-
-            foreach (var group in groups)
-            {
-                var keptId = Convert.ToInt64(group.First()["ID"]);
-                foreach (var copy in group.Skip(1))
-                {
-                    var copyId = Convert.ToInt64(copy["ID"]);
-                    foreach (var table in MovimentationRelTables)
-                    {
-                        DataObjectRow.ExecuteNonQuery(string.Format("UPDATE {0} SET MANUFACTURE_GROUP_ID = ? WHERE MANUFACTURE_GROUP_ID = ?", table), keptId, copyId);
-                    }
-
-                    DataObjectRow.ExecuteNonQuery("DELETE FROM MANUFACTURE_GROUP_CHEMISTRY WHERE MANUFACTURE_GROUP_ID = ?", copyId);
-                    DataObjectRow.ExecuteNonQuery("DELETE FROM MANUFACTURE_GROUP WHERE ID = ?", copyId);
-                }
-            }
+            GroupManufactureGroups();
         }
 
         // Inventories older than the last one can no longer be open.
