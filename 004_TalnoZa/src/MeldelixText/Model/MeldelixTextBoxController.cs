@@ -195,6 +195,7 @@ namespace TalnoZa.MeldelixText.Model
       }
 
       _searchTimer.Stop();
+      _model.ResetSelection();
       object selected = _model.SelectedItem;
       RunSearch(selected != null ? string.Empty : _model.SearchQuery ?? string.Empty, false, false);
 

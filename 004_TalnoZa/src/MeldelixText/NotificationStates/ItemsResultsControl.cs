@@ -112,7 +112,6 @@ namespace TalnoZa.MeldelixText.NotificationStates
       int width = Math.Max(MinimumSize.Width, _render.Size.Width + scrollWidth + 2);
       int height = Math.Max(MinimumSize.Height, _render.Size.Height + 2);
       Size = new Size(width, height);
-      _render.RowWidth = width - scrollWidth - 2;
 
       base.Refresh();
     }
@@ -130,6 +129,7 @@ namespace TalnoZa.MeldelixText.NotificationStates
     {
       base.OnPaint(e);
       e.Graphics.Clear(SystemColors.Window);
+      _render.RowWidth = ClientSize.Width - (vScroll.Visible ? vScroll.Width : 0) - 2;
       _render.Paint(e.Graphics, _hoveredIndex, _overIndex, _offsetIndex);
       e.Graphics.DrawRectangle(SystemPens.ControlDark, 0, 0, Width - 1, Height - 1);
     }
