@@ -22,12 +22,12 @@ namespace PsicoLib.Tests
 
     /// <summary>
     /// Starts the library as the program does: its dependencies registered through IoC, the
-    /// database folder in local.settings and the database opened by AllThingsManager. The
+    /// database folder in local.settings and the database found and named by AllThingsManager. The
     /// database is a new embedded Firebird file built from 005's schema script (step 329); the
     /// columns, trigger drops and procedures of later update steps that the tests use are applied
-    /// here. Pooling is
-    /// turned off, and the engine gets a lock folder of its own: under Mono, clearing Firebird's
-    /// connection pool (also done when the test host unloads) can hang the process.
+    /// here. Pooling is turned off, and the engine gets a lock folder of its own: under Mono,
+    /// clearing Firebird's connection pool (also done when the test host unloads) can hang the
+    /// process.
     /// </summary>
     public class PsicoDatabase : IDisposable
     {
