@@ -143,7 +143,7 @@ namespace TalnoZa.MeldelixText.Data.TextBox
 
             if (e.IsFilterOn)
             {
-                sql.Append(" WHERE ").Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText, SQLFormat.EnumSQLLogic.AND));
+                sql.Append(" WHERE ").Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText));
             }
             sql.Append(" ORDER BY  ").Append(this._mstrDataFieldText);
 
@@ -173,7 +173,7 @@ namespace TalnoZa.MeldelixText.Data.TextBox
 
             if (e.IsFilterOn)
             {
-                sql.Append(" WHERE ").Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText, SQLFormat.EnumSQLLogic.AND));
+                sql.Append(" WHERE ").Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText));
             }
 
             object result;

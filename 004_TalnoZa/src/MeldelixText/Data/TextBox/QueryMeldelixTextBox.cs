@@ -201,7 +201,7 @@ namespace TalnoZa.MeldelixText.Data.TextBox
             if (e.IsFilterOn)
             {
                 sql.Append(querySql.IndexOf("where") < 0 ? " WHERE " : " AND ");
-                sql.Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText, SQLFormat.EnumSQLLogic.AND));
+                sql.Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText));
             }
 
             object result;
@@ -243,7 +243,7 @@ namespace TalnoZa.MeldelixText.Data.TextBox
             if (e.IsFilterOn)
             {
                 sql.Append(querySql.IndexOf("where") < 0 ? " WHERE " : " AND ");
-                sql.Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText, SQLFormat.EnumSQLLogic.AND));
+                sql.Append(SQLFormat.SuperLike(this._mstrDataFieldText, e.FilterText));
             }
 
             sql.Append(" ORDER BY ").Append(this._mstrDataFieldOrderBy == string.Empty ? this._mstrDataFieldText : this._mstrDataFieldOrderBy);
