@@ -136,7 +136,7 @@ namespace TalnoZa
         }
 
         /// <summary>
-        /// Hash MD5, em hexadecimal minúsculo, dos bytes ISO-8859-1 do texto: os mesmos bytes do
+        /// Hash MD5, em 32 dígitos hexadecimais maiúsculos, dos bytes ISO-8859-1 do texto: os mesmos bytes do
         /// arquivo enviado à ANVISA, cujo recibo repete este hash.
         /// </summary>
         public static string GenerateHash(string text)
@@ -147,7 +147,7 @@ namespace TalnoZa
                 var result = new StringBuilder(hash.Length * 2);
                 foreach (byte b in hash)
                 {
-                    result.Append(b.ToString("x2"));
+                    result.Append(b.ToString("X2"));
                 }
 
                 return result.ToString();
