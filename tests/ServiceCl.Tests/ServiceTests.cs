@@ -69,10 +69,6 @@ namespace ServiceCl.Tests
                 File.WriteAllText(Path.Combine(first, name + ".md5"), name);
             }
 
-            // A restore left pending by an earlier run of the programs would be carried out first.
-            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Caldazo\Psicotropicos\Backup\CopyBackup\SimpleBackupCopy"))
-                key.SetValue("RestoreOnNextExecution", false.ToString());
-
             WriteSettings(DateTime.Now.AddHours(-2).TimeOfDay, 2, first, second);
             StartService();
 
@@ -132,6 +128,9 @@ namespace ServiceCl.Tests
                     RedirectStandardError = true
                 };
                 startInfo.EnvironmentVariables["MONO_IOMAP"] = "all";
+                // A home of its own keeps the user's registry (where a restore may be pending) and
+                // data folder apart from other runs of the programs.
+                startInfo.EnvironmentVariables["HOME"] = Path.Combine(_root, "home");
                 _service = Process.Start(startInfo);
                 _service.OutputDataReceived += (sender, args) => { lock (_output) _output.AppendLine(args.Data); };
                 _service.ErrorDataReceived += (sender, args) => { lock (_output) _output.AppendLine(args.Data); };
