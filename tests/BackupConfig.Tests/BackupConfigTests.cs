@@ -192,7 +192,7 @@ namespace BackupConfig.Tests
                     host.Open();
                     return host;
                 }
-                catch (CommunicationException) when (DateTime.Now < deadline)
+                catch (Exception e) when ((e is CommunicationException || e is System.Net.Sockets.SocketException) && DateTime.Now < deadline)
                 {
                     host.Abort();
                     Thread.Sleep(3000);
