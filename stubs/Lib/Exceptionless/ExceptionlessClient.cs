@@ -12,7 +12,6 @@ namespace Exceptionless
         private static readonly ExceptionlessClient _default = new ExceptionlessClient();
 
         private readonly List<Event> _queue = new List<Event>();
-        private readonly List<Event> _processed = new List<Event>();
         private bool _registered;
 
         public static ExceptionlessClient Default
@@ -21,25 +20,9 @@ namespace Exceptionless
         }
 
         /// <summary>
-        /// Raised before an event is queued; a handler may add data or cancel it.
+        /// Raised before an event is queued; a handler may add data to it.
         /// </summary>
         public event EventHandler<EventSubmittingEventArgs> SubmittingEvent;
-
-        /// <summary>
-        /// Events submitted and not yet processed.
-        /// </summary>
-        public IList<Event> QueuedEvents
-        {
-            get { lock (_queue) return _queue.ToArray(); }
-        }
-
-        /// <summary>
-        /// Events already written out by ProcessQueue.
-        /// </summary>
-        public IList<Event> ProcessedEvents
-        {
-            get { lock (_queue) return _processed.ToArray(); }
-        }
 
         /// <summary>
         /// Starts reporting unhandled exceptions of the application domain.
@@ -70,11 +53,7 @@ namespace Exceptionless
         {
             var handler = SubmittingEvent;
             if (handler != null)
-            {
-                var args = new EventSubmittingEventArgs(this, ev);
-                handler(this, args);
-                if (args.Cancel) return;
-            }
+                handler(this, new EventSubmittingEventArgs(ev));
 
             lock (_queue)
                 _queue.Add(ev);
@@ -90,7 +69,6 @@ namespace Exceptionless
             {
                 events = _queue.ToArray();
                 _queue.Clear();
-                _processed.AddRange(events);
             }
 
             foreach (var ev in events)
@@ -100,14 +78,11 @@ namespace Exceptionless
 
     public class EventSubmittingEventArgs : EventArgs
     {
-        public EventSubmittingEventArgs(ExceptionlessClient client, Event ev)
+        public EventSubmittingEventArgs(Event ev)
         {
-            Client = client;
             Event = ev;
         }
 
-        public ExceptionlessClient Client { get; private set; }
         public Event Event { get; private set; }
-        public bool Cancel { get; set; }
     }
 }
