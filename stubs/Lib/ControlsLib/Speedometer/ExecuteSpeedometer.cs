@@ -15,11 +15,6 @@ namespace ControlsLib.Speedometer
             _name = name;
         }
 
-        public long ElapsedMilliseconds
-        {
-            get { return _stopwatch.ElapsedMilliseconds; }
-        }
-
         public void SetStart()
         {
             _stopwatch.Reset();
