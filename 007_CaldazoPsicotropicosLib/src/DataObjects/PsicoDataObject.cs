@@ -149,14 +149,6 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         }
 
         /// <summary>
-        /// The same as GetValue: the field's value, or the default when it is null.
-        /// </summary>
-        protected TResults Get<TResults>(String field, TResults @default)
-        {
-            return GetValue(field, @default);
-        }
-
-        /// <summary>
         /// Runs a query outside any instance, through DataObjectRow.
         /// </summary>
         protected static DataSet DataSource(string strSQL, params object[] objParams)

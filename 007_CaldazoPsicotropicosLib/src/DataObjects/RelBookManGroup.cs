@@ -45,7 +45,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         {
             // Reads -1 while the row has not been inserted; ID is read-only and is set by the
             // database.
-            get { return Get("ID", -1L); }
+            get { return GetValue("ID", -1L); }
         }
 
         public long CovisaBookId
