@@ -1,14 +1,11 @@
 namespace Caldazo.Psicotropicos.Lib.Enums
 {
     /// <summary>
-    /// INVENTORY.INVENTORY_TYPE: the same values as Utils.Constants.InventoryTypes (a correction is
-    /// 0, the inventories start at 10).
+    /// INVENTORY.INVENTORY_TYPE: the same value as Utils.Constants.InventoryTypes.Adjustment (a
+    /// correction is 0).
     /// </summary>
     public enum InventoryType
     {
-        Adjust = 0,
-        Common = 10,
-        Imported = 11,
-        Exported = 12
+        Adjust = 0
     }
 }
