@@ -1,5 +1,3 @@
-using System.Globalization;
-using System.Text;
 using System.Text.RegularExpressions;
 
 namespace Caldazo.Psicotropicos.Lib.Utils
@@ -17,17 +15,7 @@ namespace Caldazo.Psicotropicos.Lib.Utils
         /// </summary>
         public static string RemoveAccentsAndSpacesInExcess(string text)
         {
-            if (text == null)
-                return string.Empty;
-
-            var builder = new StringBuilder(text.Length);
-            foreach (var c in text.Normalize(NormalizationForm.FormD))
-            {
-                if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark)
-                    builder.Append(c);
-            }
-
-            return SpacesInExcess.Replace(builder.ToString().Normalize(NormalizationForm.FormC), " ").Trim();
+            return SpacesInExcess.Replace(TalnoZa.CaldazoUtils.RemoveAccents(text), " ").Trim();
         }
     }
 }
