@@ -1,6 +1,5 @@
 // Stand-in for the ExtraLINQ library (not served by any registry here): Flatten and Chunk, as
 // 007 (DataObjects/TopMessage.cs) calls them.
-using System;
 using System.Collections.Generic;
 
 namespace ExtraLinq
@@ -22,8 +21,6 @@ namespace ExtraLinq
         /// </summary>
         public static IEnumerable<T[]> Chunk<T>(this IEnumerable<T> source, int size)
         {
-            if (size < 1) throw new ArgumentOutOfRangeException("size");
-
             var chunk = new List<T>(size);
             foreach (var item in source)
             {
