@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.Movimentations.ContextValidators.Base;
@@ -8,8 +7,8 @@ using Caldazo.Psicotropicos.Lib.Utils;
 namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.Movimentations.ContextValidators
 {
     /// <summary>
-    /// Checks the prescription of every medicine sale: its number, its date, the patient of the
-    /// sale and the prescriber must be filled.
+    /// Checks the prescription of every medicine sale: its number, the patient of the sale and the
+    /// prescriber must be filled (its date is checked by MedicineMovimentationsValidator).
     /// </summary>
     public class PrescriptionValidator : MovimentationsValidatorBase
     {
@@ -27,10 +26,6 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.Validation.M
                 if (string.IsNullOrEmpty((prescription.Number ?? string.Empty).Trim()))
                     AddError(MovimentationErrorTypes.InvalidPrescriptionNumber, medicine.Id,
                              string.Format("A venda de '{0}' não possui o número da receita.", medicine.ProductName));
-
-                if (prescription.PrescriptionDate == DateTime.MinValue)
-                    AddError(MovimentationErrorTypes.InvalidPrescriptionDate, medicine.Id,
-                             string.Format("A venda de '{0}' não possui a data da receita.", medicine.ProductName));
 
                 if (sell.PatientId <= 0)
                     AddError(MovimentationErrorTypes.InvalidPrescriptionPatient, medicine.Id,
