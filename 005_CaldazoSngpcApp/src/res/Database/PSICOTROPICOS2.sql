@@ -302,7 +302,7 @@ BEGIN
 END^
 SET TERM ; ^
 
-/* Chemistry batches: a MANUFACTURE_GROUP row plus supplier and measure type. */
+/* Chemistry batches: a MANUFACTURE_GROUP row plus supplier and measure type. It is read joined with MANUFACTURE_GROUP (mgc.*, mg.*) and written back whole, so it holds the batch columns it is written with. */
 CREATE TABLE MANUFACTURE_GROUP_CHEMISTRY (
 MANUFACTURE_GROUP_ID BIGINT NOT NULL,
 SUPPLIER_COMPANY_ID BIGINT,
@@ -310,6 +310,7 @@ MEASURE_TYPE SMALLINT,
 PROD_LENGTH_ANVISA NUMERIC(13,4) DEFAULT 0,
 EXPIRATION_DATE DATE,
 LAST_VALIDATION_DATE DATE,
+MEDICINE_MEASURE_TYPE INTEGER DEFAULT 1,
     CONSTRAINT PK_MANUFACTURE_GROUP_CHEMISTRY PRIMARY KEY (MANUFACTURE_GROUP_ID));
 
 CREATE TABLE REL_MANUFACTURE_GROUP_SUPPLIER (
@@ -346,6 +347,7 @@ ACCEPTED SMALLINT DEFAULT 0,
 VALIDATION_DATE TIMESTAMP,
 VALIDATION_ERROR SMALLINT DEFAULT 0,
 SENDER_ID BIGINT,
+SENDER_COMPANY_ID BIGINT,
 SUPPLIER_ID BIGINT,
     CONSTRAINT PK_TOP_MESSAGE PRIMARY KEY (ID));
 CREATE GENERATOR TOP_MESSAGE_ID_GEN;
@@ -1586,7 +1588,7 @@ FROM PURCHASE PU
     LEFT JOIN COMPANY ORIG ON ORIG.ID = TS.ORIGIN_COMPANY_ID
 WHERE P.PRODUCT_TYPE = 0^
 
-/* Losses of medicine for the BMPO report; from V2 on also the negative inventory     adjustments, with MOTIVE -1 and their justification. */
+/* Losses of medicine for the BMPO report; from V2 on also the negative inventory adjustments, with MOTIVE -1 and their justification. */
 CREATE OR ALTER VIEW VW_BMPO_LOST (
     ID,
     LOST_DATE,
@@ -1697,7 +1699,7 @@ FROM LOST L
     INNER JOIN PRODUCT P ON P.ID = MG.PRODUCT_ID
 WHERE P.PRODUCT_TYPE = 1^
 
-/* Relacao mensal de notificacoes de receita: every sale line with its prescription,     for medicine (PRODUCT_TYPE 0) and chemistry (1). */
+/* Relacao mensal de notificacoes de receita: every sale line with its prescription, for medicine (PRODUCT_TYPE 0) and chemistry (1). */
 CREATE OR ALTER VIEW VW_RMNR (
     ID,
     SELL_DATE,

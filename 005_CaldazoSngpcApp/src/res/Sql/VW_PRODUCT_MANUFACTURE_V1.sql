@@ -1,0 +1,30 @@
+/* Every product with its manufacturer and stock. */
+CREATE OR ALTER VIEW VW_PRODUCT_MANUFACTURE (
+    PRODUCT_ID,
+    PRODUCT_NAME,
+    MANUFACTURE_ID,
+    MANUFACTURE_NAME,
+    NAME,
+    CODE_DCB,
+    REGISTER_MS,
+    FULL_NAME,
+    PRODUCT_ACTIVE,
+    PRODUCT_CLASS,
+    PRODUCT_LENGTH,
+    PRODUCT_TYPE)
+AS
+SELECT
+    P.ID,
+    P.NAME,
+    M.ID,
+    M.NAME,
+    P.NAME || ' - ' || COALESCE(M.NAME, ''),
+    P.CODE_DCB,
+    P.REGISTER_MS,
+    P.NAME || ' ( ' || COALESCE(M.NAME, '') || ' )' || '( ' || COALESCE(P.REGISTER_MS, '') || ' )',
+    P.PRODUCT_ACTIVE,
+    P.PRODUCT_CLASS,
+    P.PROD_LENGTH,
+    P.PRODUCT_TYPE
+FROM PRODUCT P
+    LEFT JOIN MANUFACTURE M ON (P.MANUFACTURE_ID = M.ID)

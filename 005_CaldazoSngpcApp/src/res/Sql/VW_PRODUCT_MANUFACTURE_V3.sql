@@ -1,0 +1,36 @@
+/* Every product with its manufacturer and stock. */
+CREATE OR ALTER VIEW VW_PRODUCT_MANUFACTURE (
+    PRODUCT_ID,
+    PRODUCT_NAME,
+    MANUFACTURE_ID,
+    MANUFACTURE_NAME,
+    NAME,
+    CODE_DCB,
+    REGISTER_MS,
+    FULL_NAME,
+    PRODUCT_ACTIVE,
+    PRODUCT_CLASS,
+    PRODUCT_LENGTH,
+    PRODUCT_LENGTH_ANVISA,
+    PRODUCT_TYPE,
+    BAR_CODE,
+    LIST)
+AS
+SELECT
+    P.ID,
+    P.NAME,
+    M.ID,
+    M.NAME,
+    P.NAME || ' - ' || COALESCE(M.NAME, ''),
+    P.CODE_DCB,
+    P.REGISTER_MS,
+    P.NAME || ' ( ' || COALESCE(M.NAME, '') || ' )' || '( ' || COALESCE(P.REGISTER_MS, '') || ' )' || '(' || COALESCE(P.BAR_CODE, '') || ' )',
+    P.PRODUCT_ACTIVE,
+    P.PRODUCT_CLASS,
+    P.PROD_LENGTH,
+    P.PROD_LENGTH_ANVISA,
+    P.PRODUCT_TYPE,
+    P.BAR_CODE,
+    P.LIST
+FROM PRODUCT P
+    LEFT JOIN MANUFACTURE M ON (P.MANUFACTURE_ID = M.ID)
