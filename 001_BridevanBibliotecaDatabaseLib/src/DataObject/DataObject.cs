@@ -286,13 +286,12 @@ namespace Bridevan.Biblioteca.DatabaseLib.DataObject
         protected virtual object this[string strField]
         {
             get { return _mobjFieldsHash[strField.ToLower()]; }
-            set
-            {
-                _mobjFieldsHash[strField.ToLower()] = value;
-                HasChanged = true;
-            }
+            set { _mobjFieldsHash[strField.ToLower()] = value; }
         }
 
+        /// <summary>
+        /// Set by PsicoDataObject when a field gets another value; nothing reads it.
+        /// </summary>
         public bool HasChanged { get; set; }
 
         public string TableName
@@ -350,7 +349,6 @@ namespace Bridevan.Biblioteca.DatabaseLib.DataObject
                 InternalExecuteNonQuery(strSQL, objValues.ToArray());
             }
 
-            HasChanged = false;
             return this;
         }
 
@@ -375,7 +373,6 @@ namespace Bridevan.Biblioteca.DatabaseLib.DataObject
                 InternalExecuteNonQuery("UPDATE " + TableName + " SET " + string.Join(", ", objSets.ToArray()) + KeyCondition(objValues), objValues.ToArray());
             }
 
-            HasChanged = false;
             return this;
         }
 
@@ -527,7 +524,6 @@ namespace Bridevan.Biblioteca.DatabaseLib.DataObject
             {
                 objTarget.FieldsHash[objRecord.GetName(intField).ToLower()] = objRecord.GetValue(intField);
             }
-            objTarget.HasChanged = false;
             return objTarget;
         }
 
