@@ -10,9 +10,6 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services.Exceptions
         public ApplicationNotFoundException(string fileName)
             : base(string.Format("O aplicativo '{0}' não foi encontrado.", fileName))
         {
-            FileName = fileName;
         }
-
-        public string FileName { get; private set; }
     }
 }
