@@ -13,7 +13,7 @@ namespace Caldazo.Psicotropicos.Lib.Reports
 {
 	/// <summary>
 	/// Fills a report's HTML template: finds its tags (&lt;$name$ ...&gt;), renders each one with
-	/// the data of its provider and the report parameters, and gives or writes the resulting HTML.
+	/// the data of its provider and the report parameters, and gives the resulting HTML.
 	/// The templates are embedded under Caldazo.Psicotropicos.Lib.res.Reports.&lt;report&gt;.html.
 	/// </summary>
 	public class ReportTransformer
@@ -79,15 +79,6 @@ namespace Caldazo.Psicotropicos.Lib.Reports
 		public string Transform(string reportName)
 		{
 			return TransformText(LoadTemplate(reportName));
-		}
-
-		/// <summary>
-		/// Renders a report into an HTML file (UTF-8) and returns the file's name.
-		/// </summary>
-		public string Transform(string reportName, string outputFileName)
-		{
-			File.WriteAllText(outputFileName, Transform(reportName), Encoding.UTF8);
-			return outputFileName;
 		}
 	}
 }
