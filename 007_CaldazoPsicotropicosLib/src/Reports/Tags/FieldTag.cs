@@ -17,10 +17,6 @@ namespace Caldazo.Psicotropicos.Lib.Reports.Tags
 
 		public FieldTag(Bridevan.Biblioteca.DatabaseLib.DataObject.DataObjectRow row)
 		{
-			if (row == null)
-			{
-				throw new ArgumentNullException("row");
-			}
 			_row = row;
 		}
 
