@@ -69,7 +69,7 @@ namespace PsicoLib.Tests
             using (var connection = new FbConnection(connectionString))
             {
                 connection.Open();
-                RunScript(connection, FindSchemaScript());
+                RunScript(connection, FindScript("Database", "PSICOTROPICOS2.sql"));
                 foreach (var column in LaterColumns.Where(x => !HasColumn(connection, x[0], x[1])))
                     Execute(connection, "ALTER TABLE " + column[0] + " ADD " + column[1] + " " + column[2]);
                 // Steps 331-338: the procedures keep the stock, no longer these triggers.
@@ -78,8 +78,9 @@ namespace PsicoLib.Tests
                     Execute(connection, "DROP TRIGGER TRIG_" + trigger + "_UPDATE_LENGTH");
                     Execute(connection, "DROP TRIGGER TRIG_" + trigger + "_UPDATE_LENGTH_UPDATE");
                 }
-                Execute(connection, StockProcedures.PurchaseMedicine);
-                Execute(connection, StockProcedures.SellMedicine);
+                // The stock procedures in the versions the program's last update steps give them.
+                Execute(connection, File.ReadAllText(FindScript("Sql", "PROC_PURCHASE_MEDICNE_V6.sql")));
+                Execute(connection, File.ReadAllText(FindScript("Sql", "PROC_SELL_MEDICINE_V9.sql")));
             }
 
             // The database as AllThingsManager finds and names it, without its pool.
@@ -92,15 +93,18 @@ namespace PsicoLib.Tests
             return Convert.ToInt64(DataObjectRow.ExecuteScalar(sql + " RETURNING ID", values));
         }
 
-        private static string FindSchemaScript()
+        /// <summary>
+        /// A script of 005's res folder (the schema at step 329, or an update step's script).
+        /// </summary>
+        private static string FindScript(string folder, string name)
         {
             for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                var script = Path.Combine(dir.FullName, "005_CaldazoSngpcApp", "src", "res", "Database", "PSICOTROPICOS2.sql");
+                var script = Path.Combine(dir.FullName, "005_CaldazoSngpcApp", "src", "res", folder, name);
                 if (File.Exists(script))
                     return script;
             }
-            throw new FileNotFoundException("005_CaldazoSngpcApp/src/res/Database/PSICOTROPICOS2.sql");
+            throw new FileNotFoundException("005_CaldazoSngpcApp/src/res/" + folder + "/" + name);
         }
 
         private static void RunScript(FbConnection connection, string file)
