@@ -49,8 +49,25 @@ namespace Bridevan.Biblioteca.DatabaseLib.Updater
             get { return mobjSingleton; }
         }
 
+        private static readonly System.Text.RegularExpressions.Regex NullFlagUpdate = new System.Text.RegularExpressions.Regex(
+            @"^\s*update\s+rdb\$relation_fields\s+set\s+rdb\$null_flag\s*=\s*null\s+where\s*\(?\s*rdb\$field_name\s*=\s*'(?<field>\w+)'\s*\)?\s+and\s*\(?\s*rdb\$relation_name\s*=\s*'(?<table>\w+)'\s*\)?\s*;?\s*$",
+            System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        /// <summary>
+        /// Firebird 3 refuses writes to its system tables, so the old way of making a column
+        /// nullable (clearing RDB$NULL_FLAG) becomes the DDL that does the same.
+        /// </summary>
+        private static string DropNotNullStatement(string strSQL)
+        {
+            var match = NullFlagUpdate.Match(strSQL ?? string.Empty);
+            return match.Success
+                ? String.Format("ALTER TABLE {0} ALTER {1} DROP NOT NULL", match.Groups["table"].Value, match.Groups["field"].Value)
+                : strSQL;
+        }
+
         public void AddSQL(long lngSequenceVersion, string strSQL, params object[] objParams)
         {
+            strSQL = DropNotNullStatement(strSQL);
             // Counted whether or not the step is applied.
             _mlngVersionCount++;
             if (lngSequenceVersion > _mlngVersionField)

@@ -182,11 +182,12 @@ namespace Caldazo.Sngpc.App.Data
                                           Caldazo.Psicotropicos.Lib.DataObjects.Constants.ANTIBIOTIC_LIST_ID, Constants.ProductClassTypes.Antibiotics);
         }
 
-        // Chemistry batches saved without a unit take the unit of their batch.
+        // Chemistry batches saved without a unit take the unit they were bought in.
         private void FixChemUnitOfMeasurement()
         {
             DataObjectRow.ExecuteNonQuery(@"UPDATE MANUFACTURE_GROUP_CHEMISTRY mgc SET mgc.MEASURE_TYPE =
-                                            (SELECT mg.MEASURE_TYPE FROM MANUFACTURE_GROUP mg WHERE mg.ID = mgc.MANUFACTURE_GROUP_ID)
+                                            (SELECT FIRST 1 rel.MEASURE_TYPE FROM REL_PURCHASE_MANUFACTURE_GROUP rel
+                                             WHERE rel.MANUFACTURE_GROUP_ID = mgc.MANUFACTURE_GROUP_ID AND rel.MEASURE_TYPE IS NOT NULL ORDER BY rel.ID)
                                             WHERE mgc.MEASURE_TYPE IS NULL");
         }
     }

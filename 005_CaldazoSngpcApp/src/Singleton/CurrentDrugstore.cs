@@ -201,7 +201,15 @@ namespace Caldazo.Sngpc.App.Singleton
 					mobjDrugstore = Drugstore.SelectAll().FirstOrDefault();
 					mblnNewDrugstore = mobjDrugstore == null;
 					if (mblnNewDrugstore)
-						mobjDrugstore = new Drugstore();
+					{
+						// A drugstore not yet registered: its company data starts blank.
+						mobjDrugstore = new Drugstore
+						{
+							Name = string.Empty, CNPJ = string.Empty, Licence = string.Empty, Region = string.Empty,
+							Address = string.Empty, City = string.Empty, Fone = string.Empty, Fax = string.Empty,
+							SecretaryOfHealth = string.Empty, HealthAuthority = string.Empty
+						};
+					}
 				}
 
 				if (mobjSender == null)

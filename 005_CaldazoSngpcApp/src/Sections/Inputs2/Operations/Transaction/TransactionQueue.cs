@@ -51,6 +51,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Transaction
                     transaction.Rollback();
                     throw;
                 }
+                finally
+                {
+                    connection.Free();
+                }
             }
 
             foreach (var action in afterActions)
