@@ -19,7 +19,6 @@ namespace TalnoZa.MeldelixText.Model
     private readonly IMeldelixTextModel _model;
     private readonly ITextBoxView _textBoxView;
     private readonly IPopUpView _popUpView;
-    private readonly IParentView _parentView;
     private readonly IItemsResultsView _itemsResultsView;
     private readonly IStatesView _statesView;
     private readonly Timer _searchTimer = new Timer();
@@ -36,7 +35,6 @@ namespace TalnoZa.MeldelixText.Model
       _model = model;
       _textBoxView = textBoxView;
       _popUpView = popUpView;
-      _parentView = parentView;
       _itemsResultsView = itemsResultsView;
       _statesView = statesView;
       _searchTimer.Tick += SearchTimer_Tick;
