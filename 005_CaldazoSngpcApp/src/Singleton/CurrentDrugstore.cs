@@ -59,11 +59,6 @@ namespace Caldazo.Sngpc.App.Singleton
 			}
 		}
 
-		public long CompanyID
-		{
-			get { return Drugstore.Id; }
-		}
-
 		public string CompanyCNPJ
 		{
 			get { return Drugstore.CNPJ ?? string.Empty; }
@@ -94,7 +89,6 @@ namespace Caldazo.Sngpc.App.Singleton
 		public long RtEmployeeID
 		{
 			get { return Drugstore.RtEmployeeID; }
-			set { Drugstore.RtEmployeeID = value; }
 		}
 
 		public int Type
