@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Dynamic;
-using System.Linq;
 using FirebirdSql.Data.FirebirdClient;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 
@@ -12,27 +10,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Transaction
     /// </summary>
     public static class TransactionExtensions
     {
-        public static IEnumerable<IDictionary<string, object>> ExecuteQuery(this FbTransaction transaction, string sql, params object[] args)
+        public static IEnumerable<DataObjectRow> ExecuteQuery(this FbTransaction transaction, string sql, params object[] args)
         {
-            return DataObjectRow.Select(sql, transaction, args)
-                .Select(row => (IDictionary<string, object>)row.Keys.ToDictionary(key => key, key => row[key], StringComparer.OrdinalIgnoreCase))
-                .ToList();
-        }
-
-        /// <summary>
-        /// As linhas como objetos dinâmicos: cada coluna vira uma propriedade com o seu nome.
-        /// </summary>
-        public static IEnumerable<dynamic> ExecuteExpandoQuery(this FbTransaction transaction, string sql, params object[] args)
-        {
-            return ExecuteQuery(transaction, sql, args)
-                .Select(row =>
-                {
-                    IDictionary<string, object> expando = new ExpandoObject();
-                    foreach (var column in row)
-                        expando[column.Key] = column.Value == DBNull.Value ? null : column.Value;
-                    return (dynamic)expando;
-                })
-                .ToList();
+            return DataObjectRow.Select(sql, transaction, args);
         }
 
         public static long ExecuteNonQuery(this FbTransaction transaction, string sql, params object[] args)
@@ -45,12 +25,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Transaction
         /// </summary>
         public static T ExecuteScalar<T>(this FbTransaction transaction, string sql, params object[] args)
         {
-            var value = DataObjectRow.ExecuteScalar(sql, transaction, args);
-            if (value == null || value == DBNull.Value)
-                return default(T);
-
-            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-            return (T)Convert.ChangeType(value, type);
+            return DataObjectRow.ExecuteScalar(sql, transaction, args).To<T>();
         }
     }
 }

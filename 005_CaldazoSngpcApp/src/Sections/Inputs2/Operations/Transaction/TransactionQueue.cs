@@ -7,31 +7,21 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Transaction
 {
     /// <summary>
     /// Fila de ações executadas numa única transação do Firebird. Se uma ação falha, tudo é
-    /// desfeito e a exceção segue; as ações de EnqueueAfter rodam só depois do commit.
+    /// desfeito e a exceção segue.
     /// </summary>
     public class TransactionQueue
     {
         private readonly List<Action<FbTransaction>> _actions = new List<Action<FbTransaction>>();
-        private readonly List<Action> _afterActions = new List<Action>();
 
         public void Enqueue(Action<FbTransaction> action)
         {
-            if (action == null) throw new ArgumentNullException("action");
             _actions.Add(action);
-        }
-
-        public void EnqueueAfter(Action action)
-        {
-            if (action == null) throw new ArgumentNullException("action");
-            _afterActions.Add(action);
         }
 
         public void Execute()
         {
             var actions = _actions.ToArray();
-            var afterActions = _afterActions.ToArray();
             _actions.Clear();
-            _afterActions.Clear();
 
             if (actions.Length > 0)
             {
@@ -55,11 +45,6 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Transaction
                 {
                     connection.Free();
                 }
-            }
-
-            foreach (var action in afterActions)
-            {
-                action();
             }
         }
     }
