@@ -24,8 +24,7 @@ namespace Caldazo.CommandLine.Lib.Attributes
     }
 
     /// <summary>
-    /// Marks a property set from the command line by its short or long flag; a bool property becomes
-    /// true when its flag is present, any other takes the argument after the flag.
+    /// Marks a bool property that becomes true when its short or long flag is on the command line.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
     public class OptionAttribute : Attribute

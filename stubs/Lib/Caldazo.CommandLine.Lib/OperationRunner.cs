@@ -65,22 +65,13 @@ namespace Caldazo.CommandLine.Lib
                 .Where(x => x.Option != null)
                 .ToList();
 
-            for (int i = 0; i < optionArgs.Count; i++)
+            foreach (string flag in optionArgs)
             {
-                string flag = optionArgs[i];
                 var match = properties.FirstOrDefault(x => flag == x.Option.ShortName || flag == x.Option.LongName);
                 if (match == null)
                     throw Fail("Opção desconhecida: '" + flag + "'.");
 
-                if (match.Property.PropertyType == typeof(bool))
-                {
-                    match.Property.SetValue(operation, true, null);
-                    continue;
-                }
-
-                if (i + 1 >= optionArgs.Count)
-                    throw Fail("A opção '" + flag + "' requer um valor.");
-                match.Property.SetValue(operation, Convert.ChangeType(optionArgs[++i], match.Property.PropertyType), null);
+                match.Property.SetValue(operation, true, null);
             }
         }
 
