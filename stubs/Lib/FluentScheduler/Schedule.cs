@@ -29,7 +29,7 @@ namespace FluentScheduler
 
         internal int Interval { get; set; } = 1;
 
-        internal TimeSpan? TimeOfDay { get; set; }
+        internal TimeSpan TimeOfDay { get; set; }
 
         public Schedule NonReentrant()
         {
@@ -49,9 +49,7 @@ namespace FluentScheduler
         /// </summary>
         internal DateTime CalculateNextRun(DateTime after)
         {
-            if (TimeOfDay == null)
-                return after.AddDays(Interval);
-            var next = after.Date + TimeOfDay.Value;
+            var next = after.Date + TimeOfDay;
             if (next <= after)
                 next = next.AddDays(Interval);
             return next;
@@ -100,7 +98,7 @@ namespace FluentScheduler
                     Arm();
                     return;
                 }
-                NextRun = CalculateNextRun(NextRun > DateTime.Now ? NextRun : DateTime.Now);
+                NextRun = CalculateNextRun(DateTime.Now);
                 Arm();
             }
             Run();
