@@ -9,7 +9,7 @@ namespace Caldazo.Sngpc.App.Update
 {
     public class UpdateConfiguration
     {
-        public const string CONFIG_FILENAME = "UpdateConfig.xml";
+        private const string CONFIG_FILENAME = "UpdateConfig.xml";
 
         private static readonly UpdateConfiguration _instance = new UpdateConfiguration();
 
@@ -22,7 +22,7 @@ namespace Caldazo.Sngpc.App.Update
             get { return _instance; }
         }
 
-        public string ConfigFileName
+        private string ConfigFileName
         {
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, CONFIG_FILENAME); }
         }
