@@ -31,11 +31,6 @@ namespace ScrapySharp.Extensions
             return current;
         }
 
-        public static IEnumerable<HtmlNode> CssSelect(this IEnumerable<HtmlNode> nodes, string selector)
-        {
-            return nodes.SelectMany(x => x.CssSelect(selector)).Distinct();
-        }
-
         /// <summary>
         /// The next sibling element with the given tag name (anything else between is skipped).
         /// </summary>
