@@ -35,6 +35,12 @@ namespace SngpcMessage.Tests
             return message;
         }
 
+        private static void SendPendingMessage()
+        {
+            SngpcWorld.UseOwnAppSettings();
+            new MovimentationsFeature().SendPendingMessage();
+        }
+
         [Fact]
         public void PeriodBecomesPendingMessageAndIsSentWithTheHashTheServiceComputed()
         {
@@ -55,7 +61,7 @@ namespace SngpcMessage.Tests
             Assert.Equal("1029800520011", sell.Element(Sngpc + "medicamentoVenda").Element(Sngpc + "registroMSMedicamento").Value);
             Assert.Equal("2026-01-06", sell.Element(Sngpc + "dataVendaMedicamento").Value);
 
-            new MovimentationsFeature().SendPendingMessage();
+            SendPendingMessage();
 
             var sent = new TopMessage(message.Id);
             Assert.Equal(TopMessageStates.Sended, sent.State);
@@ -74,7 +80,7 @@ namespace SngpcMessage.Tests
             var message = NewPendingMessage(new DateTime(2025, 11, 1), new DateTime(2025, 11, 10));
 
             _world.Config.AnvisaPassword = "errada";
-            new MovimentationsFeature().SendPendingMessage();
+            SendPendingMessage();
 
             var refused = new TopMessage(message.Id);
             Assert.Equal(TopMessageStates.FailOnSend, refused.State);

@@ -5,6 +5,7 @@ using System.Configuration;
 using System.IO;
 using System.Reflection;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Bridevan.Biblioteca.DatabaseLib.Factories;
 using Caldazo.Psicotropicos.Lib;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
@@ -74,6 +75,7 @@ namespace SngpcMessage.Tests
             // The embedded engine's lock files go to a folder of this run alone, so other programs
             // using embedded Firebird on the machine neither wait on nor hold up this database.
             Environment.SetEnvironmentVariable("FIREBIRD_LOCK", Directory.CreateDirectory(Path.Combine(Dir, "lock")).FullName);
+            UseOwnAppSettings();
             I.Cleanup();
             I.SetupDependencies("caldazo.sngpc.release", typeof(DependenciesConfig).Assembly);
             I.Reg<ICurrentConfig>(Config);
@@ -87,8 +89,7 @@ namespace SngpcMessage.Tests
 
             var connectionString = "User=SYSDBA;Password=masterkey;Dialect=3;ServerType=1;Database=" + Path.Combine(Dir, "PSICOTROPICOS2.fdb") +
                                    (Environment.OSVersion.Platform == PlatformID.Unix ? ";ClientLibrary=libfbclient.so.2" : "") +
-                                   // One attachment at a time while the file is made: no pooled attachment detaches
-                                   // in the background while the tables are created.
+                                   // One attachment at a time: no pooled attachment detaches in the background.
                                    ";Pooling=false";
             FbConnection.CreateDatabase(connectionString);
             using (var connection = new FbConnection(connectionString))
@@ -98,12 +99,13 @@ namespace SngpcMessage.Tests
                     using (var command = new FbCommand(sql, connection))
                         command.ExecuteNonQuery();
             }
-            FbConnection.ClearAllPools();
 
+            // The program's data layer over this file, as AllThingsManager installs it, but with
+            // each query on an attachment of its own: pooled embedded attachments, detached
+            // together, can hang the engine under Mono.
             AllThingsManager.Instance.TestDatabaseFile();
-            AllThingsManager.Instance.InitializeDatabase();
+            FactoryManager.Instance.InstallFactory(connectionString);
 
-            UseOwnAppSettings();
             FilesDir = Path.Combine(Dir, "sngpc-files");
             var url = new Uri(ConfigurationManager.AppSettings["Caldazo.Psicotropicos.Lib.br.gov.anvisa.sngpc.sngpc"]);
             _server = new StandInServer(url.Port, new SngpcHandler(new Dictionary<string, string> { { Email, Password } }, FilesDir));
@@ -111,13 +113,15 @@ namespace SngpcMessage.Tests
 
         /// <summary>
         /// Under Mono the test host's configuration is in effect, not this assembly's App.config:
-        /// its settings (the clients' addresses) are added to the ones in effect.
+        /// its settings (the clients' addresses) are added to the ones in effect (again before
+        /// each call, as the settings in effect may be read anew in between).
         /// </summary>
-        private static void UseOwnAppSettings()
+        public static void UseOwnAppSettings()
         {
+            var own = ConfigurationManager.OpenExeConfiguration(typeof(SngpcWorld).Assembly.Location).AppSettings.Settings;
             var settings = ConfigurationManager.AppSettings;
             typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(settings, false, null);
-            foreach (KeyValueConfigurationElement setting in ConfigurationManager.OpenExeConfiguration(typeof(SngpcWorld).Assembly.Location).AppSettings.Settings)
+            foreach (KeyValueConfigurationElement setting in own)
             {
                 if (settings[setting.Key] == null)
                     settings[setting.Key] = setting.Value;
@@ -162,7 +166,6 @@ namespace SngpcMessage.Tests
         public void Dispose()
         {
             _server.Dispose();
-            FbConnection.ClearAllPools();
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
 
