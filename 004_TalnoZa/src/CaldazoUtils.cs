@@ -141,9 +141,17 @@ namespace TalnoZa
         /// </summary>
         public static string GenerateHash(string text)
         {
+            return GenerateHash(text, HASH_ENCODING);
+        }
+
+        /// <summary>
+        /// Hash MD5, em 32 dígitos hexadecimais maiúsculos, dos bytes do texto na codificação dada.
+        /// </summary>
+        public static string GenerateHash(string text, Encoding encoding)
+        {
             using (MD5 md5 = MD5.Create())
             {
-                byte[] hash = md5.ComputeHash(HASH_ENCODING.GetBytes(text));
+                byte[] hash = md5.ComputeHash(encoding.GetBytes(text));
                 var result = new StringBuilder(hash.Length * 2);
                 foreach (byte b in hash)
                 {

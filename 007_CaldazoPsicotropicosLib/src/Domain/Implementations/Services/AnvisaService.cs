@@ -2,7 +2,6 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services
 {
     using System;
     using System.IO;
-    using System.Security.Cryptography;
     using System.Text;
     using System.Xml;
     using System.Xml.Serialization;
@@ -110,15 +109,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services
         /// </summary>
         public string GenerateHash(string xml, Encoding encoding)
         {
-            using (var md5 = MD5.Create())
-            {
-                var hash = md5.ComputeHash(encoding.GetBytes(xml));
-                var builder = new StringBuilder(hash.Length * 2);
-                foreach (var b in hash)
-                    builder.Append(b.ToString("X2"));
-
-                return builder.ToString();
-            }
+            return TalnoZa.CaldazoUtils.GenerateHash(xml, encoding);
         }
 
         /// <summary>
