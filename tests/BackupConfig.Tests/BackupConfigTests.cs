@@ -116,6 +116,8 @@ namespace BackupConfig.Tests
                 ui.Do(dialog, () => Ui.All(dialog).OfType<ListView>().Single().Items[1].Selected = true);
                 ui.Click(dialog, "Remover");
                 Assert.Contains(second, ui.Answer("Yes"));
+                // The box's modal loop may still run queued actions before the removal itself.
+                Assert.True(Ui.WaitFor(() => ui.Get(dialog, () => Ui.All(dialog).OfType<ListView>().Single().Items.Count) == 1));
                 ui.Do(dialog, () =>
                 {
                     Ui.All(dialog).OfType<DateTimePicker>().Single().Value = DateTime.Today.AddHours(3).AddMinutes(15);
