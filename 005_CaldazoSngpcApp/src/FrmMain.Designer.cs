@@ -30,8 +30,105 @@ namespace Caldazo.Sngpc.App
         {
             this.statusStrip = new System.Windows.Forms.StatusStrip();
             this.lblTask = new System.Windows.Forms.ToolStripStatusLabel();
+            this.menuStrip = new System.Windows.Forms.MenuStrip();
+            this.mnuFile = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuDrugstoreForm = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuFileSeparator = new System.Windows.Forms.ToolStripSeparator();
+            this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuOperations = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
+            this.tabSections = new System.Windows.Forms.TabControl();
             this.statusStrip.SuspendLayout();
+            this.menuStrip.SuspendLayout();
             this.SuspendLayout();
+            // 
+            // menuStrip
+            // 
+            this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuFile,
+            this.mnuOperations,
+            this.mnuTools,
+            this.mnuHelp});
+            this.menuStrip.Location = new System.Drawing.Point(0, 0);
+            this.menuStrip.Name = "menuStrip";
+            this.menuStrip.Size = new System.Drawing.Size(784, 24);
+            this.menuStrip.TabIndex = 1;
+            // 
+            // mnuFile
+            // 
+            this.mnuFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuDrugstoreForm,
+            this.mnuFileSeparator,
+            this.mnuExit});
+            this.mnuFile.Name = "mnuFile";
+            this.mnuFile.Text = "&Arquivo";
+            // 
+            // mnuDrugstoreForm
+            // 
+            this.mnuDrugstoreForm.Name = "mnuDrugstoreForm";
+            this.mnuDrugstoreForm.Text = "Dados da &drogaria...";
+            this.mnuDrugstoreForm.Click += new System.EventHandler(this.mnuDrugstoreForm_Click);
+            // 
+            // mnuFileSeparator
+            // 
+            this.mnuFileSeparator.Name = "mnuFileSeparator";
+            // 
+            // mnuExit
+            // 
+            this.mnuExit.Name = "mnuExit";
+            this.mnuExit.Text = "&Sair";
+            this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
+            // 
+            // mnuOperations
+            // 
+            this.mnuOperations.Name = "mnuOperations";
+            this.mnuOperations.Text = "&Movimentações";
+            // 
+            // mnuTools
+            // 
+            this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuBackupConfig,
+            this.mnuBackupRestore});
+            this.mnuTools.Name = "mnuTools";
+            this.mnuTools.Text = "&Ferramentas";
+            // 
+            // mnuBackupConfig
+            // 
+            this.mnuBackupConfig.Name = "mnuBackupConfig";
+            this.mnuBackupConfig.Text = "&Backup...";
+            this.mnuBackupConfig.Click += new System.EventHandler(this.mnuBackupConfig_Click);
+            // 
+            // mnuBackupRestore
+            // 
+            this.mnuBackupRestore.Name = "mnuBackupRestore";
+            this.mnuBackupRestore.Text = "&Restaurar backup...";
+            this.mnuBackupRestore.Click += new System.EventHandler(this.mnuBackupRestore_Click);
+            // 
+            // mnuHelp
+            // 
+            this.mnuHelp.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuFeedback});
+            this.mnuHelp.Name = "mnuHelp";
+            this.mnuHelp.Text = "Aj&uda";
+            // 
+            // mnuFeedback
+            // 
+            this.mnuFeedback.Name = "mnuFeedback";
+            this.mnuFeedback.Text = "&Enviar opinião...";
+            this.mnuFeedback.Click += new System.EventHandler(this.mnuFeedback_Click);
+            // 
+            // tabSections
+            // 
+            this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tabSections.Location = new System.Drawing.Point(0, 24);
+            this.tabSections.Name = "tabSections";
+            this.tabSections.SelectedIndex = 0;
+            this.tabSections.Size = new System.Drawing.Size(784, 514);
+            this.tabSections.TabIndex = 2;
             // 
             // statusStrip
             // 
@@ -52,12 +149,17 @@ namespace Caldazo.Sngpc.App
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(784, 560);
+            this.Controls.Add(this.tabSections);
             this.Controls.Add(this.statusStrip);
+            this.Controls.Add(this.menuStrip);
+            this.MainMenuStrip = this.menuStrip;
             this.Name = "FrmMain";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Caldazo SNGPC";
             this.statusStrip.ResumeLayout(false);
             this.statusStrip.PerformLayout();
+            this.menuStrip.ResumeLayout(false);
+            this.menuStrip.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -67,5 +169,17 @@ namespace Caldazo.Sngpc.App
 
         private System.Windows.Forms.StatusStrip statusStrip;
         private System.Windows.Forms.ToolStripStatusLabel lblTask;
+        private System.Windows.Forms.MenuStrip menuStrip;
+        private System.Windows.Forms.ToolStripMenuItem mnuFile;
+        private System.Windows.Forms.ToolStripMenuItem mnuDrugstoreForm;
+        private System.Windows.Forms.ToolStripSeparator mnuFileSeparator;
+        private System.Windows.Forms.ToolStripMenuItem mnuExit;
+        private System.Windows.Forms.ToolStripMenuItem mnuOperations;
+        private System.Windows.Forms.ToolStripMenuItem mnuTools;
+        private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
+        private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;
+        private System.Windows.Forms.ToolStripMenuItem mnuHelp;
+        private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
+        private System.Windows.Forms.TabControl tabSections;
     }
 }

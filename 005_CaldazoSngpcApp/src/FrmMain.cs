@@ -1,4 +1,8 @@
+using System;
 using System.Windows.Forms;
+using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
+using Caldazo.Psicotropicos.Lib.Utils.IoC;
+using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
 
 namespace Caldazo.Sngpc.App
@@ -6,6 +10,7 @@ namespace Caldazo.Sngpc.App
     /// <summary>
     /// Janela principal. Ao ser criada passa a ser a janela de referência das caixas de diálogo
     /// (MainForm) e a sua thread a thread da interface; ao carregar, fecha a tela de abertura.
+    /// As seções são páginas de tabSections e os demais trabalhos, itens do menu.
     /// </summary>
     public partial class FrmMain : Form
     {
@@ -28,6 +33,35 @@ namespace Caldazo.Sngpc.App
         public void ShowTaskMessage(string message)
         {
             lblTask.Text = message;
+        }
+
+        private void mnuDrugstoreForm_Click(object sender, EventArgs e)
+        {
+            Program.IsDrugstoreFormFilled(true, false);
+        }
+
+        private void mnuBackupConfig_Click(object sender, EventArgs e)
+        {
+            new DependencyHolder<IExternalAppsService>().Dependency.StartBackupConfigApp();
+        }
+
+        private void mnuBackupRestore_Click(object sender, EventArgs e)
+        {
+            using (var dlg = new OpenFileDialog { Filter = "Backup (*.ibk)|*.ibk", Title = "Restaurar backup" })
+            {
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                    new DependencyHolder<IExternalAppsService>().Dependency.StartBackupRestorerApp(dlg.FileName);
+            }
+        }
+
+        private void mnuFeedback_Click(object sender, EventArgs e)
+        {
+            new FeedbackFeature().AskForFeedback();
+        }
+
+        private void mnuExit_Click(object sender, EventArgs e)
+        {
+            Close();
         }
     }
 }

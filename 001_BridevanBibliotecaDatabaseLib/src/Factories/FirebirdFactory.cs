@@ -33,12 +33,14 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
 
             // Embedded mode (ServerType=1) loads "fbembed" unless the string names a client
             // library; off Windows that name does not exist, so the system's libfbclient is used.
+            // Its pooled attachments hang on detach there, so each connection closes its own.
             FbConnectionStringBuilder builder = new FbConnectionStringBuilder (connectionString);
             if ((Environment.OSVersion.Platform == PlatformID.Unix || Environment.OSVersion.Platform == PlatformID.MacOSX)
                 && builder.ServerType == FbServerType.Embedded
                 && !Regex.IsMatch (connectionString, @"client\s*library\s*=", RegexOptions.IgnoreCase))
                 {
                 builder.ClientLibrary = UNIX_EMBEDDED_CLIENT_LIBRARY;
+                builder.Pooling = false;
                 this.connection.ConnectionString = builder.ToString ();
                 }
             }
