@@ -44,6 +44,14 @@ namespace System
         }
 
         /// <summary>
+        /// O mesmo que GetAbbreviation: o texto com que FillWithEnumAbbreviation preenche as caixas.
+        /// </summary>
+        public static string GetAbbrev(this Enum @enum)
+        {
+            return @enum.GetAbbreviation();
+        }
+
+        /// <summary>
         /// Obtém um abbreviation de um abbreviation de um enum
         /// </summary>
         /// <param name="enum">Enum</param>

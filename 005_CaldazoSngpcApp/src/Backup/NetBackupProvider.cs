@@ -6,6 +6,7 @@ using Caldazo.Sngpc.App.IdleProcesses;
 using Caldazo.Sngpc.App.Messages;
 using Caldazo.Sngpc.App.Registro.Especializacao;
 using Caldazo.Sngpc.App.Singleton;
+using ControlsLib.WebControls;
 using IoC.Attributes;
 using System;
 using System.Globalization;
@@ -43,7 +44,7 @@ namespace Caldazo.Sngpc.App.Backup
         {
             try
             {
-                using (var tempDir = new BackupIdleProcess.BackupTemporaryDir(_fileSystemService.GetUserDir(".backup_temp", enable_fallback:true).FullName))
+                using (var tempDir = new BackupIdleProcess.BackupTemporaryDir(_fileSystemService.GetUserDir(".backup_temp", createIfNotExists:true).FullName))
                 {
 
                     string backupTempFile = GenerateBackupTempFile(tempDir.TempDir);

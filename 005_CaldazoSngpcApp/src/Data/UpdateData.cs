@@ -32,7 +32,7 @@ namespace Caldazo.Sngpc.App.Data
             get
             {
                 long lngReturn = 0;
-                var file = _fileSystemService.GetUserFile(CSTR_COLLABORATOR_FILE, enable_fallback:true).FullName;
+                var file = _fileSystemService.GetUserFile(CSTR_COLLABORATOR_FILE, createDirIfNotExists:true).FullName;
                 if (System.IO.File.Exists(file))
                 {
                     System.IO.StreamReader objFile = new System.IO.StreamReader(file);
@@ -47,7 +47,7 @@ namespace Caldazo.Sngpc.App.Data
             }
             set
             {
-                System.IO.StreamWriter objFile = new System.IO.StreamWriter(_fileSystemService.GetUserFile(CSTR_COLLABORATOR_FILE,enable_fallback:true).FullName, false);
+                System.IO.StreamWriter objFile = new System.IO.StreamWriter(_fileSystemService.GetUserFile(CSTR_COLLABORATOR_FILE,createDirIfNotExists:true).FullName, false);
                 objFile.WriteLine(value.ToString(CultureInfo.InvariantCulture));
                 objFile.Close();
 
@@ -185,7 +185,7 @@ namespace Caldazo.Sngpc.App.Data
         {
             long lngCount = 0;
             bool blnError = false;
-            DataSet objLocalDS = Caldazo.Psicotropicos.Lib.DataObjects.Product.SelectAllChemistry();
+            DataSet objLocalDS = Caldazo.Psicotropicos.Lib.DataObjects.Product.SelectAllMedicine();
             try
             {
                 this.mobjUpdateInfoForm.SetMessage("Aguarde.Conectando com a internet...");

@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Web;
 using Caldazo.Psicotropicos.Lib;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces;
-using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Business;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services.Notification;
 using Caldazo.Psicotropicos.Lib.Entities;

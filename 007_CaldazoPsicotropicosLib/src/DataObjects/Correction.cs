@@ -20,6 +20,14 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         }
 
         /// <summary>
+        /// Called by CorrectionGroup once it holds the loaded correction. A data object keeps no
+        /// connection between commands, so there is nothing to release and it stays usable.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
+        /// <summary>
         /// This is private, so callers reach a stored correction through SelectByOperation, which
         /// falls back to an empty unsaved one.
         /// </summary>

@@ -17,5 +17,13 @@ namespace Caldazo.Psicotropicos.Lib.Utils
         {
             return SpacesInExcess.Replace(TalnoZa.CaldazoUtils.RemoveAccents(text), " ").Trim();
         }
+
+        /// <summary>
+        /// Só letras e números: "12.345.678/0001-90" fica "12345678000190".
+        /// </summary>
+        public static string RemoveSymbols(string text)
+        {
+            return XmlAdapters.XmlAdapter.RemoveSymbols(text);
+        }
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using static TalnoZa.Utils.String;
+
 namespace TalnoZa.MeldelixText
 {
     public static class MeldelixTextBoxSelectedItemExtensions

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using TalnoZa.MeldelixText;
+using static TalnoZa.Utils.String;
 
 namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Editors.Bind
 {
