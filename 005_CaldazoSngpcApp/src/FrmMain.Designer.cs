@@ -39,6 +39,8 @@ namespace Caldazo.Sngpc.App
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuUpdateChemistries = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuUpdateMedicines = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
@@ -92,7 +94,9 @@ namespace Caldazo.Sngpc.App
             // 
             this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuBackupConfig,
-            this.mnuBackupRestore});
+            this.mnuBackupRestore,
+            this.mnuUpdateChemistries,
+            this.mnuUpdateMedicines});
             this.mnuTools.Name = "mnuTools";
             this.mnuTools.Text = "&Ferramentas";
             // 
@@ -107,6 +111,18 @@ namespace Caldazo.Sngpc.App
             this.mnuBackupRestore.Name = "mnuBackupRestore";
             this.mnuBackupRestore.Text = "&Restaurar backup...";
             this.mnuBackupRestore.Click += new System.EventHandler(this.mnuBackupRestore_Click);
+            // 
+            // mnuUpdateChemistries
+            // 
+            this.mnuUpdateChemistries.Name = "mnuUpdateChemistries";
+            this.mnuUpdateChemistries.Text = "Atualizar &substâncias pela internet";
+            this.mnuUpdateChemistries.Click += new System.EventHandler(this.mnuUpdateChemistries_Click);
+            // 
+            // mnuUpdateMedicines
+            // 
+            this.mnuUpdateMedicines.Name = "mnuUpdateMedicines";
+            this.mnuUpdateMedicines.Text = "Atualizar &medicamentos pela internet";
+            this.mnuUpdateMedicines.Click += new System.EventHandler(this.mnuUpdateMedicines_Click);
             // 
             // mnuHelp
             // 
@@ -178,6 +194,8 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;
+        private System.Windows.Forms.ToolStripMenuItem mnuUpdateChemistries;
+        private System.Windows.Forms.ToolStripMenuItem mnuUpdateMedicines;
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;

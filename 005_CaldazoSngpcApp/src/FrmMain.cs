@@ -1,9 +1,12 @@
 using System;
 using System.Windows.Forms;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
+using Caldazo.Psicotropicos.Lib.Notification;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
+using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
+using Caldazo.Sngpc.App.IdleProcesses;
 
 namespace Caldazo.Sngpc.App
 {
@@ -25,6 +28,8 @@ namespace Caldazo.Sngpc.App
 
             Load += Program.objMainForm_Load;
             FormClosed += (sender, e) => MainForm = null;
+
+            NotificationSender.Instance.RegisterIdleProcess(CallServiceSyncIdleProcess.Name, CallServiceSyncIdleProcess.Instance);
         }
 
         /// <summary>
@@ -52,6 +57,18 @@ namespace Caldazo.Sngpc.App
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                     new DependencyHolder<IExternalAppsService>().Dependency.StartBackupRestorerApp(dlg.FileName);
             }
+        }
+
+        private void mnuUpdateChemistries_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateChemistryData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        private void mnuUpdateMedicines_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateMedicineData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void mnuFeedback_Click(object sender, EventArgs e)
