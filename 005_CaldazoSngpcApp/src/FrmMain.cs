@@ -1,9 +1,13 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
+using Caldazo.Psicotropicos.Lib.Notification;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
+using Caldazo.Sngpc.App.IdleProcesses;
+using TalnoZa.Asynchronous;
 
 namespace Caldazo.Sngpc.App
 {
@@ -16,15 +20,36 @@ namespace Caldazo.Sngpc.App
     {
         public static FrmMain MainForm { get; private set; }
 
+        // The sender's thread starts once per process.
+        private static bool _notificationsStarted;
+
         public FrmMain()
         {
             InitializeComponent();
 
             MainForm = this;
             UiThreadService.PrepareThisThread();
+            AsynchronousActionManager.Instance.MainForm = this;
 
             Load += Program.objMainForm_Load;
             FormClosed += (sender, e) => MainForm = null;
+
+            var duplicationThreat = new DuplicationThreatIdleProcess(this);
+            duplicationThreat.OnDuplicatedProducts += DuplicationThreat_OnDuplicatedProducts;
+            NotificationSender.Instance.RegisterIdleProcess(DuplicationThreatIdleProcess.NAME, duplicationThreat);
+
+            if (!_notificationsStarted)
+            {
+                _notificationsStarted = true;
+                NotificationSender.Instance.Start();
+            }
+        }
+
+        private void DuplicationThreat_OnDuplicatedProducts(object sender, DuplicatedProductsArgs e)
+        {
+            MessageBox.Show(this, "Há produtos cadastrados em duplicidade (mesmo registro no MS):" + Environment.NewLine +
+                            string.Join(Environment.NewLine, e.DuplicatedProducts.Select(x => x.RegisterMS + " - " + x.Name)),
+                            Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         /// <summary>

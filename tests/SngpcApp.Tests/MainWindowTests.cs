@@ -1,0 +1,36 @@
+using System.Linq;
+using System.Windows.Forms;
+using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Xunit;
+
+namespace SngpcApp.Tests
+{
+    [Collection(AppCollection.Name)]
+    public class MainWindowTests
+    {
+        private readonly AppDatabase _database;
+
+        public MainWindowTests(AppDatabase database)
+        {
+            _database = database;
+        }
+
+        [Fact]
+        public void MainWindow_OpensWithItsMenu_AndWarnsOfProductsRegisteredTwice()
+        {
+            using (var app = MainWindowSession.Start(_database, () =>
+            {
+                DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, PRODUCT_ACTIVE) VALUES (?, ?, 1)", "DIAZEPAM 10MG", "1001");
+                DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, PRODUCT_ACTIVE) VALUES (?, ?, 1)", "DIAZEPAM 10 MG CX", "1001");
+            }))
+            {
+                var menus = app.Ui(() => app.Main.MainMenuStrip.Items.Cast<ToolStripItem>().Select(x => x.Name).ToArray());
+                Assert.Contains("mnuFile", menus);
+                Assert.Contains("mnuOperations", menus);
+
+                var warning = app.WaitForMessage("duplicidade");
+                Assert.Contains("DIAZEPAM 10 MG CX", warning);
+            }
+        }
+    }
+}
