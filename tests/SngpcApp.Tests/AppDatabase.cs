@@ -16,7 +16,7 @@ namespace SngpcApp.Tests
     /// sees). The database in it is made from 005's schema script (step 329) with isql-fb, as
     /// the README says; the embedded engine gets a lock folder of its own.
     /// </summary>
-    public class AppDatabase
+    public class AppDatabase : IDisposable
     {
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "sngpc_app_" + Guid.NewGuid().ToString("N"));
 
@@ -73,6 +73,15 @@ namespace SngpcApp.Tests
             {
                 System.IO.File.Move(away, File);
             }
+        }
+
+        /// <summary>
+        /// Stops the notification sender that a main window started (its thread is not a
+        /// background one), as Program.Main does at its end.
+        /// </summary>
+        public void Dispose()
+        {
+            Caldazo.Psicotropicos.Lib.Notification.NotificationSender.Instance.Dispose();
         }
 
         private static string FindSchemaScript()

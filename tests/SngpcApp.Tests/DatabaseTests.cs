@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib;
@@ -37,12 +38,30 @@ namespace SngpcApp.Tests
         }
 
         [Fact]
-        public void WithDatabase_RunsTheUpdates_AndStopsAtTheLicenceRefusal()
+        public void WithDatabase_RunsTheUpdates_StopsAtTheLicenceRefusal_AndLeavesTheDatabaseFree()
         {
             var result = AppStart.Run(_database.Dir, TimeSpan.FromMinutes(10));
 
             Assert.True(result.Messages.Any(x => x.StartsWith("Não foi possível validar a licença")), string.Join(" | ", result.Messages));
             Assert.Equal(932L, Version());
+
+            // No attachment of the program is left: another process opens the database at once.
+            var isql = new ProcessStartInfo("isql-fb", "-q -user SYSDBA -password masterkey " + _database.File)
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            using (var process = Process.Start(isql))
+            {
+                process.StandardInput.Write("SELECT DATABASE_VERSION FROM UPDATE_TABLE;\n");
+                process.StandardInput.Close();
+                var exited = process.WaitForExit(20000);
+                if (!exited) process.Kill();
+                Assert.True(exited, "o banco de dados continuou preso pelo programa");
+                Assert.Contains("932", process.StandardOutput.ReadToEnd());
+            }
         }
 
         private static void Invoke(object target, string method)
