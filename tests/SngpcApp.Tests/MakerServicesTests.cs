@@ -1,0 +1,122 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Caldazo.Psicotropicos.Lib.RegistryData;
+using Caldazo.Sngpc.App.Data;
+using Caldazo.Sngpc.App.IdleProcesses;
+using Caldazo.Sngpc.App.Validation;
+using Stubs.Servers;
+using Xunit;
+
+namespace SngpcApp.Tests
+{
+    /// <summary>
+    /// The maker's services on the stand-in: the product base update (Ferramentas) and the
+    /// support calls checked in the background.
+    /// </summary>
+    [Collection(AppCollection.Name)]
+    public class MakerServicesTests
+    {
+        private const string ProductsSetting = "Caldazo.Sngpc.App.PsicoWebService.Psicotropicos";
+        private readonly AppDatabase _database;
+
+        public MakerServicesTests(AppDatabase database)
+        {
+            _database = database;
+        }
+
+        [Fact]
+        public void ProductUpdate_BringsTheStandInsChemistriesAndMedicines_ASecondRunChangesNothing()
+        {
+            var dir = Path.Combine(MainWindowSession.FilesDir, "maker-products");
+            File.WriteAllLines(Path.Combine(dir, "chemistries.txt"), new[] { "91001;TESTAZEPAM", "91002;EXEMPLOCILINA" });
+            File.WriteAllLines(Path.Combine(dir, "medicines.txt"), new[] { "1910000000001;TESTAZEPAM 5 MG;LAB TESTE", "1910000000002;EXEMPLOCILINA 500 MG;LAB TESTE" });
+
+            using (var app = MainWindowSession.Start(_database))
+            {
+                Assert.Equal("A atualização foi feita com sucesso", RunUpdate(app, "mnuUpdateChemistries"));
+                Assert.Equal("A atualização foi feita com sucesso", RunUpdate(app, "mnuUpdateMedicines"));
+
+                Assert.Equal("TESTAZEPAM", DataObjectRow.ExecuteScalar("SELECT NAME FROM PRODUCT WHERE CODE_DCB = ? AND PRODUCT_TYPE = 1", "91001"));
+                Assert.Equal("LAB TESTE", DataObjectRow.ExecuteScalar(
+                    "SELECT M.NAME FROM PRODUCT P JOIN MANUFACTURE M ON M.ID = P.MANUFACTURE_ID WHERE P.REGISTER_MS = ? AND P.PRODUCT_TYPE = 0", "1910000000002"));
+                var counts = Counts();
+
+                RunUpdate(app, "mnuUpdateChemistries");
+                RunUpdate(app, "mnuUpdateMedicines");
+                Assert.Equal(counts, Counts());
+            }
+        }
+
+        [Fact]
+        public void ProductUpdate_WithTheStandInStopped_ReportsTheFailure_AndChangesNothing()
+        {
+            var url = ConfigurationManager.AppSettings[ProductsSetting];
+            using (var app = MainWindowSession.Start(_database))
+            {
+                var counts = Counts();
+                ConfigurationManager.AppSettings[ProductsSetting] = "http://127.0.0.1:1/ws/Psicotropicos.asmx";
+                try
+                {
+                    Assert.Equal("Ocorreu um erro na atualização", RunUpdate(app, "mnuUpdateMedicines"));
+                }
+                finally
+                {
+                    ConfigurationManager.AppSettings[ProductsSetting] = url;
+                }
+                Assert.Equal(counts, Counts());
+            }
+        }
+
+        [Fact]
+        public void SupportCall_AnsweredOnTheStandIn_IsFetchedAndNotified()
+        {
+            using (var app = MainWindowSession.Start(_database))
+            {
+                // The notification offers the calls page; it is not followed.
+                app.Answer = DialogResult.No;
+                var support = new CallServiceHandler(Path.Combine(MainWindowSession.FilesDir, "maker-calls"));
+                var id = support.Open(Validator.Instance.Email, Validator.Instance.LicenseID, "Erro ao enviar o arquivo");
+                support.Answer(id, "Verifique a senha do SNGPC.");
+
+                // The next background pass checks the calls now instead of at its next time.
+                typeof(CallServiceSyncIdleProcess).GetField("_nextVerifyDate", BindingFlags.Instance | BindingFlags.NonPublic)
+                                                  .SetValue(CallServiceSyncIdleProcess.Instance, DateTime.MinValue);
+
+                app.WaitForMessage("O seu chamado n. " + id + " foi respondido.");
+                Assert.Contains(id + "," + CallServiceHandler.ANSWERED + ";", AppRegistry.Instance.CallServiceList);
+            }
+        }
+
+        /// <summary>
+        /// Clicks the menu item and waits for the update window's last message, then for the
+        /// window to close.
+        /// </summary>
+        private static string RunUpdate(MainWindowSession app, string menuItem)
+        {
+            app.Click(menuItem);
+            var form = app.WaitFor<UpdateInfoForm>();
+            var message = "";
+            var end = DateTime.Now.AddMinutes(2);
+            while (DateTime.Now < end)
+            {
+                var text = app.Ui(() => form.IsDisposed ? null : form.Controls["lblMessage"].Text);
+                if (text == null)
+                    return message;
+                message = text;
+                Thread.Sleep(200);
+            }
+            throw new TimeoutException("A janela de atualização não fechou: " + message);
+        }
+
+        private static string Counts()
+        {
+            return DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM PRODUCT") + "/" + DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM MANUFACTURE");
+        }
+    }
+}
