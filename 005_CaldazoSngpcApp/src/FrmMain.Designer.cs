@@ -42,8 +42,12 @@ namespace Caldazo.Sngpc.App
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
+            this.tabAssociations = new System.Windows.Forms.TabPage();
+            this.associationsSectionView = new Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView();
             this.statusStrip.SuspendLayout();
             this.menuStrip.SuspendLayout();
+            this.tabSections.SuspendLayout();
+            this.tabAssociations.SuspendLayout();
             this.SuspendLayout();
             // 
             // menuStrip
@@ -123,12 +127,31 @@ namespace Caldazo.Sngpc.App
             // 
             // tabSections
             // 
+            this.tabSections.Controls.Add(this.tabAssociations);
             this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabSections.Location = new System.Drawing.Point(0, 24);
             this.tabSections.Name = "tabSections";
             this.tabSections.SelectedIndex = 0;
             this.tabSections.Size = new System.Drawing.Size(784, 514);
             this.tabSections.TabIndex = 2;
+            // 
+            // tabAssociations
+            // 
+            this.tabAssociations.Controls.Add(this.associationsSectionView);
+            this.tabAssociations.Location = new System.Drawing.Point(4, 22);
+            this.tabAssociations.Name = "tabAssociations";
+            this.tabAssociations.Size = new System.Drawing.Size(776, 488);
+            this.tabAssociations.TabIndex = 0;
+            this.tabAssociations.Text = "Associações";
+            this.tabAssociations.UseVisualStyleBackColor = true;
+            // 
+            // associationsSectionView
+            // 
+            this.associationsSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.associationsSectionView.Location = new System.Drawing.Point(0, 0);
+            this.associationsSectionView.Name = "associationsSectionView";
+            this.associationsSectionView.Size = new System.Drawing.Size(776, 488);
+            this.associationsSectionView.TabIndex = 0;
             // 
             // statusStrip
             // 
@@ -160,6 +183,8 @@ namespace Caldazo.Sngpc.App
             this.statusStrip.PerformLayout();
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();
+            this.tabSections.ResumeLayout(false);
+            this.tabAssociations.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -181,5 +206,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;
+        private System.Windows.Forms.TabPage tabAssociations;
+        private Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView associationsSectionView;
     }
 }
