@@ -59,6 +59,11 @@ namespace Caldazo.Sngpc.App.Singleton
 			}
 		}
 
+		public long CompanyID
+		{
+			get { return Drugstore.Id; }
+		}
+
 		public string CompanyCNPJ
 		{
 			get { return Drugstore.CNPJ ?? string.Empty; }

@@ -131,14 +131,14 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             });
 
             // Runs after the transaction work, and only when logging is enabled. Removed products
-            // are logged as Deleted.
+            // are logged as Delete.
             Queue.EnqueueAfter(() =>
             {
                 if (SingletonPattern<MainConfig>.Instance.LogEnable)
                 {
-                    var natureType = purchaseModel.Role == Common.OperationItemRoles.Factual ?
-                            EnumNatureLogType.Factual :
-                            EnumNatureLogType.Invoice;
+                    var natureType = purchaseModel.Role == ModelRoles.Insert ?
+                            EnumNatureLogType.Insert :
+                            EnumNatureLogType.Update;
 
                     if (unifiedProducts == null)
                     {
@@ -152,7 +152,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
                     CreateProductLog(
                         deletedProductModels, purchaseModel,
                         EnumOperationLogType.Purchase,
-                        EnumNatureLogType.Deleted);
+                        EnumNatureLogType.Delete);
                 }
             });
         }

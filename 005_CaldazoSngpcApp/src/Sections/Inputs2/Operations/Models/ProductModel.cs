@@ -1,12 +1,8 @@
 using System;
 using System.Text;
-using DatabaseLib;
 using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
-using Caldazo.Psicotropicos.Lib.Sngpc2.Database.Models;
-using Caldazo.Psicotropicos.Lib.Patterns.Conversions;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
-using Caldazo.Psicotropicos.Lib.Validations;
 
 namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
 {
@@ -31,7 +27,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         {
             ChemistrySell = new ChemistrySellInfo();
             ChemistryMeasureUnit = ChemistryMeasureUnit.Unit;
-            MedicineMeasureUnit = MedicineMeasureUnit.Unit;
+            MedicineMeasureUnit = MedicineMeasureUnit.Boxes;
         }
 
         public ProductTypes Type { get; set; }
@@ -116,10 +112,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
                 // anything is stored in Log.
                 switch (model.Prescription.Type)
                 {
-                    case RecipeType.RegularRecipe:
-                    case RecipeType.SpecialControlRecipe:
-                    case RecipeType.YellowRecipe:
-                    case RecipeType.BlueRecipe:
+                    case RecipeType.SpecialControl:
+                    case RecipeType.Special:
+                    case RecipeType.A:
+                    case RecipeType.B:
                         // Only the trailing address clause differs between these two branches; the
                         // document fields print empty when their nullable value is absent.
                         if (SingletonPattern<MainConfig>.Instance.RequiredBuyerAddress)
@@ -158,10 +154,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
                                         : string.Empty));
                         }
                         break;
-                    case RecipeType.BudgetRecipe:
+                    case RecipeType.Antibiotics:
                         // A budget recipe for a use other than Patient adds no person details, and
                         // the line goes straight on to the prescription part.
-                        if (model.Prescription.UseType == UseType.Patient)
+                        if (model.Prescription.UseType == UseType.Human)
                         {
                             if (SingletonPattern<MainConfig>.Instance.RequiredPatientAddress)
                             {
@@ -286,7 +282,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         {
             public ChemistrySellInfo()
             {
-                PharmacoMeasureUnit = PharmacotechniqueMeasureUnit.Unit;
+                PharmacoMeasureUnit = PharmacotechniqueMeasureUnit.Capsule;
             }
             public decimal CountPerPharmacoUnit { get; set; }
             public PharmacotechniqueMeasureUnit PharmacoMeasureUnit { get; set; }

@@ -49,12 +49,12 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Items
       // linha inferior
       new LineNode()
         .SetPosition1(new AnchoredPosition(MainLayerNode)
-          .Anchor(AnchorPoints.LeftBottom)
-          .Anchor(AnchorPoints.RightBottom)
+          .Anchor(AnchorPoints.Left)
+          .Anchor(AnchorPoints.Bottom)
         )
         .SetPosition2(new AnchoredPosition(MainLayerNode)
-          .Anchor(AnchorPoints.RightTop)
-          .Anchor(AnchorPoints.RightBottom)
+          .Anchor(AnchorPoints.Right)
+          .Anchor(AnchorPoints.Bottom)
         )
         .SetColor(PaperInteractionQueue.DEFAULT_LINE_COLOR)
         .AppendTo(MainLayerNode);

@@ -1,0 +1,11 @@
+using System;
+
+namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
+{
+    [Serializable]
+    public class EnterpriseModel
+    {
+        public string Name { get; set; }
+        public string Cnpj { get; set; }
+    }
+}

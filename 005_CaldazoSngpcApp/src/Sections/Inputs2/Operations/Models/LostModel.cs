@@ -1,0 +1,16 @@
+using System;
+using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
+
+namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
+{
+    [Serializable]
+    public class LostModel : InputModel
+    {
+        public LostModel() : base(ModelRoles.Insert)
+        {
+        }
+
+        public LostMotive? Motive { get; set; }
+        public DateTime? LostDate { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
+
+namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
+{
+    [Serializable]
+    public class PrescriptionModel
+    {
+        public RecipeType Type { get; set; }
+        public UseType UseType { get; set; }
+        public string Number { get; set; }
+        public string State { get; set; }
+        public DateTime? Date { get; set; }
+        public string DoctorName { get; set; }
+        public string DoctorConcil { get; set; }
+        public long DoctorRegister { get; set; }
+    }
+}
