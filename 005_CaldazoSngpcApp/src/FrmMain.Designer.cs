@@ -36,6 +36,7 @@ namespace Caldazo.Sngpc.App
             this.mnuFileSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuOperations = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewPurchase = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
@@ -85,8 +86,16 @@ namespace Caldazo.Sngpc.App
             // 
             // mnuOperations
             // 
+            this.mnuOperations.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuNewPurchase});
             this.mnuOperations.Name = "mnuOperations";
             this.mnuOperations.Text = "&Movimentações";
+            // 
+            // mnuNewPurchase
+            // 
+            this.mnuNewPurchase.Name = "mnuNewPurchase";
+            this.mnuNewPurchase.Text = "Nova &compra...";
+            this.mnuNewPurchase.Click += new System.EventHandler(this.mnuNewPurchase_Click);
             // 
             // mnuTools
             // 
@@ -175,6 +184,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripSeparator mnuFileSeparator;
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuOperations;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewPurchase;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;

@@ -40,6 +40,11 @@ namespace Caldazo.Sngpc.App
             Program.IsDrugstoreFormFilled(true, false);
         }
 
+        private void mnuNewPurchase_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
+        }
+
         private void mnuBackupConfig_Click(object sender, EventArgs e)
         {
             new DependencyHolder<IExternalAppsService>().Dependency.StartBackupConfigApp();
