@@ -66,15 +66,15 @@ namespace Stubs.Servers
             var dataSet = result as DataSet;
             if (dataSet != null)
             {
-                using (var text = new StringWriter())
-                {
-                    using (var writer = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true, ConformanceLevel = ConformanceLevel.Fragment }))
-                    {
-                        dataSet.WriteXmlSchema(writer);
-                        dataSet.WriteXml(writer, XmlWriteMode.DiffGram);
-                    }
-                    xml = text.ToString();
-                }
+                // In the answer's namespace, so that its rows are read as the schema's.
+                dataSet.Namespace = _operation.NamespaceURI;
+                var schema = new StringWriter();
+                using (var writer = XmlWriter.Create(schema, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                    dataSet.WriteXmlSchema(writer);
+                var diffgram = new StringWriter();
+                using (var writer = XmlWriter.Create(diffgram, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                    dataSet.WriteXml(writer, XmlWriteMode.DiffGram);
+                xml = schema.ToString() + diffgram.ToString();
             }
             else
             {

@@ -56,9 +56,9 @@ namespace SngpcApp.Tests
         [Fact]
         public void ProductUpdate_WithTheStandInStopped_ReportsTheFailure_AndChangesNothing()
         {
-            var url = ConfigurationManager.AppSettings[ProductsSetting];
             using (var app = MainWindowSession.Start(_database))
             {
+                var url = ConfigurationManager.AppSettings[ProductsSetting];
                 var counts = Counts();
                 ConfigurationManager.AppSettings[ProductsSetting] = "http://127.0.0.1:1/ws/Psicotropicos.asmx";
                 try
@@ -80,15 +80,24 @@ namespace SngpcApp.Tests
             {
                 // The notification offers the calls page; it is not followed.
                 app.Answer = DialogResult.No;
+                var nextVerifyDate = typeof(CallServiceSyncIdleProcess).GetField("_nextVerifyDate", BindingFlags.Instance | BindingFlags.NonPublic);
+                var end = DateTime.Now.AddSeconds(60);
+                while ((DateTime) nextVerifyDate.GetValue(CallServiceSyncIdleProcess.Instance) < DateTime.Now && DateTime.Now < end)
+                    Thread.Sleep(200);
+
                 var support = new CallServiceHandler(Path.Combine(MainWindowSession.FilesDir, "maker-calls"));
                 var id = support.Open(Validator.Instance.Email, Validator.Instance.LicenseID, "Erro ao enviar o arquivo");
                 support.Answer(id, "Verifique a senha do SNGPC.");
 
-                // The next background pass checks the calls now instead of at its next time.
-                typeof(CallServiceSyncIdleProcess).GetField("_nextVerifyDate", BindingFlags.Instance | BindingFlags.NonPublic)
-                                                  .SetValue(CallServiceSyncIdleProcess.Instance, DateTime.MinValue);
+                // The background check ran at the start (or in an earlier session); the next pass
+                // checks again now instead of at its next time.
+                nextVerifyDate.SetValue(CallServiceSyncIdleProcess.Instance, DateTime.MinValue);
 
                 app.WaitForMessage("O seu chamado n. " + id + " foi respondido.");
+                // Its status is kept for the next check.
+                end = DateTime.Now.AddSeconds(10);
+                while (!AppRegistry.Instance.CallServiceList.Contains(id + "," + CallServiceHandler.ANSWERED + ";") && DateTime.Now < end)
+                    Thread.Sleep(200);
                 Assert.Contains(id + "," + CallServiceHandler.ANSWERED + ";", AppRegistry.Instance.CallServiceList);
             }
         }
