@@ -39,6 +39,7 @@ namespace Caldazo.Sngpc.App
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuReports = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
@@ -92,7 +93,8 @@ namespace Caldazo.Sngpc.App
             // 
             this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuBackupConfig,
-            this.mnuBackupRestore});
+            this.mnuBackupRestore,
+            this.mnuReports});
             this.mnuTools.Name = "mnuTools";
             this.mnuTools.Text = "&Ferramentas";
             // 
@@ -107,6 +109,12 @@ namespace Caldazo.Sngpc.App
             this.mnuBackupRestore.Name = "mnuBackupRestore";
             this.mnuBackupRestore.Text = "&Restaurar backup...";
             this.mnuBackupRestore.Click += new System.EventHandler(this.mnuBackupRestore_Click);
+            // 
+            // mnuReports
+            // 
+            this.mnuReports.Name = "mnuReports";
+            this.mnuReports.Text = "Relatórios e &livros...";
+            this.mnuReports.Click += new System.EventHandler(this.mnuReports_Click);
             // 
             // mnuHelp
             // 
@@ -178,6 +186,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;
+        private System.Windows.Forms.ToolStripMenuItem mnuReports;
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;

@@ -54,6 +54,12 @@ namespace Caldazo.Sngpc.App
             }
         }
 
+        private void mnuReports_Click(object sender, EventArgs e)
+        {
+            using (var dlg = new Sections.Reports.DlgReports())
+                dlg.ShowDialog(this);
+        }
+
         private void mnuFeedback_Click(object sender, EventArgs e)
         {
             new FeedbackFeature().AskForFeedback();
