@@ -36,6 +36,7 @@ namespace Caldazo.Sngpc.App
             this.mnuFileSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuOperations = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewPurchase = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
@@ -43,8 +44,12 @@ namespace Caldazo.Sngpc.App
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
+            this.tabAssociations = new System.Windows.Forms.TabPage();
+            this.associationsSectionView = new Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView();
             this.statusStrip.SuspendLayout();
             this.menuStrip.SuspendLayout();
+            this.tabSections.SuspendLayout();
+            this.tabAssociations.SuspendLayout();
             this.SuspendLayout();
             // 
             // menuStrip
@@ -86,8 +91,16 @@ namespace Caldazo.Sngpc.App
             // 
             // mnuOperations
             // 
+            this.mnuOperations.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuNewPurchase});
             this.mnuOperations.Name = "mnuOperations";
             this.mnuOperations.Text = "&Movimentações";
+            // 
+            // mnuNewPurchase
+            // 
+            this.mnuNewPurchase.Name = "mnuNewPurchase";
+            this.mnuNewPurchase.Text = "Nova &compra...";
+            this.mnuNewPurchase.Click += new System.EventHandler(this.mnuNewPurchase_Click);
             // 
             // mnuTools
             // 
@@ -131,12 +144,31 @@ namespace Caldazo.Sngpc.App
             // 
             // tabSections
             // 
+            this.tabSections.Controls.Add(this.tabAssociations);
             this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabSections.Location = new System.Drawing.Point(0, 24);
             this.tabSections.Name = "tabSections";
             this.tabSections.SelectedIndex = 0;
             this.tabSections.Size = new System.Drawing.Size(784, 514);
             this.tabSections.TabIndex = 2;
+            // 
+            // tabAssociations
+            // 
+            this.tabAssociations.Controls.Add(this.associationsSectionView);
+            this.tabAssociations.Location = new System.Drawing.Point(4, 22);
+            this.tabAssociations.Name = "tabAssociations";
+            this.tabAssociations.Size = new System.Drawing.Size(776, 488);
+            this.tabAssociations.TabIndex = 0;
+            this.tabAssociations.Text = "Associações";
+            this.tabAssociations.UseVisualStyleBackColor = true;
+            // 
+            // associationsSectionView
+            // 
+            this.associationsSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.associationsSectionView.Location = new System.Drawing.Point(0, 0);
+            this.associationsSectionView.Name = "associationsSectionView";
+            this.associationsSectionView.Size = new System.Drawing.Size(776, 488);
+            this.associationsSectionView.TabIndex = 0;
             // 
             // statusStrip
             // 
@@ -168,6 +200,8 @@ namespace Caldazo.Sngpc.App
             this.statusStrip.PerformLayout();
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();
+            this.tabSections.ResumeLayout(false);
+            this.tabAssociations.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -183,6 +217,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripSeparator mnuFileSeparator;
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuOperations;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewPurchase;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;
@@ -190,5 +225,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;
+        private System.Windows.Forms.TabPage tabAssociations;
+        private Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView associationsSectionView;
     }
 }
