@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FirebirdSql.Data.FirebirdClient;
+using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
+using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.CountEngine;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Exceptions;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
@@ -35,7 +37,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
 
             _countEngine = countEngine;
 
-            I.Solve(this);
+            I.Solve(this, true);
         }
 
         public StockCountEngine CountEngine
@@ -80,11 +82,14 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
         }
 
         /// <summary>
-        /// Products not yet approved (PRODUCT.IS_APPROVED) can't be moved; they go back to the user
-        /// in ProductsNotApprovedException.
+        /// Where the configuration asks for it, products not yet approved (PRODUCT.IS_APPROVED)
+        /// can't be moved; they go back to the user in ProductsNotApprovedException.
         /// </summary>
         protected void ValidateApprovedProducts(IEnumerable<ProductModel> productModels, FbTransaction trans)
         {
+            if (!SingletonPattern<MainConfig>.Instance.NeedsToValidateProductsApproval)
+                return;
+
             var notApproved = productModels
                 .Where(x => x.ProductId != null &&
                             trans.ExecuteScalar<int?>("SELECT IS_APPROVED FROM PRODUCT WHERE ID = ?", x.ProductId) != 1)

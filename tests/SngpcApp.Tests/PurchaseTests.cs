@@ -1,0 +1,162 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Caldazo.Psicotropicos.Lib.Configurations;
+using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
+using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
+using Xunit;
+
+namespace SngpcApp.Tests
+{
+    /// <summary>
+    /// Movimentações > Nova compra: the supplier card and the product cards filled in their editors,
+    /// OK commits the purchase.
+    /// </summary>
+    [Collection(AppCollection.Name)]
+    public class PurchaseTests
+    {
+        private readonly AppDatabase _database;
+
+        public PurchaseTests(AppDatabase database)
+        {
+            _database = database;
+        }
+
+        [Fact]
+        public void PurchaseOfTwoProducts_RaisesTheirStock_AndWritesTheBookRows()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                var dialog = OpenPurchase(app);
+                FillCard(app, dialog, 0, editor =>
+                {
+                    ((ComboBox)editor.Controls["cmbSupplier"]).SelectedIndex = 0;
+                    editor.Controls["txtNumber"].Text = "4521";
+                });
+                FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 10));
+                FillCard(app, dialog, 2, editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 4));
+
+                PressOk(app, dialog);
+                app.WaitForMessage("Cadastro concluído com sucesso.");
+
+                Assert.Equal(10m, Stock("CLONAZEPAM 2MG", "L100"));
+                Assert.Equal(4m, Stock("DIAZEPAM 10MG", "L200"));
+                Assert.Equal(4521, DataObjectRow.ExecuteScalar(
+                    "SELECT TS.NUMBER FROM PURCHASE P INNER JOIN TICKET_SALE TS ON TS.ID = P.TICKET_SALE_ID").To<int>());
+                Assert.Equal(14m, DataObjectRow.ExecuteScalar(
+                    "SELECT SUM(R.PROD_LENGTH) FROM REL_PURCHASE_MANUFACTURE_GROUP R " +
+                    "INNER JOIN OPERATION O ON O.ID = R.OPERATION_ID WHERE O.OP = 0").To<decimal>());
+                Assert.Equal(2, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM LOG WHERE OPERATION = 1 AND NATURE = 0").To<int>());
+            }
+        }
+
+        [Fact]
+        public void IncompleteCards_AreRefused_AndNothingIsWritten()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                var dialog = OpenPurchase(app);
+                FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 0));
+                app.WaitForMessage("Informe a quantidade.");
+
+                // The supplier card is left without its invoice.
+                PressOk(app, dialog);
+                app.WaitForMessage("Informações da Nota Fiscal não foram preenchidas.");
+
+                Assert.True(app.Ui(() => dialog.Visible));
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM TICKET_SALE").To<int>());
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM MANUFACTURE_GROUP").To<int>());
+            }
+        }
+
+        [Fact]
+        public void PurchaseOnTheBlockedDate_IsRefused()
+        {
+            using (var app = MainWindowSession.Start(_database, () =>
+            {
+                Register();
+                // A confirmed inventory today blocks the movements up to today.
+                DataObjectRow.ExecuteNonQuery("INSERT INTO INVENTORY (INVENTORY_DATE, CONFIRMED, INVENTORY_TYPE) VALUES (?, 1, 10)", DateTime.Today);
+            }))
+            {
+                var dialog = OpenPurchase(app);
+                FillCard(app, dialog, 0, editor =>
+                {
+                    ((ComboBox)editor.Controls["cmbSupplier"]).SelectedIndex = 0;
+                    editor.Controls["txtNumber"].Text = "77";
+                });
+                FillCard(app, dialog, 1, editor => FillProduct(editor, "DIAZEPAM 10MG", "L300", 2));
+
+                PressOk(app, dialog);
+                app.WaitForMessage("período está bloqueado");
+
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM PURCHASE").To<int>());
+            }
+        }
+
+        private static void Register()
+        {
+            SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();
+
+            var company = DataObjectRow.ExecuteScalar("INSERT INTO COMPANY (NAME, CNPJ) VALUES (?, ?) RETURNING ID",
+                "DISTRIBUIDORA MEDICAMENTOS", "11222333000181");
+            DataObjectRow.ExecuteNonQuery("INSERT INTO SUPPLIER (COMPANY_ID) VALUES (?)", company);
+            var manufacture = DataObjectRow.ExecuteScalar("INSERT INTO MANUFACTURE (NAME) VALUES (?) RETURNING ID", "LABORATORIO");
+            DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE) VALUES (?, ?, ?, 1)",
+                "CLONAZEPAM 2MG", "1000100010001", manufacture);
+            DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE) VALUES (?, ?, ?, 1)",
+                "DIAZEPAM 10MG", "1000200020002", manufacture);
+        }
+
+        private static decimal Stock(string product, string batch)
+        {
+            return DataObjectRow.ExecuteScalar(
+                "SELECT MG.PROD_LENGTH FROM MANUFACTURE_GROUP MG INNER JOIN PRODUCT P ON P.ID = MG.PRODUCT_ID WHERE P.NAME = ? AND MG.NUMBER = ?",
+                product, batch).To<decimal>();
+        }
+
+        private static DlgOperation OpenPurchase(MainWindowSession app)
+        {
+            app.Click("mnuNewPurchase");
+            return app.WaitFor<DlgOperation>();
+        }
+
+        /// <summary>
+        /// Opens the editor of the card at that index, fills it and commits it as Enter does.
+        /// </summary>
+        private static void FillCard(MainWindowSession app, DlgOperation dialog, int index, Action<Control> fill)
+        {
+            app.Ui(() =>
+            {
+                dialog.Queue.SelectedIndex = index;
+                dialog.Queue.Edit();
+            });
+            DynamicInteractionEditor editor = null;
+            for (var i = 0; i < 100 && editor == null; i++, Thread.Sleep(100))
+                editor = app.Ui(() => dialog.Queue.Controls.OfType<DynamicInteractionEditor>().FirstOrDefault(x => x.Visible));
+            Assert.NotNull(editor);
+            app.Ui(() =>
+            {
+                fill(editor);
+                dialog.Queue.BeginInvoke(new Action(dialog.Queue.CommitSelectedItem));
+            });
+            Thread.Sleep(500);
+        }
+
+        private static void FillProduct(Control editor, string product, string batch, decimal count)
+        {
+            var products = (ComboBox)editor.Controls["cmbProduct"];
+            products.SelectedIndex = products.FindStringExact(product);
+            editor.Controls["txtManGroup"].Text = batch;
+            ((NumericUpDown)editor.Controls["nudCount"]).Value = count;
+        }
+
+        private static void PressOk(MainWindowSession app, DlgOperation dialog)
+        {
+            app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls["btnOk"]).PerformClick)));
+        }
+    }
+}
