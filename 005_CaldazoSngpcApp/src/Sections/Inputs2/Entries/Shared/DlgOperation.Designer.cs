@@ -29,26 +29,36 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared
         private void InitializeComponent()
         {
             this.queue = new Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.OperationInteractionQueue();
+            this.pnlButtons = new System.Windows.Forms.Panel();
             this.btnOk = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
+            this.pnlButtons.SuspendLayout();
             this.SuspendLayout();
             // 
             // queue
             // 
-            this.queue.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
-            | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.queue.Dock = System.Windows.Forms.DockStyle.Fill;
             this.queue.Location = new System.Drawing.Point(0, 0);
             this.queue.Name = "queue";
-            this.queue.Size = new System.Drawing.Size(784, 513);
+            this.queue.Size = new System.Drawing.Size(784, 521);
             this.queue.TabIndex = 0;
             this.queue.Confirm += new System.EventHandler(this.btnOk_Click);
             this.queue.Cancel += new System.EventHandler(this.queue_Cancel);
             // 
+            // pnlButtons
+            // 
+            this.pnlButtons.Controls.Add(this.btnOk);
+            this.pnlButtons.Controls.Add(this.btnCancel);
+            this.pnlButtons.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.pnlButtons.Location = new System.Drawing.Point(0, 521);
+            this.pnlButtons.Name = "pnlButtons";
+            this.pnlButtons.Size = new System.Drawing.Size(784, 40);
+            this.pnlButtons.TabIndex = 1;
+            // 
             // btnOk
             // 
-            this.btnOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnOk.Location = new System.Drawing.Point(616, 526);
+            this.btnOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnOk.Location = new System.Drawing.Point(616, 8);
             this.btnOk.Name = "btnOk";
             this.btnOk.Size = new System.Drawing.Size(75, 23);
             this.btnOk.TabIndex = 1;
@@ -57,9 +67,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared
             // 
             // btnCancel
             // 
-            this.btnCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnCancel.Location = new System.Drawing.Point(697, 526);
+            this.btnCancel.Location = new System.Drawing.Point(697, 8);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new System.Drawing.Size(75, 23);
             this.btnCancel.TabIndex = 2;
@@ -70,13 +80,13 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(784, 561);
-            this.Controls.Add(this.btnCancel);
-            this.Controls.Add(this.btnOk);
             this.Controls.Add(this.queue);
+            this.Controls.Add(this.pnlButtons);
             this.MinimizeBox = false;
             this.Name = "DlgOperation";
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.pnlButtons.ResumeLayout(false);
             this.ResumeLayout(false);
 
         }
@@ -84,6 +94,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared
         #endregion
 
         private Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.OperationInteractionQueue queue;
+        private System.Windows.Forms.Panel pnlButtons;
         private System.Windows.Forms.Button btnOk;
         private System.Windows.Forms.Button btnCancel;
     }
