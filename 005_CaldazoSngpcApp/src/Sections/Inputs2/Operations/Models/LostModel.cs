@@ -10,7 +10,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         {
         }
 
+        public long? LostId { get; set; }
+        public long? OperationId { get; set; }
         public LostMotive? Motive { get; set; }
         public DateTime? LostDate { get; set; }
+        public DateTime? OldLostDate { get; set; }
     }
 }

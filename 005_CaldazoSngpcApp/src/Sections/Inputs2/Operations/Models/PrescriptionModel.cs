@@ -4,8 +4,12 @@ using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
 namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
 {
     [Serializable]
-    public class PrescriptionModel
+    public class PrescriptionModel : InputModel
     {
+        public PrescriptionModel() : base(ModelRoles.Insert)
+        {
+        }
+
         public RecipeType Type { get; set; }
         public UseType UseType { get; set; }
         public string Number { get; set; }

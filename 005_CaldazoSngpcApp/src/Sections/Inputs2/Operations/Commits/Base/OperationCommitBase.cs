@@ -198,6 +198,40 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
             helper.Execute(HelperExecuteTypes.Auto);
         }
 
+        /// <summary>
+        /// The line of a loss, with the loss's motive.
+        /// </summary>
+        protected void CommitRelLostManGroup(FbTransaction trans, LostModel lostModel, ProductModel model, decimal stockCount)
+        {
+            var helper = new Utils.OperationHelper<ProductModel, long>(model, x => x.RelManGroupId, trans);
+
+            helper.SetInsertSql("INSERT INTO REL_LOST_MANUFACTURE_GROUP (LOST_ID, MANUFACTURE_GROUP_ID, PROD_LENGTH, STOCK_LENGTH, PREVIOUS, MEASURE_TYPE, MOTIVE, OPERATION_ID) " +
+                "VALUES (?, ?, ?, ?, 0, ?, ?, ?) RETURNING ID",
+                lostModel.LostId, model.ManGroupId, model.Count, stockCount, GetMeasureType(model), (int?)lostModel.Motive, lostModel.OperationId);
+
+            helper.SetUpdateSql("UPDATE REL_LOST_MANUFACTURE_GROUP SET MANUFACTURE_GROUP_ID = ?, PROD_LENGTH = ?, STOCK_LENGTH = ?, MEASURE_TYPE = ?, MOTIVE = ? WHERE ID = ?",
+                model.ManGroupId, model.Count, stockCount, GetMeasureType(model), (int?)lostModel.Motive, model.RelManGroupId);
+
+            helper.Execute(HelperExecuteTypes.Auto);
+        }
+
+        /// <summary>
+        /// The line of a transfer.
+        /// </summary>
+        protected void CommitRelTransferManGroup(FbTransaction trans, TransferModel transferModel, ProductModel model, decimal stockCount)
+        {
+            var helper = new Utils.OperationHelper<ProductModel, long>(model, x => x.RelManGroupId, trans);
+
+            helper.SetInsertSql("INSERT INTO REL_TRANSFER_MANUFACTURE_GROUP (TRANSFER_ID, MANUFACTURE_GROUP_ID, PROD_LENGTH, STOCK_LENGTH, PREVIOUS, MEASURE_TYPE, OPERATION_ID) " +
+                "VALUES (?, ?, ?, ?, 0, ?, ?) RETURNING ID",
+                transferModel.TransferId, model.ManGroupId, model.Count, stockCount, GetMeasureType(model), transferModel.OperationId);
+
+            helper.SetUpdateSql("UPDATE REL_TRANSFER_MANUFACTURE_GROUP SET MANUFACTURE_GROUP_ID = ?, PROD_LENGTH = ?, STOCK_LENGTH = ?, MEASURE_TYPE = ? WHERE ID = ?",
+                model.ManGroupId, model.Count, stockCount, GetMeasureType(model), model.RelManGroupId);
+
+            helper.Execute(HelperExecuteTypes.Auto);
+        }
+
         private static int GetMeasureType(ProductModel model)
         {
             return model.Type == ProductTypes.Chemistry ? (int)model.ChemistryMeasureUnit : (int)model.MedicineMeasureUnit;
