@@ -19,6 +19,8 @@ namespace Caldazo.Sngpc.App.Utils
 
         public static void Action(Action action, string message = null)
         {
+            if (action == null) throw new ArgumentNullException("action");
+
             Exception error = null;
 
             using (var dlgWait = new DlgWaitForAnvisa())
