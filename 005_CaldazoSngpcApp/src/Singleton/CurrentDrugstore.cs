@@ -70,6 +70,11 @@ namespace Caldazo.Sngpc.App.Singleton
 			get { return CompanyCNPJ; }
 		}
 
+		public long CompanyID
+		{
+			get { return Drugstore.Id; }
+		}
+
 		public string CompanyName
 		{
 			get { return Drugstore.Name ?? string.Empty; }
