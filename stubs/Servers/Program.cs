@@ -1,5 +1,6 @@
-// Stand-in for the outside servers that the programs call and that can't be had here: for now the
-// agency's SNGPC web service (SngpcHandler). It listens on 127.0.0.1 at the port of its "Port"
+// Stand-in for the outside servers that the programs call and that can't be had here: the
+// agency's SNGPC web service (SngpcHandler), the maker's maintenance mail (MaintenanceHandler) and
+// update news (UpdaterHandler). It listens on 127.0.0.1 at the port of its "Port"
 // setting (App.config, default 8790); each service keeps its own settings there.
 // Usage: mono Stubs.Servers.exe [port]   (stops on Ctrl+C)
 using System;
@@ -17,7 +18,9 @@ namespace Stubs.Servers
             var filesDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Sngpc.FilesDir"] ?? "sngpc-files");
 
             var sngpc = new SngpcHandler(SngpcHandler.ParseUsers(ConfigurationManager.AppSettings["Sngpc.Users"]), filesDir);
-            using (new StandInServer(port, sngpc))
+            var maintenance = new MaintenanceHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Maintenance.MailDir"] ?? "maintenance-mail"));
+            var updater = new UpdaterHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Updater.NewsDir"] ?? "updater-news"));
+            using (new StandInServer(port, sngpc, maintenance, updater))
             {
                 Console.WriteLine("Servidores substitutos em http://127.0.0.1:{0}/ (SNGPC: {1}). Ctrl+C encerra.", port, SngpcHandler.PATH);
                 var stop = new ManualResetEvent(false);
