@@ -24,6 +24,8 @@ namespace Caldazo.Sngpc.App
             UiThreadService.PrepareThisThread();
 
             Load += Program.objMainForm_Load;
+            // Sem os dados do registro no SNGPC, o formulário é pedido logo que a janela aparece.
+            Shown += (sender, e) => Program.IsDrugstoreFormFilled(false, true);
             FormClosed += (sender, e) => MainForm = null;
         }
 

@@ -7,12 +7,11 @@ using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 namespace Caldazo.Sngpc.App.Security.Passwords
 {
     /// <summary>
-    /// Troca a senha expirada do funcionário logado; a nova senha vale por PASSWORD_VALIDITY_DAYS.
+    /// Troca a senha expirada do funcionário logado; a nova senha vale pelo prazo de expiração da
+    /// configuração (MainConfig.PasswordExpirationTime).
     /// </summary>
     public partial class DlgChangePassword : Form
     {
-        private const int PASSWORD_VALIDITY_DAYS = 90;
-
         public DlgChangePassword()
         {
             InitializeComponent();
@@ -29,8 +28,9 @@ namespace Caldazo.Sngpc.App.Security.Passwords
 
             var employee = new Employee(SingletonPattern<LoggedEmployee>.Instance.EmployeeID);
             employee.Pwd = txtPassword.Text;
-            employee.PwdExpiration = DateTime.Today.AddDays(PASSWORD_VALIDITY_DAYS);
+            employee.PwdExpiration = DateTime.Today.Add(SingletonPattern<MainConfig>.Instance.PasswordExpirationTime);
             employee.Update();
+            SingletonPattern<LoggedEmployee>.Instance.EmployeePwd = employee.Pwd;
 
             DialogResult = DialogResult.OK;
         }
