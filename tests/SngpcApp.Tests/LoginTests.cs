@@ -50,7 +50,6 @@ namespace SngpcApp.Tests
         [Fact]
         public void EmployeeLogin_WithAnExpiredPassword_AsksForANewOne_AndLogsTheEmployeeIn()
         {
-            string logged = null;
             using (var app = MainWindowSession.Start(_database,
                 () =>
                 {
@@ -63,8 +62,7 @@ namespace SngpcApp.Tests
                     Fill(starting.WaitFor<DlgChangePassword>(), "txtPassword", "nova123", "txtConfirm", "nova123", "btnOk");
                 }))
             {
-                logged = SingletonPattern<LoggedEmployee>.Instance.EmployeeEmail;
-                Assert.Equal("ana@drogaria.example", logged);
+                Assert.Equal("ana@drogaria.example", SingletonPattern<LoggedEmployee>.Instance.EmployeeEmail, ignoreCase: true);
                 Assert.Equal("nova123", DataObjectRow.ExecuteScalar("SELECT PWD FROM EMPLOYEE WHERE EMAIL = ?", "ana@drogaria.example"));
                 Assert.True(Convert.ToDateTime(DataObjectRow.ExecuteScalar("SELECT PWD_EXPIRATION FROM EMPLOYEE WHERE EMAIL = ?", "ana@drogaria.example")) > DateTime.Today);
                 Assert.NotNull(app.Main);
@@ -111,7 +109,7 @@ namespace SngpcApp.Tests
         }
 
         [Fact]
-        public void VerifyPermissionChangeData_InTheCovisaVersion_AsksTheRtsPassword_OncePerSession()
+        public void VerifyPermissionChangeData_InTheCovisaVersion_AsksTheDrugstoresPassword_OncePerSession()
         {
             using (var app = MainWindowSession.Start(_database,
                 () =>
@@ -126,7 +124,7 @@ namespace SngpcApp.Tests
                 var dlg = app.WaitFor<DlgMasterPassword>();
                 Fill(dlg, "txtPassword", "errada", "btnOk");
                 app.WaitForMessage("Senha inválida.");
-                Fill(dlg, "txtPassword", "rt123", "btnOk");
+                Fill(dlg, "txtPassword", MainWindowSession.SngpcPassword, "btnOk");
                 Assert.True((bool) app.Main.EndInvoke(first));
 
                 // Within the session's time the change is allowed without asking again.

@@ -59,6 +59,11 @@ namespace Caldazo.Sngpc.App.Singleton
 			}
 		}
 
+		public long CompanyID
+		{
+			get { return Drugstore.Id; }
+		}
+
 		public string CompanyCNPJ
 		{
 			get { return Drugstore.CNPJ ?? string.Empty; }
@@ -68,11 +73,6 @@ namespace Caldazo.Sngpc.App.Singleton
 		public string Cnpj
 		{
 			get { return CompanyCNPJ; }
-		}
-
-		public long CompanyID
-		{
-			get { return Drugstore.Id; }
 		}
 
 		public string CompanyName

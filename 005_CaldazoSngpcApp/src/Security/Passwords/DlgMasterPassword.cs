@@ -1,12 +1,11 @@
 using System;
 using System.Windows.Forms;
-using Caldazo.Psicotropicos.Lib.Configurations;
-using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
+using Caldazo.Sngpc.App.Singleton;
 
 namespace Caldazo.Sngpc.App.Security.Passwords
 {
     /// <summary>
-    /// Confirma uma alteração de dados pedindo de novo a senha do funcionário logado.
+    /// Confirma uma alteração de dados pedindo a senha do estabelecimento.
     /// </summary>
     public partial class DlgMasterPassword : Form
     {
@@ -17,15 +16,13 @@ namespace Caldazo.Sngpc.App.Security.Passwords
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            if (txtPassword.Text.ToLower() == (SingletonPattern<LoggedEmployee>.Instance.EmployeePwd ?? string.Empty).ToLower())
+            if (txtPassword.Text.ToLower() != CurrentDrugstore.Instance.EmployeePassword.ToLower())
             {
-                DialogResult = DialogResult.OK;
+                MessageBox.Show("Senha inválida.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 
-            MessageBox.Show("Senha inválida.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            txtPassword.Clear();
-            txtPassword.Focus();
+            DialogResult = DialogResult.OK;
         }
     }
 }
