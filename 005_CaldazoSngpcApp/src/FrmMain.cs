@@ -32,6 +32,8 @@ namespace Caldazo.Sngpc.App
             AsynchronousActionManager.Instance.MainForm = this;
 
             Load += Program.objMainForm_Load;
+            // Sem os dados do registro no SNGPC, o formulário é pedido logo que a janela aparece.
+            Shown += (sender, e) => Program.IsDrugstoreFormFilled(false, true);
             FormClosed += (sender, e) => MainForm = null;
 
             var duplicationThreat = new DuplicationThreatIdleProcess(this);
