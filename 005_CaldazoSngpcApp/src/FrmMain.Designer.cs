@@ -42,8 +42,12 @@ namespace Caldazo.Sngpc.App
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
+            this.tabTimeline = new System.Windows.Forms.TabPage();
+            this.timelineSectionView = new Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView();
             this.statusStrip.SuspendLayout();
             this.menuStrip.SuspendLayout();
+            this.tabSections.SuspendLayout();
+            this.tabTimeline.SuspendLayout();
             this.SuspendLayout();
             // 
             // menuStrip
@@ -123,12 +127,24 @@ namespace Caldazo.Sngpc.App
             // 
             // tabSections
             // 
+            this.tabSections.Controls.Add(this.tabTimeline);
             this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabSections.Location = new System.Drawing.Point(0, 24);
             this.tabSections.Name = "tabSections";
             this.tabSections.SelectedIndex = 0;
             this.tabSections.Size = new System.Drawing.Size(784, 514);
             this.tabSections.TabIndex = 2;
+            // 
+            // tabTimeline
+            // 
+            this.tabTimeline.Controls.Add(this.timelineSectionView);
+            this.tabTimeline.Name = "tabTimeline";
+            this.tabTimeline.Text = "Linha do tempo";
+            // 
+            // timelineSectionView
+            // 
+            this.timelineSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.timelineSectionView.Name = "timelineSectionView";
             // 
             // statusStrip
             // 
@@ -160,6 +176,8 @@ namespace Caldazo.Sngpc.App
             this.statusStrip.PerformLayout();
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();
+            this.tabTimeline.ResumeLayout(false);
+            this.tabSections.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -181,5 +199,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;
+        private System.Windows.Forms.TabPage tabTimeline;
+        private Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView timelineSectionView;
     }
 }

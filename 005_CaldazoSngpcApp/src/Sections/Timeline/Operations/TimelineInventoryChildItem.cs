@@ -67,9 +67,9 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Operations
 
                         switch (_therapeuticUse)
                         {
-                            case TherapeuticUse.General:
+                            case TherapeuticUse.Antibiotics:
                                 return 14;
-                            case TherapeuticUse.Special:
+                            case TherapeuticUse.Psychotropics:
                                 return 13;
                             default:
                                 throw new ArgumentOutOfRangeException();

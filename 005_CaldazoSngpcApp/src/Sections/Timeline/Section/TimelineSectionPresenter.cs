@@ -1,0 +1,100 @@
+using System;
+using Caldazo.Sngpc.App.Sections.Timeline.Operations;
+using Caldazo.Sngpc.App.Sections.Timeline.Section.Models;
+
+namespace Caldazo.Sngpc.App.Sections.Timeline.Section
+{
+    /// <summary>
+    /// Controlador da linha do tempo
+    /// </summary>
+    class TimelineSectionPresenter : ITimelineSectionPresenter
+    {
+        private readonly ITimelineView _view;
+        private readonly ITimelineModel _model;
+
+        public TimelineSectionPresenter(ITimelineView view, ITimelineModel model)
+        {
+            if (view == null) throw new ArgumentNullException("view");
+            if (model == null) throw new ArgumentNullException("model");
+
+            _view = view;
+            _model = model;
+        }
+
+        /// <summary>
+        /// Atualizar a listagem; cada argumento informado substitui o da última pesquisa.
+        /// </summary>
+        public void Refresh(Int32? page = null, String query = null, DateTime? initialDate = null, DateTime? finalDate = null)
+        {
+            if (page != null) _model.Page = page;
+            if (query != null) _model.SearchQuery = query;
+            if (initialDate != null) _model.SearchInitialDate = initialDate;
+            if (finalDate != null) _model.SearchFinalDate = finalDate;
+
+            var currentPage = _model.Page ?? 0;
+            var pagesCount = 0;
+            var items = _model.SelectByPage(ref currentPage, ref pagesCount, _model.SearchQuery,
+                _model.SearchInitialDate ?? DateTime.MinValue, _model.SearchFinalDate ?? DateTime.MaxValue);
+            // The model clamps the page, so the stored page follows it.
+            _model.Page = currentPage;
+
+            _view.ShowOperations(items, currentPage, pagesCount, _model.SearchQuery);
+            ChangeSelectedItem(null);
+        }
+
+        /// <summary>
+        /// Mudar o item selecionado
+        /// </summary>
+        public void ChangeSelectedItem(TimelineItem opItem)
+        {
+            _model.SelectedItem = opItem;
+
+            // The send button belongs to inventories; it is enabled for those not sent yet.
+            var inventoryItem = opItem as TimelineInventoryItem;
+            if (inventoryItem != null)
+            {
+                _view.ShowSendInventoryButton();
+                if (inventoryItem.TypeText == "Enviado")
+                    _view.DisableSendInventory();
+                else
+                    _view.EnableSendInventory();
+            }
+            else
+            {
+                _view.HideSendInventoryButton();
+            }
+        }
+
+        public void InsertOperation()
+        {
+            _view.ShowInsertOperation();
+            Refresh();
+        }
+
+        public void EditOperation()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void ViewOperation()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void DeleteOperation()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void InsertInventory()
+        {
+            _view.ShowInsertInventory(DateTime.Today);
+            Refresh();
+        }
+
+        public void SendInventory()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
