@@ -23,8 +23,17 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Operations
         [DataRowName("INVENTORY_ID")]
         public long? InventoryId { get; set; }
 
+        private string _typeText;
+
+        /// <summary>
+        /// The query's CASE gives a CHAR, so the text comes padded with spaces.
+        /// </summary>
         [DataRowName("INVENTORY_TYPE_TEXT")]
-        public string TypeText { get; set; }
+        public string TypeText
+        {
+            get { return _typeText; }
+            set { _typeText = value == null ? null : value.Trim(); }
+        }
 
         public override string Text
         {

@@ -71,14 +71,36 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
             Refresh();
         }
 
+        /// <summary>
+        /// Editar o item selecionado; a lista é atualizada quando o usuário confirma.
+        /// </summary>
         public void EditOperation()
         {
-            throw new NotImplementedException();
+            var edited = false;
+            var operationItem = _model.SelectedItem as TimelineOperationItem;
+            var inventoryItem = _model.SelectedItem as TimelineInventoryItem;
+
+            if (operationItem != null)
+                edited = _view.ShowEditOperation(operationItem);
+            else if (inventoryItem != null)
+                edited = _view.ShowEditInventory(inventoryItem.Date.Value);
+
+            if (edited)
+                Refresh();
         }
 
+        /// <summary>
+        /// Visualizar o item selecionado, sem alterações.
+        /// </summary>
         public void ViewOperation()
         {
-            throw new NotImplementedException();
+            var operationItem = _model.SelectedItem as TimelineOperationItem;
+            var inventoryItem = _model.SelectedItem as TimelineInventoryItem;
+
+            if (operationItem != null)
+                _view.ShowViewOperation(operationItem);
+            else if (inventoryItem != null)
+                _view.ShowViewInventory(inventoryItem.Date.Value);
         }
 
         public void DeleteOperation()

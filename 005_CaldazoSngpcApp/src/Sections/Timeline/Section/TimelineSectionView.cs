@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Caldazo.Sngpc.App.Sections.Timeline.Dialogs;
 using Caldazo.Sngpc.App.Sections.Timeline.Operations;
 using Caldazo.Sngpc.App.Sections.Timeline.Section.Models;
 
@@ -110,17 +111,26 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
 
         public void ShowInsertInventory(DateTime inventoryDate)
         {
-            throw new NotImplementedException();
+            using (var dlg = new DlgInsertInventory { InventoryDate = inventoryDate })
+            {
+                dlg.ShowDialog(this);
+            }
         }
 
         public Boolean ShowEditInventory(DateTime inventoryDate)
         {
-            throw new NotImplementedException();
+            using (var dlg = new DlgInsertInventory { InventoryDate = inventoryDate })
+            {
+                return dlg.ShowDialog(this) == DialogResult.OK;
+            }
         }
 
         public void ShowViewInventory(DateTime inventoryDate)
         {
-            throw new NotImplementedException();
+            using (var dlg = new DlgInsertInventory { InventoryDate = inventoryDate, ReadOnly = true })
+            {
+                dlg.ShowDialog(this);
+            }
         }
 
         public void EnableSendInventory()
