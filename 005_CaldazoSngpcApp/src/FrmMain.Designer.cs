@@ -36,6 +36,7 @@ namespace Caldazo.Sngpc.App
             this.mnuFileSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuOperations = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewPurchase = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
@@ -44,10 +45,13 @@ namespace Caldazo.Sngpc.App
             this.tabSections = new System.Windows.Forms.TabControl();
             this.tabTimeline = new System.Windows.Forms.TabPage();
             this.timelineSectionView = new Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView();
+            this.tabAssociations = new System.Windows.Forms.TabPage();
+            this.associationsSectionView = new Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView();
             this.statusStrip.SuspendLayout();
             this.menuStrip.SuspendLayout();
             this.tabSections.SuspendLayout();
             this.tabTimeline.SuspendLayout();
+            this.tabAssociations.SuspendLayout();
             this.SuspendLayout();
             // 
             // menuStrip
@@ -89,8 +93,16 @@ namespace Caldazo.Sngpc.App
             // 
             // mnuOperations
             // 
+            this.mnuOperations.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuNewPurchase});
             this.mnuOperations.Name = "mnuOperations";
             this.mnuOperations.Text = "&Movimentações";
+            // 
+            // mnuNewPurchase
+            // 
+            this.mnuNewPurchase.Name = "mnuNewPurchase";
+            this.mnuNewPurchase.Text = "Nova &compra...";
+            this.mnuNewPurchase.Click += new System.EventHandler(this.mnuNewPurchase_Click);
             // 
             // mnuTools
             // 
@@ -128,6 +140,7 @@ namespace Caldazo.Sngpc.App
             // tabSections
             // 
             this.tabSections.Controls.Add(this.tabTimeline);
+            this.tabSections.Controls.Add(this.tabAssociations);
             this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabSections.Location = new System.Drawing.Point(0, 24);
             this.tabSections.Name = "tabSections";
@@ -145,6 +158,23 @@ namespace Caldazo.Sngpc.App
             // 
             this.timelineSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.timelineSectionView.Name = "timelineSectionView";
+            // tabAssociations
+            // 
+            this.tabAssociations.Controls.Add(this.associationsSectionView);
+            this.tabAssociations.Location = new System.Drawing.Point(4, 22);
+            this.tabAssociations.Name = "tabAssociations";
+            this.tabAssociations.Size = new System.Drawing.Size(776, 488);
+            this.tabAssociations.TabIndex = 0;
+            this.tabAssociations.Text = "Associações";
+            this.tabAssociations.UseVisualStyleBackColor = true;
+            // 
+            // associationsSectionView
+            // 
+            this.associationsSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.associationsSectionView.Location = new System.Drawing.Point(0, 0);
+            this.associationsSectionView.Name = "associationsSectionView";
+            this.associationsSectionView.Size = new System.Drawing.Size(776, 488);
+            this.associationsSectionView.TabIndex = 0;
             // 
             // statusStrip
             // 
@@ -177,6 +207,7 @@ namespace Caldazo.Sngpc.App
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();
             this.tabTimeline.ResumeLayout(false);
+            this.tabAssociations.ResumeLayout(false);
             this.tabSections.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -193,6 +224,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripSeparator mnuFileSeparator;
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuOperations;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewPurchase;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;
@@ -201,5 +233,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.TabControl tabSections;
         private System.Windows.Forms.TabPage tabTimeline;
         private Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView timelineSectionView;
+        private System.Windows.Forms.TabPage tabAssociations;
+        private Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView associationsSectionView;
     }
 }
