@@ -44,11 +44,14 @@ namespace Caldazo.Sngpc.App
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
+            this.tabTimeline = new System.Windows.Forms.TabPage();
+            this.timelineSectionView = new Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView();
             this.tabAssociations = new System.Windows.Forms.TabPage();
             this.associationsSectionView = new Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView();
             this.statusStrip.SuspendLayout();
             this.menuStrip.SuspendLayout();
             this.tabSections.SuspendLayout();
+            this.tabTimeline.SuspendLayout();
             this.tabAssociations.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -144,6 +147,7 @@ namespace Caldazo.Sngpc.App
             // 
             // tabSections
             // 
+            this.tabSections.Controls.Add(this.tabTimeline);
             this.tabSections.Controls.Add(this.tabAssociations);
             this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabSections.Location = new System.Drawing.Point(0, 24);
@@ -152,6 +156,16 @@ namespace Caldazo.Sngpc.App
             this.tabSections.Size = new System.Drawing.Size(784, 514);
             this.tabSections.TabIndex = 2;
             // 
+            // tabTimeline
+            // 
+            this.tabTimeline.Controls.Add(this.timelineSectionView);
+            this.tabTimeline.Name = "tabTimeline";
+            this.tabTimeline.Text = "Linha do tempo";
+            // 
+            // timelineSectionView
+            // 
+            this.timelineSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.timelineSectionView.Name = "timelineSectionView";
             // tabAssociations
             // 
             this.tabAssociations.Controls.Add(this.associationsSectionView);
@@ -200,8 +214,9 @@ namespace Caldazo.Sngpc.App
             this.statusStrip.PerformLayout();
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();
-            this.tabSections.ResumeLayout(false);
+            this.tabTimeline.ResumeLayout(false);
             this.tabAssociations.ResumeLayout(false);
+            this.tabSections.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -225,6 +240,8 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;
+        private System.Windows.Forms.TabPage tabTimeline;
+        private Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView timelineSectionView;
         private System.Windows.Forms.TabPage tabAssociations;
         private Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView associationsSectionView;
     }
