@@ -42,6 +42,10 @@ namespace Caldazo.Sngpc.App
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
+            this.tabSync = new System.Windows.Forms.TabPage();
+            this.syncSectionView = new Caldazo.Sngpc.App.Sections.Sync.Section.SyncSectionView();
+            this.tabSections.SuspendLayout();
+            this.tabSync.SuspendLayout();
             this.statusStrip.SuspendLayout();
             this.menuStrip.SuspendLayout();
             this.SuspendLayout();
@@ -123,12 +127,30 @@ namespace Caldazo.Sngpc.App
             // 
             // tabSections
             // 
+            this.tabSections.Controls.Add(this.tabSync);
             this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabSections.Location = new System.Drawing.Point(0, 24);
             this.tabSections.Name = "tabSections";
             this.tabSections.SelectedIndex = 0;
             this.tabSections.Size = new System.Drawing.Size(784, 514);
             this.tabSections.TabIndex = 2;
+            // 
+            // tabSync
+            // 
+            this.tabSync.Controls.Add(this.syncSectionView);
+            this.tabSync.Location = new System.Drawing.Point(4, 22);
+            this.tabSync.Name = "tabSync";
+            this.tabSync.Size = new System.Drawing.Size(776, 488);
+            this.tabSync.TabIndex = 0;
+            this.tabSync.Text = "Transmissão";
+            // 
+            // syncSectionView
+            // 
+            this.syncSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.syncSectionView.Location = new System.Drawing.Point(0, 0);
+            this.syncSectionView.Name = "syncSectionView";
+            this.syncSectionView.Size = new System.Drawing.Size(776, 488);
+            this.syncSectionView.TabIndex = 0;
             // 
             // statusStrip
             // 
@@ -156,6 +178,8 @@ namespace Caldazo.Sngpc.App
             this.Name = "FrmMain";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Caldazo SNGPC";
+            this.tabSync.ResumeLayout(false);
+            this.tabSections.ResumeLayout(false);
             this.statusStrip.ResumeLayout(false);
             this.statusStrip.PerformLayout();
             this.menuStrip.ResumeLayout(false);
@@ -181,5 +205,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;
+        private System.Windows.Forms.TabPage tabSync;
+        private Caldazo.Sngpc.App.Sections.Sync.Section.SyncSectionView syncSectionView;
     }
 }

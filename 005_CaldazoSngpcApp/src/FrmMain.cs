@@ -4,6 +4,8 @@ using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
+using Caldazo.Sngpc.App.IdleProcesses;
+using Caldazo.Psicotropicos.Lib.Notification;
 
 namespace Caldazo.Sngpc.App
 {
@@ -25,6 +27,23 @@ namespace Caldazo.Sngpc.App
 
             Load += Program.objMainForm_Load;
             FormClosed += (sender, e) => MainForm = null;
+
+            // Transmissão: validações, acompanhamento das mensagens e nuvem, em segundo plano.
+            NotificationSender.Instance.RegisterIdleProcess("PreValidation", new PreValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("CovisaValidation", new CovisaValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcMonitor", new SngpcMonitorIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcCloud", new SngpcCloudIdleProcess());
+        }
+
+        /// <summary>
+        /// Abre a seção de transmissão com a mensagem deste hash selecionada.
+        /// </summary>
+        public static void ShowTopMessage(string hash)
+        {
+            var form = MainForm;
+            if (form == null) return;
+            form.tabSections.SelectedTab = form.tabSync;
+            form.syncSectionView.SelectMessage(hash);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the outside servers that the programs call and that can't be had here: for now the
-// agency's SNGPC web service (SngpcHandler). It listens on 127.0.0.1 at the port of its "Port"
-// setting (App.config, default 8790); each service keeps its own settings there.
+// agency's SNGPC web service (SngpcHandler) and the maker's cloud server (CloudHandler). It listens
+// on 127.0.0.1 at the port of its "Port" setting (App.config, default 8790); each service keeps its
+// own settings there.
 // Usage: mono Stubs.Servers.exe [port]   (stops on Ctrl+C)
 using System;
 using System.Configuration;
@@ -17,9 +18,10 @@ namespace Stubs.Servers
             var filesDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Sngpc.FilesDir"] ?? "sngpc-files");
 
             var sngpc = new SngpcHandler(SngpcHandler.ParseUsers(ConfigurationManager.AppSettings["Sngpc.Users"]), filesDir);
-            using (new StandInServer(port, sngpc))
+            var cloud = new CloudHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Cloud.DataDir"] ?? "cloud-data"));
+            using (new StandInServer(port, sngpc, cloud))
             {
-                Console.WriteLine("Servidores substitutos em http://127.0.0.1:{0}/ (SNGPC: {1}). Ctrl+C encerra.", port, SngpcHandler.PATH);
+                Console.WriteLine("Servidores substitutos em http://127.0.0.1:{0}/ (SNGPC: {1}, nuvem: {2}). Ctrl+C encerra.", port, SngpcHandler.PATH, CloudHandler.PATH);
                 var stop = new ManualResetEvent(false);
                 Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
                 stop.WaitOne();

@@ -1,7 +1,8 @@
 // Stand-in for the agency's (ANVISA) SNGPC web service, which the program's clients
 // br.gov.anvisa.sngpc.sngpc and br.gov.anvisa.homologacao.sngpc call over SOAP 1.1. It serves
 // their three operations from what it is given: the users it knows (a setting), the files it
-// received (kept in a folder, one per hash) and their bytes.
+// received (kept in a folder, one per hash) and their bytes; the query of a file tells its state
+// (validated, accepted or not, with the errors of its header).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -156,10 +157,31 @@ namespace Stubs.Servers
             if (header["cnpjEmissor"] != new string(cnpj.Where(char.IsDigit).ToArray()))
                 return "Nenhum arquivo encontrado para o CNPJ " + cnpj + " com o hash " + hash + ".";
 
-            return string.Format("Arquivo {0} recebido em {1} de {2}. CNPJ emissor: {3}. CPF transmissor: {4}. Período: {5} a {6}. Tamanho: {7} bytes.",
+            var errors = Validate(header);
+            return string.Format("Arquivo {0} recebido em {1} de {2}. CNPJ emissor: {3}. CPF transmissor: {4}. Período: {5} a {6}. Tamanho: {7} bytes. " +
+                                 "Validado: SIM. Aceito: {8}.{9}",
                 hash, info[1], info[0], header["cnpjEmissor"], header["cpfTransmissor"],
                 header["dataInicio"].Length > 0 ? header["dataInicio"] : header["data"],
-                header["dataFim"].Length > 0 ? header["dataFim"] : header["data"], bytes.Length);
+                header["dataFim"].Length > 0 ? header["dataFim"] : header["data"], bytes.Length,
+                errors.Count == 0 ? "SIM" : "NÃO", errors.Count == 0 ? "" : " Erros: " + string.Join("\r\n", errors));
+        }
+
+        /// <summary>
+        /// The agency's validation of a received file, on its header: the sender's CNPJ (14
+        /// digits) and CPF (11 digits) and a period that doesn't end before it starts.
+        /// </summary>
+        private static List<string> Validate(IDictionary<string, string> header)
+        {
+            var errors = new List<string>();
+            if (header["cnpjEmissor"].Count(char.IsDigit) != 14)
+                errors.Add("CABEÇALHO: o CNPJ do emissor (" + header["cnpjEmissor"] + ") é inválido.");
+            if (header["cpfTransmissor"].Count(char.IsDigit) != 11)
+                errors.Add("CABEÇALHO: o CPF do transmissor (" + header["cpfTransmissor"] + ") é inválido.");
+            DateTime start, end;
+            if (DateTime.TryParse(header["dataInicio"], CultureInfo.InvariantCulture, DateTimeStyles.None, out start) &&
+                DateTime.TryParse(header["dataFim"], CultureInfo.InvariantCulture, DateTimeStyles.None, out end) && end < start)
+                errors.Add("CABEÇALHO: a data final (" + header["dataFim"] + ") é anterior à data inicial (" + header["dataInicio"] + ").");
+            return errors;
         }
     }
 }

@@ -7,6 +7,7 @@ using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Views.Shared;
 using Caldazo.Psicotropicos.Lib.Domain.Models.Features.Validation.ErrorTypes;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Psicotropicos.Lib.Utils;
+using ControlsLib.Timers;
 using Caldazo.Sngpc.App.UI.Features.Validation;
 using IoC;
 using IoC.Attributes;

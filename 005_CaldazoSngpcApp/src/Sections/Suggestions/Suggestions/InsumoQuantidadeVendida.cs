@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using Caldazo.Sngpc.App.Forms;
-using Caldazo.Sngpc.App.Process;
 
 namespace Caldazo.Sngpc.App.Sections.Suggestions.Suggestions
 {

@@ -24,6 +24,10 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Views.Features.Validation
 	{
 	    OK,
         Cancel,
-        Ignore
+        Ignore,
+
+        // Names the app (005) gives the same choices.
+        Ok = OK,
+        Continue = Ignore
 	}
 }
