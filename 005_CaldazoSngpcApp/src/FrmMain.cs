@@ -40,7 +40,6 @@ namespace Caldazo.Sngpc.App
 
             // Transmissão: validações, acompanhamento das mensagens e nuvem, em segundo plano.
             NotificationSender.Instance.RegisterIdleProcess("PreValidation", new PreValidationIdleProcess());
-            NotificationSender.Instance.RegisterIdleProcess("CovisaValidation", new CovisaValidationIdleProcess());
             NotificationSender.Instance.RegisterIdleProcess("SngpcMonitor", new SngpcMonitorIdleProcess());
             NotificationSender.Instance.RegisterIdleProcess("SngpcCloud", new SngpcCloudIdleProcess());
 

@@ -51,6 +51,10 @@ namespace Caldazo.Sngpc.App.Sections.Sync.Section
             _view.FillMessagesList(_model.SelectMessages());
         }
 
+        /// <summary>
+        /// Faz a mensagem do período pedido, valida as movimentações dele (com a tela de validação)
+        /// e a envia; se o usuário cancela diante dos erros, nada é enviado.
+        /// </summary>
         public void SendMovimentationMessage()
         {
             RunInBackground(() =>
@@ -74,6 +78,7 @@ namespace Caldazo.Sngpc.App.Sections.Sync.Section
                     return;
                 }
 
+                // Erros que o usuário mandou ignorar não barram o envio.
                 if (results.Status == ValidationStatus.IgnoredByUser)
                 {
                     message.IgnoreValidation = true;
