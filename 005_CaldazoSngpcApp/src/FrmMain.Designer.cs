@@ -36,18 +36,23 @@ namespace Caldazo.Sngpc.App
             this.mnuFileSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuOperations = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewPurchase = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuReports = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
             this.tabSync = new System.Windows.Forms.TabPage();
             this.syncSectionView = new Caldazo.Sngpc.App.Sections.Sync.Section.SyncSectionView();
-            this.tabSections.SuspendLayout();
-            this.tabSync.SuspendLayout();
+            this.tabAssociations = new System.Windows.Forms.TabPage();
+            this.associationsSectionView = new Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView();
             this.statusStrip.SuspendLayout();
             this.menuStrip.SuspendLayout();
+            this.tabSections.SuspendLayout();
+            this.tabSync.SuspendLayout();
+            this.tabAssociations.SuspendLayout();
             this.SuspendLayout();
             // 
             // menuStrip
@@ -89,14 +94,23 @@ namespace Caldazo.Sngpc.App
             // 
             // mnuOperations
             // 
+            this.mnuOperations.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuNewPurchase});
             this.mnuOperations.Name = "mnuOperations";
             this.mnuOperations.Text = "&Movimentações";
+            // 
+            // mnuNewPurchase
+            // 
+            this.mnuNewPurchase.Name = "mnuNewPurchase";
+            this.mnuNewPurchase.Text = "Nova &compra...";
+            this.mnuNewPurchase.Click += new System.EventHandler(this.mnuNewPurchase_Click);
             // 
             // mnuTools
             // 
             this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuBackupConfig,
-            this.mnuBackupRestore});
+            this.mnuBackupRestore,
+            this.mnuReports});
             this.mnuTools.Name = "mnuTools";
             this.mnuTools.Text = "&Ferramentas";
             // 
@@ -111,6 +125,12 @@ namespace Caldazo.Sngpc.App
             this.mnuBackupRestore.Name = "mnuBackupRestore";
             this.mnuBackupRestore.Text = "&Restaurar backup...";
             this.mnuBackupRestore.Click += new System.EventHandler(this.mnuBackupRestore_Click);
+            // 
+            // mnuReports
+            // 
+            this.mnuReports.Name = "mnuReports";
+            this.mnuReports.Text = "Relatórios e &livros...";
+            this.mnuReports.Click += new System.EventHandler(this.mnuReports_Click);
             // 
             // mnuHelp
             // 
@@ -128,6 +148,7 @@ namespace Caldazo.Sngpc.App
             // tabSections
             // 
             this.tabSections.Controls.Add(this.tabSync);
+            this.tabSections.Controls.Add(this.tabAssociations);
             this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabSections.Location = new System.Drawing.Point(0, 24);
             this.tabSections.Name = "tabSections";
@@ -143,6 +164,7 @@ namespace Caldazo.Sngpc.App
             this.tabSync.Size = new System.Drawing.Size(776, 488);
             this.tabSync.TabIndex = 0;
             this.tabSync.Text = "Transmissão";
+            this.tabSync.UseVisualStyleBackColor = true;
             // 
             // syncSectionView
             // 
@@ -151,6 +173,24 @@ namespace Caldazo.Sngpc.App
             this.syncSectionView.Name = "syncSectionView";
             this.syncSectionView.Size = new System.Drawing.Size(776, 488);
             this.syncSectionView.TabIndex = 0;
+            // 
+            // tabAssociations
+            // 
+            this.tabAssociations.Controls.Add(this.associationsSectionView);
+            this.tabAssociations.Location = new System.Drawing.Point(4, 22);
+            this.tabAssociations.Name = "tabAssociations";
+            this.tabAssociations.Size = new System.Drawing.Size(776, 488);
+            this.tabAssociations.TabIndex = 0;
+            this.tabAssociations.Text = "Associações";
+            this.tabAssociations.UseVisualStyleBackColor = true;
+            // 
+            // associationsSectionView
+            // 
+            this.associationsSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.associationsSectionView.Location = new System.Drawing.Point(0, 0);
+            this.associationsSectionView.Name = "associationsSectionView";
+            this.associationsSectionView.Size = new System.Drawing.Size(776, 488);
+            this.associationsSectionView.TabIndex = 0;
             // 
             // statusStrip
             // 
@@ -178,12 +218,13 @@ namespace Caldazo.Sngpc.App
             this.Name = "FrmMain";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Caldazo SNGPC";
-            this.tabSync.ResumeLayout(false);
-            this.tabSections.ResumeLayout(false);
             this.statusStrip.ResumeLayout(false);
             this.statusStrip.PerformLayout();
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();
+            this.tabSections.ResumeLayout(false);
+            this.tabSync.ResumeLayout(false);
+            this.tabAssociations.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -199,13 +240,17 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripSeparator mnuFileSeparator;
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuOperations;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewPurchase;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;
+        private System.Windows.Forms.ToolStripMenuItem mnuReports;
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;
         private System.Windows.Forms.TabPage tabSync;
         private Caldazo.Sngpc.App.Sections.Sync.Section.SyncSectionView syncSectionView;
+        private System.Windows.Forms.TabPage tabAssociations;
+        private Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView associationsSectionView;
     }
 }

@@ -40,6 +40,7 @@ namespace Caldazo.Sngpc.App
 
             // Transmissão: validações, acompanhamento das mensagens e nuvem, em segundo plano.
             NotificationSender.Instance.RegisterIdleProcess("PreValidation", new PreValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("CovisaValidation", new CovisaValidationIdleProcess());
             NotificationSender.Instance.RegisterIdleProcess("SngpcMonitor", new SngpcMonitorIdleProcess());
             NotificationSender.Instance.RegisterIdleProcess("SngpcCloud", new SngpcCloudIdleProcess());
 
@@ -81,6 +82,11 @@ namespace Caldazo.Sngpc.App
             Program.IsDrugstoreFormFilled(true, false);
         }
 
+        private void mnuNewPurchase_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
+        }
+
         private void mnuBackupConfig_Click(object sender, EventArgs e)
         {
             new DependencyHolder<IExternalAppsService>().Dependency.StartBackupConfigApp();
@@ -93,6 +99,12 @@ namespace Caldazo.Sngpc.App
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                     new DependencyHolder<IExternalAppsService>().Dependency.StartBackupRestorerApp(dlg.FileName);
             }
+        }
+
+        private void mnuReports_Click(object sender, EventArgs e)
+        {
+            using (var dlg = new Sections.Reports.DlgReports())
+                dlg.ShowDialog(this);
         }
 
         private void mnuFeedback_Click(object sender, EventArgs e)
