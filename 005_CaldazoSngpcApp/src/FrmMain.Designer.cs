@@ -46,12 +46,15 @@ namespace Caldazo.Sngpc.App
             this.tabSections = new System.Windows.Forms.TabControl();
             this.tabTimeline = new System.Windows.Forms.TabPage();
             this.timelineSectionView = new Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView();
+            this.tabSync = new System.Windows.Forms.TabPage();
+            this.syncSectionView = new Caldazo.Sngpc.App.Sections.Sync.Section.SyncSectionView();
             this.tabAssociations = new System.Windows.Forms.TabPage();
             this.associationsSectionView = new Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView();
             this.statusStrip.SuspendLayout();
             this.menuStrip.SuspendLayout();
             this.tabSections.SuspendLayout();
             this.tabTimeline.SuspendLayout();
+            this.tabSync.SuspendLayout();
             this.tabAssociations.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -148,6 +151,7 @@ namespace Caldazo.Sngpc.App
             // tabSections
             // 
             this.tabSections.Controls.Add(this.tabTimeline);
+            this.tabSections.Controls.Add(this.tabSync);
             this.tabSections.Controls.Add(this.tabAssociations);
             this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabSections.Location = new System.Drawing.Point(0, 24);
@@ -166,6 +170,22 @@ namespace Caldazo.Sngpc.App
             // 
             this.timelineSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
             this.timelineSectionView.Name = "timelineSectionView";
+            // 
+            // tabSync
+            this.tabSync.Controls.Add(this.syncSectionView);
+            this.tabSync.Location = new System.Drawing.Point(4, 22);
+            this.tabSync.Name = "tabSync";
+            this.tabSync.Size = new System.Drawing.Size(776, 488);
+            this.tabSync.TabIndex = 0;
+            this.tabSync.Text = "Transmissão";
+            this.tabSync.UseVisualStyleBackColor = true;
+            // syncSectionView
+            this.syncSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.syncSectionView.Location = new System.Drawing.Point(0, 0);
+            this.syncSectionView.Name = "syncSectionView";
+            this.syncSectionView.Size = new System.Drawing.Size(776, 488);
+            this.syncSectionView.TabIndex = 0;
+            // 
             // tabAssociations
             // 
             this.tabAssociations.Controls.Add(this.associationsSectionView);
@@ -215,6 +235,7 @@ namespace Caldazo.Sngpc.App
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();
             this.tabTimeline.ResumeLayout(false);
+            this.tabSync.ResumeLayout(false);
             this.tabAssociations.ResumeLayout(false);
             this.tabSections.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -242,6 +263,8 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.TabControl tabSections;
         private System.Windows.Forms.TabPage tabTimeline;
         private Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView timelineSectionView;
+        private System.Windows.Forms.TabPage tabSync;
+        private Caldazo.Sngpc.App.Sections.Sync.Section.SyncSectionView syncSectionView;
         private System.Windows.Forms.TabPage tabAssociations;
         private Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView associationsSectionView;
     }

@@ -40,6 +40,12 @@ namespace Caldazo.Sngpc.App
             duplicationThreat.OnDuplicatedProducts += DuplicationThreat_OnDuplicatedProducts;
             NotificationSender.Instance.RegisterIdleProcess(DuplicationThreatIdleProcess.NAME, duplicationThreat);
 
+            // Transmissão: validações, acompanhamento das mensagens e nuvem, em segundo plano.
+            NotificationSender.Instance.RegisterIdleProcess("PreValidation", new PreValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("CovisaValidation", new CovisaValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcMonitor", new SngpcMonitorIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcCloud", new SngpcCloudIdleProcess());
+
             if (!_notificationsStarted)
             {
                 _notificationsStarted = true;
@@ -52,6 +58,17 @@ namespace Caldazo.Sngpc.App
             MessageBox.Show(this, "Há produtos cadastrados em duplicidade (mesmo registro no MS):" + Environment.NewLine +
                             string.Join(Environment.NewLine, e.DuplicatedProducts.Select(x => x.RegisterMS + " - " + x.Name)),
                             Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        /// <summary>
+        /// Abre a seção de transmissão com a mensagem deste hash selecionada.
+        /// </summary>
+        public static void ShowTopMessage(string hash)
+        {
+            var form = MainForm;
+            if (form == null) return;
+            form.tabSections.SelectedTab = form.tabSync;
+            form.syncSectionView.SelectMessage(hash);
         }
 
         /// <summary>
