@@ -41,6 +41,8 @@ namespace Caldazo.Sngpc.App
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuReports = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuUpdateChemistries = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuUpdateMedicines = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
@@ -113,7 +115,9 @@ namespace Caldazo.Sngpc.App
             this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuBackupConfig,
             this.mnuBackupRestore,
-            this.mnuReports});
+            this.mnuReports,
+            this.mnuUpdateChemistries,
+            this.mnuUpdateMedicines});
             this.mnuTools.Name = "mnuTools";
             this.mnuTools.Text = "&Ferramentas";
             // 
@@ -134,6 +138,18 @@ namespace Caldazo.Sngpc.App
             this.mnuReports.Name = "mnuReports";
             this.mnuReports.Text = "Relatórios e &livros...";
             this.mnuReports.Click += new System.EventHandler(this.mnuReports_Click);
+            // 
+            // mnuUpdateChemistries
+            // 
+            this.mnuUpdateChemistries.Name = "mnuUpdateChemistries";
+            this.mnuUpdateChemistries.Text = "Atualizar &substâncias pela internet";
+            this.mnuUpdateChemistries.Click += new System.EventHandler(this.mnuUpdateChemistries_Click);
+            // 
+            // mnuUpdateMedicines
+            // 
+            this.mnuUpdateMedicines.Name = "mnuUpdateMedicines";
+            this.mnuUpdateMedicines.Text = "Atualizar &medicamentos pela internet";
+            this.mnuUpdateMedicines.Click += new System.EventHandler(this.mnuUpdateMedicines_Click);
             // 
             // mnuHelp
             // 
@@ -258,6 +274,8 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;
         private System.Windows.Forms.ToolStripMenuItem mnuReports;
+        private System.Windows.Forms.ToolStripMenuItem mnuUpdateChemistries;
+        private System.Windows.Forms.ToolStripMenuItem mnuUpdateMedicines;
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;

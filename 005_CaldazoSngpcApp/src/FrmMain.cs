@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Caldazo.Psicotropicos.Lib.Notification;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
+using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
 using Caldazo.Sngpc.App.IdleProcesses;
@@ -39,6 +40,7 @@ namespace Caldazo.Sngpc.App
             var duplicationThreat = new DuplicationThreatIdleProcess(this);
             duplicationThreat.OnDuplicatedProducts += DuplicationThreat_OnDuplicatedProducts;
             NotificationSender.Instance.RegisterIdleProcess(DuplicationThreatIdleProcess.NAME, duplicationThreat);
+            NotificationSender.Instance.RegisterIdleProcess(CallServiceSyncIdleProcess.Name, CallServiceSyncIdleProcess.Instance);
 
             // Transmissão: validações, acompanhamento das mensagens e nuvem, em segundo plano.
             NotificationSender.Instance.RegisterIdleProcess("PreValidation", new PreValidationIdleProcess());
@@ -107,6 +109,18 @@ namespace Caldazo.Sngpc.App
         {
             using (var dlg = new Sections.Reports.DlgReports())
                 dlg.ShowDialog(this);
+        }
+
+        private void mnuUpdateChemistries_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateChemistryData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        private void mnuUpdateMedicines_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateMedicineData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void mnuFeedback_Click(object sender, EventArgs e)

@@ -1,6 +1,7 @@
 // Stand-in for the outside servers that the programs call and that can't be had here: the
-// agency's SNGPC web service (SngpcHandler), the maker's maintenance mail (MaintenanceHandler) and
-// update news (UpdaterHandler) and cloud server (CloudHandler). It listens on 127.0.0.1 at the port of its "Port"
+// agency's SNGPC web service (SngpcHandler), the maker's maintenance mail (MaintenanceHandler),
+// update news (UpdaterHandler), cloud server (CloudHandler), product base (ProductsHandler) and
+// support calls (CallServiceHandler). It listens on 127.0.0.1 at the port of its "Port"
 // setting (App.config, default 8790); each service keeps its own settings there.
 // Usage: mono Stubs.Servers.exe [port]   (stops on Ctrl+C)
 using System;
@@ -21,7 +22,9 @@ namespace Stubs.Servers
             var maintenance = new MaintenanceHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Maintenance.MailDir"] ?? "maintenance-mail"));
             var updater = new UpdaterHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Updater.NewsDir"] ?? "updater-news"));
             var cloud = new CloudHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Cloud.DataDir"] ?? "cloud-data"));
-            using (new StandInServer(port, sngpc, maintenance, updater, cloud))
+            var products = new ProductsHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Products.Dir"] ?? "maker-products"));
+            var calls = new CallServiceHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["CallService.Dir"] ?? "maker-calls"));
+            using (new StandInServer(port, sngpc, maintenance, updater, cloud, products, calls))
             {
                 Console.WriteLine("Servidores substitutos em http://127.0.0.1:{0}/ (SNGPC: {1}, nuvem: {2}). Ctrl+C encerra.", port, SngpcHandler.PATH, CloudHandler.PATH);
                 var stop = new ManualResetEvent(false);
