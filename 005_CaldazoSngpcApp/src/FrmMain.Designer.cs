@@ -37,6 +37,8 @@ namespace Caldazo.Sngpc.App
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuOperations = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuNewPurchase = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewTransfer = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewLost = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
@@ -92,7 +94,9 @@ namespace Caldazo.Sngpc.App
             // mnuOperations
             // 
             this.mnuOperations.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.mnuNewPurchase});
+            this.mnuNewPurchase,
+            this.mnuNewTransfer,
+            this.mnuNewLost});
             this.mnuOperations.Name = "mnuOperations";
             this.mnuOperations.Text = "&Movimentações";
             // 
@@ -101,6 +105,18 @@ namespace Caldazo.Sngpc.App
             this.mnuNewPurchase.Name = "mnuNewPurchase";
             this.mnuNewPurchase.Text = "Nova &compra...";
             this.mnuNewPurchase.Click += new System.EventHandler(this.mnuNewPurchase_Click);
+            // 
+            // mnuNewTransfer
+            // 
+            this.mnuNewTransfer.Name = "mnuNewTransfer";
+            this.mnuNewTransfer.Text = "Nova &transferência...";
+            this.mnuNewTransfer.Click += new System.EventHandler(this.mnuNewTransfer_Click);
+            // 
+            // mnuNewLost
+            // 
+            this.mnuNewLost.Name = "mnuNewLost";
+            this.mnuNewLost.Text = "Nova &perda...";
+            this.mnuNewLost.Click += new System.EventHandler(this.mnuNewLost_Click);
             // 
             // mnuTools
             // 
@@ -218,6 +234,8 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuOperations;
         private System.Windows.Forms.ToolStripMenuItem mnuNewPurchase;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewTransfer;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewLost;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;

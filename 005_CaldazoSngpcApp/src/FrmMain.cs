@@ -70,6 +70,16 @@ namespace Caldazo.Sngpc.App
             Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
         }
 
+        private void mnuNewTransfer_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Transfer.TransferEntry.ShowDialog(this);
+        }
+
+        private void mnuNewLost_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Lost.LostEntry.ShowDialog(this);
+        }
+
         private void mnuBackupConfig_Click(object sender, EventArgs e)
         {
             new DependencyHolder<IExternalAppsService>().Dependency.StartBackupConfigApp();

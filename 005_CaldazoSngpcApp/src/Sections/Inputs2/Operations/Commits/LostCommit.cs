@@ -116,9 +116,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
                 // for the Factual role; any other role is logged as Invoice.
                 if (SingletonPattern<MainConfig>.Instance.LogEnable)
                 {
-                    var natureType = lostModel.Role == Common.OperationItemRoles.Factual ?
-                            EnumNatureLogType.Factual :
-                            EnumNatureLogType.Invoice;
+                    var natureType = lostModel.Role == ModelRoles.Insert ?
+                            EnumNatureLogType.Insert :
+                            EnumNatureLogType.Update;
 
                     if (unifiedProducts == null)
                     {
@@ -127,12 +127,12 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 
                     CreateProductLog(
                         unifiedProducts, lostModel,
-                        EnumOperationLogType.Loss, natureType);
+                        EnumOperationLogType.Lost, natureType);
 
                     CreateProductLog(
                         deletedProductModels, lostModel,
-                        EnumOperationLogType.Loss,
-                        EnumNatureLogType.Deleted);
+                        EnumOperationLogType.Lost,
+                        EnumNatureLogType.Delete);
                 }
             });
         }

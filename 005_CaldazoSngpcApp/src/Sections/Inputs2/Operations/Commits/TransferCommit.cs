@@ -130,14 +130,14 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 				if (SingletonPattern<MainConfig>.Instance.LogEnable)
 				{
 					// Only Insert maps to an Insert log. Every other role is logged as Update.
-					EnumNatureLogType nature = transferModel.Role == RoleChange.Insert
+					EnumNatureLogType nature = transferModel.Role == ModelRoles.Insert
 						? EnumNatureLogType.Insert
 						: EnumNatureLogType.Update;
 
 					if (unifiedProducts == null) throw new InvalidOperationException("unifiedProducts não pode ser nulo");
 
-					CreateProductLog(unifiedProducts, transferModel, EnumOperationLogType.Sngpc, nature);
-					CreateProductLog(deletedProductModels, transferModel, EnumOperationLogType.Sngpc, EnumNatureLogType.Delete);
+					CreateProductLog(unifiedProducts, transferModel, EnumOperationLogType.Transfer, nature);
+					CreateProductLog(deletedProductModels, transferModel, EnumOperationLogType.Transfer, EnumNatureLogType.Delete);
 				}
 			});
 		}
@@ -163,7 +163,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 
 			helper
 				.SetInsertSql("INSERT INTO TICKET_SALE (NUMBER, OPERATION_TYPE, TICKET_DATE, ORIGIN_COMPANY_ID, DESTINY_COMPANY_ID, SERIAL_NUMBER) VALUES (?, ?, ?, ?, ?, ?) RETURNING ID",
-					model.TicketSale.Number, TicketSaleOp.BalanceTransfer.To<int>(), model.TicketSale.Date, CurrentDrugstore.Instance.CompanyID, model.DestinyEnterprise.Id, model.TicketSale.Serial)
+					model.TicketSale.Number, TicketSaleOp.Transfer.To<int>(), model.TicketSale.Date, CurrentDrugstore.Instance.CompanyID, model.DestinyEnterprise.Id, model.TicketSale.Serial)
 
 				.SetUpdateSql("UPDATE TICKET_SALE SET NUMBER = ?, TICKET_DATE = ?, ORIGIN_COMPANY_ID = ?, DESTINY_COMPANY_ID = ?, SERIAL_NUMBER = ?  WHERE ID = ?",
 					model.TicketSale.Number, model.TicketSale.Date, CurrentDrugstore.Instance.CompanyID, model.DestinyEnterprise.Id, model.TicketSale.Serial, model.TicketSale.Id);

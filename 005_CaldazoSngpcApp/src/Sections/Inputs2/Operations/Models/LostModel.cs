@@ -6,7 +6,11 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
     [Serializable]
     public class LostModel : InputModel
     {
-        public LostModel() : base(ModelRoles.Insert)
+        public LostModel() : this(ModelRoles.Insert)
+        {
+        }
+
+        public LostModel(ModelRoles role) : base(role)
         {
         }
 
@@ -15,5 +19,6 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         public LostMotive? Motive { get; set; }
         public DateTime? LostDate { get; set; }
         public DateTime? OldLostDate { get; set; }
+        public string Justification { get; set; }
     }
 }

@@ -14,7 +14,15 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
     /// </summary>
     public partial class ProductEditor : DynamicInteractionEditor
     {
-        public ProductEditor()
+        public ProductEditor() : this(EditorRoles.AllProducts)
+        {
+        }
+
+        /// <summary>
+        /// ProductsInStock (as saídas: perda, transferência): só os produtos com estoque, e o lote
+        /// é um dos lotes cadastrados do produto.
+        /// </summary>
+        public ProductEditor(EditorRoles role)
         {
             InitializeComponent();
 
@@ -25,7 +33,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
                 {
                     control.DataSource = DataObjectRow.Select(
                             "SELECT P.ID, P.NAME, P.REGISTER_MS, P.CODE_DCB, P.PRODUCT_TYPE, P.PRODUCT_CLASS, M.NAME AS MANUFACTURE_NAME " +
-                            "FROM PRODUCT P LEFT JOIN MANUFACTURE M ON M.ID = P.MANUFACTURE_ID WHERE P.PRODUCT_ACTIVE = 1 ORDER BY P.NAME")
+                            "FROM PRODUCT P LEFT JOIN MANUFACTURE M ON M.ID = P.MANUFACTURE_ID WHERE P.PRODUCT_ACTIVE = 1 " +
+                            (role == EditorRoles.ProductsInStock ? "AND EXISTS (SELECT 1 FROM MANUFACTURE_GROUP MG WHERE MG.PRODUCT_ID = P.ID AND MG.PROD_LENGTH > 0) " : string.Empty) +
+                            "ORDER BY P.NAME")
                         .Select(x => new ProductModel
                         {
                             ProductId = x["ID"].To<long>(),
@@ -56,8 +66,17 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
 
             binder.Bind(txtManGroup)
                 .OnLoad((control, model) => control.Text = model.ManGroupNumber)
-                .OnSave((control, model) => model.ManGroupNumber = control.Text.Trim().ToUpper())
-                .Required(control => control.Text.Trim(), "Informe o lote.");
+                .OnSave((control, model) =>
+                {
+                    model.ManGroupNumber = control.Text.Trim().ToUpper();
+                    if (role == EditorRoles.ProductsInStock)
+                        model.ManGroupId = FindManGroup(model.ProductId, model.ManGroupNumber);
+                })
+                .Required(control => control.Text.Trim(), "Informe o lote.")
+                .ValidateIf(() => role == EditorRoles.ProductsInStock,
+                    control => cmbProduct.SelectedItem == null ||
+                               FindManGroup(((ProductModel)cmbProduct.SelectedItem).ProductId, control.Text.Trim().ToUpper()) != null,
+                    "Lote não encontrado no estoque deste medicamento.");
 
             binder.Bind(dtpMaturity)
                 .OnLoad((control, model) =>
@@ -71,6 +90,12 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
                 .OnLoad((control, model) => control.Value = model.Count)
                 .OnSave((control, model) => model.Count = control.Value)
                 .Validate(control => control.Value > 0, "Informe a quantidade.");
+        }
+
+        private static long? FindManGroup(long? productId, string number)
+        {
+            return DataObjectRow.ExecuteScalar("SELECT FIRST 1 ID FROM MANUFACTURE_GROUP WHERE PRODUCT_ID = ? AND UPPER(NUMBER) = ?",
+                productId, number).To<long?>();
         }
     }
 }

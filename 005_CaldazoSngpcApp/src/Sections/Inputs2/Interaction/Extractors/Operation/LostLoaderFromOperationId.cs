@@ -5,7 +5,6 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation
     using Caldazo.Psicotropicos.Lib.DataObjects;
     using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
     using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
-    using Bridevan.Biblioteca.ControlList;
 
     /// <summary>
     /// Builds an editable loss record and its product lines from the relation rows stored under one

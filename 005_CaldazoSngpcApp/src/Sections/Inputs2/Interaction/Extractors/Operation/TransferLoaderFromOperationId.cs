@@ -5,7 +5,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation
     using Caldazo.Psicotropicos.Lib.DataObjects;
     using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
     using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
-    using Bridevan.Biblioteca.ControlList;
+    using TicketSale = Caldazo.Psicotropicos.Lib.DataObjects.TicketSale;
 
     /// <summary>
     /// Builds an editable transfer record, its ticket sale, origin and destination companies and

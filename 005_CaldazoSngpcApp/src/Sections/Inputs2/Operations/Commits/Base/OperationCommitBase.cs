@@ -199,18 +199,18 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
         }
 
         /// <summary>
-        /// The line of a loss, with the loss's motive.
+        /// The line of a loss, with the loss's motive and justification.
         /// </summary>
         protected void CommitRelLostManGroup(FbTransaction trans, LostModel lostModel, ProductModel model, decimal stockCount)
         {
             var helper = new Utils.OperationHelper<ProductModel, long>(model, x => x.RelManGroupId, trans);
 
-            helper.SetInsertSql("INSERT INTO REL_LOST_MANUFACTURE_GROUP (LOST_ID, MANUFACTURE_GROUP_ID, PROD_LENGTH, STOCK_LENGTH, PREVIOUS, MEASURE_TYPE, MOTIVE, OPERATION_ID) " +
-                "VALUES (?, ?, ?, ?, 0, ?, ?, ?) RETURNING ID",
-                lostModel.LostId, model.ManGroupId, model.Count, stockCount, GetMeasureType(model), (int?)lostModel.Motive, lostModel.OperationId);
+            helper.SetInsertSql("INSERT INTO REL_LOST_MANUFACTURE_GROUP (LOST_ID, MANUFACTURE_GROUP_ID, PROD_LENGTH, STOCK_LENGTH, PREVIOUS, MEASURE_TYPE, MOTIVE, OPERATION_ID, JUSTIFY) " +
+                "VALUES (?, ?, ?, ?, 0, ?, ?, ?, ?) RETURNING ID",
+                lostModel.LostId, model.ManGroupId, model.Count, stockCount, GetMeasureType(model), (int?)lostModel.Motive, lostModel.OperationId, lostModel.Justification);
 
-            helper.SetUpdateSql("UPDATE REL_LOST_MANUFACTURE_GROUP SET MANUFACTURE_GROUP_ID = ?, PROD_LENGTH = ?, STOCK_LENGTH = ?, MEASURE_TYPE = ?, MOTIVE = ? WHERE ID = ?",
-                model.ManGroupId, model.Count, stockCount, GetMeasureType(model), (int?)lostModel.Motive, model.RelManGroupId);
+            helper.SetUpdateSql("UPDATE REL_LOST_MANUFACTURE_GROUP SET MANUFACTURE_GROUP_ID = ?, PROD_LENGTH = ?, STOCK_LENGTH = ?, MEASURE_TYPE = ?, MOTIVE = ?, JUSTIFY = ? WHERE ID = ?",
+                model.ManGroupId, model.Count, stockCount, GetMeasureType(model), (int?)lostModel.Motive, lostModel.Justification, model.RelManGroupId);
 
             helper.Execute(HelperExecuteTypes.Auto);
         }

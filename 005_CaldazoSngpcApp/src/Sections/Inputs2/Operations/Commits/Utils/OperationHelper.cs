@@ -30,16 +30,18 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Utils
             _transaction = transaction;
         }
 
-        public void SetInsertSql(string sql, params object[] args)
+        public OperationHelper<TModel, TKey> SetInsertSql(string sql, params object[] args)
         {
             _insertSql = sql;
             _insertArgs = args;
+            return this;
         }
 
-        public void SetUpdateSql(string sql, params object[] args)
+        public OperationHelper<TModel, TKey> SetUpdateSql(string sql, params object[] args)
         {
             _updateSql = sql;
             _updateArgs = args;
+            return this;
         }
 
         public void Execute(ModelRoles role)
