@@ -33,12 +33,20 @@ namespace Caldazo.Sngpc.App
             AsynchronousActionManager.Instance.MainForm = this;
 
             Load += Program.objMainForm_Load;
+            // Sem os dados do registro no SNGPC, o formulário é pedido logo que a janela aparece.
+            Shown += (sender, e) => Program.IsDrugstoreFormFilled(false, true);
             FormClosed += (sender, e) => MainForm = null;
 
             var duplicationThreat = new DuplicationThreatIdleProcess(this);
             duplicationThreat.OnDuplicatedProducts += DuplicationThreat_OnDuplicatedProducts;
             NotificationSender.Instance.RegisterIdleProcess(DuplicationThreatIdleProcess.NAME, duplicationThreat);
             NotificationSender.Instance.RegisterIdleProcess(CallServiceSyncIdleProcess.Name, CallServiceSyncIdleProcess.Instance);
+
+            // Transmissão: validações, acompanhamento das mensagens e nuvem, em segundo plano.
+            NotificationSender.Instance.RegisterIdleProcess("PreValidation", new PreValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("CovisaValidation", new CovisaValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcMonitor", new SngpcMonitorIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcCloud", new SngpcCloudIdleProcess());
 
             if (!_notificationsStarted)
             {
@@ -52,6 +60,17 @@ namespace Caldazo.Sngpc.App
             MessageBox.Show(this, "Há produtos cadastrados em duplicidade (mesmo registro no MS):" + Environment.NewLine +
                             string.Join(Environment.NewLine, e.DuplicatedProducts.Select(x => x.RegisterMS + " - " + x.Name)),
                             Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        /// <summary>
+        /// Abre a seção de transmissão com a mensagem deste hash selecionada.
+        /// </summary>
+        public static void ShowTopMessage(string hash)
+        {
+            var form = MainForm;
+            if (form == null) return;
+            form.tabSections.SelectedTab = form.tabSync;
+            form.syncSectionView.SelectMessage(hash);
         }
 
         /// <summary>
@@ -72,6 +91,16 @@ namespace Caldazo.Sngpc.App
             Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
         }
 
+        private void mnuNewTransfer_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Transfer.TransferEntry.ShowDialog(this);
+        }
+
+        private void mnuNewLost_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Lost.LostEntry.ShowDialog(this);
+        }
+
         private void mnuBackupConfig_Click(object sender, EventArgs e)
         {
             new DependencyHolder<IExternalAppsService>().Dependency.StartBackupConfigApp();
@@ -84,6 +113,12 @@ namespace Caldazo.Sngpc.App
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                     new DependencyHolder<IExternalAppsService>().Dependency.StartBackupRestorerApp(dlg.FileName);
             }
+        }
+
+        private void mnuReports_Click(object sender, EventArgs e)
+        {
+            using (var dlg = new Sections.Reports.DlgReports())
+                dlg.ShowDialog(this);
         }
 
         private void mnuUpdateChemistries_Click(object sender, EventArgs e)

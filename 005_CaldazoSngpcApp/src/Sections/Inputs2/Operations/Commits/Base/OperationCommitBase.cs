@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FirebirdSql.Data.FirebirdClient;
+using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
+using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.CountEngine;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Exceptions;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
@@ -35,7 +37,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
 
             _countEngine = countEngine;
 
-            I.Solve(this);
+            I.Solve(this, true);
         }
 
         public StockCountEngine CountEngine
@@ -80,11 +82,14 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
         }
 
         /// <summary>
-        /// Products not yet approved (PRODUCT.IS_APPROVED) can't be moved; they go back to the user
-        /// in ProductsNotApprovedException.
+        /// Where the configuration asks for it, products not yet approved (PRODUCT.IS_APPROVED)
+        /// can't be moved; they go back to the user in ProductsNotApprovedException.
         /// </summary>
         protected void ValidateApprovedProducts(IEnumerable<ProductModel> productModels, FbTransaction trans)
         {
+            if (!SingletonPattern<MainConfig>.Instance.NeedsToValidateProductsApproval)
+                return;
+
             var notApproved = productModels
                 .Where(x => x.ProductId != null &&
                             trans.ExecuteScalar<int?>("SELECT IS_APPROVED FROM PRODUCT WHERE ID = ?", x.ProductId) != 1)
@@ -188,6 +193,40 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
                 purchaseModel.PurchaseId, model.ManGroupId, model.Count, stockCount, GetMeasureType(model), purchaseModel.OperationId);
 
             helper.SetUpdateSql("UPDATE REL_PURCHASE_MANUFACTURE_GROUP SET MANUFACTURE_GROUP_ID = ?, PROD_LENGTH = ?, STOCK_LENGTH = ?, MEASURE_TYPE = ? WHERE ID = ?",
+                model.ManGroupId, model.Count, stockCount, GetMeasureType(model), model.RelManGroupId);
+
+            helper.Execute(HelperExecuteTypes.Auto);
+        }
+
+        /// <summary>
+        /// The line of a loss, with the loss's motive and justification.
+        /// </summary>
+        protected void CommitRelLostManGroup(FbTransaction trans, LostModel lostModel, ProductModel model, decimal stockCount)
+        {
+            var helper = new Utils.OperationHelper<ProductModel, long>(model, x => x.RelManGroupId, trans);
+
+            helper.SetInsertSql("INSERT INTO REL_LOST_MANUFACTURE_GROUP (LOST_ID, MANUFACTURE_GROUP_ID, PROD_LENGTH, STOCK_LENGTH, PREVIOUS, MEASURE_TYPE, MOTIVE, OPERATION_ID, JUSTIFY) " +
+                "VALUES (?, ?, ?, ?, 0, ?, ?, ?, ?) RETURNING ID",
+                lostModel.LostId, model.ManGroupId, model.Count, stockCount, GetMeasureType(model), (int?)lostModel.Motive, lostModel.OperationId, lostModel.Justification);
+
+            helper.SetUpdateSql("UPDATE REL_LOST_MANUFACTURE_GROUP SET MANUFACTURE_GROUP_ID = ?, PROD_LENGTH = ?, STOCK_LENGTH = ?, MEASURE_TYPE = ?, MOTIVE = ?, JUSTIFY = ? WHERE ID = ?",
+                model.ManGroupId, model.Count, stockCount, GetMeasureType(model), (int?)lostModel.Motive, lostModel.Justification, model.RelManGroupId);
+
+            helper.Execute(HelperExecuteTypes.Auto);
+        }
+
+        /// <summary>
+        /// The line of a transfer.
+        /// </summary>
+        protected void CommitRelTransferManGroup(FbTransaction trans, TransferModel transferModel, ProductModel model, decimal stockCount)
+        {
+            var helper = new Utils.OperationHelper<ProductModel, long>(model, x => x.RelManGroupId, trans);
+
+            helper.SetInsertSql("INSERT INTO REL_TRANSFER_MANUFACTURE_GROUP (TRANSFER_ID, MANUFACTURE_GROUP_ID, PROD_LENGTH, STOCK_LENGTH, PREVIOUS, MEASURE_TYPE, OPERATION_ID) " +
+                "VALUES (?, ?, ?, ?, 0, ?, ?) RETURNING ID",
+                transferModel.TransferId, model.ManGroupId, model.Count, stockCount, GetMeasureType(model), transferModel.OperationId);
+
+            helper.SetUpdateSql("UPDATE REL_TRANSFER_MANUFACTURE_GROUP SET MANUFACTURE_GROUP_ID = ?, PROD_LENGTH = ?, STOCK_LENGTH = ?, MEASURE_TYPE = ? WHERE ID = ?",
                 model.ManGroupId, model.Count, stockCount, GetMeasureType(model), model.RelManGroupId);
 
             helper.Execute(HelperExecuteTypes.Auto);
