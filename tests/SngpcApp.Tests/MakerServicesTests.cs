@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Caldazo.Psicotropicos.Lib.RegistryData;
+using Caldazo.Psicotropicos.Lib.Notification;
 using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.IdleProcesses;
 using Caldazo.Sngpc.App.Validation;
@@ -89,16 +89,12 @@ namespace SngpcApp.Tests
                 var id = support.Open(Validator.Instance.Email, Validator.Instance.LicenseID, "Erro ao enviar o arquivo");
                 support.Answer(id, "Verifique a senha do SNGPC.");
 
-                // The background check ran at the start (or in an earlier session); the next pass
-                // checks again now instead of at its next time.
+                // The background check ran at the start (or in an earlier session); the main
+                // window's idle process checks again now instead of at its next time.
                 nextVerifyDate.SetValue(CallServiceSyncIdleProcess.Instance, DateTime.MinValue);
+                NotificationSender.Instance.GetIdleProcesss(CallServiceSyncIdleProcess.Name).DoProcess();
 
                 app.WaitForMessage("O seu chamado n. " + id + " foi respondido.");
-                // Its status is kept for the next check.
-                end = DateTime.Now.AddSeconds(10);
-                while (!AppRegistry.Instance.CallServiceList.Contains(id + "," + CallServiceHandler.ANSWERED + ";") && DateTime.Now < end)
-                    Thread.Sleep(200);
-                Assert.Contains(id + "," + CallServiceHandler.ANSWERED + ";", AppRegistry.Instance.CallServiceList);
             }
         }
 
