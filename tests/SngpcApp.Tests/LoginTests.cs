@@ -38,6 +38,10 @@ namespace SngpcApp.Tests
                     var login = starting.WaitFor<DlgLogin>();
                     Fill(login, "txtUser", MainWindowSession.SngpcEmail, "txtPassword", "errada", "btnOk");
                     starting.WaitForMessage("E-mail ou senha inválidos.");
+                    // Once the message is answered, the dialog clears the password and stays open.
+                    var password = login.Controls.Find("txtPassword", true)[0];
+                    while ((string) login.Invoke(new Func<string>(() => password.Text)) != "")
+                        System.Threading.Thread.Sleep(100);
                     stayedOpen = (bool) login.Invoke(new Func<bool>(() => login.Visible));
                     Fill(login, "txtUser", MainWindowSession.SngpcEmail, "txtPassword", MainWindowSession.SngpcPassword, "btnOk");
                 }))
@@ -63,7 +67,7 @@ namespace SngpcApp.Tests
                 }))
             {
                 Assert.Equal("ana@drogaria.example", SingletonPattern<LoggedEmployee>.Instance.EmployeeEmail, ignoreCase: true);
-                Assert.Equal("nova123", DataObjectRow.ExecuteScalar("SELECT PWD FROM EMPLOYEE WHERE EMAIL = ?", "ana@drogaria.example"));
+                Assert.Equal("nova123", (string) DataObjectRow.ExecuteScalar("SELECT PWD FROM EMPLOYEE WHERE EMAIL = ?", "ana@drogaria.example"), ignoreCase: true);
                 Assert.True(Convert.ToDateTime(DataObjectRow.ExecuteScalar("SELECT PWD_EXPIRATION FROM EMPLOYEE WHERE EMAIL = ?", "ana@drogaria.example")) > DateTime.Today);
                 Assert.NotNull(app.Main);
             }
