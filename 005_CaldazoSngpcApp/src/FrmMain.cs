@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Caldazo.Psicotropicos.Lib.Notification;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
+using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
 using Caldazo.Sngpc.App.IdleProcesses;
@@ -39,6 +40,13 @@ namespace Caldazo.Sngpc.App
             var duplicationThreat = new DuplicationThreatIdleProcess(this);
             duplicationThreat.OnDuplicatedProducts += DuplicationThreat_OnDuplicatedProducts;
             NotificationSender.Instance.RegisterIdleProcess(DuplicationThreatIdleProcess.NAME, duplicationThreat);
+            NotificationSender.Instance.RegisterIdleProcess(CallServiceSyncIdleProcess.Name, CallServiceSyncIdleProcess.Instance);
+
+            // Transmissão: validações, acompanhamento das mensagens e nuvem, em segundo plano.
+            NotificationSender.Instance.RegisterIdleProcess("PreValidation", new PreValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("CovisaValidation", new CovisaValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcMonitor", new SngpcMonitorIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcCloud", new SngpcCloudIdleProcess());
 
             if (!_notificationsStarted)
             {
@@ -52,6 +60,17 @@ namespace Caldazo.Sngpc.App
             MessageBox.Show(this, "Há produtos cadastrados em duplicidade (mesmo registro no MS):" + Environment.NewLine +
                             string.Join(Environment.NewLine, e.DuplicatedProducts.Select(x => x.RegisterMS + " - " + x.Name)),
                             Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        /// <summary>
+        /// Abre a seção de transmissão com a mensagem deste hash selecionada.
+        /// </summary>
+        public static void ShowTopMessage(string hash)
+        {
+            var form = MainForm;
+            if (form == null) return;
+            form.tabSections.SelectedTab = form.tabSync;
+            form.syncSectionView.SelectMessage(hash);
         }
 
         /// <summary>
@@ -72,6 +91,16 @@ namespace Caldazo.Sngpc.App
             Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
         }
 
+        private void mnuNewTransfer_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Transfer.TransferEntry.ShowDialog(this);
+        }
+
+        private void mnuNewLost_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Lost.LostEntry.ShowDialog(this);
+        }
+
         private void mnuBackupConfig_Click(object sender, EventArgs e)
         {
             new DependencyHolder<IExternalAppsService>().Dependency.StartBackupConfigApp();
@@ -84,6 +113,24 @@ namespace Caldazo.Sngpc.App
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                     new DependencyHolder<IExternalAppsService>().Dependency.StartBackupRestorerApp(dlg.FileName);
             }
+        }
+
+        private void mnuReports_Click(object sender, EventArgs e)
+        {
+            using (var dlg = new Sections.Reports.DlgReports())
+                dlg.ShowDialog(this);
+        }
+
+        private void mnuUpdateChemistries_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateChemistryData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        private void mnuUpdateMedicines_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateMedicineData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void mnuFeedback_Click(object sender, EventArgs e)
