@@ -149,7 +149,7 @@ namespace SngpcApp.Tests
 
                 var mail = WaitForFile(MainWindowSession.MailDir, "A tela de vendas demora a abrir.");
                 Assert.StartsWith("Subject: -- Opinião: Problema --", mail);
-                Assert.Contains("CNPJ: 11222333000181", mail);
+                Assert.Contains("CNPJ: 44555666000181", mail);
             }
         }
 
