@@ -37,17 +37,28 @@ namespace Caldazo.Sngpc.App
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuOperations = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuNewPurchase = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewTransfer = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewLost = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuReports = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuUpdateChemistries = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuUpdateMedicines = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuFeedback = new System.Windows.Forms.ToolStripMenuItem();
             this.tabSections = new System.Windows.Forms.TabControl();
+            this.tabTimeline = new System.Windows.Forms.TabPage();
+            this.timelineSectionView = new Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView();
+            this.tabSync = new System.Windows.Forms.TabPage();
+            this.syncSectionView = new Caldazo.Sngpc.App.Sections.Sync.Section.SyncSectionView();
             this.tabAssociations = new System.Windows.Forms.TabPage();
             this.associationsSectionView = new Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView();
             this.statusStrip.SuspendLayout();
             this.menuStrip.SuspendLayout();
             this.tabSections.SuspendLayout();
+            this.tabTimeline.SuspendLayout();
+            this.tabSync.SuspendLayout();
             this.tabAssociations.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -91,7 +102,9 @@ namespace Caldazo.Sngpc.App
             // mnuOperations
             // 
             this.mnuOperations.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.mnuNewPurchase});
+            this.mnuNewPurchase,
+            this.mnuNewTransfer,
+            this.mnuNewLost});
             this.mnuOperations.Name = "mnuOperations";
             this.mnuOperations.Text = "&Movimentações";
             // 
@@ -101,11 +114,26 @@ namespace Caldazo.Sngpc.App
             this.mnuNewPurchase.Text = "Nova &compra...";
             this.mnuNewPurchase.Click += new System.EventHandler(this.mnuNewPurchase_Click);
             // 
+            // mnuNewTransfer
+            // 
+            this.mnuNewTransfer.Name = "mnuNewTransfer";
+            this.mnuNewTransfer.Text = "Nova &transferência...";
+            this.mnuNewTransfer.Click += new System.EventHandler(this.mnuNewTransfer_Click);
+            // 
+            // mnuNewLost
+            // 
+            this.mnuNewLost.Name = "mnuNewLost";
+            this.mnuNewLost.Text = "Nova &perda...";
+            this.mnuNewLost.Click += new System.EventHandler(this.mnuNewLost_Click);
+            // 
             // mnuTools
             // 
             this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuBackupConfig,
-            this.mnuBackupRestore});
+            this.mnuBackupRestore,
+            this.mnuReports,
+            this.mnuUpdateChemistries,
+            this.mnuUpdateMedicines});
             this.mnuTools.Name = "mnuTools";
             this.mnuTools.Text = "&Ferramentas";
             // 
@@ -120,6 +148,24 @@ namespace Caldazo.Sngpc.App
             this.mnuBackupRestore.Name = "mnuBackupRestore";
             this.mnuBackupRestore.Text = "&Restaurar backup...";
             this.mnuBackupRestore.Click += new System.EventHandler(this.mnuBackupRestore_Click);
+            // 
+            // mnuReports
+            // 
+            this.mnuReports.Name = "mnuReports";
+            this.mnuReports.Text = "Relatórios e &livros...";
+            this.mnuReports.Click += new System.EventHandler(this.mnuReports_Click);
+            // 
+            // mnuUpdateChemistries
+            // 
+            this.mnuUpdateChemistries.Name = "mnuUpdateChemistries";
+            this.mnuUpdateChemistries.Text = "Atualizar &substâncias pela internet";
+            this.mnuUpdateChemistries.Click += new System.EventHandler(this.mnuUpdateChemistries_Click);
+            // 
+            // mnuUpdateMedicines
+            // 
+            this.mnuUpdateMedicines.Name = "mnuUpdateMedicines";
+            this.mnuUpdateMedicines.Text = "Atualizar &medicamentos pela internet";
+            this.mnuUpdateMedicines.Click += new System.EventHandler(this.mnuUpdateMedicines_Click);
             // 
             // mnuHelp
             // 
@@ -136,6 +182,8 @@ namespace Caldazo.Sngpc.App
             // 
             // tabSections
             // 
+            this.tabSections.Controls.Add(this.tabTimeline);
+            this.tabSections.Controls.Add(this.tabSync);
             this.tabSections.Controls.Add(this.tabAssociations);
             this.tabSections.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabSections.Location = new System.Drawing.Point(0, 24);
@@ -143,6 +191,32 @@ namespace Caldazo.Sngpc.App
             this.tabSections.SelectedIndex = 0;
             this.tabSections.Size = new System.Drawing.Size(784, 514);
             this.tabSections.TabIndex = 2;
+            // 
+            // tabTimeline
+            // 
+            this.tabTimeline.Controls.Add(this.timelineSectionView);
+            this.tabTimeline.Name = "tabTimeline";
+            this.tabTimeline.Text = "Linha do tempo";
+            // 
+            // timelineSectionView
+            // 
+            this.timelineSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.timelineSectionView.Name = "timelineSectionView";
+            // 
+            // tabSync
+            this.tabSync.Controls.Add(this.syncSectionView);
+            this.tabSync.Location = new System.Drawing.Point(4, 22);
+            this.tabSync.Name = "tabSync";
+            this.tabSync.Size = new System.Drawing.Size(776, 488);
+            this.tabSync.TabIndex = 0;
+            this.tabSync.Text = "Transmissão";
+            this.tabSync.UseVisualStyleBackColor = true;
+            // syncSectionView
+            this.syncSectionView.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.syncSectionView.Location = new System.Drawing.Point(0, 0);
+            this.syncSectionView.Name = "syncSectionView";
+            this.syncSectionView.Size = new System.Drawing.Size(776, 488);
+            this.syncSectionView.TabIndex = 0;
             // 
             // tabAssociations
             // 
@@ -192,8 +266,10 @@ namespace Caldazo.Sngpc.App
             this.statusStrip.PerformLayout();
             this.menuStrip.ResumeLayout(false);
             this.menuStrip.PerformLayout();
-            this.tabSections.ResumeLayout(false);
+            this.tabTimeline.ResumeLayout(false);
+            this.tabSync.ResumeLayout(false);
             this.tabAssociations.ResumeLayout(false);
+            this.tabSections.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -210,12 +286,21 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuOperations;
         private System.Windows.Forms.ToolStripMenuItem mnuNewPurchase;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewTransfer;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewLost;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;
+        private System.Windows.Forms.ToolStripMenuItem mnuReports;
+        private System.Windows.Forms.ToolStripMenuItem mnuUpdateChemistries;
+        private System.Windows.Forms.ToolStripMenuItem mnuUpdateMedicines;
         private System.Windows.Forms.ToolStripMenuItem mnuHelp;
         private System.Windows.Forms.ToolStripMenuItem mnuFeedback;
         private System.Windows.Forms.TabControl tabSections;
+        private System.Windows.Forms.TabPage tabTimeline;
+        private Caldazo.Sngpc.App.Sections.Timeline.Section.TimelineSectionView timelineSectionView;
+        private System.Windows.Forms.TabPage tabSync;
+        private Caldazo.Sngpc.App.Sections.Sync.Section.SyncSectionView syncSectionView;
         private System.Windows.Forms.TabPage tabAssociations;
         private Caldazo.Sngpc.App.Sections.Associations.AssociationsSectionView associationsSectionView;
     }
