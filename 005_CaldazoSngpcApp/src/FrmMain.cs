@@ -67,7 +67,7 @@ namespace Caldazo.Sngpc.App
 
         private void mnuNewPurchase_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Purchase);
         }
 
         private void mnuBackupConfig_Click(object sender, EventArgs e)

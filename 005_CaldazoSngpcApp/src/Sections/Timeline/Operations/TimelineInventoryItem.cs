@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
+using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.App.Utils.DataRows.Attributes;
@@ -65,12 +66,17 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Operations
             {
                 if (_children == null)
                 {
-                    var rows = DataObjectRow.DataSource(
+                    DataSet dataSet;
+                    lock (DatabaseLock.SYNC_ROOT)
+                    {
+                        dataSet = DataObjectRow.DataSource(
                         @"SELECT PRODUCT.NAME, MANUFACTURE_GROUP.NUMBER, REL.PROD_LENGTH, PRODUCT.PRODUCT_TYPE, PRODUCT.PRODUCT_CLASS
 FROM REL_INVENTORY_MANUFACTURE_GROUP REL
   INNER JOIN MANUFACTURE_GROUP ON MANUFACTURE_GROUP.ID = REL.MANUFACTURE_GROUP_ID
   INNER JOIN PRODUCT ON PRODUCT.ID = MANUFACTURE_GROUP.PRODUCT_ID
-WHERE REL.INVENTORY_ID = ? ORDER BY PRODUCT.NAME, MANUFACTURE_GROUP.NUMBER", InventoryId.Value).Tables[0].Rows.Cast<DataRow>();
+WHERE REL.INVENTORY_ID = ? ORDER BY PRODUCT.NAME, MANUFACTURE_GROUP.NUMBER", InventoryId.Value);
+                    }
+                    var rows = dataSet.Tables[0].Rows.Cast<DataRow>();
 
                     _children = rows.Select(x => new TimelineInventoryChildItem(this, x["NAME"].ToString(), x["NUMBER"].ToString(),
                         x["PROD_LENGTH"].To<decimal>().ToString("0.####"),

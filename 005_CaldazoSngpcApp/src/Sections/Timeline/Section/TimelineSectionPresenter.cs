@@ -1,4 +1,13 @@
 using System;
+using System.Windows.Forms;
+using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Features;
+using Caldazo.Psicotropicos.Lib.Utils.IoC;
+using Caldazo.Sngpc.App.Domain.Implementation.Services;
+using Caldazo.Sngpc.App.Sections.Inputs2.Operations.CountEngine;
+using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Deletes;
+using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Transaction;
+using Caldazo.Sngpc.App.Security;
+using Caldazo.Sngpc.App.Utils;
 using Caldazo.Sngpc.App.Sections.Timeline.Operations;
 using Caldazo.Sngpc.App.Sections.Timeline.Section.Models;
 
@@ -103,9 +112,51 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
                 _view.ShowViewInventory(inventoryItem.Date.Value);
         }
 
+        /// <summary>
+        /// Excluir a operação selecionada, devolvendo o estoque; a exclusão que deixaria um lote
+        /// negativo é recusada com a mensagem dela.
+        /// </summary>
         public void DeleteOperation()
         {
-            throw new NotImplementedException();
+            var operationItem = _model.SelectedItem as TimelineOperationItem;
+            if (operationItem == null || !operationItem.CanRemove)
+                return;
+
+            if (!Permissions.VerifyPermissionChangeData())
+                return;
+
+            // The dialog offers only Yes and No, so only Yes continues.
+            if (MessageBox.Show("Deseja excluir a operação selecionada?", Application.ProductName, MessageBoxButtons.YesNo,
+                    MessageBoxIcon.Question) == DialogResult.No)
+                return;
+
+            try
+            {
+                var queue = new TransactionQueue();
+                var countEngine = new StockCountEngine(queue);
+
+                CreateDelete(operationItem.Operation, queue, countEngine).Execute(operationItem);
+                // The counts are committed in the same transaction, after the delete's rows.
+                queue.Enqueue(countEngine.CommitCounts);
+
+                WaitThread.Action(queue.Execute);
+            }
+            catch (Exception ex)
+            {
+                _view.ShowError(ex.Message);
+            }
+
+            Refresh();
+        }
+
+        private static OperationDeleteBase CreateDelete(TimelineOperations operation, TransactionQueue queue, StockCountEngine countEngine)
+        {
+            switch (operation)
+            {
+                case TimelineOperations.Purchase:
+                    return new PurchaseDelete(queue, countEngine);
+            }
+            throw new ArgumentOutOfRangeException("operation");
         }
 
         public void InsertInventory()
@@ -114,9 +165,18 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
             Refresh();
         }
 
+        /// <summary>
+        /// Enviar o inventário selecionado; a lista é atualizada quando o envio termina.
+        /// </summary>
         public void SendInventory()
         {
-            throw new NotImplementedException();
+            var inventoryItem = _model.SelectedItem as TimelineInventoryItem;
+            if (inventoryItem == null)
+                return;
+
+            _view.DisableSendInventory();
+            new DependencyHolder<IInventoryFeature>().Dependency.StartExportInventory(inventoryItem.Date.Value,
+                inventoryItem.InventoryId.Value, false, results => new UiThreadService().Action(() => Refresh()));
         }
     }
 }

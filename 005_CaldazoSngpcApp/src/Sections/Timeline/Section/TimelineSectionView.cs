@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase;
+using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors;
+using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation;
+using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.App.Sections.Timeline.Dialogs;
 using Caldazo.Sngpc.App.Sections.Timeline.Operations;
 using Caldazo.Sngpc.App.Sections.Timeline.Section.Models;
@@ -16,7 +20,9 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
     public partial class TimelineSectionView : UserControl, ITimelineView
     {
         private readonly ITimelineSectionPresenter _presenter;
+        private readonly IInteractionModelExtractor<long> _loader = new PurchaseLoaderFromOperationId();
         private int _currentPage;
+        private TimelineOperations? _operationToInsert;
 
         public TimelineSectionView()
         {
@@ -34,10 +40,11 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
         }
 
         /// <summary>
-        /// Abre a tela de uma nova movimentação pela linha do tempo (itens "nova ..." do menu).
+        /// Abre a tela de uma nova movimentação da operação informada (itens "nova ..." do menu).
         /// </summary>
-        public void InsertOperation()
+        public void InsertOperation(TimelineOperations operation)
         {
+            _operationToInsert = operation;
             _presenter.InsertOperation();
         }
 
@@ -96,17 +103,53 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
 
         public Boolean ShowEditOperation(TimelineOperationItem operationItem)
         {
-            throw new NotImplementedException();
+            return ShowEntry(operationItem.Operation, _loader.Extract(operationItem.Id.Value).ToArray()) == DialogResult.OK;
         }
 
         public void ShowViewOperation(TimelineOperationItem operationItem)
         {
-            throw new NotImplementedException();
+            ShowEntry(operationItem.Operation, _loader.Extract(operationItem.Id.Value).ToArray(), true);
         }
 
         public void ShowInsertOperation()
         {
-            throw new NotImplementedException();
+            IInsertOperationResults results;
+            if (_operationToInsert != null)
+            {
+                results = new InsertOperationResults(_operationToInsert);
+                _operationToInsert = null;
+            }
+            else
+            {
+                using (var dlg = new DlgInsertOperation())
+                {
+                    dlg.ShowDialog(this);
+                    results = dlg.Results;
+                }
+            }
+
+            if (results.IsCanceled)
+                return;
+
+            switch (results.Operation)
+            {
+                case TimelineOperations.Purchase:
+                    ShowEntry(results.Operation, new object[] { results.GetCommitModel<PurchaseModel>() });
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Opens the operation's entry screen with the models (those of a new or of a stored operation).
+        /// </summary>
+        private DialogResult ShowEntry(TimelineOperations operation, object[] models, bool readOnly = false)
+        {
+            switch (operation)
+            {
+                case TimelineOperations.Purchase:
+                    return PurchaseEntry.ShowDialog(this, models, readOnly);
+            }
+            throw new ArgumentOutOfRangeException("operation");
         }
 
         public void ShowInsertInventory(DateTime inventoryDate)

@@ -7,6 +7,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services {
         Update = 1,
         Delete = 2,
         Login = 3,
-        Exists = 4
+        Exists = 4,
+        Other = 5
     }
 }

@@ -19,11 +19,13 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase
     {
         /// <summary>
         /// models: os de uma compra já gravada (PurchaseLoaderFromOperationId); sem eles, uma compra nova.
+        /// readOnly: só para ver.
         /// </summary>
-        public static DialogResult ShowDialog(IWin32Window owner, object[] models = null)
+        public static DialogResult ShowDialog(IWin32Window owner, object[] models = null, bool readOnly = false)
         {
             using (var dialog = new DlgOperation("Compra", (queue, engine) => new PurchaseCommit(queue, engine)))
             {
+                dialog.ReadOnly = readOnly;
                 dialog.Queue.MapEditor<PurchaseSupplierItem>(new PurchaseSupplierEditor());
                 dialog.Queue.MapEditor<PurchaseProductItem>(new ProductEditor());
                 dialog.Queue.SetItems(CreateItems, () => new PurchaseProductItem(), models);

@@ -28,9 +28,22 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared
             get { return queue; }
         }
 
+        /// <summary>
+        /// Só para ver: os cartões não abrem editor e não há gravação.
+        /// </summary>
+        public bool ReadOnly
+        {
+            get { return queue.ReadOnly; }
+            set
+            {
+                queue.ReadOnly = value;
+                btnOk.Visible = !value;
+            }
+        }
+
         private void btnOk_Click(object sender, EventArgs e)
         {
-            if (queue.ExecuteCommit(_commit))
+            if (!ReadOnly && queue.ExecuteCommit(_commit))
                 DialogResult = DialogResult.OK;
         }
 

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Caldazo.Psicotropicos.Lib.Dto;
 using Caldazo.Psicotropicos.Lib.Utils;
+using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using IoC;
 using IoC.Attributes;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.CountEngine;
@@ -43,6 +43,20 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Deletes
         public StockCountEngine CountEngine
         {
             get { return _countEngine; }
+        }
+
+        /// <summary>
+        /// The date of the first inventory after the given date (the stock is counted again there);
+        /// DateTime.MaxValue when there is none.
+        /// </summary>
+        protected DateTime GetNextBlockDate(DateTime date)
+        {
+            object nextDate;
+            lock (DatabaseLock.SYNC_ROOT)
+            {
+                nextDate = DataObjectRow.ExecuteScalar("SELECT MIN(INVENTORY_DATE) FROM INVENTORY WHERE INVENTORY_DATE > ?", date);
+            }
+            return nextDate == DBNull.Value ? DateTime.MaxValue : nextDate.To<DateTime>();
         }
 
         protected void CreateDeleteProductLog(IEnumerable<ProductModel> productModels, InputModel inputModel, EnumOperationLogType operationLogType)

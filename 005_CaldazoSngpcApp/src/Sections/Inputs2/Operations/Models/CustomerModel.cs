@@ -9,6 +9,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
     [Serializable]
     public class CustomerModel
     {
+        public long? Id { get; set; }
         public string Name { get; set; }
         public string DocumentNumber { get; set; }
         public DocumentTypes? DocumentType { get; set; }

@@ -6,6 +6,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
     [Serializable]
     public class PrescriptionModel
     {
+        public long? Id { get; set; }
         public RecipeType Type { get; set; }
         public UseType UseType { get; set; }
         public string Number { get; set; }

@@ -62,8 +62,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
             binder.Bind(dtpMaturity)
                 .OnLoad((control, model) =>
                 {
-                    control.Checked = model.ManGroupMaturityDate.HasValue;
-                    control.Value = model.ManGroupMaturityDate ?? DateTime.Today;
+                    // The loaders give DateTime.MinValue for a batch without a maturity date.
+                    control.Checked = model.ManGroupMaturityDate.HasValue && model.ManGroupMaturityDate != DateTime.MinValue;
+                    control.Value = control.Checked ? model.ManGroupMaturityDate.Value : DateTime.Today;
                 })
                 .OnSave((control, model) => model.ManGroupMaturityDate = control.Checked ? control.Value.Date : (DateTime?)null);
 

@@ -3,10 +3,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation
     using System.Collections.Generic;
     using System.Linq;
     using Caldazo.Psicotropicos.Lib.DataObjects;
-    using Caldazo.Psicotropicos.Lib.Sngpc;
+    using TicketSale = Caldazo.Psicotropicos.Lib.DataObjects.TicketSale;
     using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
     using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
-    using Bridevan.Biblioteca.ControlList;
 
     /// <summary>
     /// Builds an editable purchase record, its ticket sale, supplier and product lines from one

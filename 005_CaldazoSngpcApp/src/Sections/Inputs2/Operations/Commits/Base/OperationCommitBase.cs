@@ -35,7 +35,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
 
             _countEngine = countEngine;
 
-            I.Solve(this);
+            I.Solve(this, true);
         }
 
         public StockCountEngine CountEngine
