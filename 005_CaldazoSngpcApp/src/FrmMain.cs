@@ -93,12 +93,12 @@ namespace Caldazo.Sngpc.App
 
         private void mnuNewTransfer_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Transfer.TransferEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Transfer);
         }
 
         private void mnuNewLost_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Lost.LostEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Lost);
         }
 
         private void mnuBackupConfig_Click(object sender, EventArgs e)

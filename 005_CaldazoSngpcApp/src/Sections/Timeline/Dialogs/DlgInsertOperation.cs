@@ -14,7 +14,10 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Dialogs
         /// <summary>
         /// The operations that have an entry screen.
         /// </summary>
-        private static readonly TimelineOperations[] OPERATIONS = { TimelineOperations.Purchase };
+        private static readonly TimelineOperations[] OPERATIONS =
+        {
+            TimelineOperations.Purchase, TimelineOperations.Transfer, TimelineOperations.Lost
+        };
 
         public DlgInsertOperation()
         {

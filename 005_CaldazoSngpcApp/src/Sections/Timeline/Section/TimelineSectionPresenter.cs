@@ -155,6 +155,10 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
             {
                 case TimelineOperations.Purchase:
                     return new PurchaseDelete(queue, countEngine);
+                case TimelineOperations.Transfer:
+                    return new TransferDelete(queue, countEngine);
+                case TimelineOperations.Lost:
+                    return new LostDelete(queue, countEngine);
             }
             throw new ArgumentOutOfRangeException("operation");
         }

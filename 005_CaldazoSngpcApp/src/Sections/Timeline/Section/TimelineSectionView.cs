@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Lost;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
@@ -20,7 +22,6 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
     public partial class TimelineSectionView : UserControl, ITimelineView
     {
         private readonly ITimelineSectionPresenter _presenter;
-        private readonly IInteractionModelExtractor<long> _loader = new PurchaseLoaderFromOperationId();
         private int _currentPage;
         private TimelineOperations? _operationToInsert;
 
@@ -103,12 +104,35 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
 
         public Boolean ShowEditOperation(TimelineOperationItem operationItem)
         {
-            return ShowEntry(operationItem.Operation, _loader.Extract(operationItem.Id.Value).ToArray()) == DialogResult.OK;
+            return ShowEntry(operationItem.Operation, LoadModels(operationItem)) == DialogResult.OK;
         }
 
         public void ShowViewOperation(TimelineOperationItem operationItem)
         {
-            ShowEntry(operationItem.Operation, _loader.Extract(operationItem.Id.Value).ToArray(), true);
+            ShowEntry(operationItem.Operation, LoadModels(operationItem), true);
+        }
+
+        /// <summary>
+        /// The stored operation's models, through the loader of its kind.
+        /// </summary>
+        private static object[] LoadModels(TimelineOperationItem operationItem)
+        {
+            IInteractionModelExtractor<long> loader;
+            switch (operationItem.Operation)
+            {
+                case TimelineOperations.Purchase:
+                    loader = new PurchaseLoaderFromOperationId();
+                    break;
+                case TimelineOperations.Transfer:
+                    loader = new TransferLoaderFromOperationId();
+                    break;
+                case TimelineOperations.Lost:
+                    loader = new LostLoaderFromOperationId();
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException();
+            }
+            return loader.Extract(operationItem.Id.Value).ToArray();
         }
 
         public void ShowInsertOperation()
@@ -136,6 +160,12 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
                 case TimelineOperations.Purchase:
                     ShowEntry(results.Operation, new object[] { results.GetCommitModel<PurchaseModel>() });
                     break;
+                case TimelineOperations.Transfer:
+                    ShowEntry(results.Operation, new object[] { results.GetCommitModel<TransferModel>() });
+                    break;
+                case TimelineOperations.Lost:
+                    ShowEntry(results.Operation, new object[] { results.GetCommitModel<LostModel>() });
+                    break;
             }
         }
 
@@ -148,6 +178,10 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
             {
                 case TimelineOperations.Purchase:
                     return PurchaseEntry.ShowDialog(this, models, readOnly);
+                case TimelineOperations.Transfer:
+                    return TransferEntry.ShowDialog(this, models, readOnly);
+                case TimelineOperations.Lost:
+                    return LostEntry.ShowDialog(this, models, readOnly);
             }
             throw new ArgumentOutOfRangeException("operation");
         }

@@ -19,11 +19,13 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Lost
     {
         /// <summary>
         /// models: os de uma perda já gravada (LostLoaderFromOperationId); sem eles, uma perda nova.
+        /// readOnly: só para ver.
         /// </summary>
-        public static DialogResult ShowDialog(IWin32Window owner, object[] models = null)
+        public static DialogResult ShowDialog(IWin32Window owner, object[] models = null, bool readOnly = false)
         {
             using (var dialog = new DlgOperation("Perda", (queue, engine) => new LostCommit(queue, engine)))
             {
+                dialog.ReadOnly = readOnly;
                 dialog.Queue.MapEditor<LostMotiveItem>(new LostMotiveEditor());
                 dialog.Queue.MapEditor<LostProductItem>(new ProductEditor(EditorRoles.ProductsInStock));
                 dialog.Queue.SetItems(CreateItems, () => new LostProductItem(), models);

@@ -21,11 +21,13 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer
         /// <summary>
         /// models: os de uma transferência já gravada (TransferLoaderFromOperationId); sem eles, uma
         /// transferência nova.
+        /// readOnly: só para ver.
         /// </summary>
-        public static DialogResult ShowDialog(IWin32Window owner, object[] models = null)
+        public static DialogResult ShowDialog(IWin32Window owner, object[] models = null, bool readOnly = false)
         {
             using (var dialog = new DlgOperation("Transferência", (queue, engine) => new TransferCommit(queue, engine)))
             {
+                dialog.ReadOnly = readOnly;
                 dialog.Queue.MapEditor<TransferSourceEnterpriseItem>(new EnterpriseEditor(EnterpriseEditorRoles.Origin));
                 dialog.Queue.MapEditor<TransferDestinyEnterpriseItem>(new EnterpriseEditor(EnterpriseEditorRoles.Destiny));
                 dialog.Queue.MapEditor<TransferTicketSaleItem>(new TransferTicketSaleEditor());

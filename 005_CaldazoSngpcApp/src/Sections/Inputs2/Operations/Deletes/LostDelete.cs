@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using FirebirdSql.Data.FirebirdClient;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Caldazo.Psicotropicos.Lib.Enumerators;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Psicotropicos.Lib.Utils;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors;

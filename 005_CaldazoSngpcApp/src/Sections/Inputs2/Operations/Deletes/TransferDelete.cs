@@ -99,7 +99,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Deletes
 						{
 							if (_productModels != null)
 							{
-								CreateDeleteProductLog(_productModels.ToArray(), _transferModel, EnumOperationLogType.OPERATION_DELETE_FAILED);
+								CreateDeleteProductLog(_productModels.ToArray(), _transferModel, EnumOperationLogType.Transfer);
 							}
 						}
 					});

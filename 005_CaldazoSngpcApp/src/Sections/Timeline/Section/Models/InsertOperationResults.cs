@@ -1,6 +1,7 @@
 using System;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.App.Sections.Timeline.Operations;
+using Caldazo.Sngpc.App.Singleton;
 
 namespace Caldazo.Sngpc.App.Sections.Timeline.Section.Models
 {
@@ -36,6 +37,18 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section.Models
                 {
                     case TimelineOperations.Purchase:
                         _commitModel = new PurchaseModel { OperationDate = DateTime.Today };
+                        break;
+                    case TimelineOperations.Transfer:
+                        // A new transfer leaves this drugstore.
+                        var transferModel = new TransferModel { OperationDate = DateTime.Today };
+                        transferModel.TicketSale.Date = DateTime.Today;
+                        transferModel.OriginEnterprise.Id = CurrentDrugstore.Instance.CompanyID;
+                        transferModel.OriginEnterprise.Name = CurrentDrugstore.Instance.CompanyName;
+                        transferModel.OriginEnterprise.Cnpj = CurrentDrugstore.Instance.CompanyCNPJ;
+                        _commitModel = transferModel;
+                        break;
+                    case TimelineOperations.Lost:
+                        _commitModel = new LostModel { LostDate = DateTime.Today };
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
