@@ -10,6 +10,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         {
         }
 
+        public long? Id { get; set; }
         public RecipeType Type { get; set; }
         public UseType UseType { get; set; }
         public string Number { get; set; }
