@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Caldazo.Psicotropicos.Lib.Notification;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
+using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
 using Caldazo.Sngpc.App.IdleProcesses;
@@ -32,11 +33,14 @@ namespace Caldazo.Sngpc.App
             AsynchronousActionManager.Instance.MainForm = this;
 
             Load += Program.objMainForm_Load;
+            // Sem os dados do registro no SNGPC, o formulário é pedido logo que a janela aparece.
+            Shown += (sender, e) => Program.IsDrugstoreFormFilled(false, true);
             FormClosed += (sender, e) => MainForm = null;
 
             var duplicationThreat = new DuplicationThreatIdleProcess(this);
             duplicationThreat.OnDuplicatedProducts += DuplicationThreat_OnDuplicatedProducts;
             NotificationSender.Instance.RegisterIdleProcess(DuplicationThreatIdleProcess.NAME, duplicationThreat);
+            NotificationSender.Instance.RegisterIdleProcess(CallServiceSyncIdleProcess.Name, CallServiceSyncIdleProcess.Instance);
 
             // Transmissão: validações, acompanhamento das mensagens e nuvem, em segundo plano.
             NotificationSender.Instance.RegisterIdleProcess("PreValidation", new PreValidationIdleProcess());
@@ -87,6 +91,16 @@ namespace Caldazo.Sngpc.App
             Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
         }
 
+        private void mnuNewTransfer_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Transfer.TransferEntry.ShowDialog(this);
+        }
+
+        private void mnuNewLost_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Lost.LostEntry.ShowDialog(this);
+        }
+
         private void mnuBackupConfig_Click(object sender, EventArgs e)
         {
             new DependencyHolder<IExternalAppsService>().Dependency.StartBackupConfigApp();
@@ -105,6 +119,18 @@ namespace Caldazo.Sngpc.App
         {
             using (var dlg = new Sections.Reports.DlgReports())
                 dlg.ShowDialog(this);
+        }
+
+        private void mnuUpdateChemistries_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateChemistryData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        private void mnuUpdateMedicines_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateMedicineData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void mnuFeedback_Click(object sender, EventArgs e)
