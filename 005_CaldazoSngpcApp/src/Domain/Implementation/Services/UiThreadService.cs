@@ -36,8 +36,33 @@ namespace Caldazo.Sngpc.App.Domain.Implementation.Services
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             }
 
-            _context = SynchronizationContext.Current;
+            // Under Mono every WindowsFormsSynchronizationContext marshals to the first thread that
+            // made one; a control made here marshals to this thread.
+            _context = new ControlContext();
             _uiThreadId = Thread.CurrentThread.ManagedThreadId;
+        }
+
+        /// <summary>
+        /// Leva as ações à thread em que foi criado, pelo controle que cria nela.
+        /// </summary>
+        private class ControlContext : SynchronizationContext
+        {
+            private readonly Control _control = new Control();
+
+            public ControlContext()
+            {
+                _control.CreateControl();
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                _control.BeginInvoke(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                _control.Invoke(d, state);
+            }
         }
 
         public Form MainForm

@@ -44,6 +44,8 @@ namespace Caldazo.Sngpc.App.Sections.Sync.Section
             _view = view;
             _model = model;
             _topMessageEvents.Register(this);
+            // The section's window is gone: no more notices for it.
+            ((System.Windows.Forms.Control)view).Disposed += (sender, e) => _topMessageEvents.Unregister(this);
         }
 
         public void Refresh()

@@ -41,6 +41,7 @@ namespace Caldazo.Sngpc.App.Sections.Sync.Section.Controls
         public void Initialize()
         {
             _connectionStatusEvents.Register(this);
+            ((Control)_view).Disposed += (sender, e) => _connectionStatusEvents.Unregister(this);
             _view.ChangeConnectionStatus(_connectionStatusService.Status);
             _view.ChangeConnectionQuality(_connectionStatusService.Quality);
             CheckStatus();
