@@ -4,6 +4,8 @@ using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
+using Caldazo.Sngpc.App.Singleton;
+using Caldazo.Sngpc.App.Wizard.FirstTime;
 
 namespace Caldazo.Sngpc.App
 {
@@ -24,6 +26,7 @@ namespace Caldazo.Sngpc.App
             UiThreadService.PrepareThisThread();
 
             Load += Program.objMainForm_Load;
+            Shown += ShowFirstTimeWizard;
             FormClosed += (sender, e) => MainForm = null;
         }
 
@@ -33,6 +36,20 @@ namespace Caldazo.Sngpc.App
         public void ShowTaskMessage(string message)
         {
             lblTask.Text = message;
+        }
+
+        /// <summary>
+        /// Na primeira vez (a drogaria ainda não tem cadastro) o assistente de cadastro inicial a registra.
+        /// </summary>
+        private void ShowFirstTimeWizard(object sender, EventArgs e)
+        {
+            if (CurrentDrugstore.Instance.IsFormFilled)
+                return;
+
+            using (var wizard = new FirstTimeWizard())
+            {
+                wizard.ShowWizard();
+            }
         }
 
         private void mnuDrugstoreForm_Click(object sender, EventArgs e)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Configuration;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -3071,9 +3072,21 @@ namespace Caldazo.Sngpc.App.Anvisa
             Thread.Sleep(fixedMiliseconds + generator.Next(varMiliseconds));
         }
 
+        /// <summary>
+        /// The SNGPC site's pages are reached at the address of the "Caldazo.Sngpc.App.Anvisa.WebAnvisa"
+        /// setting, which stands for http://sngpc.anvisa.gov.br/.
+        /// </summary>
+        private static Uri OnSite(Uri uri)
+        {
+            if (uri.Host != "sngpc.anvisa.gov.br")
+                return uri;
+            return new Uri(new Uri(ConfigurationManager.AppSettings["Caldazo.Sngpc.App.Anvisa.WebAnvisa"]), uri.PathAndQuery);
+        }
+
         private String TransactionHelper(Uri uri, NameValueCollection keyValues,
             Func<Uri, NameValueCollection, Stream> func, Encoding encoding = null)
         {
+            uri = OnSite(uri);
             encoding = encoding ?? Encoding.UTF7;
             var sw = new Stopwatch();
             sw.Start();

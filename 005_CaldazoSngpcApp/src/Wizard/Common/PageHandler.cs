@@ -1,3 +1,5 @@
+using Caldazo.Psicotropicos.Wizard;
+
 namespace Caldazo.Sngpc.App.Wizard.Common
 {
 	/// <summary>

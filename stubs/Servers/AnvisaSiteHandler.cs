@@ -1,0 +1,217 @@
+// Stand-in for the agency's (ANVISA) SNGPC web site (http://sngpc.anvisa.gov.br/), whose pages the
+// program reads as HTML (005 Anvisa/WebAnvisa.cs). It serves the login (AcessoPersistir: e-mail and
+// password, then the enterprise and the profile chosen, kept in a session cookie) and the chosen
+// enterprise's data page, from the users it knows (the same setting as the SNGPC web service) and
+// the enterprises of each user (a setting). Pages go out in ISO-8859-1, as the site's do, with the
+// texts as the settings give them.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Web;
+
+namespace Stubs.Servers
+{
+    public class AnvisaSiteHandler : IServiceHandler
+    {
+        public const string LOGIN_PATH = "/includes/AcessoPersistir.asp";
+        public const string ENTERPRISE_DATA_PATH = "/sngpc_frmDadosEmpresa.asp";
+
+        private const string SESSION_COOKIE = "ASPSESSIONID";
+        private static readonly Encoding Latin1 = Encoding.GetEncoding("ISO-8859-1");
+
+        public class Enterprise
+        {
+            public string Email;
+            public string Cnpj;
+            public string Name;
+            public string TechnicalManager;
+            public string Crf;
+        }
+
+        private class Session
+        {
+            public string Email;
+            public Enterprise Chosen;
+            public bool ProfileChosen;
+        }
+
+        private readonly IDictionary<string, string> _users;
+        private readonly List<Enterprise> _enterprises;
+        private readonly ConcurrentDictionary<string, Session> _sessions = new ConcurrentDictionary<string, Session>();
+
+        public AnvisaSiteHandler(IDictionary<string, string> users, IEnumerable<Enterprise> enterprises)
+        {
+            _users = new Dictionary<string, string>(users, StringComparer.OrdinalIgnoreCase);
+            _enterprises = enterprises.ToList();
+        }
+
+        /// <summary>
+        /// "email=cnpj|razão social|responsável técnico|crf/uf;..." as the setting holds them (one
+        /// entry per enterprise; a user may have several).
+        /// </summary>
+        public static IEnumerable<Enterprise> ParseEnterprises(string setting)
+        {
+            return (setting ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+                                  .Select(x => x.Split(new[] { '=' }, 2))
+                                  .Where(x => x.Length == 2)
+                                  .Select(x => new { Email = x[0].Trim(), Fields = x[1].Split('|') })
+                                  .Where(x => x.Fields.Length == 4)
+                                  .Select(x => new Enterprise { Email = x.Email, Cnpj = x.Fields[0].Trim(), Name = x.Fields[1].Trim(),
+                                                                TechnicalManager = x.Fields[2].Trim(), Crf = x.Fields[3].Trim() })
+                                  .ToList();
+        }
+
+        public bool Handles(string path)
+        {
+            return string.Equals(path, LOGIN_PATH, StringComparison.OrdinalIgnoreCase)
+                   || string.Equals(path, ENTERPRISE_DATA_PATH, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public void Handle(HttpListenerContext context)
+        {
+            var request = context.Request;
+            var fields = request.HttpMethod == "POST" ? ReadForm(request) : request.QueryString;
+            var cookie = request.Cookies[SESSION_COOKIE];
+            Session session;
+            if (cookie == null || !_sessions.TryGetValue(cookie.Value, out session))
+                session = null;
+
+            string page;
+            if (string.Equals(request.Url.AbsolutePath, LOGIN_PATH, StringComparison.OrdinalIgnoreCase))
+            {
+                switch (fields["hidPasso"])
+                {
+                    case "1":
+                        page = ChooseEnterprise(session, fields);
+                        break;
+                    case "2":
+                        page = ChooseProfile(session, fields);
+                        break;
+                    default:
+                        page = Login(context.Response, fields["email"] ?? "", fields["senha"] ?? "");
+                        break;
+                }
+            }
+            else
+            {
+                page = EnterpriseData(session);
+            }
+
+            var bytes = Latin1.GetBytes("<html><body>" + page + "</body></html>");
+            context.Response.StatusCode = 200;
+            context.Response.ContentType = "text/html; charset=ISO-8859-1";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.OutputStream.Close();
+        }
+
+        private static NameValueCollection ReadForm(HttpListenerRequest request)
+        {
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                return HttpUtility.ParseQueryString(reader.ReadToEnd(), Encoding.UTF8);
+        }
+
+        /// <summary>
+        /// The person's number on the site: the user's place among the known e-mails.
+        /// </summary>
+        private string PersonId(string email)
+        {
+            return (_users.Keys.OrderBy(x => x, StringComparer.OrdinalIgnoreCase).ToList()
+                           .FindIndex(x => string.Equals(x, email, StringComparison.OrdinalIgnoreCase)) + 1).ToString();
+        }
+
+        private IEnumerable<Enterprise> EnterprisesOf(string email)
+        {
+            return _enterprises.Where(x => string.Equals(x.Email, email, StringComparison.OrdinalIgnoreCase));
+        }
+
+        private static string LoginForm(string message)
+        {
+            return "<p>" + message + "</p><form method=\"post\" action=\"" + LOGIN_PATH + "\">" +
+                   "<input type=\"text\" name=\"email\"><input type=\"password\" name=\"senha\">" +
+                   "<input type=\"submit\" name=\"Entrar\" value=\"Entrar\"></form>";
+        }
+
+        /// <summary>
+        /// Checks the e-mail and password; a known user gets a session and the list of the
+        /// enterprises he represents ("razão social - cnpj").
+        /// </summary>
+        private string Login(HttpListenerResponse response, string email, string password)
+        {
+            string known;
+            if (!_users.TryGetValue(email.Trim(), out known) || known != password)
+                return LoginForm("A senha informada não confere para o e-mail informado.");
+
+            var id = Guid.NewGuid().ToString("N");
+            _sessions[id] = new Session { Email = email.Trim() };
+            response.AppendCookie(new Cookie(SESSION_COOKIE, id, "/"));
+
+            var options = string.Concat(EnterprisesOf(email.Trim()).Select(x =>
+                string.Format("<option value=\"{0}\">{1} - {0}</option>", x.Cnpj, x.Name)));
+            return "<form method=\"post\" action=\"" + LOGIN_PATH + "\">" +
+                   "<input type=\"hidden\" name=\"hidPessoaFisica\" value=\"" + PersonId(email.Trim()) + "\">" +
+                   "<select name=\"IDPESSOAREPRESENTADA\">" + options + "</select>" +
+                   "<input type=\"hidden\" name=\"hidPasso\" value=\"1\"></form>";
+        }
+
+        /// <summary>
+        /// Step 1: the enterprise chosen among the user's; the answer offers the profiles
+        /// (1 = responsável técnico), each with the representative's number as its id.
+        /// </summary>
+        private string ChooseEnterprise(Session session, NameValueCollection fields)
+        {
+            if (session == null)
+                return LoginForm("Sua sessão expirou. Entre novamente.");
+
+            var enterprise = EnterprisesOf(session.Email).FirstOrDefault(x => x.Cnpj == fields["IDPESSOAREPRESENTADA"]);
+            if (enterprise == null || fields["hidPessoaFisica"] != PersonId(session.Email))
+                return LoginForm("Empresa não encontrada para este usuário.");
+
+            session.Chosen = enterprise;
+            session.ProfileChosen = false;
+            return "<form method=\"post\" action=\"" + LOGIN_PATH + "\">" +
+                   "<select name=\"CBOTIPOS\"><option value=\"1\" id=\"" + PersonId(session.Email) + "\">Responsável Técnico</option></select>" +
+                   "<input type=\"hidden\" name=\"hidPasso\" value=\"2\"></form>";
+        }
+
+        /// <summary>
+        /// Step 2: the profile chosen; from here on the session sees the enterprise's pages.
+        /// </summary>
+        private string ChooseProfile(Session session, NameValueCollection fields)
+        {
+            if (session == null || session.Chosen == null || fields["CBOTIPOS"] != "1")
+                return LoginForm("Perfil não encontrado para este usuário.");
+
+            session.ProfileChosen = true;
+            return "<p>Bem-vindo ao SNGPC, " + session.Chosen.Name + ".</p>";
+        }
+
+        /// <summary>
+        /// The chosen enterprise's data: label cells followed by their values.
+        /// </summary>
+        private static string EnterpriseData(Session session)
+        {
+            if (session == null || !session.ProfileChosen)
+                return LoginForm("Sua sessão expirou. Entre novamente.");
+
+            var enterprise = session.Chosen;
+            var cnpj = enterprise.Cnpj.PadLeft(14, '0');
+            return "<table>" +
+                   Row("Razão Social:", enterprise.Name) +
+                   Row("CNPJ:", string.Format("{0}.{1}.{2}/{3}-{4}", cnpj.Substring(0, 2), cnpj.Substring(2, 3), cnpj.Substring(5, 3), cnpj.Substring(8, 4), cnpj.Substring(12))) +
+                   Row("Responsável Técnico:", enterprise.TechnicalManager + " (CRF " + enterprise.Crf + ")") +
+                   Row("CRF/UF:", enterprise.Crf) +
+                   "</table>";
+        }
+
+        private static string Row(string label, string value)
+        {
+            return "<tr><td>" + label + "</td><td>" + value + "</td></tr>";
+        }
+    }
+}
