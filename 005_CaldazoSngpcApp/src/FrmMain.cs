@@ -64,17 +64,21 @@ namespace Caldazo.Sngpc.App
         }
 
         /// <summary>
-        /// Na primeira vez (a drogaria ainda não tem cadastro) o assistente de cadastro inicial a registra.
+        /// Na primeira vez (a drogaria ainda não tem cadastro) o assistente de cadastro inicial a
+        /// registra, aberto depois que a janela terminou de aparecer.
         /// </summary>
         private void ShowFirstTimeWizard(object sender, EventArgs e)
         {
             if (CurrentDrugstore.Instance.IsFormFilled)
                 return;
 
-            using (var wizard = new FirstTimeWizard())
+            BeginInvoke(new Action(() =>
             {
-                wizard.ShowWizard();
-            }
+                using (var wizard = new FirstTimeWizard())
+                {
+                    wizard.ShowWizard();
+                }
+            }));
         }
 
         private void mnuDrugstoreForm_Click(object sender, EventArgs e)
