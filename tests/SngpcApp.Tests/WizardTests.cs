@@ -7,6 +7,7 @@ using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Features;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Features;
 using Caldazo.Psicotropicos.Wizard;
+using Caldazo.Sngpc.App;
 using Caldazo.Sngpc.App.Wizard.FirstTime.Pages;
 using IoC;
 using IoC.Exceptions;
@@ -34,7 +35,7 @@ namespace SngpcApp.Tests
         [Fact]
         public void FirstStart_WizardRegistersTheDrugstoreOfTheAgencyLogin()
         {
-            using (var app = MainWindowSession.Start(_database, InventoryFeatureOrItsShell))
+            using (var app = MainWindowSession.Start(_database, Unregistered, DeclineTheDrugstoreForm))
             {
                 var wizard = app.WaitFor<DlgSimpleWizard>();
                 WaitForPage<Welcome>(app, wizard);
@@ -66,7 +67,7 @@ namespace SngpcApp.Tests
         [Fact]
         public void FirstStart_WrongAgencyPassword_StaysOnTheLoginPage()
         {
-            using (var app = MainWindowSession.Start(_database, InventoryFeatureOrItsShell))
+            using (var app = MainWindowSession.Start(_database, Unregistered, DeclineTheDrugstoreForm))
             {
                 var wizard = app.WaitFor<DlgSimpleWizard>();
                 WaitForPage<Welcome>(app, wizard);
@@ -84,12 +85,14 @@ namespace SngpcApp.Tests
         }
 
         /// <summary>
-        /// The wizard's controller is given the inventory feature, which these pages don't use. While
-        /// the services that the feature's processes are given don't exist yet (the sync and
-        /// inventory jobs), the feature is made without running its constructor.
+        /// A database with no drugstore registered. The wizard's controller is given the inventory
+        /// feature, which these pages don't use: while the services that the feature's processes
+        /// are given don't all exist, the feature is made without running its constructor.
         /// </summary>
-        private static void InventoryFeatureOrItsShell()
+        private static void Unregistered()
         {
+            DataObjectRow.ExecuteNonQuery("UPDATE SENDER SET IS_FORM_FILLED = 0, EMAIL = NULL, PWD = NULL");
+            DataObjectRow.ExecuteNonQuery("UPDATE COMPANY SET CNPJ = NULL, NAME = NULL WHERE ID IN (SELECT COMPANY_ID FROM DRUGSTORE)");
             try
             {
                 new InventoryFeature();
@@ -98,6 +101,15 @@ namespace SngpcApp.Tests
             {
                 I.Reg<IInventoryFeature>((IInventoryFeature) FormatterServices.GetUninitializedObject(typeof(InventoryFeature)));
             }
+        }
+
+        /// <summary>
+        /// The drugstore form asked for at the start is closed without filling it.
+        /// </summary>
+        private static void DeclineTheDrugstoreForm(MainWindowSession starting)
+        {
+            var form = starting.WaitFor<DlgDrugstoreForm>();
+            form.Invoke(new Action(form.Close));
         }
 
         private static void LogIn(MainWindowSession app, DlgSimpleWizard wizard, string password)
