@@ -8,6 +8,8 @@ using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
 using Caldazo.Sngpc.App.IdleProcesses;
+using Caldazo.Sngpc.App.Singleton;
+using Caldazo.Sngpc.App.Wizard.FirstTime;
 using TalnoZa.Asynchronous;
 
 namespace Caldazo.Sngpc.App
@@ -35,6 +37,7 @@ namespace Caldazo.Sngpc.App
             Load += Program.objMainForm_Load;
             // Sem os dados do registro no SNGPC, o formulário é pedido logo que a janela aparece.
             Shown += (sender, e) => Program.IsDrugstoreFormFilled(false, true);
+            Shown += ShowFirstTimeWizard;
             FormClosed += (sender, e) => MainForm = null;
 
             var duplicationThreat = new DuplicationThreatIdleProcess(this);
@@ -79,6 +82,24 @@ namespace Caldazo.Sngpc.App
         public void ShowTaskMessage(string message)
         {
             lblTask.Text = message;
+        }
+
+        /// <summary>
+        /// Enquanto a drogaria não tem cadastro, o assistente de cadastro inicial a registra; ele
+        /// abre depois que a janela terminou de aparecer.
+        /// </summary>
+        private void ShowFirstTimeWizard(object sender, EventArgs e)
+        {
+            BeginInvoke(new Action(() =>
+            {
+                if (CurrentDrugstore.Instance.IsFormFilled)
+                    return;
+
+                using (var wizard = new FirstTimeWizard())
+                {
+                    wizard.ShowWizard();
+                }
+            }));
         }
 
         private void mnuDrugstoreForm_Click(object sender, EventArgs e)
