@@ -37,6 +37,7 @@ namespace Caldazo.Sngpc.App
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuOperations = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuNewPurchase = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewSale = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuBackupRestore = new System.Windows.Forms.ToolStripMenuItem();
@@ -91,7 +92,8 @@ namespace Caldazo.Sngpc.App
             // mnuOperations
             // 
             this.mnuOperations.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.mnuNewPurchase});
+            this.mnuNewPurchase,
+            this.mnuNewSale});
             this.mnuOperations.Name = "mnuOperations";
             this.mnuOperations.Text = "&Movimentações";
             // 
@@ -100,6 +102,12 @@ namespace Caldazo.Sngpc.App
             this.mnuNewPurchase.Name = "mnuNewPurchase";
             this.mnuNewPurchase.Text = "Nova &compra...";
             this.mnuNewPurchase.Click += new System.EventHandler(this.mnuNewPurchase_Click);
+            // 
+            // mnuNewSale
+            // 
+            this.mnuNewSale.Name = "mnuNewSale";
+            this.mnuNewSale.Text = "Nova &venda...";
+            this.mnuNewSale.Click += new System.EventHandler(this.mnuNewSale_Click);
             // 
             // mnuTools
             // 
@@ -210,6 +218,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuOperations;
         private System.Windows.Forms.ToolStripMenuItem mnuNewPurchase;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewSale;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupConfig;
         private System.Windows.Forms.ToolStripMenuItem mnuBackupRestore;

@@ -70,6 +70,11 @@ namespace Caldazo.Sngpc.App
             Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
         }
 
+        private void mnuNewSale_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Sell.SellEntry.ShowDialog(this);
+        }
+
         private void mnuBackupConfig_Click(object sender, EventArgs e)
         {
             new DependencyHolder<IExternalAppsService>().Dependency.StartBackupConfigApp();

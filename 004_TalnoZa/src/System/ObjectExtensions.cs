@@ -215,6 +215,17 @@ namespace System
         }
 
         /// <summary>
+        /// Lança uma exceção caso o texto seja nulo, vazio ou só de espaços.
+        /// </summary>
+        public static void ExceptionIfEmpty(this string s, Exception e)
+        {
+            if (string.IsNullOrWhiteSpace(s))
+            {
+                throw e;
+            }
+        }
+
+        /// <summary>
         /// Lança uma exceção de ArgumentNullException caso o objeto seja nulo.
         /// </summary>
         /// <param name="o">Objeto</param>

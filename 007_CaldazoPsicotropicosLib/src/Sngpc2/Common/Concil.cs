@@ -10,6 +10,9 @@ namespace Caldazo.Psicotropicos.Lib.Sngpc2.Common
 		CRO, 
 		COREN, 
 		CRF, 
-		RMS
+		RMS,
+		None,
+		CRBIO,
+		CREA
 	};
 }

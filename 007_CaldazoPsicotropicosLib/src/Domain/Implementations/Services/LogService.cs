@@ -43,6 +43,11 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services
                      FormatData(prefixMessage, oldData), FormatData(prefixMessage, newData));
         }
 
+        public void WriteLog(EnumNatureLogType natureLogType, EnumOperationLogType? operationLogType, DateTime logDate, long? prescriptionId = null, string description = null)
+        {
+            WriteLog(natureLogType, operationLogType, logDate, null, null, null, null, null, prescriptionId, null, description);
+        }
+
         /// <summary>
         /// The prefix, then one "key: value" line per entry, in the dictionary's order.
         /// </summary>

@@ -7,6 +7,8 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services {
         Update = 1,
         Delete = 2,
         Login = 3,
-        Exists = 4
+        Exists = 4,
+        // The sale's names: a new sale, an edited one, a line removed from it.
+        Success = Insert, Warning = Update, Cancel = Delete
     }
 }

@@ -17,5 +17,9 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services
         /// The old and new values are given as ordered key/value pairs, so their order is kept.
         /// </summary>
         void WriteLog(EnumNatureLogType natureLogType, EnumOperationLogType? operationLogType, DateTime logDate, long? chemistryId, long? medicineId, long? manGroupId, long? patientId, long? customerId, long? prescriptionId, string prefixMessage, OrderedDictionary oldData, OrderedDictionary newData);
+        /// <summary>
+        /// An entry holding only a description (the association alert of a sale).
+        /// </summary>
+        void WriteLog(EnumNatureLogType natureLogType, EnumOperationLogType? operationLogType, DateTime logDate, long? prescriptionId = null, string description = null);
     }
 }

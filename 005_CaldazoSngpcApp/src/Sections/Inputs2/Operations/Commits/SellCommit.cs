@@ -252,7 +252,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 
             var helper = new OperationHelper<SellModel, long>(model, x => x.SellId, trans);
 
-            if (model.Prescription.Type == RecipeType.GrayRecipe)
+            if (model.Prescription.Type == RecipeType.Antibiotics)
             {
                 insertSql = "INSERT INTO SELL (TOP_MESSAGE_ID, SELL_DATE) VALUES (?, ?) RETURNING ID";
                 helper.SetInsertSql(insertSql, 0, model.SellDate);
@@ -276,9 +276,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
         {
             var helper = new OperationHelper<SellModel, long>(model, x => x.OperationId, trans);
 
-            // The operation is always recorded as an Output. The update keeps the type as it was.
+            // The operation is always recorded as an Output (OP 1, a sale). The update keeps the type as it was.
             helper.SetInsertSql("INSERT INTO OPERATION (OP, PRESCRIPTION_ID, OPERATION_DATE) VALUES (?, ?, ?) RETURNING ID",
-                (int) OperationType.Output, model.Prescription.Id, model.SellDate);
+                1, model.Prescription.Id, model.SellDate);
 
             helper.SetUpdateSql("UPDATE OPERATION SET PRESCRIPTION_ID = ?, OPERATION_DATE = ? WHERE ID = ?",
                 model.Prescription.Id, model.SellDate, model.OperationId);
@@ -335,16 +335,16 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 
             // A gray prescription is treated as an antibiotic prescription. Every other type is
             // treated as psychotropic.
-            var therapeuticUse = (sellModel.Prescription.Type == RecipeType.GrayRecipe)
-                                     ? TherapeuticUse.Antibiotic
-                                     : TherapeuticUse.Psychotropic;
+            var therapeuticUse = (sellModel.Prescription.Type == RecipeType.Antibiotics)
+                                     ? TherapeuticUse.Antibiotics
+                                     : TherapeuticUse.Psychotropics;
 
-            var hasAnyExtendedProducts = productModels.Any(x => x.IsExtendedUse == AnvisaBoolNull.True);
+            var hasAnyExtendedProducts = productModels.Any(x => x.IsExtendedUse == AnvisaBoolNull.Yes);
             int maxDaysAccordingToInformation;
 
             // Antibiotics allow 20 days, or 90 if any product is marked for extended use.
             // Psychotropics allow 30 days.
-            if (therapeuticUse == TherapeuticUse.Antibiotic)
+            if (therapeuticUse == TherapeuticUse.Antibiotics)
             {
                 maxDaysAccordingToInformation = PRESCRIPTION_ANTIBIOTICS_MAX_DAYS;
 
@@ -381,13 +381,13 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 
             // A non-normal use type only accepts Crmv prescribers. Normal use accepts the
             // human-health councils and None.
-            var acceptableConcils = new[] {Concil.Crmv};
+            var acceptableConcils = new[] {Concil.CRMV};
 
-            if (sellModel.Prescription.UseType == UseType.Normal)
+            if (sellModel.Prescription.UseType == UseType.Human)
             {
                 acceptableConcils = new[]
                                     {
-                                        Concil.None, Concil.Cro, Concil.Crbio, Concil.Crea, Concil.Crm
+                                        Concil.None, Concil.CRO, Concil.CRBIO, Concil.CREA, Concil.CRM
                                     };
             }
 
@@ -424,14 +424,14 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
         /// </summary>
         private void ValidatePatientModel(SellModel sellModel)
         {
-            if (sellModel.Prescription.UseType != UseType.Normal)
+            if (sellModel.Prescription.UseType != UseType.Human)
                 return;
 
             var p = sellModel.Patient;
 
             if (SingletonPattern<MainConfig>.Instance.ShowPatientAndBuyerOnSell)
             {
-                if (sellModel.Prescription.Type == RecipeType.GrayRecipe)
+                if (sellModel.Prescription.Type == RecipeType.Antibiotics)
                 {
                     p.Name.ExceptionIfEmpty(new OperationValidationException("Digite o nome do paciente"));
                     p.Gender.ExceptionIfNull(new OperationValidationException("Selecione o sexo do paciente"));
@@ -455,7 +455,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             }
             else
             {
-                if (sellModel.Prescription.Type == RecipeType.GrayRecipe)
+                if (sellModel.Prescription.Type == RecipeType.Antibiotics)
                 {
                     p.Name.ExceptionIfEmpty(new OperationValidationException("Digite o nome do paciente"));
                     p.Gender.ExceptionIfNull(new OperationValidationException("Selecione o sexo do paciente"));
@@ -475,7 +475,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
         /// </summary>
         private void ValidateCustomerModel(SellModel sellModel)
         {
-            if (!(SingletonPattern<MainConfig>.Instance.ShowPatientAndBuyerOnSell || sellModel.Prescription.Type != RecipeType.GrayRecipe))
+            if (!(SingletonPattern<MainConfig>.Instance.ShowPatientAndBuyerOnSell || sellModel.Prescription.Type != RecipeType.Antibiotics))
                 return;
 
             var c = sellModel.Customer;
@@ -563,14 +563,14 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             if (!sellModel.Prescription.DoctorId.HasValue)
                 throw new OperationValidationException("Dados do prescritor não foram preenchidos.");
 
-            if (sellModel.Prescription.UseType == UseType.Normal)
+            if (sellModel.Prescription.UseType == UseType.Human)
             {
                 switch (sellModel.Prescription.Type)
                 {
-                    case RecipeType.WhiteType:
-                    case RecipeType.WhiteTypeDouble:
-                    case RecipeType.BlueType:
-                    case RecipeType.YelloType:
+                    case RecipeType.Special:
+                    case RecipeType.SpecialControl:
+                    case RecipeType.B:
+                    case RecipeType.A:
                     {
                         if (sellModel.Customer.Name.IsEmpty() ||
                             sellModel.Customer.DocumentNumber.IsEmpty() ||
@@ -583,7 +583,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 
                         break;
                     }
-                    case RecipeType.GrayRecipe:
+                    case RecipeType.Antibiotics:
                     {
                         if (sellModel.Patient.Name.IsEmpty() ||
                             sellModel.Patient.Gender.IsNull() ||
@@ -649,7 +649,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
         /// </summary>
         private static bool NeedsSaveCustomer(SellModel sellModel)
         {
-            return sellModel.Prescription.Type != RecipeType.GrayRecipe || SingletonPattern<MainConfig>.Instance.RequiredBuyerAddress;
+            return sellModel.Prescription.Type != RecipeType.Antibiotics || SingletonPattern<MainConfig>.Instance.RequiredBuyerAddress;
         }
 
         /// <summary>
@@ -658,10 +658,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
         /// </summary>
         private static bool NeedsSavePatient(SellModel sellModel)
         {
-            if (sellModel.Prescription.UseType == UseType.Veterinary)
+            if (sellModel.Prescription.UseType == UseType.Vet)
                 return false;
 
-            return sellModel.Prescription.Type == RecipeType.GrayRecipe || SingletonPattern<MainConfig>.Instance.RequiredPatientAddress;
+            return sellModel.Prescription.Type == RecipeType.Antibiotics || SingletonPattern<MainConfig>.Instance.RequiredPatientAddress;
         }
 
         private void CalcBirthdays(SellModel model)
@@ -687,8 +687,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             {
                 // An age of 9999 or more years makes the DateTime constructor throw, and a
                 // negative age throws too.
-                case AgeUnit.Anos: dt = new DateTime(age + 1, 1, 1); break;
-                case AgeUnit.Meses:
+                case AgeUnit.Years: dt = new DateTime(age + 1, 1, 1); break;
+                case AgeUnit.Months:
                     int years = (int) Math.Floor(age/12m);
                     int months = age%12;
                     // Months are split into years and remaining months so the tick trick above
@@ -852,7 +852,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
                                    {
                                        if (SingletonPattern<MainConfig>.Instance.LogEnable)
                                        {
-                                           var nature = sellModel.Role == OperationMode.Save
+                                           var nature = sellModel.Role == ModelRoles.Insert
                                                             ? EnumNatureLogType.Success
                                                             : EnumNatureLogType.Warning;
 
@@ -876,9 +876,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
         /// </summary>
         private void ValidateExtendedUse(SellModel sellModel, ProductModel[] productModels)
         {
-            if (sellModel.Prescription.Type == RecipeType.GrayRecipe && sellModel.Prescription.HasExtendedUse)
+            if (sellModel.Prescription.Type == RecipeType.Antibiotics && sellModel.Prescription.HasExtendedUse)
             {
-                if (productModels.All(model => model.IsExtendedUse != AnvisaBoolNull.True))
+                if (productModels.All(model => model.IsExtendedUse != AnvisaBoolNull.Yes))
                 {
                     throw new OperationValidationException(
                             "Foi indicado que esta prescrição possui medicamentos de uso prolongado, porém não foram informados quais medicamentos são de uso prolongado.");

@@ -9,6 +9,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
     [Serializable]
     public class CustomerModel
     {
+        public long? Id { get; set; }
         public string Name { get; set; }
         public string DocumentNumber { get; set; }
         public DocumentTypes? DocumentType { get; set; }
@@ -18,5 +19,6 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         public Gender? Gender { get; set; }
         public int? Age { get; set; }
         public AgeUnit? AgeUnit { get; set; }
+        public DateTime? Birthday { get; set; }
     }
 }

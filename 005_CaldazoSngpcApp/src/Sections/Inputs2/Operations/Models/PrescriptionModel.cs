@@ -4,8 +4,12 @@ using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
 namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
 {
     [Serializable]
-    public class PrescriptionModel
+    public class PrescriptionModel : InputModel
     {
+        public PrescriptionModel() : base(ModelRoles.Insert)
+        {
+        }
+
         public RecipeType Type { get; set; }
         public UseType UseType { get; set; }
         public string Number { get; set; }
@@ -14,5 +18,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         public string DoctorName { get; set; }
         public string DoctorConcil { get; set; }
         public long DoctorRegister { get; set; }
+        public long? Id { get; set; }
+        public long? DoctorId { get; set; }
+        public bool HasExtendedUse { get; set; }
     }
 }

@@ -7,7 +7,6 @@ using Caldazo.Sngpc.Interaction.Lib.DrawModelLib.Positioning;
 using Caldazo.Sngpc.Interaction.Lib.DrawModelLib.Positioning.Positions;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Draw.Nodes;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Items;
-using Caldazo.Sngpc.Interaction.Lib.Interaction.Modeling;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Queues;
 
 namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell.Items
@@ -55,9 +54,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell.Items
                 var typeText = string.Empty;
                 if (model.Customer.DocumentType.HasValue)
                 {
-                    // The Nenhum type leaves the type text empty rather than showing its
+                    // The Nenhum type (0) leaves the type text empty rather than showing its
                     // description.
-                    if (model.Customer.DocumentType.Value != CustomerDocumentType.Nenhum)
+                    if (model.Customer.DocumentType.Value != 0)
                     {
                         typeText = model.Customer.DocumentType.GetDescription();
                     }
@@ -82,8 +81,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell.Items
             // the section below the label.
             new LineNode()
                 .SetColor(PaperInteractionQueue.DEFAULT_LINE_COLOR)
-                .SetPosition1(new AnchoredPosition(MainLayerNode).Anchor(AnchorPoints.TopLeft).Anchor(AnchorPoints.BottomLeft))
-                .SetPosition2(new AnchoredPosition(MainLayerNode).Anchor(AnchorPoints.TopRight).Anchor(AnchorPoints.BottomLeft))
+                .SetPosition1(new AnchoredPosition(MainLayerNode).Anchor(AnchorPoints.Left).Anchor(AnchorPoints.Bottom))
+                .SetPosition2(new AnchoredPosition(MainLayerNode).Anchor(AnchorPoints.Right).Anchor(AnchorPoints.Bottom))
                 .AppendTo(MainLayerNode);
         }
     }

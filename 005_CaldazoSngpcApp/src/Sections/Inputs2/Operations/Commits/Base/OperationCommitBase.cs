@@ -35,7 +35,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
 
             _countEngine = countEngine;
 
-            I.Solve(this);
+            I.Solve(this, true);
         }
 
         public StockCountEngine CountEngine
@@ -60,6 +60,28 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
 
                     var model = (ProductModel)group.First().Clone();
                     model.Count = group.Sum(x => x.Count);
+                    model.OldCount = group.Any(x => x.OldCount != null) ? group.Sum(x => x.OldCount ?? 0) : (decimal?)null;
+                    return model;
+                })
+                .ToArray();
+        }
+
+        /// <summary>
+        /// Unify for the lines of a sale, whose batch is chosen among the stored ones: the lines of
+        /// one batch become one, the sold and prescribed counts summed.
+        /// </summary>
+        protected IEnumerable<ProductModel> UnifySellProducts(IEnumerable<ProductModel> productModels)
+        {
+            return productModels
+                .GroupBy(x => new { x.ProductId, x.ManGroupId })
+                .Select(group =>
+                {
+                    if (group.Count() == 1)
+                        return group.First();
+
+                    var model = (ProductModel)group.First().Clone();
+                    model.Count = group.Sum(x => x.Count);
+                    model.PrescriptionCount = group.Sum(x => x.PrescriptionCount);
                     model.OldCount = group.Any(x => x.OldCount != null) ? group.Sum(x => x.OldCount ?? 0) : (decimal?)null;
                     return model;
                 })

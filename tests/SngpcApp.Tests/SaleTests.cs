@@ -1,0 +1,181 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Caldazo.Psicotropicos.Lib.Configurations;
+using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
+using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
+using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
+using Xunit;
+
+namespace SngpcApp.Tests
+{
+    /// <summary>
+    /// Movimentações > Nova venda: the buyer, prescription and prescriber cards and the product
+    /// cards filled in their editors, OK commits the sale.
+    /// </summary>
+    [Collection(AppCollection.Name)]
+    public class SaleTests
+    {
+        private readonly AppDatabase _database;
+
+        public SaleTests(AppDatabase database)
+        {
+            _database = database;
+        }
+
+        [Fact]
+        public void SaleOfTwoProductsWithAPrescription_LowersTheirStock_AndWritesTheRows()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                var dialog = OpenSale(app);
+                FillHeader(app, dialog, "NR-5501");
+                FillCard(app, dialog, 3, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 3));
+                FillCard(app, dialog, 4, editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 1));
+
+                PressOk(app, dialog);
+                app.WaitForMessage("Cadastro concluído com sucesso.");
+
+                Assert.Equal(7m, Stock("CLONAZEPAM 2MG", "L100"));
+                Assert.Equal(3m, Stock("DIAZEPAM 10MG", "L200"));
+
+                var prescription = DataObjectRow.Select(
+                    "SELECT P.NUMBER, P.PRESCRIPTION_TYPE, P.USE_TYPE, C.NAME, C.DOCUMENT_NUMBER, D.NAME AS DOCTOR " +
+                    "FROM PRESCRIPTION P INNER JOIN CUSTOMER C ON C.ID = P.CUSTOMER_ID INNER JOIN DOCTOR D ON D.ID = P.DOCTOR_ID").Single();
+                Assert.Equal("NR-5501", prescription["NUMBER"].To<string>());
+                Assert.Equal((int)RecipeType.B, prescription["PRESCRIPTION_TYPE"].To<int>());
+                Assert.Equal((int)UseType.Human, prescription["USE_TYPE"].To<int>());
+                Assert.Equal("MARIA DA SILVA", prescription["NAME"].To<string>());
+                Assert.Equal("12345678", prescription["DOCUMENT_NUMBER"].To<string>());
+                Assert.Equal("JOSE PRESCRITOR", prescription["DOCTOR"].To<string>());
+
+                var lines = DataObjectRow.Select(
+                    "SELECT MG.NUMBER, R.PROD_LENGTH, R.PROD_PRESCRIPTION_LENGTH FROM REL_SELL_MANUFACTURE_GROUP R " +
+                    "INNER JOIN SELL S ON S.ID = R.SELL_ID INNER JOIN OPERATION O ON O.ID = R.OPERATION_ID " +
+                    "INNER JOIN MANUFACTURE_GROUP MG ON MG.ID = R.MANUFACTURE_GROUP_ID " +
+                    "WHERE O.OP = 1 AND O.PRESCRIPTION_ID = R.PRESCRIPTION_ID AND S.SELL_DATE = ? ORDER BY MG.NUMBER", DateTime.Today);
+                Assert.Equal(new[] { "L100:3:3", "L200:1:1" },
+                    lines.Select(x => x["NUMBER"] + ":" + x["PROD_LENGTH"].To<int>() + ":" + x["PROD_PRESCRIPTION_LENGTH"].To<int>()).ToArray());
+                Assert.Equal(2, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM LOG WHERE OPERATION = 2 AND NATURE = 0").To<int>());
+            }
+        }
+
+        [Fact]
+        public void SaleOverTheStockOfTheBatch_IsRefused_AndTheStockIsUnchanged()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                var dialog = OpenSale(app);
+                FillHeader(app, dialog, "NR-5502");
+                FillCard(app, dialog, 3, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 2));
+                FillCard(app, dialog, 4, editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 5));
+
+                PressOk(app, dialog);
+                app.WaitForMessage("O lote L200 de DIAZEPAM 10MG ficaria com saldo negativo.");
+
+                Assert.True(app.Ui(() => dialog.Visible));
+                Assert.Equal(10m, Stock("CLONAZEPAM 2MG", "L100"));
+                Assert.Equal(4m, Stock("DIAZEPAM 10MG", "L200"));
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM SELL").To<int>());
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM PRESCRIPTION").To<int>());
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM CUSTOMER").To<int>());
+            }
+        }
+
+        private static void Register()
+        {
+            SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();
+
+            var manufacture = DataObjectRow.ExecuteScalar("INSERT INTO MANUFACTURE (NAME) VALUES (?) RETURNING ID", "LABORATORIO");
+            foreach (var product in new[] { new { Name = "CLONAZEPAM 2MG", Ms = "1000100010001", Batch = "L100", Stock = 10 },
+                                            new { Name = "DIAZEPAM 10MG", Ms = "1000200020002", Batch = "L200", Stock = 4 } })
+            {
+                var id = DataObjectRow.ExecuteScalar(
+                    "INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE, IS_APPROVED) VALUES (?, ?, ?, 1, 1) RETURNING ID",
+                    product.Name, product.Ms, manufacture);
+                DataObjectRow.ExecuteNonQuery("INSERT INTO MANUFACTURE_GROUP (NUMBER, PRODUCT_ID, PROD_LENGTH) VALUES (?, ?, ?)",
+                    product.Batch, id, product.Stock);
+            }
+            DataObjectRow.ExecuteNonQuery(
+                "INSERT INTO DOCTOR (NAME, PROFESSIONAL_CONCIL, CONCIL_STATE, PROFESSIONAL_REGISTER) VALUES (?, 'CRM', 'SP', 45678)",
+                "JOSE PRESCRITOR");
+        }
+
+        private static decimal Stock(string product, string batch)
+        {
+            return DataObjectRow.ExecuteScalar(
+                "SELECT MG.PROD_LENGTH FROM MANUFACTURE_GROUP MG INNER JOIN PRODUCT P ON P.ID = MG.PRODUCT_ID WHERE P.NAME = ? AND MG.NUMBER = ?",
+                product, batch).To<decimal>();
+        }
+
+        private static DlgOperation OpenSale(MainWindowSession app)
+        {
+            app.Click("mnuNewSale");
+            return app.WaitFor<DlgOperation>();
+        }
+
+        /// <summary>
+        /// The buyer (0), prescription (1) and prescriber (2) cards of a blue notification for
+        /// human use.
+        /// </summary>
+        private static void FillHeader(MainWindowSession app, DlgOperation dialog, string prescriptionNumber)
+        {
+            FillCard(app, dialog, 0, editor =>
+            {
+                editor.Controls["txtCustomerName"].Text = "Maria da Silva";
+                ((ComboBox)editor.Controls["cmbDocumentType"]).SelectedItem = DocumentTypes.CarteiraDeIdentidade;
+                editor.Controls["txtDocumentNumber"].Text = "12345678";
+                ((ComboBox)editor.Controls["cmbDispatcher"]).SelectedItem = DocumentDispatchers.SSP;
+                ((ComboBox)editor.Controls["cmbDocumentState"]).SelectedItem = UF.SP;
+            });
+            FillCard(app, dialog, 1, editor =>
+            {
+                ((ComboBox)editor.Controls["cmbType"]).SelectedItem = RecipeType.B;
+                editor.Controls["txtNumber"].Text = prescriptionNumber;
+                ((DateTimePicker)editor.Controls["dtpDate"]).Value = DateTime.Today.AddDays(-2);
+                ((ComboBox)editor.Controls["cmbUseType"]).SelectedItem = UseType.Human;
+            });
+            FillCard(app, dialog, 2, editor => ((ComboBox)editor.Controls["cmbDoctor"]).SelectedIndex = 0);
+        }
+
+        /// <summary>
+        /// Opens the editor of the card at that index, fills it and commits it as Enter does.
+        /// </summary>
+        private static void FillCard(MainWindowSession app, DlgOperation dialog, int index, Action<Control> fill)
+        {
+            app.Ui(() =>
+            {
+                dialog.Queue.SelectedIndex = index;
+                dialog.Queue.Edit();
+            });
+            DynamicInteractionEditor editor = null;
+            for (var i = 0; i < 100 && editor == null; i++, Thread.Sleep(100))
+                editor = app.Ui(() => dialog.Queue.Controls.OfType<DynamicInteractionEditor>().FirstOrDefault(x => x.Visible));
+            Assert.NotNull(editor);
+            app.Ui(() =>
+            {
+                fill(editor);
+                dialog.Queue.BeginInvoke(new Action(dialog.Queue.CommitSelectedItem));
+            });
+            Thread.Sleep(500);
+        }
+
+        private static void FillProduct(Control editor, string product, string batch, decimal count)
+        {
+            var products = (ComboBox)editor.Controls["cmbProduct"];
+            products.SelectedIndex = products.FindStringExact(product);
+            var batches = (ComboBox)editor.Controls["cmbManGroup"];
+            batches.SelectedIndex = batches.FindStringExact(batch);
+            ((NumericUpDown)editor.Controls["nudCount"]).Value = count;
+            ((NumericUpDown)editor.Controls["nudPrescriptionCount"]).Value = count;
+        }
+
+        private static void PressOk(MainWindowSession app, DlgOperation dialog)
+        {
+            app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls["btnOk"]).PerformClick)));
+        }
+    }
+}
