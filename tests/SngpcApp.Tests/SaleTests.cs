@@ -85,6 +85,27 @@ namespace SngpcApp.Tests
             }
         }
 
+        [Fact]
+        public void PrescriptionWithoutItsNumberOrPrescriber_IsRefused_AndNothingIsWritten()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                var dialog = OpenSale(app);
+                FillCard(app, dialog, 3, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 2));
+                FillCard(app, dialog, 1, editor => ((ComboBox)editor.Controls["cmbType"]).SelectedItem = RecipeType.B);
+                app.WaitForMessage("Informe o número da receita.");
+
+                // The prescriber card is left empty.
+                PressOk(app, dialog);
+                app.WaitForMessage("Dados do prescritor não foram preenchidos.");
+
+                Assert.True(app.Ui(() => dialog.Visible));
+                Assert.Equal(10m, Stock("CLONAZEPAM 2MG", "L100"));
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM SELL").To<int>());
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM PRESCRIPTION").To<int>());
+            }
+        }
+
         private static void Register()
         {
             SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();
@@ -175,7 +196,7 @@ namespace SngpcApp.Tests
 
         private static void PressOk(MainWindowSession app, DlgOperation dialog)
         {
-            app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls["btnOk"]).PerformClick)));
+            app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls.Find("btnOk", true)[0]).PerformClick)));
         }
     }
 }
