@@ -37,6 +37,7 @@ namespace Caldazo.Sngpc.App
             this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuOperations = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuNewPurchase = new System.Windows.Forms.ToolStripMenuItem();
+            this.mnuNewSale = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuNewTransfer = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuNewLost = new System.Windows.Forms.ToolStripMenuItem();
             this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
@@ -103,6 +104,7 @@ namespace Caldazo.Sngpc.App
             // 
             this.mnuOperations.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuNewPurchase,
+            this.mnuNewSale,
             this.mnuNewTransfer,
             this.mnuNewLost});
             this.mnuOperations.Name = "mnuOperations";
@@ -113,6 +115,12 @@ namespace Caldazo.Sngpc.App
             this.mnuNewPurchase.Name = "mnuNewPurchase";
             this.mnuNewPurchase.Text = "Nova &compra...";
             this.mnuNewPurchase.Click += new System.EventHandler(this.mnuNewPurchase_Click);
+            // 
+            // mnuNewSale
+            // 
+            this.mnuNewSale.Name = "mnuNewSale";
+            this.mnuNewSale.Text = "Nova &venda...";
+            this.mnuNewSale.Click += new System.EventHandler(this.mnuNewSale_Click);
             // 
             // mnuNewTransfer
             // 
@@ -286,6 +294,7 @@ namespace Caldazo.Sngpc.App
         private System.Windows.Forms.ToolStripMenuItem mnuExit;
         private System.Windows.Forms.ToolStripMenuItem mnuOperations;
         private System.Windows.Forms.ToolStripMenuItem mnuNewPurchase;
+        private System.Windows.Forms.ToolStripMenuItem mnuNewSale;
         private System.Windows.Forms.ToolStripMenuItem mnuNewTransfer;
         private System.Windows.Forms.ToolStripMenuItem mnuNewLost;
         private System.Windows.Forms.ToolStripMenuItem mnuTools;

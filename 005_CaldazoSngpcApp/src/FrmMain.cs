@@ -112,6 +112,11 @@ namespace Caldazo.Sngpc.App
             timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Purchase);
         }
 
+        private void mnuNewSale_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Sell.SellEntry.ShowDialog(this);
+        }
+
         private void mnuNewTransfer_Click(object sender, EventArgs e)
         {
             timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Transfer);

@@ -8,6 +8,8 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services {
         Delete = 2,
         Login = 3,
         Exists = 4,
-        Other = 5
+        Other = 5,
+        // The sale's names: a new sale, an edited one, a line removed from it.
+        Success = Insert, Warning = Update, Cancel = Delete
     }
 }

@@ -19,5 +19,6 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         public Gender? Gender { get; set; }
         public int? Age { get; set; }
         public AgeUnit? AgeUnit { get; set; }
+        public DateTime? Birthday { get; set; }
     }
 }
