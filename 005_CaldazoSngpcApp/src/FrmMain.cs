@@ -8,6 +8,8 @@ using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
 using Caldazo.Sngpc.App.IdleProcesses;
+using Caldazo.Sngpc.App.Singleton;
+using Caldazo.Sngpc.App.Wizard.FirstTime;
 using TalnoZa.Asynchronous;
 
 namespace Caldazo.Sngpc.App
@@ -35,6 +37,7 @@ namespace Caldazo.Sngpc.App
             Load += Program.objMainForm_Load;
             // Sem os dados do registro no SNGPC, o formulário é pedido logo que a janela aparece.
             Shown += (sender, e) => Program.IsDrugstoreFormFilled(false, true);
+            Shown += ShowFirstTimeWizard;
             FormClosed += (sender, e) => MainForm = null;
 
             var duplicationThreat = new DuplicationThreatIdleProcess(this);
@@ -81,6 +84,24 @@ namespace Caldazo.Sngpc.App
             lblTask.Text = message;
         }
 
+        /// <summary>
+        /// Enquanto a drogaria não tem cadastro, o assistente de cadastro inicial a registra; ele
+        /// abre depois que a janela terminou de aparecer.
+        /// </summary>
+        private void ShowFirstTimeWizard(object sender, EventArgs e)
+        {
+            BeginInvoke(new Action(() =>
+            {
+                if (CurrentDrugstore.Instance.IsFormFilled)
+                    return;
+
+                using (var wizard = new FirstTimeWizard())
+                {
+                    wizard.ShowWizard();
+                }
+            }));
+        }
+
         private void mnuDrugstoreForm_Click(object sender, EventArgs e)
         {
             Program.IsDrugstoreFormFilled(true, false);
@@ -88,17 +109,22 @@ namespace Caldazo.Sngpc.App
 
         private void mnuNewPurchase_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Purchase);
+        }
+
+        private void mnuNewSale_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Sell.SellEntry.ShowDialog(this);
         }
 
         private void mnuNewTransfer_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Transfer.TransferEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Transfer);
         }
 
         private void mnuNewLost_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Lost.LostEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Lost);
         }
 
         private void mnuBackupConfig_Click(object sender, EventArgs e)
