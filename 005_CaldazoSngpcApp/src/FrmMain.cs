@@ -50,6 +50,8 @@ namespace Caldazo.Sngpc.App
             NotificationSender.Instance.RegisterIdleProcess("CovisaValidation", new CovisaValidationIdleProcess());
             NotificationSender.Instance.RegisterIdleProcess("SngpcMonitor", new SngpcMonitorIdleProcess());
             NotificationSender.Instance.RegisterIdleProcess("SngpcCloud", new SngpcCloudIdleProcess());
+            // Importação dos arquivos do sistema de vendas (pasta de importação).
+            NotificationSender.Instance.RegisterIdleProcess("Import", new ImportServiceIdleProcess());
 
             if (!_notificationsStarted)
             {

@@ -34,7 +34,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Lost
             }
         }
 
-        private static InteractionItem[] CreateItems(object[] models)
+        internal static InteractionItem[] CreateItems(object[] models)
         {
             // Uma perda nova começa com a data de hoje.
             var lostModel = models?.OfType<LostModel>().FirstOrDefault() ??

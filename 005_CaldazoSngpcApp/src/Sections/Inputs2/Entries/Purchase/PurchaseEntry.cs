@@ -34,7 +34,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase
             }
         }
 
-        private static InteractionItem[] CreateItems(object[] models)
+        internal static InteractionItem[] CreateItems(object[] models)
         {
             // Uma compra nova começa com as datas de hoje.
             var purchaseModel = models?.OfType<PurchaseModel>().FirstOrDefault() ??

@@ -33,7 +33,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell
             }
         }
 
-        private static InteractionItem[] CreateItems(object[] models)
+        internal static InteractionItem[] CreateItems(object[] models)
         {
             // Uma venda nova começa com as datas de hoje.
             var sellModel = models?.OfType<SellModel>().FirstOrDefault() ??

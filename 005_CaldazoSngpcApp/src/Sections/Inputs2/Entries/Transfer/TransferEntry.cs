@@ -38,7 +38,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer
             }
         }
 
-        private static InteractionItem[] CreateItems(object[] models)
+        internal static InteractionItem[] CreateItems(object[] models)
         {
             // Uma transferência nova sai desta farmácia, com as datas de hoje.
             var transferModel = models?.OfType<TransferModel>().FirstOrDefault();

@@ -52,6 +52,8 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport
             }
             catch (Exception)
             {
+                // The caller reports the line that could not be read; the files stay in place.
+                throw;
             }
         }
 
