@@ -85,6 +85,18 @@ namespace Caldazo.Sngpc.App.Dialogs.Import
                 product.ProductId = DataObjectRow.ExecuteScalar("SELECT FIRST 1 ID FROM PRODUCT WHERE REGISTER_MS IN (?, ?)",
                     product.MedicineRegMs, Regex.Replace(product.MedicineRegMs ?? string.Empty, "[^0-9]", string.Empty)).To<long?>();
 
+            // The outputs take from the batch of that number (a purchase makes its batches itself).
+            if (!models.OfType<PurchaseModel>().Any())
+                foreach (var product in models.OfType<ProductModel>().Where(x => x.ManGroupId == null))
+                    product.ManGroupId = DataObjectRow.ExecuteScalar("SELECT FIRST 1 ID FROM MANUFACTURE_GROUP WHERE PRODUCT_ID = ? AND UPPER(NUMBER) = ?",
+                        product.ProductId, (product.ManGroupNumber ?? string.Empty).Trim().ToUpper()).To<long?>();
+
+            // The prescriber is the one registered with the line's council, number and state.
+            foreach (var sell in models.OfType<SellModel>().Where(x => x.Prescription.DoctorId == null))
+                sell.Prescription.DoctorId = DataObjectRow.ExecuteScalar(
+                    "SELECT FIRST 1 ID FROM DOCTOR WHERE PROFESSIONAL_CONCIL = ? AND PROFESSIONAL_REGISTER = ? AND CONCIL_STATE = ?",
+                    sell.Prescription.DoctorConcil, sell.Prescription.DoctorRegister, sell.Prescription.State).To<long?>();
+
             IEnumerable<InteractionItem> items;
             Func<TransactionQueue, StockCountEngine, OperationCommitBase> commit;
 
