@@ -66,7 +66,7 @@ namespace SngpcApp.Tests
             {
                 string message = null;
                 WaitUntil(() => (message = DataObjectRow.DataSource("SELECT MESSAGE_TEXT FROM SYSTEM_MESSAGE").Tables[0].Rows.Cast<System.Data.DataRow>()
-                    .Select(x => System.Text.Encoding.UTF8.GetString((byte[])x[0])).FirstOrDefault(x => x.Contains("importar uma linha"))) != null);
+                    .Select(x => x[0] as byte[] != null ? System.Text.Encoding.UTF8.GetString((byte[])x[0]) : x[0].ToString()).FirstOrDefault(x => x.Contains("importar uma linha"))) != null);
 
                 Assert.Contains("[0][0][1][31/02/2015][XX]", message);
                 Assert.True(File.Exists(file));
