@@ -169,7 +169,7 @@ namespace SngpcApp.Tests
 
         private static void PressOk(MainWindowSession app, DlgOperation dialog)
         {
-            app.Ui(() => dialog.BeginInvoke(new Action(((Button) dialog.Controls["btnOk"]).PerformClick)));
+            app.Ui(() => dialog.BeginInvoke(new Action(((Button) dialog.Controls.Find("btnOk", true)[0]).PerformClick)));
         }
 
         private static Control Find(MainWindowSession app, string name)
