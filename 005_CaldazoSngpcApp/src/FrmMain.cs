@@ -4,9 +4,12 @@ using System.Windows.Forms;
 using Caldazo.Psicotropicos.Lib.Notification;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
+using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
 using Caldazo.Sngpc.App.IdleProcesses;
+using Caldazo.Sngpc.App.Singleton;
+using Caldazo.Sngpc.App.Wizard.FirstTime;
 using TalnoZa.Asynchronous;
 
 namespace Caldazo.Sngpc.App
@@ -32,11 +35,21 @@ namespace Caldazo.Sngpc.App
             AsynchronousActionManager.Instance.MainForm = this;
 
             Load += Program.objMainForm_Load;
+            // Sem os dados do registro no SNGPC, o formulário é pedido logo que a janela aparece.
+            Shown += (sender, e) => Program.IsDrugstoreFormFilled(false, true);
+            Shown += ShowFirstTimeWizard;
             FormClosed += (sender, e) => MainForm = null;
 
             var duplicationThreat = new DuplicationThreatIdleProcess(this);
             duplicationThreat.OnDuplicatedProducts += DuplicationThreat_OnDuplicatedProducts;
             NotificationSender.Instance.RegisterIdleProcess(DuplicationThreatIdleProcess.NAME, duplicationThreat);
+            NotificationSender.Instance.RegisterIdleProcess(CallServiceSyncIdleProcess.Name, CallServiceSyncIdleProcess.Instance);
+
+            // Transmissão: validações, acompanhamento das mensagens e nuvem, em segundo plano.
+            NotificationSender.Instance.RegisterIdleProcess("PreValidation", new PreValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("CovisaValidation", new CovisaValidationIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcMonitor", new SngpcMonitorIdleProcess());
+            NotificationSender.Instance.RegisterIdleProcess("SngpcCloud", new SngpcCloudIdleProcess());
 
             if (!_notificationsStarted)
             {
@@ -53,11 +66,40 @@ namespace Caldazo.Sngpc.App
         }
 
         /// <summary>
+        /// Abre a seção de transmissão com a mensagem deste hash selecionada.
+        /// </summary>
+        public static void ShowTopMessage(string hash)
+        {
+            var form = MainForm;
+            if (form == null) return;
+            form.tabSections.SelectedTab = form.tabSync;
+            form.syncSectionView.SelectMessage(hash);
+        }
+
+        /// <summary>
         /// Mostra na barra de status a tarefa em andamento.
         /// </summary>
         public void ShowTaskMessage(string message)
         {
             lblTask.Text = message;
+        }
+
+        /// <summary>
+        /// Enquanto a drogaria não tem cadastro, o assistente de cadastro inicial a registra; ele
+        /// abre depois que a janela terminou de aparecer.
+        /// </summary>
+        private void ShowFirstTimeWizard(object sender, EventArgs e)
+        {
+            BeginInvoke(new Action(() =>
+            {
+                if (CurrentDrugstore.Instance.IsFormFilled)
+                    return;
+
+                using (var wizard = new FirstTimeWizard())
+                {
+                    wizard.ShowWizard();
+                }
+            }));
         }
 
         private void mnuDrugstoreForm_Click(object sender, EventArgs e)
@@ -67,17 +109,22 @@ namespace Caldazo.Sngpc.App
 
         private void mnuNewPurchase_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Purchase.PurchaseEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Purchase);
+        }
+
+        private void mnuNewSale_Click(object sender, EventArgs e)
+        {
+            Sections.Inputs2.Entries.Sell.SellEntry.ShowDialog(this);
         }
 
         private void mnuNewTransfer_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Transfer.TransferEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Transfer);
         }
 
         private void mnuNewLost_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Lost.LostEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Lost);
         }
 
         private void mnuBackupConfig_Click(object sender, EventArgs e)
@@ -98,6 +145,18 @@ namespace Caldazo.Sngpc.App
         {
             using (var dlg = new Sections.Reports.DlgReports())
                 dlg.ShowDialog(this);
+        }
+
+        private void mnuUpdateChemistries_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateChemistryData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        private void mnuUpdateMedicines_Click(object sender, EventArgs e)
+        {
+            if (!new UpdateData().UpdateMedicineData())
+                MessageBox.Show(this, "Já existe uma atualização em andamento.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         private void mnuFeedback_Click(object sender, EventArgs e)

@@ -10,6 +10,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         {
         }
 
+        public long? Id { get; set; }
         public RecipeType Type { get; set; }
         public UseType UseType { get; set; }
         public string Number { get; set; }
@@ -18,5 +19,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         public string DoctorName { get; set; }
         public string DoctorConcil { get; set; }
         public long DoctorRegister { get; set; }
+        public long? DoctorId { get; set; }
+        public bool HasExtendedUse { get; set; }
     }
 }
