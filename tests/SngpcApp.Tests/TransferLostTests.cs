@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
@@ -17,13 +16,9 @@ namespace SngpcApp.Tests
     /// filled in their editors, OK commits; both take the products out of a batch in stock.
     /// </summary>
     [Collection(AppCollection.Name)]
-    public class TransferLostTests : IDisposable
+    public class TransferLostTests
     {
-        private static readonly FieldInfo InvokeControl =
-            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic);
-
         private readonly AppDatabase _database;
-        private object _firstInvokeControl;
 
         public TransferLostTests(AppDatabase database)
         {
@@ -33,7 +28,7 @@ namespace SngpcApp.Tests
         [Fact]
         public void Transfer_LowersTheStock_AndWritesTheInvoiceToTheDestiny()
         {
-            using (var app = Start(_database))
+            using (var app = MainWindowSession.Start(_database, Register))
             {
                 var dialog = Open(app, "mnuNewTransfer");
                 FillCard(app, dialog, 1, "txtCnpj", editor =>
@@ -60,7 +55,7 @@ namespace SngpcApp.Tests
         [Fact]
         public void DestinyCnpjThatTheCheckRefuses_IsRefused_AndNothingIsWritten()
         {
-            using (var app = Start(_database))
+            using (var app = MainWindowSession.Start(_database, Register))
             {
                 var dialog = Open(app, "mnuNewTransfer");
                 FillCard(app, dialog, 2, "txtNumber", editor => editor.Controls["txtNumber"].Text = "982");
@@ -83,7 +78,7 @@ namespace SngpcApp.Tests
         [Fact]
         public void Loss_LowersTheStock_AndKeepsItsMotiveAndJustification()
         {
-            using (var app = Start(_database))
+            using (var app = MainWindowSession.Start(_database, Register))
             {
                 var dialog = Open(app, "mnuNewLost");
                 FillCard(app, dialog, 0, "cmbMotive", editor =>
@@ -109,7 +104,7 @@ namespace SngpcApp.Tests
         [Fact]
         public void LossOverTheStock_IsRefused()
         {
-            using (var app = Start(_database))
+            using (var app = MainWindowSession.Start(_database, Register))
             {
                 var dialog = Open(app, "mnuNewLost");
                 FillCard(app, dialog, 0, "cmbMotive", editor => ((ComboBox)editor.Controls["cmbMotive"]).SelectedIndex = 0);
@@ -121,34 +116,6 @@ namespace SngpcApp.Tests
                 Assert.Equal(10m, Stock());
                 Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM LOST").To<int>());
             }
-        }
-
-        /// <summary>
-        /// Under Mono, WindowsFormsSynchronizationContext sends through one static control made on
-        /// the first UI thread of the process; each session has its own UI thread, so for the test
-        /// the control is made on it (else the commit's error messages wait for a thread that has
-        /// ended), and the first one is put back after it.
-        /// </summary>
-        private MainWindowSession Start(AppDatabase database)
-        {
-            var app = MainWindowSession.Start(database, Register);
-            if (InvokeControl != null)
-            {
-                _firstInvokeControl = InvokeControl.GetValue(null);
-                app.Ui(() =>
-                {
-                    var control = new Control();
-                    control.CreateControl();
-                    InvokeControl.SetValue(null, control);
-                });
-            }
-            return app;
-        }
-
-        public void Dispose()
-        {
-            if (_firstInvokeControl != null)
-                InvokeControl.SetValue(null, _firstInvokeControl);
         }
 
         /// <summary>
