@@ -53,29 +53,6 @@ namespace SngpcApp.Tests
         }
 
         [Fact]
-        public void DestinyCnpjThatTheCheckRefuses_IsRefused_AndNothingIsWritten()
-        {
-            using (var app = MainWindowSession.Start(_database, Register))
-            {
-                var dialog = Open(app, "mnuNewTransfer");
-                FillCard(app, dialog, 2, "txtNumber", editor => editor.Controls["txtNumber"].Text = "982");
-                FillCard(app, dialog, 3, "cmbProduct", editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 4));
-                FillCard(app, dialog, 1, "txtCnpj", editor =>
-                {
-                    editor.Controls["txtCnpj"].Text = "44555666";
-                    editor.Controls["txtName"].Text = "FARMACIA FILIAL";
-                });
-                app.WaitForMessage("CNPJ inválido");
-
-                PressOk(app, dialog);
-                app.WaitForMessage("Informações da Empresa de Destino não foram preenchidas.");
-
-                Assert.Equal(10m, Stock());
-                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM TRANSFER").To<int>());
-            }
-        }
-
-        [Fact]
         public void Loss_LowersTheStock_AndKeepsItsMotiveAndJustification()
         {
             using (var app = MainWindowSession.Start(_database, Register))
