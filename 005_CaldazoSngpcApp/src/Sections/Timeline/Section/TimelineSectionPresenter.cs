@@ -155,6 +155,8 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
             {
                 case TimelineOperations.Purchase:
                     return new PurchaseDelete(queue, countEngine);
+                case TimelineOperations.Sell:
+                    return new SellDelete(queue, countEngine);
                 case TimelineOperations.Transfer:
                     return new TransferDelete(queue, countEngine);
                 case TimelineOperations.Lost:

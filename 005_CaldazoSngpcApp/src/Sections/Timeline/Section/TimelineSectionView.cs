@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Lost;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation;
@@ -123,6 +124,9 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
                 case TimelineOperations.Purchase:
                     loader = new PurchaseLoaderFromOperationId();
                     break;
+                case TimelineOperations.Sell:
+                    loader = new SellLoaderFromOperationId();
+                    break;
                 case TimelineOperations.Transfer:
                     loader = new TransferLoaderFromOperationId();
                     break;
@@ -178,6 +182,8 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
             {
                 case TimelineOperations.Purchase:
                     return PurchaseEntry.ShowDialog(this, models, readOnly);
+                case TimelineOperations.Sell:
+                    return SellEntry.ShowDialog(this, models, readOnly);
                 case TimelineOperations.Transfer:
                     return TransferEntry.ShowDialog(this, models, readOnly);
                 case TimelineOperations.Lost:

@@ -18,11 +18,13 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell
     {
         /// <summary>
         /// models: os de uma venda já gravada (SellLoaderFromOperationId); sem eles, uma venda nova.
+        /// readOnly: só para ver.
         /// </summary>
-        public static DialogResult ShowDialog(IWin32Window owner, object[] models = null)
+        public static DialogResult ShowDialog(IWin32Window owner, object[] models = null, bool readOnly = false)
         {
             using (var dialog = new DlgOperation("Venda", (queue, engine) => new SellCommit(queue, engine)))
             {
+                dialog.ReadOnly = readOnly;
                 dialog.Queue.MapEditor<SellBuyerItem>(new SellBuyerEditor());
                 dialog.Queue.MapEditor<SellPrescriptionItem>(new SellPrescriptionEditor());
                 dialog.Queue.MapEditor<SellPrescriberItem>(new SellPrescriberEditor());

@@ -1,12 +1,11 @@
 using System;
+using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation;
 using System.Linq;
 using FirebirdSql.Data.FirebirdClient;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
-using Caldazo.Psicotropicos.Lib.Enumerators;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Psicotropicos.Lib.Utils;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors;
-using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Timeline;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.CountEngine;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Exceptions;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Queues;
@@ -95,7 +94,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Deletes
             {
                 if (SingletonPattern<Psicotropicos.Lib.Configurations.MainConfig>.Instance.LogEnable && _productModels != null)
                 {
-                    CreateDeleteProductLog(_productModels.ToArray(), _sellModel, EnumOperationLogType.Sells);
+                    CreateDeleteProductLog(_productModels.ToArray(), _sellModel, EnumOperationLogType.Sell);
                 }
             });
         }
