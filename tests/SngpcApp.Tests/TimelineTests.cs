@@ -83,7 +83,8 @@ namespace SngpcApp.Tests
                 WaitUntil(() => Count("PURCHASE") == 1);
 
                 Assert.Equal(5m, Stock("L100"));
-                Assert.DoesNotContain(Rows(app), x => x[0].Contains("NF 100"));
+                // The list is read again once the delete's wait closes.
+                WaitUntil(() => !Rows(app).Any(x => x[0].Contains("NF 100")));
             }
         }
 
