@@ -83,7 +83,8 @@ namespace SngpcApp.Tests
                 WaitUntil(() => Count("PURCHASE") == 1);
 
                 Assert.Equal(5m, Stock("L100"));
-                Assert.DoesNotContain(Rows(app), x => x[0].Contains("NF 100"));
+                // The list is read again once the delete's wait closes.
+                WaitUntil(() => !Rows(app).Any(x => x[0].Contains("NF 100")));
             }
         }
 
@@ -169,7 +170,7 @@ namespace SngpcApp.Tests
 
         private static void PressOk(MainWindowSession app, DlgOperation dialog)
         {
-            app.Ui(() => dialog.BeginInvoke(new Action(((Button) dialog.Controls["btnOk"]).PerformClick)));
+            app.Ui(() => dialog.BeginInvoke(new Action(((Button) dialog.Controls.Find("btnOk", true)[0]).PerformClick)));
         }
 
         private static Control Find(MainWindowSession app, string name)
