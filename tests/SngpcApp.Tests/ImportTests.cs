@@ -88,6 +88,10 @@ namespace SngpcApp.Tests
 
                 Assert.Equal(1, PendingTickets());
                 Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM PURCHASE").To<int>());
+
+                // Pending, the import is offered again at the next idle pass: it is set aside so the
+                // session ends without the dialog open.
+                DataObjectRow.ExecuteNonQuery("UPDATE IMPORT_MOVIMENTATION_TICKET SET TICKET_STATUS = 1");
             }
         }
 
