@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
 
@@ -26,34 +27,14 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell.Editor
             binder.Bind(cmbProduct)
                 .OnInitialize((control, model) =>
                 {
-                    control.DataSource = DataObjectRow.Select(
-                            "SELECT P.ID, P.NAME, P.REGISTER_MS, P.CODE_DCB, P.PRODUCT_TYPE, P.PRODUCT_CLASS, M.NAME AS MANUFACTURE_NAME " +
-                            "FROM PRODUCT P LEFT JOIN MANUFACTURE M ON M.ID = P.MANUFACTURE_ID WHERE P.PRODUCT_ACTIVE = 1 ORDER BY P.NAME")
-                        .Select(x => new ProductModel
-                        {
-                            ProductId = x["ID"].To<long>(),
-                            ProductName = x["NAME"].To<string>(),
-                            MedicineRegMs = x["REGISTER_MS"].To<string>(),
-                            ChemistryDcb = x["CODE_DCB"].To<string>(),
-                            ManufactureName = x["MANUFACTURE_NAME"].To<string>(),
-                            Type = (ProductTypes)x["PRODUCT_TYPE"].To<int>(),
-                            TherapeuticUse = (TherapeuticUse)x["PRODUCT_CLASS"].To<int>()
-                        })
-                        .ToList();
+                    control.DataSource = ProductEditor.SelectProducts(false);
                     control.DisplayMember = "ProductName";
                 })
                 .OnLoad((control, model) => control.SelectedItem = ((List<ProductModel>)control.DataSource)
                     .FirstOrDefault(x => x.ProductId == model.ProductId))
                 .OnSave((control, model) =>
                 {
-                    var product = (ProductModel)control.SelectedItem;
-                    model.ProductId = product.ProductId;
-                    model.ProductName = product.ProductName;
-                    model.MedicineRegMs = product.MedicineRegMs;
-                    model.ChemistryDcb = product.ChemistryDcb;
-                    model.ManufactureName = product.ManufactureName;
-                    model.Type = product.Type;
-                    model.TherapeuticUse = product.TherapeuticUse;
+                    ProductEditor.CopyProduct((ProductModel)control.SelectedItem, model);
                 })
                 .Validate(control => control.SelectedItem != null, "Selecione o medicamento.");
 

@@ -14,6 +14,43 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
     /// </summary>
     public partial class ProductEditor : DynamicInteractionEditor
     {
+        /// <summary>
+        /// Os produtos ativos que um cartão pode escolher (só os com estoque, quando pedido).
+        /// </summary>
+        internal static List<ProductModel> SelectProducts(bool inStockOnly)
+        {
+            return DataObjectRow.Select(
+                    "SELECT P.ID, P.NAME, P.REGISTER_MS, P.CODE_DCB, P.PRODUCT_TYPE, P.PRODUCT_CLASS, M.NAME AS MANUFACTURE_NAME " +
+                    "FROM PRODUCT P LEFT JOIN MANUFACTURE M ON M.ID = P.MANUFACTURE_ID WHERE P.PRODUCT_ACTIVE = 1 " +
+                    (inStockOnly ? "AND EXISTS (SELECT 1 FROM MANUFACTURE_GROUP MG WHERE MG.PRODUCT_ID = P.ID AND MG.PROD_LENGTH > 0) " : string.Empty) +
+                    "ORDER BY P.NAME")
+                .Select(x => new ProductModel
+                {
+                    ProductId = x["ID"].To<long>(),
+                    ProductName = x["NAME"].To<string>(),
+                    MedicineRegMs = x["REGISTER_MS"].To<string>(),
+                    ChemistryDcb = x["CODE_DCB"].To<string>(),
+                    ManufactureName = x["MANUFACTURE_NAME"].To<string>(),
+                    Type = (ProductTypes)x["PRODUCT_TYPE"].To<int>(),
+                    TherapeuticUse = (TherapeuticUse)x["PRODUCT_CLASS"].To<int>()
+                })
+                .ToList();
+        }
+
+        /// <summary>
+        /// Leva para o modelo do cartão o produto escolhido.
+        /// </summary>
+        internal static void CopyProduct(ProductModel product, ProductModel model)
+        {
+            model.ProductId = product.ProductId;
+            model.ProductName = product.ProductName;
+            model.MedicineRegMs = product.MedicineRegMs;
+            model.ChemistryDcb = product.ChemistryDcb;
+            model.ManufactureName = product.ManufactureName;
+            model.Type = product.Type;
+            model.TherapeuticUse = product.TherapeuticUse;
+        }
+
         public ProductEditor() : this(EditorRoles.AllProducts)
         {
         }
@@ -31,36 +68,14 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
             binder.Bind(cmbProduct)
                 .OnInitialize((control, model) =>
                 {
-                    control.DataSource = DataObjectRow.Select(
-                            "SELECT P.ID, P.NAME, P.REGISTER_MS, P.CODE_DCB, P.PRODUCT_TYPE, P.PRODUCT_CLASS, M.NAME AS MANUFACTURE_NAME " +
-                            "FROM PRODUCT P LEFT JOIN MANUFACTURE M ON M.ID = P.MANUFACTURE_ID WHERE P.PRODUCT_ACTIVE = 1 " +
-                            (role == EditorRoles.ProductsInStock ? "AND EXISTS (SELECT 1 FROM MANUFACTURE_GROUP MG WHERE MG.PRODUCT_ID = P.ID AND MG.PROD_LENGTH > 0) " : string.Empty) +
-                            "ORDER BY P.NAME")
-                        .Select(x => new ProductModel
-                        {
-                            ProductId = x["ID"].To<long>(),
-                            ProductName = x["NAME"].To<string>(),
-                            MedicineRegMs = x["REGISTER_MS"].To<string>(),
-                            ChemistryDcb = x["CODE_DCB"].To<string>(),
-                            ManufactureName = x["MANUFACTURE_NAME"].To<string>(),
-                            Type = (ProductTypes)x["PRODUCT_TYPE"].To<int>(),
-                            TherapeuticUse = (TherapeuticUse)x["PRODUCT_CLASS"].To<int>()
-                        })
-                        .ToList();
+                    control.DataSource = SelectProducts(role == EditorRoles.ProductsInStock);
                     control.DisplayMember = "ProductName";
                 })
                 .OnLoad((control, model) => control.SelectedItem = ((List<ProductModel>)control.DataSource)
                     .FirstOrDefault(x => x.ProductId == model.ProductId))
                 .OnSave((control, model) =>
                 {
-                    var product = (ProductModel)control.SelectedItem;
-                    model.ProductId = product.ProductId;
-                    model.ProductName = product.ProductName;
-                    model.MedicineRegMs = product.MedicineRegMs;
-                    model.ChemistryDcb = product.ChemistryDcb;
-                    model.ManufactureName = product.ManufactureName;
-                    model.Type = product.Type;
-                    model.TherapeuticUse = product.TherapeuticUse;
+                    CopyProduct((ProductModel)control.SelectedItem, model);
                 })
                 .Validate(control => control.SelectedItem != null, "Selecione o medicamento.");
 
