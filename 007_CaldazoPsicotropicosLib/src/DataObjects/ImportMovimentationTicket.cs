@@ -100,7 +100,11 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         {
             Pending,
             Canceled,
-            Imported
+            Imported,
+            // The names the older import (005's ImportIdleProcess) gives the same states.
+            Idle = Pending,
+            PendentIntegrity = Canceled,
+            InUse = Imported
         }
         #endregion
 

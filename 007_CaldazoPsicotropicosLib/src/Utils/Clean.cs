@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 
 namespace Caldazo.Psicotropicos.Lib.Utils
@@ -24,6 +25,14 @@ namespace Caldazo.Psicotropicos.Lib.Utils
         public static string RemoveSymbols(string text)
         {
             return XmlAdapters.XmlAdapter.RemoveSymbols(text);
+        }
+
+        /// <summary>
+        /// CNPJ formatado: "12345678000190" fica "12.345.678/0001-90".
+        /// </summary>
+        public static string ToCnpj(string text)
+        {
+            return text.ToCnpjFormat();
         }
     }
 }
