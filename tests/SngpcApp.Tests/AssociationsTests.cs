@@ -27,11 +27,12 @@ namespace SngpcApp.Tests
                 DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, CODE_DCB, PRODUCT_TYPE) VALUES (?, ?, 1)", name, name.Substring(0, 4));
         }
 
-        [Fact(Skip = "Passed on its branch; since the branches were joined the refusal message is not seen (issue 25 stays open)")]
+        [Fact]
         public void Association_OfTwoChemistries_IsStoredListedEditedAndRemoved()
         {
             using (var app = MainWindowSession.Start(_database, InsertChemistries))
             {
+                OpenSection(app);
                 Press(app, "btnNew");
                 app.Ui(() => Find<TextBox>(app, "txtAssociationName").Text = "ANSIOLITICOS");
                 InsertChemistry(app, "DIAZEPAM");
@@ -66,11 +67,12 @@ namespace SngpcApp.Tests
             }
         }
 
-        [Fact(Skip = "Passed on its branch; since the branches were joined the refusal message is not seen (issue 25 stays open)")]
+        [Fact]
         public void Confirm_WithoutChemistry_IsRefused()
         {
             using (var app = MainWindowSession.Start(_database, InsertChemistries))
             {
+                OpenSection(app);
                 Press(app, "btnNew");
                 app.Ui(() => Find<TextBox>(app, "txtAssociationName").Text = "VAZIA");
                 PressAndWaitForMessage(app, "btnConfirm", "pelo menos um princípio ativo", 1);
@@ -83,6 +85,14 @@ namespace SngpcApp.Tests
         private static T Find<T>(MainWindowSession app, string name) where T : Control
         {
             return (T) app.Main.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// The section's tab is chosen, as a user does: on a tab not shown its buttons do not click.
+        /// </summary>
+        private static void OpenSection(MainWindowSession app)
+        {
+            app.Ui(() => ((TabControl) Find<Control>(app, "tabSections")).SelectedTab = Find<TabPage>(app, "tabAssociations"));
         }
 
         private static void Press(MainWindowSession app, string button)
