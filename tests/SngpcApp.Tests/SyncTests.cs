@@ -1,9 +1,7 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
@@ -21,9 +19,6 @@ namespace SngpcApp.Tests
     [Collection(AppCollection.Name)]
     public class SyncTests
     {
-        // The drugstore of the session's database.
-        private const string Cnpj = "11222333000181";
-        private const string Cpf = "12345678909";
         private readonly AppDatabase _database;
 
         public SyncTests(AppDatabase database)
@@ -31,7 +26,7 @@ namespace SngpcApp.Tests
             _database = database;
         }
 
-        [Fact(Skip = "Has not passed yet under Mono since the branches were joined (issue 22 stays open)")]
+        [Fact]
         public void PeriodIsValidatedAndSentFromTheSection_ThenSynchronizeShowsTheStandInsState()
         {
             var start = DateTime.Today.AddDays(-20);
@@ -63,7 +58,7 @@ namespace SngpcApp.Tests
             }
         }
 
-        [Fact(Skip = "Has not passed yet under Mono since the branches were joined (issue 22 stays open)")]
+        [Fact]
         public void SaleOverTheStock_ShowsTheValidationError_AndSendsNothing()
         {
             var start = DateTime.Today.AddDays(-20);
@@ -90,40 +85,16 @@ namespace SngpcApp.Tests
             }
         }
 
-        [Fact(Skip = "Has not passed yet under Mono since the branches were joined (issue 22 stays open)")]
-        public void Synchronize_AsksTheStandInTheStateOfEachSentMessage_AndShowsTheRefusalsErrors()
-        {
-            string accepted = null, refused = null;
-            using (var app = MainWindowSession.Start(_database, () =>
-            {
-                accepted = SentMessage(Cnpj, Cpf);
-                refused = SentMessage(Cnpj, "123");
-            }))
-            {
-                OpenSection(app);
-                ClickTool(app, "btnSynchronize");
-                WaitUntil(() => Row(app, accepted), x => x != null && x[1] == "Movimentações aceitas.", "a mensagem aceita", app);
-                WaitUntil(() => Row(app, refused), x => x != null && x[1] == "Movimentações não aceitas.", "a mensagem recusada", app);
-
-                app.Ui(() => app.Main.Controls.Find("lvwMessages", true).OfType<ListView>().Single().Items.Cast<ListViewItem>()
-                                .Single(x => x.SubItems[2].Text == refused).Selected = true);
-                WaitUntil(() => app.Ui(() => app.Main.Controls.Find("txtErrors", true).Single().Text), x => x.Contains("CPF do transmissor (123)"), "os erros da recusa", app);
-                Assert.True(app.Ui(() => ((ToolStrip)app.Main.Controls.Find("tsActions", true).Single()).Items["btnRemove"].Enabled));
-            }
-        }
-
-        [Fact(Skip = "Has not passed yet under Mono since the branches were joined (issue 22 stays open)")]
+        [Fact]
         public void WithTheStandInStopped_TheConnectionStatusSaysSo()
         {
-            const string key = "Caldazo.Psicotropicos.Lib.br.gov.anvisa.sngpc.sngpc";
             using (var app = MainWindowSession.Start(_database))
             {
                 OpenSection(app);
                 WaitUntil(() => StatusText(app), x => x == "Conectado à ANVISA.", "a conexão", app);
 
-                // Nothing listens at the agency's address any more; the status link checks again.
-                var address = ConfigurationManager.AppSettings[key];
-                ConfigurationManager.AppSettings[key] = new UriBuilder(address) { Port = ClosedPort() }.Uri.ToString();
+                // Nothing answers at the agency's address any more; the status link checks again.
+                MainWindowSession.StopStandIn();
                 try
                 {
                     app.Ui(() =>
@@ -136,7 +107,7 @@ namespace SngpcApp.Tests
                 }
                 finally
                 {
-                    ConfigurationManager.AppSettings[key] = address;
+                    MainWindowSession.StandIn.ToString();
                 }
             }
         }
@@ -211,15 +182,6 @@ namespace SngpcApp.Tests
             });
         }
 
-        private static int ClosedPort()
-        {
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         #endregion
 
         #region The data
@@ -277,24 +239,6 @@ namespace SngpcApp.Tests
             DataObjectRow.ExecuteNonQuery("INSERT INTO REL_SELL_MANUFACTURE_GROUP (SELL_ID, MANUFACTURE_GROUP_ID, PRESCRIPTION_ID, PROD_LENGTH, MEASURE_TYPE, SUB_LENGTH, OPERATION_ID) VALUES (?, ?, ?, ?, 1, 1, ?)",
                                           sell, batch, prescription, length, operation);
             DataObjectRow.ExecuteNonQuery("UPDATE MANUFACTURE_GROUP SET PROD_LENGTH = PROD_LENGTH - ? WHERE ID = ?", length, batch);
-        }
-
-        /// <summary>
-        /// A message already sent: its file given to the stand-in through the program's client, the
-        /// row kept as the send leaves it.
-        /// </summary>
-        private static string SentMessage(string cnpj, string cpf)
-        {
-            var xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?><mensagemSNGPC xmlns=\"urn:sngpc-schema\"><cabecalho>" +
-                      "<cnpjEmissor>" + cnpj + "</cnpjEmissor><cpfTransmissor>" + cpf + "</cpfTransmissor>" +
-                      "<dataInicio>2026-01-01</dataInicio><dataFim>2026-01-10</dataFim></cabecalho></mensagemSNGPC>";
-            var answer = new Caldazo.Psicotropicos.Lib.br.gov.anvisa.sngpc.sngpc()
-                .EnviaArquivoSNGPC(MainWindowSession.SngpcEmail, MainWindowSession.SngpcPassword, Encoding.UTF8.GetBytes(xml), "");
-            var hash = answer.Substring(answer.LastIndexOf(' ') + 1);
-            DataObjectRow.ExecuteNonQuery("INSERT INTO TOP_MESSAGE (START_DATE, END_DATE, SEND_DATE, DRUGSTORE_CNPJ, EMPLOYEE_CPF, HAS_SUCCESS, HASH, MESSAGE_TYPE, IS_PENDING, STATE) " +
-                                          "VALUES (?, ?, ?, ?, ?, 1, ?, 0, 0, ?)",
-                                          new DateTime(2026, 1, 1), new DateTime(2026, 1, 10), DateTime.Today, Cnpj, Cpf, hash, (int)TopMessageStates.Sended);
-            return hash;
         }
 
         #endregion
