@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
-using Caldazo.Psicotropicos.Lib.Utils.Constants;
+using static Caldazo.Psicotropicos.Lib.Utils.Constants;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.App.Sections.Timeline.Dialogs;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;

@@ -12,6 +12,8 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services {
         Inventory = 5,
         Association = 6,
         // The sale's names: a sale (an output) and its association alert.
-        Output = Sell, ProductAssociation = Association
+        Output = Sell, ProductAssociation = Association,
+        // The inventory's name: its differences are written as an adjustment.
+        AjusteInventory = Adjust
     }
 }

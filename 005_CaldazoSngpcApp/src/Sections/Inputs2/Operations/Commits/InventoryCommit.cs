@@ -9,6 +9,7 @@ using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Inventory.Items;
 using Caldazo.Sngpc.App.Sections.Inputs2.Extensions;
+using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Utils;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.CountEngine;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Exceptions;

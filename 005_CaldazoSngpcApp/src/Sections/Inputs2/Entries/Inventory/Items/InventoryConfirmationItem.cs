@@ -8,7 +8,6 @@ using Caldazo.Sngpc.Interaction.Lib.DrawModelLib.Positioning;
 using Caldazo.Sngpc.Interaction.Lib.DrawModelLib.Positioning.Positions;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Queues;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
-using Caldazo.Sngpc.Domain.Model;
 using Caldazo.Sngpc.App;
 
 namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Inventory.Items

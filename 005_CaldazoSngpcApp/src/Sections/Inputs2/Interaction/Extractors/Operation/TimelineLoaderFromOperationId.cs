@@ -3,7 +3,6 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation
     using System;
     using System.Collections.Generic;
     using Caldazo.Psicotropicos.Lib.DataObjects;
-    using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Timeline;
     using Caldazo.Sngpc.App.Sections.Timeline.Operations;
     
     /// <summary>

@@ -203,6 +203,34 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits.Base
         }
 
         /// <summary>
+        /// The batch of the model's product and number (FixManGroup); a batch not stored yet is
+        /// inserted empty (the stock comes with the counts), with its chemistry row.
+        /// </summary>
+        protected void CommitManGroup(FbTransaction trans, ProductModel model, HelperExecuteTypes executeType)
+        {
+            FixManGroup(trans, model);
+
+            var isNewChemistry = model.ManGroupId == null && model.Type == ProductTypes.Chemistry;
+
+            var helper = new Utils.OperationHelper<ProductModel, long>(model, x => x.ManGroupId, trans);
+            helper.SetInsertSql("INSERT INTO MANUFACTURE_GROUP (NUMBER, PRODUCT_ID, PROD_LENGTH, MATURITY_DATE, MEDICINE_MEASURE_TYPE) VALUES (?, ?, 0, ?, ?) RETURNING ID",
+                model.ManGroupNumber, model.ProductId, model.ManGroupMaturityDate, (short)model.MedicineMeasureUnit);
+            helper.Execute(executeType);
+
+            if (isNewChemistry)
+                trans.ExecuteNonQuery("INSERT INTO MANUFACTURE_GROUP_CHEMISTRY (MANUFACTURE_GROUP_ID, SUPPLIER_COMPANY_ID, MEASURE_TYPE) VALUES (?, ?, ?)",
+                    model.ManGroupId, model.SupplierId, (int)model.ChemistryMeasureUnit);
+        }
+
+        /// <summary>
+        /// The stock change of the batch on the date, given to CountEngine.
+        /// </summary>
+        protected void ChangeStockCount(FbTransaction trans, long? manGroupId, DateTime date, Action<StockCountHandler> change)
+        {
+            change(CountEngine.CreateHandler(trans, manGroupId.Value, date));
+        }
+
+        /// <summary>
         /// The line of a purchase: inserted with the purchase and operation ids, or updated when
         /// it was loaded from the database.
         /// </summary>
