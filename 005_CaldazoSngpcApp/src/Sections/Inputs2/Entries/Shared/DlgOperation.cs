@@ -43,8 +43,16 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            if (!ReadOnly && queue.ExecuteCommit(_commit))
+            if (!ReadOnly && Commit())
                 DialogResult = DialogResult.OK;
+        }
+
+        /// <summary>
+        /// Grava os cartões com o commit da operação; true quando deu certo.
+        /// </summary>
+        protected virtual bool Commit()
+        {
+            return queue.ExecuteCommit(_commit);
         }
 
         private void queue_Cancel(object sender, EventArgs e)

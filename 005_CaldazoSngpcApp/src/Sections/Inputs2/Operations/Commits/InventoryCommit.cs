@@ -55,6 +55,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             //Valida o objeto inventario, ele é essencial na operação
             if (inventoryModel == null) throw new OperationValidationException(nameof(inventoryModel));
 
+            //Um ajuste leva a quantidade do cartão com o sinal da sua natureza: a compra entra, as outras saem
+            foreach (var model in productModels.OfType<AdjustProductModel>())
+                model.Count = model.Kind == CorrectionKinds.Purchase ? Math.Abs(model.Count) : -Math.Abs(model.Count);
+
             //Agrupa os produtos em dois grupos, os que são idênticos ("origem") fica em A1 os que são diferentes em A2
             var unifiedProducts = Unify(productModels);
 
