@@ -83,12 +83,13 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Operations
 
         public override bool CanEdit
         {
-            // Adjustments come from inventories and have no commit of their own.
-            get { return Operation != TimelineOperations.Adjust; }
+            // Adjustments are edited in the inventory's adjustments dialog.
+            get { return true; }
         }
 
         public override bool CanRemove
         {
+            // Adjustments come from inventories and have no delete of their own.
             get { return Operation != TimelineOperations.Adjust; }
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Inventory;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Lost;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell;
@@ -105,12 +106,28 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
 
         public Boolean ShowEditOperation(TimelineOperationItem operationItem)
         {
+            if (operationItem.Operation == TimelineOperations.Adjust)
+                return ShowAdjust(operationItem, false) == DialogResult.OK;
             return ShowEntry(operationItem.Operation, LoadModels(operationItem)) == DialogResult.OK;
         }
 
         public void ShowViewOperation(TimelineOperationItem operationItem)
         {
-            ShowEntry(operationItem.Operation, LoadModels(operationItem), true);
+            if (operationItem.Operation == TimelineOperations.Adjust)
+                ShowAdjust(operationItem, true);
+            else
+                ShowEntry(operationItem.Operation, LoadModels(operationItem), true);
+        }
+
+        /// <summary>
+        /// Os ajustes do inventário da operação de ajuste.
+        /// </summary>
+        private DialogResult ShowAdjust(TimelineOperationItem operationItem, bool readOnly)
+        {
+            using (var dlg = new DlgInventoryAdjust { ReadOnly = readOnly })
+            {
+                return dlg.ShowDialog(new Psicotropicos.Lib.DataObjects.Operation(operationItem.Id.Value).InventoryId.Value);
+            }
         }
 
         /// <summary>

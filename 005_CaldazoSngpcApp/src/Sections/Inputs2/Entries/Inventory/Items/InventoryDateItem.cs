@@ -22,7 +22,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Inventory.Items
         }
         private void InitializeDrawNodes()
         {
-            MainLayerNode.AppendTo(
+            MainLayerNode.Add(
                 new SmallLabelNode()
                     .Apply(x =>
                     {
@@ -46,7 +46,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Inventory.Items
 
             // Both line ends anchor to the label just appended, so this must follow it; appending
             // another SmallLabelNode first would move the line.
-            MainLayerNode.AppendTo(
+            MainLayerNode.Add(
                 new LineNode()
                     .SetColor(PaperInteractionQueue.DEFAULT_LINE_COLOR)
                     .SetPosition1(
@@ -62,7 +62,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Inventory.Items
             );
             // Spans the full width at the bottom edge, separating this card from the next one on
             // the sheet.
-            MainLayerNode.AppendTo(
+            MainLayerNode.Add(
                 new LineNode()
                     .SetColor(PaperInteractionQueue.DEFAULT_LINE_COLOR)
                     .SetPosition1(
