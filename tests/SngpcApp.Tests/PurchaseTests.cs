@@ -1,13 +1,10 @@
 using System;
-using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
-using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
-using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
 using Xunit;
+using static SngpcApp.Tests.OperationCards;
 
 namespace SngpcApp.Tests
 {
@@ -30,7 +27,7 @@ namespace SngpcApp.Tests
         {
             using (var app = MainWindowSession.Start(_database, Register))
             {
-                var dialog = OpenPurchase(app);
+                var dialog = Open(app, "mnuNewPurchase");
                 FillCard(app, dialog, 0, editor =>
                 {
                     ((ComboBox)editor.Controls["cmbSupplier"]).SelectedIndex = 0;
@@ -58,7 +55,7 @@ namespace SngpcApp.Tests
         {
             using (var app = MainWindowSession.Start(_database, Register))
             {
-                var dialog = OpenPurchase(app);
+                var dialog = Open(app, "mnuNewPurchase");
                 FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 0));
                 app.WaitForMessage("Informe a quantidade.");
 
@@ -82,7 +79,7 @@ namespace SngpcApp.Tests
                 DataObjectRow.ExecuteNonQuery("INSERT INTO INVENTORY (INVENTORY_DATE, CONFIRMED, INVENTORY_TYPE) VALUES (?, 1, 10)", DateTime.Today);
             }))
             {
-                var dialog = OpenPurchase(app);
+                var dialog = Open(app, "mnuNewPurchase");
                 FillCard(app, dialog, 0, editor =>
                 {
                     ((ComboBox)editor.Controls["cmbSupplier"]).SelectedIndex = 0;
@@ -109,54 +106,6 @@ namespace SngpcApp.Tests
                 "CLONAZEPAM 2MG", "1000100010001", manufacture);
             DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE) VALUES (?, ?, ?, 1)",
                 "DIAZEPAM 10MG", "1000200020002", manufacture);
-        }
-
-        private static decimal Stock(string product, string batch)
-        {
-            return DataObjectRow.ExecuteScalar(
-                "SELECT MG.PROD_LENGTH FROM MANUFACTURE_GROUP MG INNER JOIN PRODUCT P ON P.ID = MG.PRODUCT_ID WHERE P.NAME = ? AND MG.NUMBER = ?",
-                product, batch).To<decimal>();
-        }
-
-        private static DlgOperation OpenPurchase(MainWindowSession app)
-        {
-            app.Click("mnuNewPurchase");
-            return app.WaitFor<DlgOperation>();
-        }
-
-        /// <summary>
-        /// Opens the editor of the card at that index, fills it and commits it as Enter does.
-        /// </summary>
-        private static void FillCard(MainWindowSession app, DlgOperation dialog, int index, Action<Control> fill)
-        {
-            app.Ui(() =>
-            {
-                dialog.Queue.SelectedIndex = index;
-                dialog.Queue.Edit();
-            });
-            DynamicInteractionEditor editor = null;
-            for (var i = 0; i < 100 && editor == null; i++, Thread.Sleep(100))
-                editor = app.Ui(() => dialog.Queue.Controls.OfType<DynamicInteractionEditor>().FirstOrDefault(x => x.Visible));
-            Assert.NotNull(editor);
-            app.Ui(() =>
-            {
-                fill(editor);
-                dialog.Queue.BeginInvoke(new Action(dialog.Queue.CommitSelectedItem));
-            });
-            Thread.Sleep(500);
-        }
-
-        private static void FillProduct(Control editor, string product, string batch, decimal count)
-        {
-            var products = (ComboBox)editor.Controls["cmbProduct"];
-            products.SelectedIndex = products.FindStringExact(product);
-            editor.Controls["txtManGroup"].Text = batch;
-            ((NumericUpDown)editor.Controls["nudCount"]).Value = count;
-        }
-
-        private static void PressOk(MainWindowSession app, DlgOperation dialog)
-        {
-            app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls.Find("btnOk", true)[0]).PerformClick)));
         }
     }
 }

@@ -1,14 +1,13 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
-using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
 using Xunit;
+using static SngpcApp.Tests.OperationCards;
 
 namespace SngpcApp.Tests
 {
@@ -31,7 +30,7 @@ namespace SngpcApp.Tests
         {
             using (var app = MainWindowSession.Start(_database, Register))
             {
-                var dialog = OpenSale(app);
+                var dialog = Open(app, "mnuNewSale");
                 FillHeader(app, dialog, "NR-5501");
                 FillCard(app, dialog, 3, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 3));
                 FillCard(app, dialog, 4, editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 1));
@@ -68,7 +67,7 @@ namespace SngpcApp.Tests
         {
             using (var app = MainWindowSession.Start(_database, Register))
             {
-                var dialog = OpenSale(app);
+                var dialog = Open(app, "mnuNewSale");
                 FillHeader(app, dialog, "NR-5502");
                 FillCard(app, dialog, 3, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 2));
                 FillCard(app, dialog, 4, editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 5));
@@ -90,7 +89,7 @@ namespace SngpcApp.Tests
         {
             using (var app = MainWindowSession.Start(_database, Register))
             {
-                var dialog = OpenSale(app);
+                var dialog = Open(app, "mnuNewSale");
                 FillCard(app, dialog, 3, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 2));
                 FillCard(app, dialog, 1, editor => ((ComboBox)editor.Controls["cmbType"]).SelectedItem = RecipeType.B);
                 app.WaitForMessage("Informe o número da receita.");
@@ -125,19 +124,6 @@ namespace SngpcApp.Tests
                 "JOSE PRESCRITOR");
         }
 
-        private static decimal Stock(string product, string batch)
-        {
-            return DataObjectRow.ExecuteScalar(
-                "SELECT MG.PROD_LENGTH FROM MANUFACTURE_GROUP MG INNER JOIN PRODUCT P ON P.ID = MG.PRODUCT_ID WHERE P.NAME = ? AND MG.NUMBER = ?",
-                product, batch).To<decimal>();
-        }
-
-        private static DlgOperation OpenSale(MainWindowSession app)
-        {
-            app.Click("mnuNewSale");
-            return app.WaitFor<DlgOperation>();
-        }
-
         /// <summary>
         /// The buyer (0), prescription (1) and prescriber (2) cards of a blue notification for
         /// human use.
@@ -162,28 +148,6 @@ namespace SngpcApp.Tests
             FillCard(app, dialog, 2, editor => ((ComboBox)editor.Controls["cmbDoctor"]).SelectedIndex = 0);
         }
 
-        /// <summary>
-        /// Opens the editor of the card at that index, fills it and commits it as Enter does.
-        /// </summary>
-        private static void FillCard(MainWindowSession app, DlgOperation dialog, int index, Action<Control> fill)
-        {
-            app.Ui(() =>
-            {
-                dialog.Queue.SelectedIndex = index;
-                dialog.Queue.Edit();
-            });
-            DynamicInteractionEditor editor = null;
-            for (var i = 0; i < 100 && editor == null; i++, Thread.Sleep(100))
-                editor = app.Ui(() => dialog.Queue.Controls.OfType<DynamicInteractionEditor>().FirstOrDefault(x => x.Visible));
-            Assert.NotNull(editor);
-            app.Ui(() =>
-            {
-                fill(editor);
-                dialog.Queue.BeginInvoke(new Action(dialog.Queue.CommitSelectedItem));
-            });
-            Thread.Sleep(500);
-        }
-
         private static void FillProduct(Control editor, string product, string batch, decimal count)
         {
             var products = (ComboBox)editor.Controls["cmbProduct"];
@@ -192,11 +156,6 @@ namespace SngpcApp.Tests
             batches.SelectedIndex = batches.FindStringExact(batch);
             ((NumericUpDown)editor.Controls["nudCount"]).Value = count;
             ((NumericUpDown)editor.Controls["nudPrescriptionCount"]).Value = count;
-        }
-
-        private static void PressOk(MainWindowSession app, DlgOperation dialog)
-        {
-            app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls.Find("btnOk", true)[0]).PerformClick)));
         }
     }
 }

@@ -6,8 +6,8 @@ using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
-using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
 using Xunit;
+using static SngpcApp.Tests.OperationCards;
 
 namespace SngpcApp.Tests
 {
@@ -66,7 +66,7 @@ namespace SngpcApp.Tests
                 PressOk(app, dialog);
                 WaitForMessages(app, "Cadastro concluído com sucesso.", 2);
 
-                Assert.Equal(6m, Stock("L100"));
+                Assert.Equal(6m, Stock("CLONAZEPAM 2MG", "L100"));
             }
         }
 
@@ -82,7 +82,7 @@ namespace SngpcApp.Tests
                 PressButton(app, "btnDelete");
                 WaitUntil(() => Count("PURCHASE") == 1);
 
-                Assert.Equal(5m, Stock("L100"));
+                Assert.Equal(5m, Stock("CLONAZEPAM 2MG", "L100"));
                 // The list is read again once the delete's wait closes.
                 WaitUntil(() => !Rows(app).Any(x => x[0].Contains("NF 100")));
             }
@@ -105,7 +105,7 @@ namespace SngpcApp.Tests
                 app.WaitForMessage("lotes negativos");
 
                 Assert.Equal(1, Count("PURCHASE"));
-                Assert.Equal(6m, Stock("L100"));
+                Assert.Equal(6m, Stock("CLONAZEPAM 2MG", "L100"));
             }
         }
 
@@ -124,8 +124,7 @@ namespace SngpcApp.Tests
         private static void CommitPurchase(MainWindowSession app, DateTime date, string invoice, string batch, decimal count)
         {
             var done = app.Messages.Count(x => x.Contains("Cadastro concluído com sucesso."));
-            app.Click("mnuNewPurchase");
-            var dialog = app.WaitFor<DlgOperation>();
+            var dialog = Open(app, "mnuNewPurchase");
             FillCard(app, dialog, 0, editor =>
             {
                 ((ComboBox) editor.Controls["cmbSupplier"]).SelectedIndex = 0;
@@ -133,44 +132,11 @@ namespace SngpcApp.Tests
                 ((DateTimePicker) editor.Controls["dtpTicketDate"]).Value = date;
                 ((DateTimePicker) editor.Controls["dtpOperationDate"]).Value = date;
             });
-            FillCard(app, dialog, 1, editor =>
-            {
-                var products = (ComboBox) editor.Controls["cmbProduct"];
-                products.SelectedIndex = products.FindStringExact("CLONAZEPAM 2MG");
-                editor.Controls["txtManGroup"].Text = batch;
-                ((NumericUpDown) editor.Controls["nudCount"]).Value = count;
-            });
+            FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", batch, count));
             PressOk(app, dialog);
             WaitForMessages(app, "Cadastro concluído com sucesso.", done + 1);
             WaitUntil(() => !app.Ui(() => dialog.Visible));
             Thread.Sleep(500);
-        }
-
-        /// <summary>
-        /// Opens the editor of the card at that index, fills it and commits it as Enter does.
-        /// </summary>
-        private static void FillCard(MainWindowSession app, DlgOperation dialog, int index, Action<Control> fill)
-        {
-            app.Ui(() =>
-            {
-                dialog.Queue.SelectedIndex = index;
-                dialog.Queue.Edit();
-            });
-            DynamicInteractionEditor editor = null;
-            for (var i = 0; i < 100 && editor == null; i++, Thread.Sleep(100))
-                editor = app.Ui(() => dialog.Queue.Controls.OfType<DynamicInteractionEditor>().FirstOrDefault(x => x.Visible));
-            Assert.NotNull(editor);
-            app.Ui(() =>
-            {
-                fill(editor);
-                dialog.Queue.BeginInvoke(new Action(dialog.Queue.CommitSelectedItem));
-            });
-            Thread.Sleep(500);
-        }
-
-        private static void PressOk(MainWindowSession app, DlgOperation dialog)
-        {
-            app.Ui(() => dialog.BeginInvoke(new Action(((Button) dialog.Controls.Find("btnOk", true)[0]).PerformClick)));
         }
 
         private static Control Find(MainWindowSession app, string name)
@@ -219,11 +185,6 @@ namespace SngpcApp.Tests
                     return;
             }
             throw new TimeoutException(describe == null ? "" : describe());
-        }
-
-        private static decimal Stock(string batch)
-        {
-            return DataObjectRow.ExecuteScalar("SELECT PROD_LENGTH FROM MANUFACTURE_GROUP WHERE NUMBER = ?", batch).To<decimal>();
         }
 
         private static int Count(string table)

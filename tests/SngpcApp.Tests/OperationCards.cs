@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
+using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
+using Xunit;
+
+namespace SngpcApp.Tests
+{
+    /// <summary>
+    /// Driving an operation's entry screen (DlgOperation) from the main window: its cards, OK and the stock.
+    /// </summary>
+    internal static class OperationCards
+    {
+        public static DlgOperation Open(MainWindowSession app, string menuItem)
+        {
+            app.Click(menuItem);
+            return app.WaitFor<DlgOperation>();
+        }
+
+        /// <summary>
+        /// Opens the editor of the card at that index (the one holding field, if given), fills it
+        /// and commits it as Enter does.
+        /// </summary>
+        public static void FillCard(MainWindowSession app, DlgOperation dialog, int index, Action<Control> fill, string field = null)
+        {
+            app.Ui(() =>
+            {
+                dialog.Queue.SelectedIndex = index;
+                dialog.Queue.Edit();
+            });
+            DynamicInteractionEditor editor = null;
+            for (var i = 0; i < 100 && editor == null; i++, Thread.Sleep(100))
+                editor = app.Ui(() => dialog.Queue.Controls.OfType<DynamicInteractionEditor>().FirstOrDefault(x => x.Visible && (field == null || x.Controls.ContainsKey(field))));
+            Assert.NotNull(editor);
+            app.Ui(() =>
+            {
+                fill(editor);
+                dialog.Queue.BeginInvoke(new Action(dialog.Queue.CommitSelectedItem));
+            });
+            Thread.Sleep(500);
+        }
+
+        /// <summary>
+        /// The product editor of a purchase, transfer or loss.
+        /// </summary>
+        public static void FillProduct(Control editor, string product, string batch, decimal count)
+        {
+            var products = (ComboBox)editor.Controls["cmbProduct"];
+            products.SelectedIndex = products.FindStringExact(product);
+            editor.Controls["txtManGroup"].Text = batch;
+            ((NumericUpDown)editor.Controls["nudCount"]).Value = count;
+        }
+
+        public static void PressOk(MainWindowSession app, DlgOperation dialog)
+        {
+            app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls.Find("btnOk", true)[0]).PerformClick)));
+        }
+
+        public static decimal Stock(string product, string batch)
+        {
+            return DataObjectRow.ExecuteScalar(
+                "SELECT MG.PROD_LENGTH FROM MANUFACTURE_GROUP MG INNER JOIN PRODUCT P ON P.ID = MG.PRODUCT_ID WHERE P.NAME = ? AND MG.NUMBER = ?",
+                product, batch).To<decimal>();
+        }
+    }
+}
