@@ -116,7 +116,7 @@ namespace Caldazo.Sngpc.App
 
         private void mnuNewSale_Click(object sender, EventArgs e)
         {
-            Sections.Inputs2.Entries.Sell.SellEntry.ShowDialog(this);
+            timelineSectionView.InsertOperation(Sections.Timeline.Operations.TimelineOperations.Sell);
         }
 
         private void mnuNewTransfer_Click(object sender, EventArgs e)

@@ -16,7 +16,7 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Dialogs
         /// </summary>
         private static readonly TimelineOperations[] OPERATIONS =
         {
-            TimelineOperations.Purchase, TimelineOperations.Transfer, TimelineOperations.Lost
+            TimelineOperations.Purchase, TimelineOperations.Sell, TimelineOperations.Transfer, TimelineOperations.Lost
         };
 
         public DlgInsertOperation()

@@ -9,7 +9,6 @@ using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation;
-using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.App.Sections.Timeline.Dialogs;
 using Caldazo.Sngpc.App.Sections.Timeline.Operations;
 using Caldazo.Sngpc.App.Sections.Timeline.Section.Models;
@@ -159,18 +158,7 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section
             if (results.IsCanceled)
                 return;
 
-            switch (results.Operation)
-            {
-                case TimelineOperations.Purchase:
-                    ShowEntry(results.Operation, new object[] { results.GetCommitModel<PurchaseModel>() });
-                    break;
-                case TimelineOperations.Transfer:
-                    ShowEntry(results.Operation, new object[] { results.GetCommitModel<TransferModel>() });
-                    break;
-                case TimelineOperations.Lost:
-                    ShowEntry(results.Operation, new object[] { results.GetCommitModel<LostModel>() });
-                    break;
-            }
+            ShowEntry(results.Operation, new[] { results.GetCommitModel<object>() });
         }
 
         /// <summary>

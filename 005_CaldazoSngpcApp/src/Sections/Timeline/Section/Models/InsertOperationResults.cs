@@ -38,6 +38,9 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Section.Models
                     case TimelineOperations.Purchase:
                         _commitModel = new PurchaseModel { OperationDate = DateTime.Today };
                         break;
+                    case TimelineOperations.Sell:
+                        _commitModel = new SellModel { SellDate = DateTime.Today };
+                        break;
                     case TimelineOperations.Transfer:
                         // A new transfer leaves this drugstore.
                         var transferModel = new TransferModel { OperationDate = DateTime.Today };
