@@ -10,7 +10,8 @@ using Xunit;
 namespace SngpcApp.Tests
 {
     /// <summary>
-    /// Driving an operation's entry screen (DlgOperation) from the main window: its cards, OK and the stock.
+    /// Driving an operation's entry screen (DlgOperation) and the Timeline section from the main window:
+    /// its cards, buttons, OK, the messages and the stock.
     /// </summary>
     internal static class OperationCards
     {
@@ -64,6 +65,40 @@ namespace SngpcApp.Tests
             return DataObjectRow.ExecuteScalar(
                 "SELECT MG.PROD_LENGTH FROM MANUFACTURE_GROUP MG INNER JOIN PRODUCT P ON P.ID = MG.PRODUCT_ID WHERE P.NAME = ? AND MG.NUMBER = ?",
                 product, batch).To<decimal>();
+        }
+
+        public static Control Find(MainWindowSession app, string name)
+        {
+            return app.Main.Controls.Find("timelineSectionView", true).Single().Controls.Find(name, true).Single();
+        }
+
+        public static void PressButton(MainWindowSession app, string name)
+        {
+            app.Ui(() =>
+            {
+                var button = ((ToolStrip) Find(app, "toolStrip")).Items[name];
+                Assert.True(button.Enabled, name);
+                app.Main.BeginInvoke(new Action(button.PerformClick));
+            });
+        }
+
+        public static void WaitForMessages(MainWindowSession app, string part, int count)
+        {
+            WaitUntil(() =>
+            {
+                lock (app.Messages)
+                    return app.Messages.Count(x => x.Contains(part)) >= count;
+            }, () => string.Join(" | ", app.Messages));
+        }
+
+        public static void WaitUntil(Func<bool> condition, Func<string> describe = null)
+        {
+            for (var i = 0; i < 600; i++, Thread.Sleep(100))
+            {
+                if (condition())
+                    return;
+            }
+            throw new TimeoutException(describe == null ? "" : describe());
         }
     }
 }

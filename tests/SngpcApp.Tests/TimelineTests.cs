@@ -139,11 +139,6 @@ namespace SngpcApp.Tests
             Thread.Sleep(500);
         }
 
-        private static Control Find(MainWindowSession app, string name)
-        {
-            return app.Main.Controls.Find("timelineSectionView", true).Single().Controls.Find(name, true).Single();
-        }
-
         /// <summary>
         /// The Timeline's rows: operation, batch, date, quantity.
         /// </summary>
@@ -156,35 +151,6 @@ namespace SngpcApp.Tests
         private static void Select(MainWindowSession app, string text)
         {
             app.Ui(() => ((ListView) Find(app, "lstOperations")).Items.Cast<ListViewItem>().First(x => x.Text.Contains(text)).Selected = true);
-        }
-
-        private static void PressButton(MainWindowSession app, string name)
-        {
-            app.Ui(() =>
-            {
-                var button = ((ToolStrip) Find(app, "toolStrip")).Items[name];
-                Assert.True(button.Enabled, name);
-                app.Main.BeginInvoke(new Action(button.PerformClick));
-            });
-        }
-
-        private static void WaitForMessages(MainWindowSession app, string part, int count)
-        {
-            WaitUntil(() =>
-            {
-                lock (app.Messages)
-                    return app.Messages.Count(x => x.Contains(part)) >= count;
-            }, () => string.Join(" | ", app.Messages));
-        }
-
-        private static void WaitUntil(Func<bool> condition, Func<string> describe = null)
-        {
-            for (var i = 0; i < 600; i++, Thread.Sleep(100))
-            {
-                if (condition())
-                    return;
-            }
-            throw new TimeoutException(describe == null ? "" : describe());
         }
 
         private static int Count(string table)
