@@ -16,8 +16,9 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services
     /// pending, sent, imported or accepted, or the last confirmed inventory when later
     /// (TOP_MESSAGE, INVENTORY); the first valid date follows the last report sent with success.
     /// Synchronize asks the agency the state of the sent messages (ISngpcMonitorService); the
-    /// agency's inventory is the stock at the blocked date, the last one it was told of. The other
-    /// members that talk to the agency's portal have no job that calls them yet.
+    /// agency's inventory is the stock at the blocked date, the last one it was told of. The status
+    /// asks for an inventory until one is confirmed. The other members that talk to the agency's
+    /// portal have no job that calls them yet.
     /// </summary>
     [DependencyForSetup(typeof(ISngpcSyncService), "caldazo.sngpc.release")]
     public class SngpcSyncService : ISngpcSyncService
@@ -33,9 +34,18 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services
             I.Solve(this);
         }
 
+        /// <summary>
+        /// The state at the moment it is read (GetStatus).
+        /// </summary>
         public ISyncInfo SyncInfo
         {
-            get { throw new NotImplementedException(); }
+            get { return new CurrentSyncInfo { Status = GetStatus() }; }
+        }
+
+        private class CurrentSyncInfo : ISyncInfo
+        {
+            public SngpcStatus Status { get; set; }
+            public ISyncDates Dates { get; set; }
         }
 
         public bool CanAbort
@@ -70,9 +80,13 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services
             return GetMovimentationBlockedDate(date) != null;
         }
 
+        /// <summary>
+        /// Until an inventory (entered, imported or sent) is confirmed, the agency must be told of
+        /// one first.
+        /// </summary>
         public SngpcStatus GetStatus()
         {
-            throw new NotImplementedException();
+            return Inventory.HasInventoryConsolidated(true) ? SngpcStatus.Normal : SngpcStatus.SendInventoryNeeded;
         }
 
         public void Synchronize()
@@ -83,7 +97,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services
 
         public void SynchronizeStatus()
         {
-            throw new NotImplementedException();
+            Synchronize();
         }
 
         /// <summary>
