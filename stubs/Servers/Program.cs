@@ -21,7 +21,7 @@ namespace Stubs.Servers
 
             var users = SngpcHandler.ParseUsers(ConfigurationManager.AppSettings["Sngpc.Users"]);
             var sngpc = new SngpcHandler(users, filesDir);
-            var site = new AnvisaSiteHandler(users, AnvisaSiteHandler.ParseEnterprises(ConfigurationManager.AppSettings["Site.Enterprises"]));
+            var site = new AnvisaSiteHandler(users, AnvisaSiteHandler.ParseEnterprises(ConfigurationManager.AppSettings["Site.Enterprises"]), filesDir);
             var maintenance = new MaintenanceHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Maintenance.MailDir"] ?? "maintenance-mail"));
             var updater = new UpdaterHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Updater.NewsDir"] ?? "updater-news"));
             var cloud = new CloudHandler(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["Cloud.DataDir"] ?? "cloud-data"));

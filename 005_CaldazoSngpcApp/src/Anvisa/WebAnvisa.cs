@@ -1918,6 +1918,7 @@ namespace Caldazo.Sngpc.App.Anvisa
 
         private Image DownloadImage(Uri uri)
         {
+            uri = OnSite(uri);
             for (var i = 0; i < MAX_RETRIES; i++)
                 try
                 {

@@ -43,7 +43,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            if (!ReadOnly && Commit())
+            if (btnOk.Visible && Commit())
                 DialogResult = DialogResult.OK;
         }
 
