@@ -134,7 +134,7 @@ namespace SngpcApp.Tests
                 var inventory = DataObjectRow.ExecuteScalar("SELECT ID FROM INVENTORY WHERE INVENTORY_TYPE = 11 AND CONFIRMED = 1 AND INVENTORY_DATE = ?", date);
                 Assert.NotNull(inventory);
                 Func<string, object> count = regMs => DataObjectRow.ExecuteScalar(
-                    "SELECT R.PRODUCT_LENGTH FROM REL_INVENTORY_MANUFACTURE_GROUP R JOIN MANUFACTURE_GROUP M ON M.ID = R.MANUFACTURE_GROUP_ID " +
+                    "SELECT R.PROD_LENGTH FROM REL_INVENTORY_MANUFACTURE_GROUP R JOIN MANUFACTURE_GROUP M ON M.ID = R.MANUFACTURE_GROUP_ID " +
                     "JOIN PRODUCT P ON P.ID = M.PRODUCT_ID WHERE R.INVENTORY_ID = ? AND P.REGISTER_MS = ?", inventory, regMs.ToRegMsFormat());
                 Assert.Equal(7m, Convert.ToDecimal(count("1029800520011")));
                 Assert.Equal(3m, Convert.ToDecimal(count("1055300010022")));
