@@ -54,7 +54,7 @@ namespace SngpcApp.Tests
             }
         }
 
-        [Fact(Skip = "Under Mono the export stalls now and then after the stand-in has received the file (after the inventory's confirmation and the synchronization that follow the send), which holds up the class; passes when it doesn't")]
+        [Fact]
         public void Export_SendsTheInventoryFile_WhichTheStandInKeepsUnderItsHash()
         {
             using (var app = MainWindowSession.Start(_database))
