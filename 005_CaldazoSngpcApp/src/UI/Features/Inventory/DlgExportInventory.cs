@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace Caldazo.Sngpc.App.UI.Features.Inventory
 {
     /// <summary>
-    /// Acompanha o envio do inventário para a ANVISA: cada passo numa linha; em caso de erro, o ícone de erro.
+    /// Acompanha o envio do inventário para a ANVISA (e, em DlgImportInventory, a importação): cada passo numa linha; em caso de erro, o ícone de erro.
     /// </summary>
     public partial class DlgExportInventory : Form
     {
