@@ -99,13 +99,13 @@ namespace Stubs.Servers
             var open = session != null && session.ProfileChosen;
             if (open && string.Equals(path, IMAGE_PATH, StringComparison.OrdinalIgnoreCase))
             {
-                string code;
                 WriteBytes(context.Response, "image/png", CodeImage(IssuedCode(OpenInventory(session), fields["codigo"]) ?? ""));
                 return;
             }
-            if (open && string.Equals(path, XML_PATH, StringComparison.OrdinalIgnoreCase) && LastInventory(session.Chosen.Cnpj) != null)
+            var inventory = open && string.Equals(path, XML_PATH, StringComparison.OrdinalIgnoreCase) ? LastInventory(session.Chosen.Cnpj) : null;
+            if (inventory != null)
             {
-                WriteBytes(context.Response, "text/xml", File.ReadAllBytes(LastInventory(session.Chosen.Cnpj)));
+                WriteBytes(context.Response, "text/xml", File.ReadAllBytes(inventory));
                 return;
             }
 
@@ -138,12 +138,7 @@ namespace Stubs.Servers
                 page = EnterpriseData(session);
             }
 
-            var bytes = Latin1.GetBytes("<html><body>" + page + "</body></html>");
-            context.Response.StatusCode = 200;
-            context.Response.ContentType = "text/html; charset=ISO-8859-1";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.OutputStream.Close();
+            WriteBytes(context.Response, "text/html; charset=ISO-8859-1", Latin1.GetBytes("<html><body>" + page + "</body></html>"));
         }
 
         private static void WriteBytes(HttpListenerResponse response, string contentType, byte[] bytes)
