@@ -54,6 +54,10 @@ namespace SngpcApp.Tests
                 Assert.Equal(4567, DataObjectRow.ExecuteScalar(
                     "SELECT TS.NUMBER FROM PURCHASE P INNER JOIN TICKET_SALE TS ON TS.ID = P.TICKET_SALE_ID").To<int>());
                 Assert.Equal("778899", DataObjectRow.ExecuteScalar("SELECT NUMBER FROM PRESCRIPTION").ToString());
+                Assert.Equal("DISTRIBUIDORA SUL", DataObjectRow.ExecuteScalar(
+                    "SELECT C.NAME FROM TICKET_SALE TS INNER JOIN SUPPLIER S ON S.COMPANY_ID = TS.ORIGIN_COMPANY_ID INNER JOIN COMPANY C ON C.ID = S.COMPANY_ID").ToString());
+                Assert.Equal("JOSE PRESCRITOR", DataObjectRow.ExecuteScalar(
+                    "SELECT D.NAME FROM PRESCRIPTION P INNER JOIN DOCTOR D ON D.ID = P.DOCTOR_ID").ToString());
                 Assert.Equal(0, PendingTickets());
             }
         }
@@ -121,22 +125,16 @@ namespace SngpcApp.Tests
         }
 
         /// <summary>
-        /// The supplier, product and prescriber the lines name; then the file in the import folder
-        /// (AppRegistry needs the IoC set up first).
+        /// The product the lines name (their supplier and prescriber are new); then the file in the
+        /// import folder (AppRegistry needs the IoC set up first).
         /// </summary>
         private static string Register(params string[] lines)
         {
             SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();
 
-            var company = DataObjectRow.ExecuteScalar("INSERT INTO COMPANY (NAME, CNPJ) VALUES (?, ?) RETURNING ID",
-                "DISTRIBUIDORA SUL", "11222333000181");
-            DataObjectRow.ExecuteNonQuery("INSERT INTO SUPPLIER (COMPANY_ID) VALUES (?)", company);
             var manufacture = DataObjectRow.ExecuteScalar("INSERT INTO MANUFACTURE (NAME) VALUES (?) RETURNING ID", "LABORATORIO");
             DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE, IS_APPROVED) VALUES (?, ?, ?, 1, 1)",
                 "CLONAZEPAM 2MG", "1000100010001", manufacture);
-            DataObjectRow.ExecuteNonQuery(
-                "INSERT INTO DOCTOR (NAME, PROFESSIONAL_CONCIL, CONCIL_STATE, PROFESSIONAL_REGISTER) VALUES (?, 'CRM', 'SP', 45678)",
-                "JOSE PRESCRITOR");
 
             return DropFile(lines);
         }

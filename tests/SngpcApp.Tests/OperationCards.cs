@@ -55,6 +55,16 @@ namespace SngpcApp.Tests
             ((NumericUpDown)editor.Controls["nudCount"]).Value = count;
         }
 
+        /// <summary>
+        /// The supplier card of a purchase: a supplier's CNPJ and name, and the invoice's number.
+        /// </summary>
+        public static void FillSupplier(Control editor, string invoice)
+        {
+            editor.Controls["txtCnpj"].Text = "11.222.333/0001-81";
+            editor.Controls["txtName"].Text = "Distribuidora Medicamentos";
+            editor.Controls["txtNumber"].Text = invoice;
+        }
+
         public static void PressOk(MainWindowSession app, DlgOperation dialog)
         {
             app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls.Find("btnOk", true)[0]).PerformClick)));

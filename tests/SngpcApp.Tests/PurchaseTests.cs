@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
@@ -9,8 +8,8 @@ using static SngpcApp.Tests.OperationCards;
 namespace SngpcApp.Tests
 {
     /// <summary>
-    /// Movimentações > Nova compra: the supplier card and the product cards filled in their editors,
-    /// OK commits the purchase.
+    /// Movimentações > Nova compra: the supplier card (a new supplier, registered by it) and the
+    /// product cards filled in their editors, OK commits the purchase.
     /// </summary>
     [Collection(AppCollection.Name)]
     public class PurchaseTests
@@ -28,11 +27,7 @@ namespace SngpcApp.Tests
             using (var app = MainWindowSession.Start(_database, Register))
             {
                 var dialog = Open(app, "mnuNewPurchase");
-                FillCard(app, dialog, 0, editor =>
-                {
-                    ((ComboBox)editor.Controls["cmbSupplier"]).SelectedIndex = 0;
-                    editor.Controls["txtNumber"].Text = "4521";
-                });
+                FillCard(app, dialog, 0, editor => FillSupplier(editor, "4521"));
                 FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 10));
                 FillCard(app, dialog, 2, editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 4));
 
@@ -43,6 +38,9 @@ namespace SngpcApp.Tests
                 Assert.Equal(4m, Stock("DIAZEPAM 10MG", "L200"));
                 Assert.Equal(4521, DataObjectRow.ExecuteScalar(
                     "SELECT TS.NUMBER FROM PURCHASE P INNER JOIN TICKET_SALE TS ON TS.ID = P.TICKET_SALE_ID").To<int>());
+                Assert.Equal("DISTRIBUIDORA MEDICAMENTOS", DataObjectRow.ExecuteScalar(
+                    "SELECT C.NAME FROM TICKET_SALE TS INNER JOIN SUPPLIER S ON S.COMPANY_ID = TS.ORIGIN_COMPANY_ID " +
+                    "INNER JOIN COMPANY C ON C.ID = S.COMPANY_ID").To<string>());
                 Assert.Equal(14m, DataObjectRow.ExecuteScalar(
                     "SELECT SUM(R.PROD_LENGTH) FROM REL_PURCHASE_MANUFACTURE_GROUP R " +
                     "INNER JOIN OPERATION O ON O.ID = R.OPERATION_ID WHERE O.OP = 0").To<decimal>());
@@ -80,11 +78,7 @@ namespace SngpcApp.Tests
             }))
             {
                 var dialog = Open(app, "mnuNewPurchase");
-                FillCard(app, dialog, 0, editor =>
-                {
-                    ((ComboBox)editor.Controls["cmbSupplier"]).SelectedIndex = 0;
-                    editor.Controls["txtNumber"].Text = "77";
-                });
+                FillCard(app, dialog, 0, editor => FillSupplier(editor, "77"));
                 FillCard(app, dialog, 1, editor => FillProduct(editor, "DIAZEPAM 10MG", "L300", 2));
 
                 PressOk(app, dialog);
@@ -98,9 +92,6 @@ namespace SngpcApp.Tests
         {
             SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();
 
-            var company = DataObjectRow.ExecuteScalar("INSERT INTO COMPANY (NAME, CNPJ) VALUES (?, ?) RETURNING ID",
-                "DISTRIBUIDORA MEDICAMENTOS", "11222333000181");
-            DataObjectRow.ExecuteNonQuery("INSERT INTO SUPPLIER (COMPANY_ID) VALUES (?)", company);
             var manufacture = DataObjectRow.ExecuteScalar("INSERT INTO MANUFACTURE (NAME) VALUES (?) RETURNING ID", "LABORATORIO");
             DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE) VALUES (?, ?, ?, 1)",
                 "CLONAZEPAM 2MG", "1000100010001", manufacture);

@@ -119,14 +119,11 @@ namespace SngpcApp.Tests
                 DataObjectRow.ExecuteNonQuery("INSERT INTO MANUFACTURE_GROUP (NUMBER, PRODUCT_ID, PROD_LENGTH) VALUES (?, ?, ?)",
                     product.Batch, id, product.Stock);
             }
-            DataObjectRow.ExecuteNonQuery(
-                "INSERT INTO DOCTOR (NAME, PROFESSIONAL_CONCIL, CONCIL_STATE, PROFESSIONAL_REGISTER) VALUES (?, 'CRM', 'SP', 45678)",
-                "JOSE PRESCRITOR");
         }
 
         /// <summary>
-        /// The buyer (0), prescription (1) and prescriber (2) cards of a blue notification for
-        /// human use.
+        /// The buyer (0), prescription (1) and prescriber (2, a new prescriber, registered by it)
+        /// cards of a blue notification for human use.
         /// </summary>
         private static void FillHeader(MainWindowSession app, DlgOperation dialog, string prescriptionNumber)
         {
@@ -145,7 +142,13 @@ namespace SngpcApp.Tests
                 ((DateTimePicker)editor.Controls["dtpDate"]).Value = DateTime.Today.AddDays(-2);
                 ((ComboBox)editor.Controls["cmbUseType"]).SelectedItem = UseType.Human;
             });
-            FillCard(app, dialog, 2, editor => ((ComboBox)editor.Controls["cmbDoctor"]).SelectedIndex = 0);
+            FillCard(app, dialog, 2, editor =>
+            {
+                editor.Controls["txtName"].Text = "Jose Prescritor";
+                ((ComboBox)editor.Controls["cmbConcil"]).SelectedItem = Concil.CRM;
+                editor.Controls["txtRegister"].Text = "45678";
+                ((ComboBox)editor.Controls["cmbState"]).SelectedItem = UF.SP;
+            });
         }
 
         private static void FillProduct(Control editor, string product, string batch, decimal count)

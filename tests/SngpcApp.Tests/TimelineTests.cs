@@ -113,9 +113,6 @@ namespace SngpcApp.Tests
         {
             SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();
 
-            var company = DataObjectRow.ExecuteScalar("INSERT INTO COMPANY (NAME, CNPJ) VALUES (?, ?) RETURNING ID",
-                "DISTRIBUIDORA MEDICAMENTOS", "11222333000181");
-            DataObjectRow.ExecuteNonQuery("INSERT INTO SUPPLIER (COMPANY_ID) VALUES (?)", company);
             var manufacture = DataObjectRow.ExecuteScalar("INSERT INTO MANUFACTURE (NAME) VALUES (?) RETURNING ID", "LABORATORIO");
             DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE, PRODUCT_CLASS, IS_APPROVED) VALUES (?, ?, ?, 1, 0, 1)",
                 "CLONAZEPAM 2MG", "1000100010001", manufacture);
@@ -127,8 +124,7 @@ namespace SngpcApp.Tests
             var dialog = Open(app, "mnuNewPurchase");
             FillCard(app, dialog, 0, editor =>
             {
-                ((ComboBox) editor.Controls["cmbSupplier"]).SelectedIndex = 0;
-                editor.Controls["txtNumber"].Text = invoice;
+                FillSupplier(editor, invoice);
                 ((DateTimePicker) editor.Controls["dtpTicketDate"]).Value = date;
                 ((DateTimePicker) editor.Controls["dtpOperationDate"]).Value = date;
             });

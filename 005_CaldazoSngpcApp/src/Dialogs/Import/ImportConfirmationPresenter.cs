@@ -91,12 +91,6 @@ namespace Caldazo.Sngpc.App.Dialogs.Import
                     product.ManGroupId = DataObjectRow.ExecuteScalar("SELECT FIRST 1 ID FROM MANUFACTURE_GROUP WHERE PRODUCT_ID = ? AND UPPER(NUMBER) = ?",
                         product.ProductId, (product.ManGroupNumber ?? string.Empty).Trim().ToUpper()).To<long?>();
 
-            // The prescriber is the one registered with the line's council, number and state.
-            foreach (var sell in models.OfType<SellModel>().Where(x => x.Prescription.DoctorId == null))
-                sell.Prescription.DoctorId = DataObjectRow.ExecuteScalar(
-                    "SELECT FIRST 1 ID FROM DOCTOR WHERE PROFESSIONAL_CONCIL = ? AND PROFESSIONAL_REGISTER = ? AND CONCIL_STATE = ?",
-                    sell.Prescription.DoctorConcil, sell.Prescription.DoctorRegister, sell.Prescription.State).To<long?>();
-
             IEnumerable<InteractionItem> items;
             Func<TransactionQueue, StockCountEngine, OperationCommitBase> commit;
 

@@ -19,6 +19,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         public string DoctorName { get; set; }
         public string DoctorConcil { get; set; }
         public long DoctorRegister { get; set; }
+        public string DoctorConcilState { get; set; }
         public long? DoctorId { get; set; }
         public bool HasExtendedUse { get; set; }
     }

@@ -10,8 +10,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
         /// </summary>
         private void InitializeComponent()
         {
-            this.lblSupplier = new System.Windows.Forms.Label();
-            this.cmbSupplier = new System.Windows.Forms.ComboBox();
+            this.lblCnpj = new System.Windows.Forms.Label();
+            this.txtCnpj = new System.Windows.Forms.TextBox();
+            this.lblName = new System.Windows.Forms.Label();
+            this.txtName = new System.Windows.Forms.TextBox();
             this.lblSerial = new System.Windows.Forms.Label();
             this.txtSerial = new System.Windows.Forms.TextBox();
             this.lblNumber = new System.Windows.Forms.Label();
@@ -22,20 +24,33 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
             this.dtpOperationDate = new System.Windows.Forms.DateTimePicker();
             this.SuspendLayout();
             // 
-            // lblSupplier
+            // lblCnpj
             // 
-            this.lblSupplier.Location = new System.Drawing.Point(12, 8);
-            this.lblSupplier.Name = "lblSupplier";
-            this.lblSupplier.Size = new System.Drawing.Size(300, 15);
-            this.lblSupplier.Text = "Fornecedor";
+            this.lblCnpj.Location = new System.Drawing.Point(12, 8);
+            this.lblCnpj.Name = "lblCnpj";
+            this.lblCnpj.Size = new System.Drawing.Size(130, 15);
+            this.lblCnpj.Text = "CNPJ do Fornecedor";
             // 
-            // cmbSupplier
+            // txtCnpj
             // 
-            this.cmbSupplier.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cmbSupplier.Location = new System.Drawing.Point(12, 25);
-            this.cmbSupplier.Name = "cmbSupplier";
-            this.cmbSupplier.Size = new System.Drawing.Size(420, 21);
-            this.cmbSupplier.TabIndex = 0;
+            this.txtCnpj.Location = new System.Drawing.Point(12, 25);
+            this.txtCnpj.Name = "txtCnpj";
+            this.txtCnpj.Size = new System.Drawing.Size(130, 20);
+            this.txtCnpj.TabIndex = 0;
+            // 
+            // lblName
+            // 
+            this.lblName.Location = new System.Drawing.Point(150, 8);
+            this.lblName.Name = "lblName";
+            this.lblName.Size = new System.Drawing.Size(282, 15);
+            this.lblName.Text = "Fornecedor";
+            // 
+            // txtName
+            // 
+            this.txtName.Location = new System.Drawing.Point(150, 25);
+            this.txtName.Name = "txtName";
+            this.txtName.Size = new System.Drawing.Size(282, 20);
+            this.txtName.TabIndex = 1;
             // 
             // lblSerial
             // 
@@ -49,7 +64,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
             this.txtSerial.Location = new System.Drawing.Point(12, 72);
             this.txtSerial.Name = "txtSerial";
             this.txtSerial.Size = new System.Drawing.Size(80, 20);
-            this.txtSerial.TabIndex = 1;
+            this.txtSerial.TabIndex = 2;
             // 
             // lblNumber
             // 
@@ -63,7 +78,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
             this.txtNumber.Location = new System.Drawing.Point(100, 72);
             this.txtNumber.Name = "txtNumber";
             this.txtNumber.Size = new System.Drawing.Size(100, 20);
-            this.txtNumber.TabIndex = 2;
+            this.txtNumber.TabIndex = 3;
             // 
             // lblTicketDate
             // 
@@ -78,7 +93,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
             this.dtpTicketDate.Location = new System.Drawing.Point(208, 72);
             this.dtpTicketDate.Name = "dtpTicketDate";
             this.dtpTicketDate.Size = new System.Drawing.Size(108, 20);
-            this.dtpTicketDate.TabIndex = 3;
+            this.dtpTicketDate.TabIndex = 4;
             // 
             // lblOperationDate
             // 
@@ -93,7 +108,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
             this.dtpOperationDate.Location = new System.Drawing.Point(324, 72);
             this.dtpOperationDate.Name = "dtpOperationDate";
             this.dtpOperationDate.Size = new System.Drawing.Size(108, 20);
-            this.dtpOperationDate.TabIndex = 4;
+            this.dtpOperationDate.TabIndex = 5;
             // 
             // PurchaseSupplierEditor
             // 
@@ -105,8 +120,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
             this.Controls.Add(this.lblNumber);
             this.Controls.Add(this.txtSerial);
             this.Controls.Add(this.lblSerial);
-            this.Controls.Add(this.cmbSupplier);
-            this.Controls.Add(this.lblSupplier);
+            this.Controls.Add(this.txtName);
+            this.Controls.Add(this.lblName);
+            this.Controls.Add(this.txtCnpj);
+            this.Controls.Add(this.lblCnpj);
             this.Name = "PurchaseSupplierEditor";
             this.Size = new System.Drawing.Size(443, 105);
             this.ResumeLayout(false);
@@ -116,8 +133,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
 
         #endregion
 
-        private System.Windows.Forms.Label lblSupplier;
-        private System.Windows.Forms.ComboBox cmbSupplier;
+        private System.Windows.Forms.Label lblCnpj;
+        private System.Windows.Forms.TextBox txtCnpj;
+        private System.Windows.Forms.Label lblName;
+        private System.Windows.Forms.TextBox txtName;
         private System.Windows.Forms.Label lblSerial;
         private System.Windows.Forms.TextBox txtSerial;
         private System.Windows.Forms.Label lblNumber;

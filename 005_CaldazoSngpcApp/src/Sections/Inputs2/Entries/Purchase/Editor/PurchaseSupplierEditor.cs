@@ -1,15 +1,16 @@
 using System;
 using System.Linq;
-using System.Windows.Forms;
-using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
+using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors.Bind;
+using Caldazo.Text.Validators;
 
 namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
 {
     /// <summary>
-    /// Edita o cartão do fornecedor de uma compra: o fornecedor cadastrado, a nota fiscal e a data
-    /// do recebimento.
+    /// Edita o cartão do fornecedor de uma compra: o CNPJ e o nome do fornecedor, a nota fiscal e a
+    /// data do recebimento. Um fornecedor ainda não cadastrado é cadastrado com eles.
     /// </summary>
     public partial class PurchaseSupplierEditor : DynamicInteractionEditor
     {
@@ -19,25 +20,19 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
 
             var binder = CreateBinder<PurchaseModel>().BindHelper;
 
-            binder.Bind(cmbSupplier)
-                .OnInitialize((control, model) =>
-                {
-                    control.DataSource = DataObjectRow.Select(
-                            "SELECT C.ID, C.NAME, C.CNPJ FROM SUPPLIER S INNER JOIN COMPANY C ON C.ID = S.COMPANY_ID ORDER BY C.NAME")
-                        .Select(x => new SupplierModel { Id = x["ID"].To<long>(), Name = x["NAME"].To<string>(), Cnpj = x["CNPJ"].To<string>() })
-                        .ToList();
-                    control.DisplayMember = "Name";
-                })
-                .OnLoad((control, model) => control.SelectedItem = ((System.Collections.Generic.List<SupplierModel>)control.DataSource)
-                    .FirstOrDefault(x => x.Id == model.Supplier.Id))
+            binder.Bind(txtCnpj)
+                .OnLoad((control, model) => control.Text = model.Supplier.Cnpj.ToCnpjFormat())
+                .OnSave((control, model) => model.Supplier.Cnpj = control.Text.NumbersOnly())
+                .Validate(control => CNPJ.IsValid(control.Text), "CNPJ inválido. Informe no formato 99.999.999/9999-99.");
+
+            binder.Bind(txtName)
+                .OnLoad((control, model) => control.Text = model.Supplier.Name)
                 .OnSave((control, model) =>
                 {
-                    var supplier = (SupplierModel)control.SelectedItem;
-                    model.Supplier.Id = supplier.Id;
-                    model.Supplier.Name = supplier.Name;
-                    model.Supplier.Cnpj = supplier.Cnpj;
+                    model.Supplier.Name = control.Text.Trim();
+                    Register(model.Supplier);
                 })
-                .Validate(control => control.SelectedItem != null, "Selecione o fornecedor.");
+                .Required(control => control.Text.Trim(), "Informe o nome do fornecedor.");
 
             binder.Bind(txtSerial)
                 .OnLoad((control, model) => control.Text = model.TicketSale.Serial)
@@ -58,6 +53,15 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor
                 .OnSave((control, model) => model.OperationDate = control.Value.Date)
                 .Validate(control => control.Value.Date >= dtpTicketDate.Value.Date,
                     "A data do recebimento não pode ser anterior à data da nota fiscal.");
+        }
+
+        /// <summary>
+        /// O fornecedor cadastrado com o CNPJ; sem ele, um novo é cadastrado com o CNPJ e o nome.
+        /// </summary>
+        internal static void Register(SupplierModel supplier)
+        {
+            supplier.Id = (Supplier.SelectByCnpj(supplier.Cnpj).FirstOrDefault() ??
+                           (Supplier)new Supplier { CNPJ = supplier.Cnpj, Name = supplier.Name }.Insert()).Id;
         }
     }
 }

@@ -5,6 +5,7 @@ using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport.Line
 using Caldazo.Psicotropicos.Lib.Movimentations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell.Editor;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovimentationGroup.Helpers;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using IoC.Attributes;
@@ -63,7 +64,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovime
 
         /// <summary>
         /// Copies prescriber and prescription data from the header line. For antibiotics the CID
-        /// code is stored here too.
+        /// code is stored here too. A prescriber not yet registered is registered.
         /// </summary>
         private void ExtractPrescription(SellAntibioticLine header, SellModel sellModel)
         {
@@ -76,6 +77,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovime
             // The council number is converted to long, so it must be numeric.
             sellModel.Prescription.DoctorRegister = header.DoctorConcilNumber.To<long>();
             sellModel.Prescription.State = header.DoctorConcilUf.GetAbbreviation();
+            sellModel.Prescription.DoctorConcilState = sellModel.Prescription.State;
+            SellPrescriberEditor.Register(sellModel.Prescription);
             sellModel.Cid = header.PatientCid;
         }
 

@@ -5,6 +5,7 @@ using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport.Line
 using Caldazo.Psicotropicos.Lib.Movimentations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell.Editor;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovimentationGroup.Helpers;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using IoC.Attributes;
@@ -58,7 +59,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovime
 
         /// <summary>
         /// Copies prescriber and prescription data from the header line. The council number must be
-        /// numeric for the long conversion.
+        /// numeric for the long conversion. A prescriber not yet registered is registered.
         /// </summary>
         private void ExtractPrescription(SellControlledLine header, SellModel sellModel)
         {
@@ -70,6 +71,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovime
             sellModel.Prescription.DoctorConcil = header.DoctorConcilName.ToString();
             sellModel.Prescription.DoctorRegister = header.DoctorConcilNumber.To<long>();
             sellModel.Prescription.State = header.DoctorConcilUf.GetAbbreviation();
+            sellModel.Prescription.DoctorConcilState = sellModel.Prescription.State;
+            SellPrescriberEditor.Register(sellModel.Prescription);
         }
 
         /// <summary>

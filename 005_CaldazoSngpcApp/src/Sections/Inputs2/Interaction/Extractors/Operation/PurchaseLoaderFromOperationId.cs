@@ -130,9 +130,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation
             {
                 var companyRow = ViewSupplier.SelectRow(ticketSale.OriginCompanyID);
                 purchaseModel.Supplier.Id = ticketSale.OriginCompanyID;
-                // The supplier's display name is taken from the NAME_CNPJ column of the supplier
-                // view row.
-                purchaseModel.Supplier.Name = companyRow["NAME_CNPJ"].ToString();
+                purchaseModel.Supplier.Name = companyRow["NAME"].ToString();
+                purchaseModel.Supplier.Cnpj = companyRow["CNPJ"].ToString();
             }
         }
         

@@ -65,6 +65,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.Operation
             sellModel.Prescription.DoctorName = doctor.Name;
             sellModel.Prescription.DoctorConcil = doctor.ProfessionalConcil;
             sellModel.Prescription.DoctorRegister = doctor.ProfessionalRegister;
+            sellModel.Prescription.DoctorConcilState = doctor.ConcilState;
 
             // The buyer and the patient are CUSTOMER rows; their ages are kept on the prescription.
             if (prescription.CustomerId.HasValue)

@@ -3,9 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport.Lines.Ex.Medicine.Base;
 using Caldazo.Psicotropicos.Lib.Movimentations;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor;
 using Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovimentationGroup.Helpers;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 
@@ -15,7 +15,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovime
 {
     /// <summary>
     /// Turns one imported purchase group into a purchase model followed by one product model per
-    /// line; the supplier is the one registered with the line's CNPJ.
+    /// line; the supplier is the one registered with the line's CNPJ, else one is registered with
+    /// the line's CNPJ and name.
     /// </summary>
     public abstract class PurchaseExtractorBase<TLine> : ExtractorBase, IInteractionModelExtractor<MovimentationGroup<TLine>>
         where TLine : PurchaseLineBase
@@ -32,9 +33,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovime
             purchaseModel.TicketSale.Date = header.TicketSaleDate;
             purchaseModel.Supplier.Name = header.SupplierName;
             purchaseModel.Supplier.Cnpj = header.SupplierCnpj;
-            purchaseModel.Supplier.Id = DataObjectRow.ExecuteScalar(
-                "SELECT FIRST 1 S.COMPANY_ID FROM SUPPLIER S INNER JOIN COMPANY C ON C.ID = S.COMPANY_ID WHERE C.CNPJ = ?",
-                header.SupplierCnpj).To<long?>();
+            PurchaseSupplierEditor.Register(purchaseModel.Supplier);
 
             var models = new List<object> { purchaseModel };
             models.AddRange(source.ImportLines.Select(line => LineConverterHelper.ToProductModel(line, GetTherapeuticUse(), 0, null, line.ProductMaturityDate)));
