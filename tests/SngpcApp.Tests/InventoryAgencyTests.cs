@@ -138,6 +138,11 @@ namespace SngpcApp.Tests
                     "JOIN PRODUCT P ON P.ID = M.PRODUCT_ID WHERE R.INVENTORY_ID = ? AND P.REGISTER_MS = ?", inventory, regMs.ToRegMsFormat());
                 Assert.Equal(7m, Convert.ToDecimal(count("1029800520011")));
                 Assert.Equal(3m, Convert.ToDecimal(count("1055300010022")));
+                // The batches' stock is the agency's count.
+                Func<string, object> stock = regMs => DataObjectRow.ExecuteScalar(
+                    "SELECT M.PROD_LENGTH FROM MANUFACTURE_GROUP M JOIN PRODUCT P ON P.ID = M.PRODUCT_ID WHERE P.REGISTER_MS = ?", regMs.ToRegMsFormat());
+                Assert.Equal(7m, Convert.ToDecimal(stock("1029800520011")));
+                Assert.Equal(3m, Convert.ToDecimal(stock("1055300010022")));
             }
         }
 

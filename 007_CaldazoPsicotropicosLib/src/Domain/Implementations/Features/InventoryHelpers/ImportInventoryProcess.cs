@@ -89,17 +89,8 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHel
 
             SngpcSyncService.Synchronize();
 
-            InventoryPack pack = null;
-            // Conferindo se precisa mandar inventário. Nesse caso buscaremos pela caldazo.
-            if (SngpcSyncService.SyncInfo.Status == Domain.Interfaces.Services.SngpcStatus.SendInventoryNeeded)
-            {
-                pack = CaldazoService.GetInventory();
-            }
-            // Caso contrário, buscamos pelo próprio SNGPC.
-            else
-            {
-                pack = SngpcSyncService.GetInventory();
-            }
+            // O inventário que o SNGPC tem da drogaria, buscado pela caldazo.
+            InventoryPack pack = CaldazoService.GetInventory();
 
             if (pack == null)
             {

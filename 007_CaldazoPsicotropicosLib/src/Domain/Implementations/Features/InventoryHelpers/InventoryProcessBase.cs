@@ -46,8 +46,9 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHel
         }
 
         /// <summary>
-        /// Works on every inventory, not just this one: all are confirmed, nulls removed, same-date
-        /// duplicates merged, then movements and stock are recalculated.
+        /// Works on every inventory, not just this one: all are confirmed, nulls and the consolidated
+        /// ones dated after this one removed, same-date duplicates merged, then movements and stock
+        /// are recalculated.
         /// </summary>
         public static void ConfirmInventory(Inventory inventory)
         {
@@ -58,8 +59,7 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Features.InventoryHel
             ManufactureGroup.ResetCache();
             // The cache is cleared first so the stock update reads the current batches.
             ManufactureGroup.UpdateStockByInventory(inventory.Id, 3);
-            Inventory.RemoveNullInventory();
-            Inventory.FixDuplicatedDateInventory();
+            Inventory.Cleanup(inventory.InventoryDate);
 
             Lib.Utils.DataMovimentationUtils.AdjustmentMovimentationsBetweenInventories();
             Lib.Utils.DataMovimentationUtils.RecalcStock();
