@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
 using Xunit;
@@ -53,6 +54,44 @@ namespace SngpcApp.Tests
             products.SelectedIndex = products.FindStringExact(product);
             editor.Controls["txtManGroup"].Text = batch;
             ((NumericUpDown)editor.Controls["nudCount"]).Value = count;
+        }
+
+        /// <summary>
+        /// The buyer (0), prescription (1) and prescriber (2) cards of a sale on a blue notification
+        /// for human use, written two days before the sale.
+        /// </summary>
+        public static void FillSaleHeader(MainWindowSession app, DlgOperation dialog, string prescriptionNumber, DateTime sellDate)
+        {
+            FillCard(app, dialog, 0, editor =>
+            {
+                editor.Controls["txtCustomerName"].Text = "Maria da Silva";
+                ((ComboBox)editor.Controls["cmbDocumentType"]).SelectedItem = DocumentTypes.CarteiraDeIdentidade;
+                editor.Controls["txtDocumentNumber"].Text = "12345678";
+                ((ComboBox)editor.Controls["cmbDispatcher"]).SelectedItem = DocumentDispatchers.SSP;
+                ((ComboBox)editor.Controls["cmbDocumentState"]).SelectedItem = UF.SP;
+            });
+            FillCard(app, dialog, 1, editor =>
+            {
+                ((ComboBox)editor.Controls["cmbType"]).SelectedItem = RecipeType.B;
+                editor.Controls["txtNumber"].Text = prescriptionNumber;
+                ((DateTimePicker)editor.Controls["dtpDate"]).Value = sellDate.AddDays(-2);
+                ((ComboBox)editor.Controls["cmbUseType"]).SelectedItem = UseType.Human;
+                ((DateTimePicker)editor.Controls["dtpSellDate"]).Value = sellDate;
+            });
+            FillCard(app, dialog, 2, editor => ((ComboBox)editor.Controls["cmbDoctor"]).SelectedIndex = 0);
+        }
+
+        /// <summary>
+        /// The product editor of a sale.
+        /// </summary>
+        public static void FillSoldProduct(Control editor, string product, string batch, decimal count)
+        {
+            var products = (ComboBox)editor.Controls["cmbProduct"];
+            products.SelectedIndex = products.FindStringExact(product);
+            var batches = (ComboBox)editor.Controls["cmbManGroup"];
+            batches.SelectedIndex = batches.FindStringExact(batch);
+            ((NumericUpDown)editor.Controls["nudCount"]).Value = count;
+            ((NumericUpDown)editor.Controls["nudPrescriptionCount"]).Value = count;
         }
 
         public static void PressOk(MainWindowSession app, DlgOperation dialog)

@@ -5,7 +5,6 @@ using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
-using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
 using Xunit;
 using static SngpcApp.Tests.OperationCards;
 
@@ -31,9 +30,9 @@ namespace SngpcApp.Tests
             using (var app = MainWindowSession.Start(_database, Register))
             {
                 var dialog = Open(app, "mnuNewSale");
-                FillHeader(app, dialog, "NR-5501");
-                FillCard(app, dialog, 3, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 3));
-                FillCard(app, dialog, 4, editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 1));
+                FillSaleHeader(app, dialog, "NR-5501", DateTime.Today);
+                FillCard(app, dialog, 3, editor => FillSoldProduct(editor, "CLONAZEPAM 2MG", "L100", 3));
+                FillCard(app, dialog, 4, editor => FillSoldProduct(editor, "DIAZEPAM 10MG", "L200", 1));
 
                 PressOk(app, dialog);
                 app.WaitForMessage("Cadastro concluído com sucesso.");
@@ -68,9 +67,9 @@ namespace SngpcApp.Tests
             using (var app = MainWindowSession.Start(_database, Register))
             {
                 var dialog = Open(app, "mnuNewSale");
-                FillHeader(app, dialog, "NR-5502");
-                FillCard(app, dialog, 3, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 2));
-                FillCard(app, dialog, 4, editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 5));
+                FillSaleHeader(app, dialog, "NR-5502", DateTime.Today);
+                FillCard(app, dialog, 3, editor => FillSoldProduct(editor, "CLONAZEPAM 2MG", "L100", 2));
+                FillCard(app, dialog, 4, editor => FillSoldProduct(editor, "DIAZEPAM 10MG", "L200", 5));
 
                 PressOk(app, dialog);
                 app.WaitForMessage("O lote L200 de DIAZEPAM 10MG ficaria com saldo negativo.");
@@ -90,7 +89,7 @@ namespace SngpcApp.Tests
             using (var app = MainWindowSession.Start(_database, Register))
             {
                 var dialog = Open(app, "mnuNewSale");
-                FillCard(app, dialog, 3, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 2));
+                FillCard(app, dialog, 3, editor => FillSoldProduct(editor, "CLONAZEPAM 2MG", "L100", 2));
                 FillCard(app, dialog, 1, editor => ((ComboBox)editor.Controls["cmbType"]).SelectedItem = RecipeType.B);
                 app.WaitForMessage("Informe o número da receita.");
 
@@ -122,40 +121,6 @@ namespace SngpcApp.Tests
             DataObjectRow.ExecuteNonQuery(
                 "INSERT INTO DOCTOR (NAME, PROFESSIONAL_CONCIL, CONCIL_STATE, PROFESSIONAL_REGISTER) VALUES (?, 'CRM', 'SP', 45678)",
                 "JOSE PRESCRITOR");
-        }
-
-        /// <summary>
-        /// The buyer (0), prescription (1) and prescriber (2) cards of a blue notification for
-        /// human use.
-        /// </summary>
-        private static void FillHeader(MainWindowSession app, DlgOperation dialog, string prescriptionNumber)
-        {
-            FillCard(app, dialog, 0, editor =>
-            {
-                editor.Controls["txtCustomerName"].Text = "Maria da Silva";
-                ((ComboBox)editor.Controls["cmbDocumentType"]).SelectedItem = DocumentTypes.CarteiraDeIdentidade;
-                editor.Controls["txtDocumentNumber"].Text = "12345678";
-                ((ComboBox)editor.Controls["cmbDispatcher"]).SelectedItem = DocumentDispatchers.SSP;
-                ((ComboBox)editor.Controls["cmbDocumentState"]).SelectedItem = UF.SP;
-            });
-            FillCard(app, dialog, 1, editor =>
-            {
-                ((ComboBox)editor.Controls["cmbType"]).SelectedItem = RecipeType.B;
-                editor.Controls["txtNumber"].Text = prescriptionNumber;
-                ((DateTimePicker)editor.Controls["dtpDate"]).Value = DateTime.Today.AddDays(-2);
-                ((ComboBox)editor.Controls["cmbUseType"]).SelectedItem = UseType.Human;
-            });
-            FillCard(app, dialog, 2, editor => ((ComboBox)editor.Controls["cmbDoctor"]).SelectedIndex = 0);
-        }
-
-        private static void FillProduct(Control editor, string product, string batch, decimal count)
-        {
-            var products = (ComboBox)editor.Controls["cmbProduct"];
-            products.SelectedIndex = products.FindStringExact(product);
-            var batches = (ComboBox)editor.Controls["cmbManGroup"];
-            batches.SelectedIndex = batches.FindStringExact(batch);
-            ((NumericUpDown)editor.Controls["nudCount"]).Value = count;
-            ((NumericUpDown)editor.Controls["nudPrescriptionCount"]).Value = count;
         }
     }
 }

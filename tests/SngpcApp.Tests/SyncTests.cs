@@ -4,11 +4,13 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Sngpc.App.UI.Features.Shared;
 using Caldazo.Sngpc.App.UI.Features.Validation;
 using Xunit;
+using static SngpcApp.Tests.OperationCards;
 
 namespace SngpcApp.Tests
 {
@@ -33,11 +35,16 @@ namespace SngpcApp.Tests
             using (var app = MainWindowSession.Start(_database, () =>
             {
                 ConfirmInventory(start.AddDays(-1));
-                var batch = AddProduct("1.0298.0052.001-1", "L123");
-                AddPurchase(start.AddDays(1), batch, 10);
-                AddSell(start.AddDays(2), batch, 2);
+                AddPurchase(start.AddDays(1), AddProduct("1.0298.0052.001-1", "L123"), 10);
+                DataObjectRow.ExecuteNonQuery("INSERT INTO DOCTOR (NAME, PROFESSIONAL_CONCIL, CONCIL_STATE, PROFESSIONAL_REGISTER) VALUES (?, 'CRM', 'SP', 54321)", "ANA PRESCRITORA");
             }))
             {
+                var dialog = Open(app, "mnuNewSale");
+                FillSaleHeader(app, dialog, "SP-123456", start.AddDays(2));
+                FillCard(app, dialog, 3, editor => FillSoldProduct(editor, "CLONAZEPAM 2MG", "L123", 2));
+                PressOk(app, dialog);
+                app.WaitForMessage("Cadastro concluído com sucesso.");
+
                 OpenSection(app);
                 SendPeriod(app, start, start.AddDays(5));
                 // The validation lists what it finds (the sale's patient: PrescriptionValidator reads
@@ -48,7 +55,13 @@ namespace SngpcApp.Tests
                 var hash = WaitUntil(() => DataObjectRow.ExecuteScalar("SELECT HASH FROM TOP_MESSAGE WHERE STATE = ?", (int)TopMessageStates.Sended) as string,
                                      x => x != null, "a mensagem enviada", app);
                 // The stand-in keeps the file under the MD5 it computed over the bytes it received.
-                Assert.True(File.Exists(Path.Combine(MainWindowSession.FilesDir, hash + ".xml")));
+                var file = Path.Combine(MainWindowSession.FilesDir, hash + ".xml");
+                Assert.True(File.Exists(file));
+                // The sale is in it: its prescription, prescriber, buyer, batch and quantity.
+                var sale = XDocument.Load(file).Descendants().Single(x => x.Name.LocalName == "saidaMedicamentoVendaAoConsumidor");
+                Assert.Equal(new[] { "SP123456", "ANA PRESCRITORA", "MARIA DA SILVA", "L123", "2" },
+                             new[] { "numeroNotificacaoMedicamento", "nomePrescritor", "nomeComprador", "numeroLoteMedicamento", "quantidadeMedicamento" }
+                                 .Select(name => sale.Descendants().Single(x => x.Name.LocalName == name).Value).ToArray());
                 var sent = WaitUntil(() => Row(app, hash), x => x != null && x[1] == "Aguardando validação.", "a mensagem enviada na lista", app);
                 Assert.Equal(string.Format("{0:dd/MM/yyyy} a {1:dd/MM/yyyy}", start, start.AddDays(5)), sent[0]);
 
@@ -224,7 +237,8 @@ namespace SngpcApp.Tests
         }
 
         /// <summary>
-        /// A sale on a yellow notification (type A) to a buyer with an identity card, for a patient.
+        /// A sale on a yellow notification (type A) to a buyer with an identity card, for a patient,
+        /// written as SellCommit writes it (the sale screen refuses a sale over the stock).
         /// </summary>
         private static void AddSell(DateTime date, long batch, decimal length)
         {
@@ -234,7 +248,7 @@ namespace SngpcApp.Tests
             var doctor = Insert("INSERT INTO DOCTOR (NAME, PROFESSIONAL_CONCIL, CONCIL_STATE, PROFESSIONAL_REGISTER) VALUES (?, ?, ?, 54321)", "ANA PRESCRITORA", "CRM", "SP");
             var prescription = Insert("INSERT INTO PRESCRIPTION (DOCTOR_ID, CUSTOMER_ID, PRESCRIPTION_TYPE, PRESCRIPTION_DATE, NUMBER, USE_TYPE, PATIENT_ID, STATE, PATIENT_AGE, PATIENT_AGE_UNIT) " +
                                       "VALUES (?, ?, 4, ?, ?, 1, ?, ?, 40, 0)", doctor, buyer, date, "SP-123456", patient, "SP");
-            var sell = Insert("INSERT INTO SELL (TOP_MESSAGE_ID, CUSTOMER_ID, SELL_DATE) VALUES (0, ?, ?)", buyer, date);
+            var sell = Insert("INSERT INTO SELL (TOP_MESSAGE_ID, SELL_DATE) VALUES (0, ?)", date);
             var operation = Insert("INSERT INTO OPERATION (OP, PRESCRIPTION_ID, OPERATION_DATE) VALUES (1, ?, ?)", prescription, date);
             DataObjectRow.ExecuteNonQuery("INSERT INTO REL_SELL_MANUFACTURE_GROUP (SELL_ID, MANUFACTURE_GROUP_ID, PRESCRIPTION_ID, PROD_LENGTH, MEASURE_TYPE, SUB_LENGTH, OPERATION_ID) VALUES (?, ?, ?, ?, 1, 1, ?)",
                                           sell, batch, prescription, length, operation);
