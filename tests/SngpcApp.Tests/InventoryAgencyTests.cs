@@ -36,8 +36,9 @@ namespace SngpcApp.Tests
         public void SaveOnFile_WritesTheInventoryXml()
         {
             var file = Path.Combine(MainWindowSession.FilesDir, "inventario-" + Guid.NewGuid().ToString("N") + ".xml");
-            using (var app = MainWindowSession.Start(_database))
+            using (var app = MainWindowSession.Start(_database, OperationCards.Register))
             {
+                OperationCards.CommitPurchase(app, DateTime.Today.AddDays(-2), "4521", "L100", 10);
                 ClickInventoryItem(app, "mnuSaveInventory");
                 AcceptDate(app, DateTime.Today.AddDays(-1));
                 var dialog = WaitForForm(app, "DialogForm");
@@ -51,6 +52,8 @@ namespace SngpcApp.Tests
                 var xml = File.ReadAllText(file);
                 Assert.Contains("44555666000181", xml);
                 Assert.Contains(DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"), xml);
+                // The psychotropic's therapeutic class as SNGPC writes it.
+                Assert.Contains("<classeTerapeutica>2</classeTerapeutica>", xml);
             }
         }
 

@@ -3,6 +3,8 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Caldazo.Psicotropicos.Lib.Configurations;
+using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
 using Xunit;
@@ -58,6 +60,42 @@ namespace SngpcApp.Tests
         public static void PressOk(MainWindowSession app, DlgOperation dialog)
         {
             app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls.Find("btnOk", true)[0]).PerformClick)));
+        }
+
+        /// <summary>
+        /// A supplier and a psychotropic product (CLONAZEPAM 2MG), as the program's registers hold them.
+        /// </summary>
+        public static void Register()
+        {
+            SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();
+
+            var company = DataObjectRow.ExecuteScalar("INSERT INTO COMPANY (NAME, CNPJ) VALUES (?, ?) RETURNING ID",
+                "DISTRIBUIDORA MEDICAMENTOS", "11222333000181");
+            DataObjectRow.ExecuteNonQuery("INSERT INTO SUPPLIER (COMPANY_ID) VALUES (?)", company);
+            var manufacture = DataObjectRow.ExecuteScalar("INSERT INTO MANUFACTURE (NAME) VALUES (?) RETURNING ID", "LABORATORIO");
+            DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE, PRODUCT_CLASS, IS_APPROVED) VALUES (?, ?, ?, 1, 0, 1)",
+                "CLONAZEPAM 2MG", "1000100010001", manufacture);
+        }
+
+        /// <summary>
+        /// Movimentações > Nova compra of CLONAZEPAM 2MG on that date, committed.
+        /// </summary>
+        public static void CommitPurchase(MainWindowSession app, DateTime date, string invoice, string batch, decimal count)
+        {
+            var done = app.Messages.Count(x => x.Contains("Cadastro concluído com sucesso."));
+            var dialog = Open(app, "mnuNewPurchase");
+            FillCard(app, dialog, 0, editor =>
+            {
+                ((ComboBox) editor.Controls["cmbSupplier"]).SelectedIndex = 0;
+                editor.Controls["txtNumber"].Text = invoice;
+                ((DateTimePicker) editor.Controls["dtpTicketDate"]).Value = date;
+                ((DateTimePicker) editor.Controls["dtpOperationDate"]).Value = date;
+            });
+            FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", batch, count));
+            PressOk(app, dialog);
+            WaitForMessages(app, "Cadastro concluído com sucesso.", done + 1);
+            WaitUntil(() => !app.Ui(() => dialog.Visible));
+            Thread.Sleep(500);
         }
 
         public static decimal Stock(string product, string batch)

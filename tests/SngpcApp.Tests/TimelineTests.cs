@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
-using Caldazo.Psicotropicos.Lib.Configurations;
-using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
 using Xunit;
 using static SngpcApp.Tests.OperationCards;
@@ -107,36 +104,6 @@ namespace SngpcApp.Tests
                 Assert.Equal(1, Count("PURCHASE"));
                 Assert.Equal(6m, Stock("CLONAZEPAM 2MG", "L100"));
             }
-        }
-
-        private static void Register()
-        {
-            SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();
-
-            var company = DataObjectRow.ExecuteScalar("INSERT INTO COMPANY (NAME, CNPJ) VALUES (?, ?) RETURNING ID",
-                "DISTRIBUIDORA MEDICAMENTOS", "11222333000181");
-            DataObjectRow.ExecuteNonQuery("INSERT INTO SUPPLIER (COMPANY_ID) VALUES (?)", company);
-            var manufacture = DataObjectRow.ExecuteScalar("INSERT INTO MANUFACTURE (NAME) VALUES (?) RETURNING ID", "LABORATORIO");
-            DataObjectRow.ExecuteNonQuery("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE, PRODUCT_CLASS, IS_APPROVED) VALUES (?, ?, ?, 1, 0, 1)",
-                "CLONAZEPAM 2MG", "1000100010001", manufacture);
-        }
-
-        private static void CommitPurchase(MainWindowSession app, DateTime date, string invoice, string batch, decimal count)
-        {
-            var done = app.Messages.Count(x => x.Contains("Cadastro concluído com sucesso."));
-            var dialog = Open(app, "mnuNewPurchase");
-            FillCard(app, dialog, 0, editor =>
-            {
-                ((ComboBox) editor.Controls["cmbSupplier"]).SelectedIndex = 0;
-                editor.Controls["txtNumber"].Text = invoice;
-                ((DateTimePicker) editor.Controls["dtpTicketDate"]).Value = date;
-                ((DateTimePicker) editor.Controls["dtpOperationDate"]).Value = date;
-            });
-            FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", batch, count));
-            PressOk(app, dialog);
-            WaitForMessages(app, "Cadastro concluído com sucesso.", done + 1);
-            WaitUntil(() => !app.Ui(() => dialog.Visible));
-            Thread.Sleep(500);
         }
 
         /// <summary>

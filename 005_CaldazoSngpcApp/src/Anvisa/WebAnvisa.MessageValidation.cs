@@ -93,7 +93,7 @@ namespace Caldazo.Sngpc.App.Anvisa
         
         var doc = new System.Xml.XmlDocument();
         doc.LoadXml(XmlContent);
-        return doc.GetElementsByTagName("mensagemSNGPCInventario").Count > 0 ? MessageTypes.Inventory : MessageTypes.Registry;
+        return doc.GetElementsByTagName("mensagemSNGPCInventario").Count > 0 ? MessageTypes.Inventory : MessageTypes.Movimentations;
 
       }
       #endregion

@@ -566,7 +566,7 @@ namespace Caldazo.Sngpc.App.Anvisa
                                         _loginTryoutCounter = 0;
                                         CheckIfInventoryIsFinished(loginInfo);
                                         if (notifyStatus)
-                                            _connectionStatusService.NotifyConnectionStatus(ConnectionStatus.Connected);
+                                            _connectionStatusService.NotifyConnectionStatus(ConnectionStatus.Ok);
                                         return;
                                     }
                                 }

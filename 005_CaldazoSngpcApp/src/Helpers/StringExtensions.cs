@@ -50,7 +50,7 @@ namespace Caldazo.Sngpc.App.Helpers
             {
                 case TherapeuticUse.Restricted:
                     return "Controlado";
-                case TherapeuticUse.Antibiotic:
+                case TherapeuticUse.Antibiotics:
                     return "Antibiótico";
                 default:
                     throw new ArgumentOutOfRangeException("therapeuticUse", therapeuticUse, null);

@@ -132,9 +132,9 @@ namespace Caldazo.Sngpc.App.IdleProcesses
                         });
                 }
 
-                // Always returns Ok, so the caller treats the validation as finished whether or
+                // Always returns OK, so the caller treats the validation as finished whether or
                 // not errors were found.
-                return ViewResult.Ok;
+                return ViewResult.OK;
             }
 
             #endregion

@@ -23,7 +23,7 @@ namespace Caldazo.Sngpc.App.IdleProcesses
     {
         /// <summary>
         /// Handlers set Cancel to stop the later events. Setting LetItPending as well keeps the
-        /// lines from being marked PendentIntegrity.
+        /// lines from being marked Canceled.
         /// </summary>
         public class ImportEventArgs<MedicineLineType> : EventArgs
             where MedicineLineType : MedicineLine
@@ -196,46 +196,46 @@ namespace Caldazo.Sngpc.App.IdleProcesses
                     lbLetItPending = loLostEventArgs.LetItPending;
                 }
 
-                // On a cancel, every line not InUse, in every type, is marked PendentIntegrity,
+                // On a cancel, every line not Imported, in every type, is marked Canceled,
                 // including types whose event never fired.
                 if ((lbCancel) && (!lbLetItPending))
                 {
                     foreach (PurchaseMedicineLine loMedicineLine in aoPurchaseLines)
                     {
-                        if (loMedicineLine.LineStatus != ImportMovimentationTicket.TicketStatus.InUse)
+                        if (loMedicineLine.LineStatus != ImportMovimentationTicket.TicketStatus.Imported)
                         {
                             ((ImportMovimentationTicket)loMedicineLine.Tag).Status = loMedicineLine.LineStatus =
-                                ImportMovimentationTicket.TicketStatus.PendentIntegrity;
+                                ImportMovimentationTicket.TicketStatus.Canceled;
                             ((ImportMovimentationTicket)loMedicineLine.Tag).Update();
                         }
                     }
 
                     foreach (SellMedicineLine loMedicineLine in aoSellMedicineLines)
                     {
-                        if (loMedicineLine.LineStatus != ImportMovimentationTicket.TicketStatus.InUse)
+                        if (loMedicineLine.LineStatus != ImportMovimentationTicket.TicketStatus.Imported)
                         {
                             ((ImportMovimentationTicket)loMedicineLine.Tag).Status = loMedicineLine.LineStatus =
-                                ImportMovimentationTicket.TicketStatus.PendentIntegrity;
+                                ImportMovimentationTicket.TicketStatus.Canceled;
                             ((ImportMovimentationTicket)loMedicineLine.Tag).Update();
                         }
                     }
 
                     foreach (TransferMedicineLine loMedicineLine in aoTransferToStoreMedicineLines)
                     {
-                        if (loMedicineLine.LineStatus != ImportMovimentationTicket.TicketStatus.InUse)
+                        if (loMedicineLine.LineStatus != ImportMovimentationTicket.TicketStatus.Imported)
                         {
                             ((ImportMovimentationTicket)loMedicineLine.Tag).Status = loMedicineLine.LineStatus =
-                                ImportMovimentationTicket.TicketStatus.PendentIntegrity;
+                                ImportMovimentationTicket.TicketStatus.Canceled;
                             ((ImportMovimentationTicket)loMedicineLine.Tag).Update();
                         }
                     }
 
                     foreach (LostMedicineLine loMedicineLine in aoLostLines)
                     {
-                        if (loMedicineLine.LineStatus != ImportMovimentationTicket.TicketStatus.InUse)
+                        if (loMedicineLine.LineStatus != ImportMovimentationTicket.TicketStatus.Imported)
                         {
                             ((ImportMovimentationTicket)loMedicineLine.Tag).Status = loMedicineLine.LineStatus =
-                                ImportMovimentationTicket.TicketStatus.PendentIntegrity;
+                                ImportMovimentationTicket.TicketStatus.Canceled;
                             ((ImportMovimentationTicket)loMedicineLine.Tag).Update();
                         }
                     }
@@ -415,21 +415,21 @@ namespace Caldazo.Sngpc.App.IdleProcesses
                     loMovimentationTicket.Date = ldtNow;
                     loMovimentationTicket.Text = loLine.Line.ToString();
                     loMovimentationTicket.Filename = loFile.Name;
-                    loMovimentationTicket.Status = ImportMovimentationTicket.TicketStatus.Idle;
+                    loMovimentationTicket.Status = ImportMovimentationTicket.TicketStatus.Pending;
                     loMovimentationTicket.MD5Hash = lsHashCoded;
 
                     Boolean lbFound = false;
 
                     // A ticket counts as a duplicate only when both the hash and the text match. A
-                    // matched PendentIntegrity ticket goes back to Idle and is offered again.
+                    // matched Canceled ticket goes back to Pending and is offered again.
                     foreach (ImportMovimentationTicket t in ImportMovimentationTicket.SelectByMD5(lsHashCoded))
                     {
                         if (t.Text == loMovimentationTicket.Text)
                         {
                             lbFound = true;
-                            if (t.Status == ImportMovimentationTicket.TicketStatus.PendentIntegrity)
+                            if (t.Status == ImportMovimentationTicket.TicketStatus.Canceled)
                             {
-                                t.Status = ImportMovimentationTicket.TicketStatus.Idle;
+                                t.Status = ImportMovimentationTicket.TicketStatus.Pending;
                                 t.Update();
                             }
                         }

@@ -99,7 +99,7 @@ namespace Caldazo.Sngpc.App.Sections
             // A null row is treated as never sent, so callers get a state back instead of an
             // exception here.
             if (row.IsNull())
-                return TopMessageStates.NotSended;
+                return TopMessageStates.FailOnSend;
             if (row.Table.Columns.Contains("STATE"))
                 return (TopMessageStates)row["STATE"].To<Int16>();
             byte[] sendResult = row["SEND_RESULT"].To<byte[]>();
@@ -122,12 +122,12 @@ namespace Caldazo.Sngpc.App.Sections
                     if (row["ACCEPTED"].To<int>() > 0) return TopMessageStates.Accepted;
                     return TopMessageStates.NotAccepted;
                 }
-                // A validation error on a successful send maps to DoesntExist, shown as already
+                // A validation error on a successful send maps to Processed, shown as already
                 // processed by the regulator, not as an error.
-                if (row["VALIDATION_ERROR"].To<int>() > 0) return TopMessageStates.DoesntExist;
+                if (row["VALIDATION_ERROR"].To<int>() > 0) return TopMessageStates.Processed;
                 return TopMessageStates.Sended;
             }
-            return TopMessageStates.NotSended;
+            return TopMessageStates.FailOnSend;
         }
 
         public static TopMessageStates GetMessageState(TopMessage topMessage)
@@ -141,13 +141,13 @@ namespace Caldazo.Sngpc.App.Sections
         }
 
         /// <summary>
-        /// Starts at NotSended, so any message without success stays NotSended whatever the other
+        /// Starts at FailOnSend, so any message without success stays FailOnSend whatever the other
         /// flags say.
         /// </summary>
         public static Caldazo.Psicotropicos.Lib.DataObjects.TopMessageStates GetMessageState(
             bool blnHasSuccess, string strEmployeeCPF, string strHash, bool blnValidated, bool blnAccepted, bool blnValidationError)
         {
-            var retVal = Caldazo.Psicotropicos.Lib.DataObjects.TopMessageStates.NotSended;
+            var retVal = Caldazo.Psicotropicos.Lib.DataObjects.TopMessageStates.FailOnSend;
 
             if (blnHasSuccess)
             {
@@ -174,7 +174,7 @@ namespace Caldazo.Sngpc.App.Sections
                 }
                 else if (blnValidationError)
                 {
-                    retVal = Caldazo.Psicotropicos.Lib.DataObjects.TopMessageStates.DoesntExist;
+                    retVal = Caldazo.Psicotropicos.Lib.DataObjects.TopMessageStates.Processed;
                 }
                 else
                 {
@@ -214,17 +214,17 @@ namespace Caldazo.Sngpc.App.Sections
 
         public static Color GetValidationColor(TopMessageStates state)
         {
-            // DoesntExist shares the accepted colour, and any state not listed, including Sended,
+            // Processed shares the accepted colour, and any state not listed, including Sended,
             // falls to the sent colour.
             switch (state)
             {
                 case TopMessageStates.Accepted:
                     return Colors.ACCEPTED_COLOR;
-                case TopMessageStates.NotSended:
+                case TopMessageStates.FailOnSend:
                 case TopMessageStates.NotAccepted:
-                case TopMessageStates.ValidationError:
+                case TopMessageStates.FailOnValidation:
                     return Colors.ERROR_COLOR;
-                case TopMessageStates.DoesntExist:
+                case TopMessageStates.Processed:
                     return Colors.ACCEPTED_COLOR;
                 case TopMessageStates.Saved:
                     return Colors.SAVED_COLOR;
@@ -239,7 +239,7 @@ namespace Caldazo.Sngpc.App.Sections
 
         /// <summary>
         /// Leaves title and description unchanged for states it does not handle. For movements the
-        /// only such states are those not listed; for inventories, ValidationError and any unlisted
+        /// only such states are those not listed; for inventories, FailOnValidation and any unlisted
         /// state throw.
         /// </summary>
         public static void GetValidationText(MessageTypes messageType, TopMessageStates messageState, ref string title,
@@ -247,7 +247,7 @@ namespace Caldazo.Sngpc.App.Sections
         {
             switch (messageType)
             {
-                case MessageTypes.Movimentation:
+                case MessageTypes.Movimentations:
                     switch (messageState)
                     {
                         case TopMessageStates.Accepted:
@@ -258,11 +258,11 @@ namespace Caldazo.Sngpc.App.Sections
                             title = MOV_NOT_ACCEPTED_TEXT;
                             description = MOV_NOT_ACCEPTED_DESCRIPTION_TEXT;
                             break;
-                        case TopMessageStates.NotSended:
+                        case TopMessageStates.FailOnSend:
                             title = MOV_NOT_SENDED_TEXT;
                             description = MOV_NOT_SENDED_DESCRIPTION_TEXT;
                             break;
-                        case TopMessageStates.DoesntExist:
+                        case TopMessageStates.Processed:
                             title = MOV_DONT_EXIST_TEXT;
                             description = MOV_DONT_EXIST_DESCRIPTION_TEXT;
                             break;
@@ -282,7 +282,7 @@ namespace Caldazo.Sngpc.App.Sections
                             title = MOV_PENDING_TEXT;
                             description = MOV_PENDING_DESCRIPTION_TEXT;
                             break;
-                        case TopMessageStates.ValidationError:
+                        case TopMessageStates.FailOnValidation:
                             title = MOV_FAIL_ON_VALIDATION_TEXT;
                             description = MOV_FAIL_ON_VALIDATION_DESCRIPTION_TEXT;
                             break;
@@ -299,11 +299,11 @@ namespace Caldazo.Sngpc.App.Sections
                             title = INV_NOT_ACCEPTED_TEXT;
                             description = INV_NOT_ACCEPTED_DESCRIPTION_TEXT;
                             break;
-                        case TopMessageStates.NotSended:
+                        case TopMessageStates.FailOnSend:
                             title = INV_NOT_SENDED_TEXT;
                             description = INV_NOT_SENDED_DESCRIPTION_TEXT;
                             break;
-                        case TopMessageStates.DoesntExist:
+                        case TopMessageStates.Processed:
                             title = INV_DONT_EXIST_TEXT;
                             description = INV_DONT_EXIST_DESCRIPTION_TEXT;
                             break;
@@ -344,7 +344,7 @@ namespace Caldazo.Sngpc.App.Sections
 
         /// <summary>
         /// Returns true on the first sent, not-sent or not-accepted message. Accepted and
-        /// ValidationError are not listed and also count as clean. Loads every message through
+        /// FailOnValidation are not listed and also count as clean. Loads every message through
         /// SelectAll.
         /// </summary>
         public static bool HasErrorOrPendingMessages()
@@ -354,11 +354,11 @@ namespace Caldazo.Sngpc.App.Sections
                 switch (GetMessageState(topMessage))
                 {
                     case TopMessageStates.Sended:
-                    case TopMessageStates.NotSended:
+                    case TopMessageStates.FailOnSend:
                     case TopMessageStates.NotAccepted:
                         return true;
 
-                    case TopMessageStates.DoesntExist:
+                    case TopMessageStates.Processed:
                     case TopMessageStates.Saved:
                     case TopMessageStates.Imported:
                     case TopMessageStates.Pending:

@@ -107,7 +107,7 @@ namespace Caldazo.Sngpc.App.Singleton
 
 			switch (udtNatureLog)
 			{
-				case EnumNatureLogType.Create:
+				case EnumNatureLogType.Insert:
 					InsertData(strTableName, udtNatureLog, null, odtData);
 					break;
 				case EnumNatureLogType.Delete:
@@ -183,7 +183,7 @@ namespace Caldazo.Sngpc.App.Singleton
 				listColumnsValues.Add((string)objOrderedDictionary[objKeyValue]);
 			}
 
-			if (udtNatureLog == EnumNatureLogType.Create || udtNatureLog == EnumNatureLogType.Update
+			if (udtNatureLog == EnumNatureLogType.Insert || udtNatureLog == EnumNatureLogType.Updade
 				|| udtNatureLog == EnumNatureLogType.Delete)
 			{
 				// Separar as colunas editadas por ';' 

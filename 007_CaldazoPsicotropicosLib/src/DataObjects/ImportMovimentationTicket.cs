@@ -100,11 +100,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         {
             Pending,
             Canceled,
-            Imported,
-            // The names the older import (005's ImportIdleProcess) gives the same states.
-            Idle = Pending,
-            PendentIntegrity = Canceled,
-            InUse = Imported
+            Imported
         }
         #endregion
 

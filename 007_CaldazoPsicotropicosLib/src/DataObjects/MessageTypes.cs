@@ -11,10 +11,6 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects {
         /// <summary>
         /// Mensagens de inventário
         /// </summary>
-        Inventory = 1,
-
-        // Names the app (005) reads the movements messages under.
-        Movimentation = Movimentations,
-        Registry = Movimentations
+        Inventory = 1
     }
 }

@@ -54,10 +54,5 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects {
         /// Erro ao validar arquivo localmente
         /// </summary>
         FailOnValidation = 9,
-
-        // Names the app (005) reads the same states under.
-        NotSended = FailOnSend,
-        DoesntExist = Processed,
-        ValidationError = FailOnValidation,
     }
 }

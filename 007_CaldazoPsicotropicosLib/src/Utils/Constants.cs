@@ -5,7 +5,7 @@ namespace Caldazo.Psicotropicos.Lib.Utils
     public class Constants
     {
         public enum EnumOperationLogType { Adjust, Purchase, Sell, Transfer, Lost }
-        public enum EnumNatureLogType { Insert, Updade, Delete, Login, Create = Insert, Update = Updade }
+        public enum EnumNatureLogType { Insert, Updade, Delete, Login }
         public enum EnumMovimentation { Inventory, Purchase, Sell, Transfer, Lost }
         public enum EnumVersionType { Default = 1, Covisa = 2 }
 

@@ -101,13 +101,7 @@ namespace Caldazo.Psicotropicos.Lib.Sngpc2.Common
         /// </summary>
         [XmlEnum("1")]
         [Description("Antibiótico(s)")]
-        Antibiotics,
-
-        /// <summary>
-        /// The names the import extractors use for the same two values.
-        /// </summary>
-        Controlled = Psychotropics,
-        Antibiotic = Antibiotics
+        Antibiotics
     }
 
     /// <summary>

@@ -105,11 +105,11 @@ namespace Caldazo.Sngpc.App.Domain.Implementation.Services
             {
                 // Any exception not mapped below propagates to the caller unchanged.
                 webAnvisa.DoLogin(email, password, cnpj, false, false);
-                return ConnectionStatus.Online;
+                return ConnectionStatus.Ok;
             }
             catch (WebAnvisaInvalidTechnicalManagerOnLoginException)
             {
-                return ConnectionStatus.TechnicalManagerNotOk;
+                return ConnectionStatus.InvalidTechnicalManager;
             }
             catch (WebAnvisaCompanyNotFoundOnLoginException)
             {
@@ -117,11 +117,11 @@ namespace Caldazo.Sngpc.App.Domain.Implementation.Services
             }
             catch (WebAnvisaUserBlockedException)
             {
-                return ConnectionStatus.UserInactive;
+                return ConnectionStatus.UserBlocked;
             }
             catch (WebAnvisaWrongLoginException)
             {
-                return ConnectionStatus.LoginInvalid;
+                return ConnectionStatus.WrongLogin;
             }
            catch (Exception)
             {

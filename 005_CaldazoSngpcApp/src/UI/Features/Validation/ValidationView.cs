@@ -62,7 +62,7 @@ namespace Caldazo.Sngpc.App.UI.Features.Validation
                         case DialogResult.Cancel:
                             return ViewResult.Cancel;
                         case DialogResult.Ignore:
-                            return ViewResult.Continue;
+                            return ViewResult.Ignore;
                         // Any other dialog result, such as OK or closing by other means, is
                         // treated as accepting the result.
                         default:

@@ -11,12 +11,5 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services {
         WrongLogin,
         CompanyNotFound,
         InvalidTechnicalManager,
-
-        // Names the app (005) gives the same states.
-        Connected = Ok,
-        Online = Ok,
-        TechnicalManagerNotOk = InvalidTechnicalManager,
-        UserInactive = UserBlocked,
-        LoginInvalid = WrongLogin,
     }
 }

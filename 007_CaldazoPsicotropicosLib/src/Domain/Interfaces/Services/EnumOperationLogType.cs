@@ -10,10 +10,6 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services {
         Transfer = 3,
         Lost = 4,
         Inventory = 5,
-        Association = 6,
-        // The sale's names: a sale (an output) and its association alert.
-        Output = Sell, ProductAssociation = Association,
-        // The inventory's name: its differences are written as an adjustment.
-        AjusteInventory = Adjust
+        Association = 6
     }
 }

@@ -120,13 +120,13 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
                 //Caso tenha log na operação, faz o registro
                 if (SingletonPattern<MainConfig>.Instance.LogEnable)
                 {
-                    // A new inventory is logged as AjusteInventory, an existing one as
-                    // AjusteInventoryModify.
-                    var nature = inventoryModel.Role == ProductState.New?  EnumNatureLogType.AjusteInventory: EnumNatureLogType.AjusteInventoryModify;
+                    // A new inventory is logged as Insert, an existing one as
+                    // Update.
+                    var nature = inventoryModel.Role == ProductState.New?  EnumNatureLogType.Insert: EnumNatureLogType.Update;
 
                     //Persiste no LOG como operação em novo produto e operação em altereção de produtos
-                    CreateProductLog(unifiedProducts, inventoryModel, EnumOperationLogType.AjusteInventory, nature);
-                    CreateProductLog(deletedProductModels, inventoryModel, EnumOperationLogType.AjusteInventory, EnumNatureLogType.AjusteInventoryDelete);
+                    CreateProductLog(unifiedProducts, inventoryModel, EnumOperationLogType.Adjust, nature);
+                    CreateProductLog(deletedProductModels, inventoryModel, EnumOperationLogType.Adjust, EnumNatureLogType.Delete);
                 }
             });
         }
@@ -214,8 +214,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
         /// </summary>
         private void ProcessStock(FbTransaction trans, bool isDelete, InventoryModel inventoryModel, AdjustProductModel productModel)
         {
-            // The sign is flipped once for isDelete, once for Cancel, DevolutionOfSell or
-            // Correction, and once more for Cancelation. Example: Count 10 of kind Cancel under
+            // The sign is flipped once for isDelete, once for Sell, Transfer or
+            // Lost, and once more for Cancelation. Example: Count 10 of kind Sell under
             // Cancelation gives -10 and then 10; under Inventory it gives -10.
             decimal oldCount;
 
@@ -239,9 +239,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             {
                 case CorrectionKinds.Purchase:
                     break;
-				case CorrectionKinds.Cancel:
-				case CorrectionKinds.DevolutionOfSell:
-				case CorrectionKinds.Correction:
+				case CorrectionKinds.Sell:
+				case CorrectionKinds.Transfer:
+				case CorrectionKinds.Lost:
 					oldCount = -oldCount;
 					break;
 				default:
@@ -394,8 +394,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             if (sum != 0)
             {
                 // The signed sum is stored as it is, and its sign picks the movement type: below
-                // zero is Cancel, above is Purchase.
-                var rel = (sum < 0) ? CorrectionKinds.Cancel : CorrectionKinds.Purchase;
+                // zero is Sell, above is Purchase.
+                var rel = (sum < 0) ? CorrectionKinds.Sell : CorrectionKinds.Purchase;
 
                 var helper = new OperationHelper<ProductModel, long>(productModel, x => x.RelManGroupId, trans);
                 helper.SetInsertSql("INSERT INTO REL_INVENTORY_MANUFACTURE_GROUP (INVENTORY_ID,MANUFACTURE_GROUP_ID,PROD_LENGTH,SUPPLIER_COMPANY_ID,PREVIOUS,JUSTIFY,OPERATION_TYPE,MOVIMENTATION_TYPE) VALUES (?, ?, ?, ?, ?, ?, ?, ?) RETURNING ID", 

@@ -544,7 +544,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             {
                 if (SingletonPattern<MainConfig>.Instance.LogEnable)
                 {
-                    _logService.WriteLog(EnumNatureLogType.Success, EnumOperationLogType.ProductAssociation, DateTime.Now,
+                    _logService.WriteLog(EnumNatureLogType.Insert, EnumOperationLogType.Association, DateTime.Now,
                         prescriptionId: prescriptionId, description: sbLog.ToString());
                 }
             }
@@ -853,19 +853,19 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
                                        if (SingletonPattern<MainConfig>.Instance.LogEnable)
                                        {
                                            var nature = sellModel.Role == ModelRoles.Insert
-                                                            ? EnumNatureLogType.Success
-                                                            : EnumNatureLogType.Warning;
+                                                            ? EnumNatureLogType.Insert
+                                                            : EnumNatureLogType.Update;
 
                                            if (unifiedProducts == null)
                                            {
                                                throw new InvalidOperationException("unifiedProducts não pode ser nulo");
                                            }
 
-                                           CreateProductLog(unifiedProducts, sellModel, EnumOperationLogType.Output,
+                                           CreateProductLog(unifiedProducts, sellModel, EnumOperationLogType.Sell,
                                                nature);
 
                                            CreateProductLog(deletedProductModels, sellModel,
-                                               EnumOperationLogType.Output, EnumNatureLogType.Cancel);
+                                               EnumOperationLogType.Sell, EnumNatureLogType.Delete);
                                        }
                                    });
         }

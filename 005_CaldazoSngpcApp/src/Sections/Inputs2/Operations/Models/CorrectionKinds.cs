@@ -14,14 +14,6 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models
         [Description("Transferência")]
         Transfer = 3,
         [Description("Perda")]
-        Lost = 4,
-
-        // The names the inventory commit gives the outputs (the negative corrections).
-        [Description("Venda")]
-        Cancel = Sell,
-        [Description("Transferência")]
-        DevolutionOfSell = Transfer,
-        [Description("Perda")]
-        Correction = Lost
+        Lost = 4
     }
 }

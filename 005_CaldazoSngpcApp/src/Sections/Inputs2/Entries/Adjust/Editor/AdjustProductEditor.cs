@@ -44,7 +44,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Editor
             binder.Bind(cmbKind)
                 .OnInitialize((control, model) =>
                 {
-                    control.DataSource = Enum.GetValues(typeof(CorrectionKinds)).Cast<CorrectionKinds>().Distinct()
+                    control.DataSource = Enum.GetValues(typeof(CorrectionKinds)).Cast<CorrectionKinds>()
                         .Select(x => new KeyValuePair<CorrectionKinds, string>(x, x.GetDescription()))
                         .ToList();
                     control.DisplayMember = "Value";

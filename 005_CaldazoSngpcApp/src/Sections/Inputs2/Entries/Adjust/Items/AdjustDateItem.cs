@@ -31,8 +31,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Items
                 // model link sets the formatted date.
                 node.Text = " ";
                 node.PositionHandler = new AnchoredPosition(MainLayerNode)
-                    .Anchor(AnchorPoints.RIGHT, -137)
-                    .Anchor(AnchorPoints.TOP, 10);
+                    .Anchor(AnchorPoints.Right, -137)
+                    .Anchor(AnchorPoints.Top, 10);
             })
             .Link(this, (node, model) => node.Text = model.AdjustDate.ToStringIfNotNull("dd/MM/yyyy"))
             .AppendTo(MainLayerNode);
@@ -42,22 +42,22 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Items
             new LineNode()
                 .SetColor(PaperInteractionQueue.DEFAULT_LINE_COLOR)
                 .SetPosition1(new AnchoredPosition(MainLayerNode.LastChildOfType<SmallLabelNode>())
-                    .Anchor(AnchorPoints.LEFT, -10)
-                    .Anchor(AnchorPoints.TOP, -10))
+                    .Anchor(AnchorPoints.Left, -10)
+                    .Anchor(AnchorPoints.Top, -10))
                 .SetPosition2(new AnchoredPosition(MainLayerNode.LastChildOfType<SmallLabelNode>())
-                    .Anchor(AnchorPoints.LEFT, -10)
-                    .Anchor(AnchorPoints.BOTTOM, -15))
+                    .Anchor(AnchorPoints.Left, -10)
+                    .Anchor(AnchorPoints.Bottom, -15))
                 .AppendTo(MainLayerNode);
 
             // The bottom rule spans the full width of the item's main layer.
             new LineNode()
                 .SetColor(PaperInteractionQueue.DEFAULT_LINE_COLOR)
                 .SetPosition1(new AnchoredPosition(MainLayerNode)
-                    .Anchor(AnchorPoints.LEFT)
-                    .Anchor(AnchorPoints.BOTTOM))
+                    .Anchor(AnchorPoints.Left)
+                    .Anchor(AnchorPoints.Bottom))
                 .SetPosition2(new AnchoredPosition(MainLayerNode)
-                    .Anchor(AnchorPoints.RIGHT)
-                    .Anchor(AnchorPoints.BOTTOM))
+                    .Anchor(AnchorPoints.Right)
+                    .Anchor(AnchorPoints.Bottom))
                 .AppendTo(MainLayerNode);
         }
 

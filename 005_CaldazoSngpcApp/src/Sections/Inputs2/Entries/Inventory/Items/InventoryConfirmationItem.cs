@@ -52,8 +52,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Inventory.Items
             // Both ends anchor to the bottom of the main layer, one at the left and one at the
             // right, so the divider spans the panel's full width under all the labels.
             new LineNode()
-                    .SetPosition1(new AnchoredPosition(MainLayerNode).Anchor(AnchorPoints.TopLeft).Anchor(AnchorPoints.Bottom))
-                    .SetPosition2(new AnchoredPosition(MainLayerNode).Anchor(AnchorPoints.TopRight).Anchor(AnchorPoints.Bottom))
+                    .SetPosition1(new AnchoredPosition(MainLayerNode).Anchor(AnchorPoints.Left).Anchor(AnchorPoints.Bottom))
+                    .SetPosition2(new AnchoredPosition(MainLayerNode).Anchor(AnchorPoints.Right).Anchor(AnchorPoints.Bottom))
                     .SetColor(PaperInteractionQueue.DEFAULT_LINE_COLOR)
                     .AppendTo(MainLayerNode);
         }

@@ -61,12 +61,12 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer.Items
                     // Both ends take the top-right anchor as well as a centre side, so the divider
                     // spans the full width at one height.
                     x.PositionHandlerA = new AnchoredPosition(MainLayerNode)
-                        .Anchor(AnchorPoints.LEFT_CENTER)
-                        .Anchor(AnchorPoints.TOP_RIGHT);
+                        .Anchor(AnchorPoints.Left)
+                        .Anchor(AnchorPoints.Top);
 
                     x.PositionHandlerB = new AnchoredPosition(MainLayerNode)
-                        .Anchor(AnchorPoints.RIGHT_CENTER)
-                        .Anchor(AnchorPoints.TOP_RIGHT);
+                        .Anchor(AnchorPoints.Right)
+                        .Anchor(AnchorPoints.Top);
 
                     x.Color = PaperInteractionQueue.DEFAULT_LINE_COLOR;
                 })

@@ -56,12 +56,12 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer.Items
                     // Pairing each centre side with the top-right anchor stretches the divider
                     // across the card's width.
                     x.PositionHandlerA = new AnchoredPosition(MainLayerNode)
-                        .Anchor(AnchorPoints.LEFT_CENTER)
-                        .Anchor(AnchorPoints.TOP_RIGHT);
+                        .Anchor(AnchorPoints.Left)
+                        .Anchor(AnchorPoints.Top);
 
                     x.PositionHandlerB = new AnchoredPosition(MainLayerNode)
-                        .Anchor(AnchorPoints.RIGHT_CENTER)
-                        .Anchor(AnchorPoints.TOP_RIGHT);
+                        .Anchor(AnchorPoints.Right)
+                        .Anchor(AnchorPoints.Top);
 
                     x.Color = PaperInteractionQueue.DEFAULT_LINE_COLOR;
                 })

@@ -62,10 +62,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer.Items
                 // LastChildOfType is evaluated when this line is built, so it picks whichever
                 // SmallLabelNode was appended most recently. Reordering the appends moves the
                 // divider to another field.
-                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.RIGHT, 10).Anchor(AnchorPoints.TOP, -10);
+                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.Right, 10).Anchor(AnchorPoints.Top, -10);
                 // The ends sit 10 above the label's top and 15 above its bottom, so the divider is
                 // shorter than the label.
-                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.RIGHT, 10).Anchor(AnchorPoints.BOTTOM, -15);
+                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.Right, 10).Anchor(AnchorPoints.Bottom, -15);
                 x.Color = PaperInteractionQueue.DEFAULT_LINE_COLOR;
             }).AppendTo(this.MainLayerNode);
 
@@ -73,7 +73,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer.Items
             {
                 x.Title = "Nº";
                 x.Text = " ";
-                x.PositionHandler = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.RIGHT, 20);
+                x.PositionHandler = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.Right, 20);
             }).Link(this, (node, model) =>
             {
                 // Invariant culture keeps the number's format the same on any machine locale.
@@ -85,8 +85,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer.Items
                 // Reuses the same LastChildOfType lookup as the first divider. Which label it
                 // anchors to depends on the exact node type returned for the "Nº" node, so check
                 // the node types before reordering.
-                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.RIGHT, 10).Anchor(AnchorPoints.TOP, -10);
-                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.RIGHT, 10).Anchor(AnchorPoints.BOTTOM, -15);
+                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.Right, 10).Anchor(AnchorPoints.Top, -10);
+                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.Right, 10).Anchor(AnchorPoints.Bottom, -15);
                 x.Color = PaperInteractionQueue.DEFAULT_LINE_COLOR;
             }).AppendTo(this.MainLayerNode);
 
@@ -97,7 +97,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer.Items
                 // This column is anchored to the layer's right edge, not to the label before it.
                 // It keeps its place when the series or number text widens, and sits 274 from the
                 // right edge, one column step of 137 before the transfer date.
-                x.PositionHandler = new AnchoredPosition(this.MainLayerNode).Anchor(AnchorPoints.RIGHT, -274).Anchor(AnchorPoints.TOP, 10);
+                x.PositionHandler = new AnchoredPosition(this.MainLayerNode).Anchor(AnchorPoints.Right, -274).Anchor(AnchorPoints.Top, 10);
             }).Link(this, (node, model) =>
             {
                 node.Text = model.TicketSale.Date.ToStringIfNotNull("dd/MM/yyyy");
@@ -107,8 +107,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer.Items
             {
                 // Anchors to the label's left side, so this divider sits before "Data da Nota"
                 // rather than after it.
-                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.LEFT, -10).Anchor(AnchorPoints.TOP, -10);
-                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.LEFT, -10).Anchor(AnchorPoints.BOTTOM, -15);
+                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.Left, -10).Anchor(AnchorPoints.Top, -10);
+                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.Left, -10).Anchor(AnchorPoints.Bottom, -15);
                 x.Color = PaperInteractionQueue.DEFAULT_LINE_COLOR;
             }).AppendTo(this.MainLayerNode);
 
@@ -117,7 +117,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer.Items
                 x.Title = "Data de Transferência";
                 x.Text = " ";
                 // Sits 137 from the right edge, one column step after "Data da Nota".
-                x.PositionHandler = new AnchoredPosition(this.MainLayerNode).Anchor(AnchorPoints.RIGHT, -137).Anchor(AnchorPoints.TOP, 10);
+                x.PositionHandler = new AnchoredPosition(this.MainLayerNode).Anchor(AnchorPoints.Right, -137).Anchor(AnchorPoints.Top, 10);
             }).Link(this, (node, model) =>
             {
                 node.Text = model.OperationDate.ToStringIfNotNull("dd/MM/yyyy");
@@ -125,16 +125,16 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Transfer.Items
 
             new LineNode().Apply(x =>
             {
-                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.LEFT, -10).Anchor(AnchorPoints.TOP, -10);
-                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.LEFT, -10).Anchor(AnchorPoints.BOTTOM, -15);
+                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.Left, -10).Anchor(AnchorPoints.Top, -10);
+                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode.LastChildOfType<SmallLabelNode>()).Anchor(AnchorPoints.Left, -10).Anchor(AnchorPoints.Bottom, -15);
                 x.Color = PaperInteractionQueue.DEFAULT_LINE_COLOR;
             }).AppendTo(this.MainLayerNode);
 
             new LineNode().Apply(x =>
             {
                 // Spans the full width along the bottom as the part's lower border.
-                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode).Anchor(AnchorPoints.LEFT).Anchor(AnchorPoints.BOTTOM);
-                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode).Anchor(AnchorPoints.RIGHT).Anchor(AnchorPoints.BOTTOM);
+                x.PositionHandlerA = new AnchoredPosition(this.MainLayerNode).Anchor(AnchorPoints.Left).Anchor(AnchorPoints.Bottom);
+                x.PositionHandlerB = new AnchoredPosition(this.MainLayerNode).Anchor(AnchorPoints.Right).Anchor(AnchorPoints.Bottom);
                 x.Color = PaperInteractionQueue.DEFAULT_LINE_COLOR;
             }).AppendTo(this.MainLayerNode);
         }

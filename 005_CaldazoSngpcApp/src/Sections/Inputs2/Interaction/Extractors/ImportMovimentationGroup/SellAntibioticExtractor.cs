@@ -40,7 +40,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovime
             // Each line keeps its own prolonged-use flag, but all lines share the prescription
             // count from the header line.
             ProductModel[] products = source.ImportLines.Select(line => LineConverterHelper.ToProductModel(line,
-                                                                                            TherapeuticUse.Antibiotic,
+                                                                                            TherapeuticUse.Antibiotics,
                                                                                             header.PrescriptionCount,
                                                                                             line.ProlongedDrug))
                                             .ToArray();

@@ -40,7 +40,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovime
             // No extended-use flag is passed, so every product gets AnvisaBoolNull.Null and the
             // HasExtendedUse check below stays false.
             ProductModel[] products = source.ImportLines.Select(line => LineConverterHelper.ToProductModel(line,
-                                                                                            TherapeuticUse.Controlled,
+                                                                                            TherapeuticUse.Psychotropics,
                                                                                             header.PrescriptionCount)).ToArray();
 
             sellModel.Prescription.HasExtendedUse = products.Any(model => model.IsExtendedUse == AnvisaBoolNull.Yes);

@@ -21,7 +21,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Interaction.Extractors.ImportMovime
 
         protected override TherapeuticUse GetTherapeuticUse()
         {
-            return TherapeuticUse.Antibiotic;
+            return TherapeuticUse.Antibiotics;
         }
 
         #endregion

@@ -24,10 +24,6 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Interfaces.Views.Features.Validation
 	{
 	    OK,
         Cancel,
-        Ignore,
-
-        // Names the app (005) gives the same choices.
-        Ok = OK,
-        Continue = Ignore
+        Ignore
 	}
 }
