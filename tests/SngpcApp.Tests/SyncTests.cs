@@ -14,7 +14,7 @@ namespace SngpcApp.Tests
 {
     /// <summary>
     /// The Sync section (Transmissão) of the main window: the period's message made, validated and
-    /// sent to the agency's stand-in, its state asked back, the connection status.
+    /// sent to the agency's stand-in, its state asked back, a failed one removed, the connection status.
     /// </summary>
     [Collection(AppCollection.Name)]
     public class SyncTests
@@ -59,7 +59,7 @@ namespace SngpcApp.Tests
         }
 
         [Fact]
-        public void SaleOverTheStock_ShowsTheValidationError_AndSendsNothing()
+        public void SaleOverTheStock_ShowsTheValidationError_SendsNothing_AndItsMessageIsRemoved()
         {
             var start = DateTime.Today.AddDays(-20);
             using (var app = MainWindowSession.Start(_database, () =>
@@ -82,6 +82,15 @@ namespace SngpcApp.Tests
                 WaitUntil(() => DataObjectRow.ExecuteScalar("SELECT STATE FROM TOP_MESSAGE"), x => x != null && Convert.ToInt32(x) == (int)TopMessageStates.FailOnValidation,
                           "a mensagem com erro de pré-validação", app);
                 Assert.Equal(files, Directory.GetFiles(MainWindowSession.FilesDir, "*.xml").Length);
+
+                // The failed message is removed from the section, confirmed with Yes.
+                app.Answer = DialogResult.Yes;
+                var hash = (string)DataObjectRow.ExecuteScalar("SELECT HASH FROM TOP_MESSAGE");
+                WaitUntil(() => Row(app, hash), x => x != null, "a mensagem na lista", app);
+                app.Ui(() => app.Main.Controls.Find("lvwMessages", true).OfType<ListView>().Single().Items.Cast<ListViewItem>().Single().Selected = true);
+                ClickTool(app, "btnRemove");
+                WaitUntil(() => DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM TOP_MESSAGE"), x => Convert.ToInt32(x) == 0, "a remoção da mensagem", app);
+                WaitUntil(() => Row(app, hash), x => x == null, "a mensagem fora da lista", app);
             }
         }
 
