@@ -46,10 +46,6 @@ namespace SngpcApp.Tests
 
                 OpenSection(app);
                 SendPeriod(app, start, start.AddDays(5));
-                // The validation lists what it finds (the sale's patient: PrescriptionValidator reads
-                // SELL.PATIENT_ID, which the schema doesn't have); the user sends ignoring it.
-                var diagnostic = app.WaitFor<DlgDiagnosticErrors>();
-                app.Ui(() => diagnostic.BeginInvoke(new Action(((Button)diagnostic.Controls.Find("btnIgnore", true).Single()).PerformClick)));
 
                 var hash = WaitUntil(() => DataObjectRow.ExecuteScalar("SELECT HASH FROM TOP_MESSAGE WHERE STATE = ?", (int)TopMessageStates.Sended) as string,
                                      x => x != null, "a mensagem enviada", app);
