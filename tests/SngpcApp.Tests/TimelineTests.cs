@@ -53,6 +53,21 @@ namespace SngpcApp.Tests
         }
 
         [Fact]
+        public void SearchingAWord_KeepsTheOperationsThatHoldIt()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                CommitPurchase(app, DateTime.Today.AddDays(-2), "4522", "L200", 3);
+
+                Search(app, "pereira");
+                Assert.DoesNotContain(Rows(app), x => x[0].Contains("NF 4522"));
+
+                Search(app, "medicamentos");
+                Assert.Contains(Rows(app), x => x[0].Contains("NF 4522"));
+            }
+        }
+
+        [Fact]
         public void EditingAPurchaseQuantity_ChangesTheStock()
         {
             using (var app = MainWindowSession.Start(_database, Register))
@@ -146,6 +161,15 @@ namespace SngpcApp.Tests
         {
             return app.Ui(() => ((ListView) Find(app, "lstOperations")).Items.Cast<ListViewItem>()
                 .Select(x => x.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()).ToArray());
+        }
+
+        private static void Search(MainWindowSession app, string text)
+        {
+            app.Ui(() =>
+            {
+                Find(app, "txtSearch").Text = text;
+                ((Button) Find(app, "btnSearch")).PerformClick();
+            });
         }
 
         private static void Select(MainWindowSession app, string text)

@@ -204,8 +204,10 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
             
             // SIMILAR TO must match the whole value, so without startFree or endFree the column
             // must match the pattern exactly. Both sides are uppercased to make the match
-            // case-insensitive.
-            string strResult = string.Format ("UPPER({0}) SIMILAR TO '{1}'", field, strLIKE);
+            // case-insensitive. Joined to '' the column is text of the connection's character set,
+            // like the pattern: a number alone becomes ASCII text, to which the pattern's accented
+            // letters can't be transliterated.
+            string strResult = string.Format ("UPPER({0} || '') SIMILAR TO '{1}'", field, strLIKE);
             return strResult;
             }
 
