@@ -93,6 +93,22 @@ namespace SngpcApp.Tests
             }
         }
 
+        [Fact]
+        public void LossWithoutItsMotive_IsRefused_AndNothingIsWritten()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                var dialog = Open(app, "mnuNewLost");
+                FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 3), "cmbProduct");
+
+                PressOk(app, dialog);
+                app.WaitForMessage("Informações do motivo da perda não foram preenchidos.");
+
+                Assert.Equal(10m, Stock("CLONAZEPAM 2MG", "L100"));
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM LOST").To<int>());
+            }
+        }
+
         /// <summary>
         /// A product with 10 units in its batch L100.
         /// </summary>

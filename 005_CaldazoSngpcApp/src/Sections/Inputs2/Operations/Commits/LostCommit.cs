@@ -48,7 +48,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             {
                 unifiedProducts = Unify(productModels);
 
-                if (lostModel == null)
+                if (lostModel == null || lostModel.Motive == null)
                 {
                     throw new OperationValidationException("Informações do motivo da perda não foram preenchidos.");
                 }
