@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Caldazo.Psicotropicos.Lib.Notification;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services;
 using Caldazo.Psicotropicos.Lib.Utils.IoC;
+using Caldazo.Sngpc.App.Backup;
 using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.Domain.Implementation.Features;
 using Caldazo.Sngpc.App.Domain.Implementation.Services;
@@ -138,8 +139,13 @@ namespace Caldazo.Sngpc.App
         {
             using (var dlg = new OpenFileDialog { Filter = "Backup (*.ibk)|*.ibk", Title = "Restaurar backup" })
             {
-                if (dlg.ShowDialog(this) == DialogResult.OK)
-                    new DependencyHolder<IExternalAppsService>().Dependency.StartBackupRestorerApp(dlg.FileName);
+                if (dlg.ShowDialog(this) != DialogResult.OK)
+                    return;
+                // O banco está aberto: o provedor deixa a restauração para o próximo início.
+                if (SimpleBackupCopyProvider.Instance.Restore(dlg.FileName))
+                    MessageBox.Show(this, "O backup será restaurado a próxima vez que o SNGPC for reiniciado.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                else
+                    MessageBox.Show(this, "Erro ao tentar restaurar o arquivo de backup '" + dlg.FileName + "'.", Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

@@ -1,6 +1,8 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Caldazo.Sngpc.App.Backup;
 using Xunit;
 
 namespace SngpcApp.Tests
@@ -30,6 +32,30 @@ namespace SngpcApp.Tests
 
                 var warning = app.WaitForMessage("duplicidade");
                 Assert.Contains("DIAZEPAM 10 MG CX", warning);
+            }
+        }
+
+        [Fact]
+        public void RestoringABackup_IsLeftForTheNextStart()
+        {
+            var backup = Path.Combine(_database.Dir, "restaurar.ibk");
+            using (var app = MainWindowSession.Start(_database))
+            {
+                try
+                {
+                    SimpleBackupCopyProvider.Instance.DoBackupProcess(new[] { _database.File }, backup);
+                    app.Click("mnuBackupRestore");
+                    app.ChooseFile(backup);
+                    app.WaitForMessage("O backup será restaurado a próxima vez que o SNGPC for reiniciado.");
+
+                    Assert.True(SimpleBackupCopyProvider.Instance.NeedsInitialRestore);
+                    Assert.Equal(backup, SimpleBackupCopyProvider.Instance.Properties.FileToRestore);
+                }
+                finally
+                {
+                    // Otherwise the next start of the program restores it.
+                    SimpleBackupCopyProvider.Instance.Properties.RestoreOnNextExecution = false;
+                }
             }
         }
     }
