@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Notification;
+using Caldazo.Psicotropicos.Lib.RegistryData;
 using Caldazo.Sngpc.App.Data;
 using Caldazo.Sngpc.App.IdleProcesses;
 using Caldazo.Sngpc.App.Validation;
@@ -95,6 +96,8 @@ namespace SngpcApp.Tests
                 NotificationSender.Instance.GetIdleProcesss(CallServiceSyncIdleProcess.Name).DoProcess();
 
                 app.WaitForMessage("O seu chamado n. " + id + " foi respondido.");
+                // What the next check reads back: the answered call is not announced again.
+                Assert.Contains(id + ",2;", AppRegistry.Instance.CallServiceList);
             }
         }
 

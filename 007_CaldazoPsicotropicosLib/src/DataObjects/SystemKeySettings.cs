@@ -234,7 +234,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             var sysKeySettings = new SystemKeySettings();
             try
             {
-                sysKeySettings = (SystemKeySettings)sysKeySettings.SelectInternal(sql.ToString(), keyName);
+                // KeyName is stored upper-cased, as every text field (PsicoDataObject).
+                sysKeySettings = (SystemKeySettings)sysKeySettings.SelectInternal(sql.ToString(), keyName.ToUpper());
 
             }
             catch (Exception)
