@@ -78,12 +78,12 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell.Editor
             cmbManGroup.DataSource = product == null
                 ? new List<ProductModel>()
                 : DataObjectRow.Select(
-                        "SELECT ID, NUMBER, EXPIRATION_DATE FROM MANUFACTURE_GROUP WHERE PRODUCT_ID = ? ORDER BY NUMBER", product.ProductId)
+                        "SELECT ID, NUMBER, MATURITY_DATE FROM MANUFACTURE_GROUP WHERE PRODUCT_ID = ? ORDER BY NUMBER", product.ProductId)
                     .Select(x => new ProductModel
                     {
                         ManGroupId = x["ID"].To<long>(),
                         ManGroupNumber = x["NUMBER"].To<string>(),
-                        ManGroupMaturityDate = x["EXPIRATION_DATE"].To<DateTime?>()
+                        ManGroupMaturityDate = x["MATURITY_DATE"].To<DateTime?>()
                     })
                     .ToList();
             cmbManGroup.DisplayMember = "ManGroupNumber";
