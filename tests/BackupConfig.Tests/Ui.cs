@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -25,6 +26,8 @@ namespace BackupConfig.Tests
 
         public Ui(Assembly program, params string[] args)
         {
+            // Mono's file dialogs open on the user's Desktop folder, which a fresh machine's account lacks.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             // Between two starts of the program its process ends, which frees the instance mutex;
             // here the last start ended holding it.
             Starts.Add(() =>
