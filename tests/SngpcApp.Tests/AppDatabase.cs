@@ -23,8 +23,6 @@ namespace SngpcApp.Tests
         public AppDatabase()
         {
             Directory.CreateDirectory(Dir);
-            // Mono's file dialogs open on the user's Desktop folder, which a fresh machine's account lacks.
-            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             var lockDir = Path.Combine(Dir, "lock");
             Directory.CreateDirectory(lockDir);
             Environment.SetEnvironmentVariable("FIREBIRD_LOCK", lockDir);
