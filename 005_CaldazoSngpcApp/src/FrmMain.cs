@@ -142,7 +142,18 @@ namespace Caldazo.Sngpc.App
                 if (dlg.ShowDialog(this) != DialogResult.OK)
                     return;
                 // O banco está aberto: o provedor deixa a restauração para o próximo início.
-                if (SimpleBackupCopyProvider.Instance.Restore(dlg.FileName))
+                bool queued;
+                try
+                {
+                    queued = SimpleBackupCopyProvider.Instance.Restore(dlg.FileName);
+                }
+                catch (Exception exception)
+                {
+                    // Um arquivo que não é um zip: a mensagem do erro, como a janela de backup dá.
+                    MessageBox.Show(this, "Erro: " + exception.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+                if (queued)
                     MessageBox.Show(this, "O backup será restaurado a próxima vez que o SNGPC for reiniciado.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 else
                     MessageBox.Show(this, "Erro ao tentar restaurar o arquivo de backup '" + dlg.FileName + "'.", Text, MessageBoxButtons.OK, MessageBoxIcon.Error);

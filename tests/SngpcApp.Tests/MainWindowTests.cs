@@ -43,6 +43,14 @@ namespace SngpcApp.Tests
             {
                 try
                 {
+                    // A file that isn't a backup: its error is told and nothing is queued.
+                    var notes = Path.Combine(_database.Dir, "notas.ibk");
+                    File.WriteAllText(notes, "notas");
+                    app.Click("mnuBackupRestore");
+                    app.ChooseFile(notes);
+                    app.WaitForMessage("Erro: ");
+                    Assert.False(SimpleBackupCopyProvider.Instance.NeedsInitialRestore);
+
                     SimpleBackupCopyProvider.Instance.DoBackupProcess(new[] { _database.File }, backup);
                     app.Click("mnuBackupRestore");
                     app.ChooseFile(backup);

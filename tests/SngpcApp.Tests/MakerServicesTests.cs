@@ -46,6 +46,8 @@ namespace SngpcApp.Tests
                 Assert.Equal("TESTAZEPAM", DataObjectRow.ExecuteScalar("SELECT NAME FROM PRODUCT WHERE CODE_DCB = ? AND PRODUCT_TYPE = 1", "91001"));
                 Assert.Equal("LAB TESTE", DataObjectRow.ExecuteScalar(
                     "SELECT M.NAME FROM PRODUCT P JOIN MANUFACTURE M ON M.ID = P.MANUFACTURE_ID WHERE P.REGISTER_MS = ? AND P.PRODUCT_TYPE = 0", "1910000000002"));
+                // Every medicine has its class, so its movements open in the Timeline.
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM PRODUCT WHERE PRODUCT_TYPE = 0 AND PRODUCT_CLASS IS NULL").To<int>());
                 var counts = Counts();
 
                 RunUpdate(app, "mnuUpdateChemistries");

@@ -104,6 +104,35 @@ namespace SngpcApp.Tests
             }
         }
 
+        [Fact]
+        public void PrescriberOfAnotherCouncil_WithTheSameNumberAndUF_IsRegisteredApart()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                foreach (var concil in new[] { Concil.CRM, Concil.CRO })
+                {
+                    var dialog = Open(app, "mnuNewSale");
+                    FillSaleHeader(app, dialog, "NR-" + concil, DateTime.Today);
+                    // The header's prescriber is CRM 45678 SP; the second sale's is a CRO of that number and UF.
+                    if (concil == Concil.CRO)
+                        FillCard(app, dialog, 2, editor =>
+                        {
+                            editor.Controls["txtName"].Text = "Marcos Dentista";
+                            ((ComboBox)editor.Controls["cmbConcil"]).SelectedItem = concil;
+                        });
+                    FillCard(app, dialog, 3, editor => FillSoldProduct(editor, "CLONAZEPAM 2MG", "L100", 1));
+                    PressOk(app, dialog);
+                    WaitForMessages(app, "Cadastro concluído com sucesso.", concil == Concil.CRM ? 1 : 2);
+                    WaitUntil(() => !app.Ui(() => dialog.Visible));
+                }
+
+                var prescriptions = DataObjectRow.Select(
+                    "SELECT P.NUMBER, D.NAME, D.PROFESSIONAL_CONCIL FROM PRESCRIPTION P INNER JOIN DOCTOR D ON D.ID = P.DOCTOR_ID ORDER BY P.NUMBER");
+                Assert.Equal(new[] { "NR-CRM:JOSE PRESCRITOR:CRM", "NR-CRO:MARCOS DENTISTA:CRO" },
+                    prescriptions.Select(x => x["NUMBER"] + ":" + x["NAME"] + ":" + x["PROFESSIONAL_CONCIL"]).ToArray());
+            }
+        }
+
         private static void Register()
         {
             SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();

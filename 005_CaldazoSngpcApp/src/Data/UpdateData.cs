@@ -219,6 +219,8 @@ namespace Caldazo.Sngpc.App.Data
                             objProduct.ManufactureId = objManufacture.Id;
                             objProduct.Name = objRow["name"].ToString();
                             objProduct.ProductType = 0L;
+                            // A classe que a correção do início (Product.CorrectNullProductClasses) daria.
+                            objProduct.ProductClass = 0;
                             objProduct.RegisterMS = objRow["register_ms"].ToString();
                             objProduct.Insert();
                         }

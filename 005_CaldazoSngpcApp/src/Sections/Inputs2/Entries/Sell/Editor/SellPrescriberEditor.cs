@@ -48,12 +48,12 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Sell.Editor
         }
 
         /// <summary>
-        /// O prescritor cadastrado com a UF e o número do conselho; sem ele, um novo é cadastrado
+        /// O prescritor cadastrado com o conselho, a UF e o número; sem ele, um novo é cadastrado
         /// com os dados da receita.
         /// </summary>
         internal static void Register(PrescriptionModel prescription)
         {
-            prescription.DoctorId = (Doctor.SelectFromCRM(prescription.DoctorConcilState, (int)prescription.DoctorRegister) ??
+            prescription.DoctorId = (Doctor.GetFromDocuments(prescription.DoctorConcil, prescription.DoctorConcilState, prescription.DoctorRegister) ??
                                      Doctor.Insert(new Doctor
                                      {
                                          Name = prescription.DoctorName,
