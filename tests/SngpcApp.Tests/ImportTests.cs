@@ -99,6 +99,34 @@ namespace SngpcApp.Tests
             }
         }
 
+        [Fact]
+        public void GroupThatFails_TheGroupWrittenBeforeIt_IsNotWrittenAgain()
+        {
+            var unknownProduct = PurchaseLine.Replace("[1000100010001][CLONAZEPAM 2MG]", "[1000100010002][PRODUTO DESCONHECIDO]").Replace("[4567]", "[4568]");
+            using (var app = MainWindowSession.Start(_database, () => Register(PurchaseLine, unknownProduct)))
+            {
+                var dialog = app.WaitFor<DlgImportConfirmation>();
+                for (var i = 0; i < 2; i++)
+                {
+                    lock (app.Messages)
+                        app.Messages.Clear();
+                    app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls["btnOk"]).PerformClick)));
+                    app.WaitForMessage("Nota Fiscal 4568");
+                }
+
+                Assert.Equal(1, DataObjectRow.ExecuteScalar(
+                    "SELECT COUNT(*) FROM PURCHASE P INNER JOIN TICKET_SALE TS ON TS.ID = P.TICKET_SALE_ID WHERE TS.NUMBER = ?", 4567).To<int>());
+                Assert.Equal(20m, DataObjectRow.ExecuteScalar("SELECT PROD_LENGTH FROM MANUFACTURE_GROUP WHERE NUMBER = ?", "L77").To<decimal>());
+
+                app.Ui(() => dialog.BeginInvoke(new Action(((Button)dialog.Controls["btnCancel"]).PerformClick)));
+                WaitUntil(() => app.Ui(() => dialog.IsDisposed || !dialog.Visible));
+                Assert.Equal(1, PendingTickets());
+
+                // Only the failed group is offered again: it is set aside so the session ends without the dialog open.
+                DataObjectRow.ExecuteNonQuery("UPDATE IMPORT_MOVIMENTATION_TICKET SET TICKET_STATUS = 1 WHERE TICKET_STATUS = 0");
+            }
+        }
+
         private static string DropFile(params string[] lines)
         {
             var folder = AppRegistry.Instance.ImportDir;

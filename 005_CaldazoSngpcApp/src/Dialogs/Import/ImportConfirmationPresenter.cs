@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.DataObjects;
+using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Services.SngpcImport;
+using Caldazo.Psicotropicos.Lib.Utils.IoC;
 using Caldazo.Sngpc.App.Dialogs.Import.Adapters;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Lost;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase;
@@ -20,13 +24,15 @@ namespace Caldazo.Sngpc.App.Dialogs.Import
 {
     /// <summary>
     /// Applies the groups of the pending import: each group's models fill the cards of its entry
-    /// screen and its operation's commit writes them; then the buffered lines are marked imported.
+    /// screen and its operation's commit writes them, its buffered lines marked imported in the same
+    /// transaction, so that a written group is not written again.
     /// </summary>
     class ImportConfirmationPresenter : IImportConfirmationPresenter
     {
         private readonly IImportConfirmationView _view;
         private readonly IImportConfirmationModel _model;
         private MovimentationGroupAdapter[] _groups = new MovimentationGroupAdapter[0];
+        private ILookup<MovimentationGroupAdapter, ImportMovimentationTicket> _tickets;
 
         public ImportConfirmationPresenter(IImportConfirmationView view, IImportConfirmationModel model)
         {
@@ -37,6 +43,7 @@ namespace Caldazo.Sngpc.App.Dialogs.Import
         public void RefreshList()
         {
             _groups = _model.GetMovimentationGroups().ToArray();
+            _tickets = GroupTickets();
             _view.RefreshMovimentationList(_groups);
 
             if (_groups.Any())
@@ -59,7 +66,9 @@ namespace Caldazo.Sngpc.App.Dialogs.Import
             {
                 try
                 {
-                    Commit(group.InteractionModels.ToArray());
+                    Commit(group.InteractionModels.ToArray(), _tickets[group]);
+                    // Written: a second Importar passes it by.
+                    group.State = MovimentationStates.Ignore;
                 }
                 catch (Exception ex)
                 {
@@ -78,7 +87,25 @@ namespace Caldazo.Sngpc.App.Dialogs.Import
             return true;
         }
 
-        private static void Commit(object[] models)
+        /// <summary>
+        /// The pending tickets by the group that holds their line (each ticket holds one). Read with
+        /// the groups, as their lines were: a line's dates are read in the thread's culture.
+        /// </summary>
+        private ILookup<MovimentationGroupAdapter, ImportMovimentationTicket> GroupTickets()
+        {
+            var collector = new DependencyHolder<IImportCollectorService>().Dependency;
+            return ImportMovimentationTicket.SelectPending().ToLookup(ticket =>
+            {
+                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(ticket.Text)))
+                {
+                    var line = collector.Collect(new Stream[] { stream }).Single();
+                    return _groups.FirstOrDefault(group => group.ImportLines.Any(x => x.GetType() == line.GetType() &&
+                        x.GetType().GetProperties().All(p => Equals(p.GetValue(x, null), p.GetValue(line, null)))));
+                }
+            });
+        }
+
+        private static void Commit(object[] models, IEnumerable<ImportMovimentationTicket> tickets)
         {
             // The products are the ones registered with the line's MS register.
             foreach (var product in models.OfType<ProductModel>().Where(x => x.ProductId == null))
@@ -123,6 +150,9 @@ namespace Caldazo.Sngpc.App.Dialogs.Import
 
             commit(transactionQueue, stockCountEngine).Execute(items);
             transactionQueue.Enqueue(stockCountEngine.CommitCounts);
+            foreach (var ticket in tickets)
+                transactionQueue.Enqueue(transaction => transaction.ExecuteNonQuery("UPDATE IMPORT_MOVIMENTATION_TICKET SET TICKET_STATUS = ? WHERE ID = ?",
+                    (int)ImportMovimentationTicket.TicketStatus.Imported, ticket.Id));
             transactionQueue.Execute();
         }
     }

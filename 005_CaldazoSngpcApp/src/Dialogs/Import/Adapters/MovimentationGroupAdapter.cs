@@ -29,7 +29,7 @@ namespace Caldazo.Sngpc.App.Dialogs.Import.Adapters
             this._interactionModels;
 
         public MovimentationStates State
-        { get; private set; }
+        { get; set; }
 
         public IEnumerable<ImportLine> ImportLines
         { get; private set; }
