@@ -34,7 +34,7 @@ namespace SngpcApp.Tests
         [Fact]
         public void ProductUpdate_BringsTheStandInsChemistriesAndMedicines_ASecondRunChangesNothing()
         {
-            var dir = Path.Combine(MainWindowSession.FilesDir, "maker-products");
+            var dir = Directory.CreateDirectory(Path.Combine(MainWindowSession.FilesDir, "maker-products")).FullName;
             File.WriteAllLines(Path.Combine(dir, "chemistries.txt"), new[] { "91001;TESTAZEPAM", "91002;EXEMPLOCILINA" });
             File.WriteAllLines(Path.Combine(dir, "medicines.txt"), new[] { "1910000000001;TESTAZEPAM 5 MG;LAB TESTE", "1910000000002;EXEMPLOCILINA 500 MG;LAB TESTE" });
 
@@ -46,8 +46,8 @@ namespace SngpcApp.Tests
                 Assert.Equal("TESTAZEPAM", DataObjectRow.ExecuteScalar("SELECT NAME FROM PRODUCT WHERE CODE_DCB = ? AND PRODUCT_TYPE = 1", "91001"));
                 Assert.Equal("LAB TESTE", DataObjectRow.ExecuteScalar(
                     "SELECT M.NAME FROM PRODUCT P JOIN MANUFACTURE M ON M.ID = P.MANUFACTURE_ID WHERE P.REGISTER_MS = ? AND P.PRODUCT_TYPE = 0", "1910000000002"));
-                // Every medicine has its class, so its movements open in the Timeline.
-                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM PRODUCT WHERE PRODUCT_TYPE = 0 AND PRODUCT_CLASS IS NULL").To<int>());
+                // Every medicine and substance has its class, so its movements open in the Timeline.
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM PRODUCT WHERE PRODUCT_CLASS IS NULL").To<int>());
                 var counts = Counts();
 
                 RunUpdate(app, "mnuUpdateChemistries");
@@ -107,7 +107,7 @@ namespace SngpcApp.Tests
         /// Clicks the menu item and waits for the update window's last message, then for the
         /// window to close.
         /// </summary>
-        private static string RunUpdate(MainWindowSession app, string menuItem)
+        internal static string RunUpdate(MainWindowSession app, string menuItem)
         {
             app.Click(menuItem);
             var form = app.WaitFor<UpdateInfoForm>();

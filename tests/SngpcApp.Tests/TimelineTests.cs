@@ -1,8 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
+using Caldazo.Sngpc.App.Sections.Inputs2.Extensions;
+using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Xunit;
 using static SngpcApp.Tests.OperationCards;
 
@@ -58,6 +61,8 @@ namespace SngpcApp.Tests
 
                 Search(app, "pereira");
                 Assert.DoesNotContain(Rows(app), x => x[0].Contains("NF 4522"));
+                // The pager counts the rows that the search gives, not the whole period's.
+                Assert.Equal("Página 0 de 0", app.Ui(() => Find(app, "lblPage").Text));
 
                 Search(app, "medicamentos");
                 Assert.Contains(Rows(app), x => x[0].Contains("NF 4522"));
@@ -118,6 +123,32 @@ namespace SngpcApp.Tests
 
                 Assert.Equal(1, Count("PURCHASE"));
                 Assert.Equal(6m, Stock("CLONAZEPAM 2MG", "L100"));
+            }
+        }
+
+        [Fact]
+        public void APurchaseOfASubstanceFromTheUpdate_OpensInTheTimeline()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(MainWindowSession.FilesDir, "maker-products")).FullName;
+            File.WriteAllLines(Path.Combine(dir, "chemistries.txt"), new[] { "91010;FENOBARBITAL SODICO" });
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                MakerServicesTests.RunUpdate(app, "mnuUpdateChemistries");
+                var dialog = Open(app, "mnuNewPurchase");
+                FillCard(app, dialog, 0, editor => FillSupplier(editor, "90211"));
+                FillCard(app, dialog, 1, editor => FillProduct(editor, "FENOBARBITAL SODICO", "FB-77", 250));
+                PressOk(app, dialog);
+                app.WaitForMessage("Cadastro concluído com sucesso.");
+                WaitUntil(() => !app.Ui(() => dialog.Visible));
+
+                Select(app, "NF 90211");
+                PressButton(app, "btnView");
+                var view = app.WaitFor<DlgOperation>();
+                var line = app.Ui(() => view.Queue.Items.FindModels<ProductModel>().Single());
+                Assert.Equal("FENOBARBITAL SODICO", line.ProductName);
+                // The substance's batch is kept with the invoice's supplier.
+                Assert.Equal("DISTRIBUIDORA MEDICAMENTOS", line.SupplierName);
+                app.Ui(() => view.Close());
             }
         }
 

@@ -128,6 +128,8 @@ namespace Caldazo.Sngpc.App.Data
                             objProduct.ManufactureId = objManufacture.Id;
                             objProduct.Name = objRow["name"].ToString();
                             objProduct.ProductType = 1L;
+                            // A mesma classe que a atualização de medicamentos dá.
+                            objProduct.ProductClass = 0;
                             objProduct.CodeDCB = objRow["code_dcb"].ToString();
                             objProduct.Insert();
                         }

@@ -144,6 +144,14 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         /// </summary>
         public static DataSet SelectToGridView(int page, int rowsPerPage, string query, DateTime initialDate, DateTime endDate)
         {
+            lock(DatabaseLock.SYNC_ROOT)
+            {
+                return DataObjectRow.DataSource(GridViewSql(page, rowsPerPage, query, initialDate, endDate));
+            }
+        }
+
+        private static string GridViewSql(int page, int rowsPerPage, string query, DateTime initialDate, DateTime endDate)
+        {
             StringBuilder sql = new StringBuilder();
 
             sql.Append(
@@ -225,28 +233,22 @@ FROM (SELECT * FROM OPERATION) OP
             // ordenação por data e por operação.
             sql.Append(" ORDER BY OP.OPERATION_DATE DESC, OP.OP DESC ");
 
-            lock(DatabaseLock.SYNC_ROOT)
-            {
-                return DataObjectRow.DataSource(sql.ToString());
-            }
+            return sql.ToString();
         }
 
 
         /// <summary>
-        /// Counts only by date range and ignores the search term, so with a term the total can
-        /// exceed the rows the grid pages through.
+        /// Counts the rows that SelectToGridView gives for the same term and dates, all pages together.
         /// </summary>
         public static long GetCount(string query, DateTime initialDate, DateTime endDate)
         {
-            string sql = @"SELECT COUNT(ID) FROM OPERATION WHERE (OPERATION_DATE >= ?) AND (OPERATION_DATE <= ?)";
+            string sql = "SELECT COUNT(*) FROM (" + GridViewSql(0, int.MaxValue, query, initialDate, endDate) + ")";
 
             DataObjectRow row;
             
             lock(DatabaseLock.SYNC_ROOT)
             {
-                // Parameters are passed as dates without time, so rows dated after midnight on the
-                // end day are not counted.
-                row = DataObjectRow.SelectSingle(sql, initialDate.Date, endDate.Date);    
+                row = DataObjectRow.SelectSingle(sql);    
             }
             return Convert.ToInt64(row[row.Keys[0]]);
         }

@@ -44,6 +44,9 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 
             Queue.Enqueue(trans =>
             {
+                // A substance's batch is kept with its supplier: the invoice's, when the line has none.
+                foreach (var model in productModels.Where(x => x.Type == ProductTypes.Chemistry && x.SupplierId == null))
+                    model.SupplierId = purchaseModel.Supplier.Id;
                 unifiedProducts = Unify(productModels);
 
                 // When expiry is required by configuration, every product in the unified list must
