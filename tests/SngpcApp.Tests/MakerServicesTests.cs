@@ -34,7 +34,7 @@ namespace SngpcApp.Tests
         [Fact]
         public void ProductUpdate_BringsTheStandInsChemistriesAndMedicines_ASecondRunChangesNothing()
         {
-            var dir = Directory.CreateDirectory(Path.Combine(MainWindowSession.FilesDir, "maker-products")).FullName;
+            var dir = Directory.CreateDirectory(MainWindowSession.ProductsDir).FullName;
             File.WriteAllLines(Path.Combine(dir, "chemistries.txt"), new[] { "91001;TESTAZEPAM", "91002;EXEMPLOCILINA" });
             File.WriteAllLines(Path.Combine(dir, "medicines.txt"), new[] { "1910000000001;TESTAZEPAM 5 MG;LAB TESTE", "1910000000002;EXEMPLOCILINA 500 MG;LAB TESTE" });
 

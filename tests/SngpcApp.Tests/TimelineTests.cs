@@ -129,7 +129,7 @@ namespace SngpcApp.Tests
         [Fact]
         public void APurchaseOfASubstanceFromTheUpdate_OpensInTheTimeline()
         {
-            var dir = Directory.CreateDirectory(Path.Combine(MainWindowSession.FilesDir, "maker-products")).FullName;
+            var dir = Directory.CreateDirectory(MainWindowSession.ProductsDir).FullName;
             File.WriteAllLines(Path.Combine(dir, "chemistries.txt"), new[] { "91010;FENOBARBITAL SODICO" });
             using (var app = MainWindowSession.Start(_database, Register))
             {
