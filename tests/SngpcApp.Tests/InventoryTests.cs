@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
@@ -58,6 +59,42 @@ namespace SngpcApp.Tests
 
                 Assert.Equal(7m, Stock("CLONAZEPAM 2MG", "L100"));
                 Assert.Equal(4m, Stock("DIAZEPAM 10MG", "L200"));
+            }
+        }
+
+        [Fact]
+        public void ASubstanceLine_NamesItsSupplier_AndOneWithoutIsRefused()
+        {
+            var dir = Directory.CreateDirectory(MainWindowSession.ProductsDir).FullName;
+            File.WriteAllLines(Path.Combine(dir, "chemistries.txt"), new[] { "91010;FENOBARBITAL SODICO" });
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                MakerServicesTests.RunUpdate(app, "mnuUpdateChemistries");
+                PressButton(app, "btnInsertInventory");
+                var dialog = app.WaitFor<DlgInsertInventory>();
+                FillCard(app, dialog, 1, editor => FillProduct(editor, "FENOBARBITAL SODICO", "FB-90", 100));
+                app.WaitForMessage("CNPJ inválido.");
+                PressOk(app, dialog);
+                WaitUntil(() => !app.Ui(() => dialog.Visible));
+                Assert.Equal(0, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM MANUFACTURE_GROUP").To<int>());
+
+                PressButton(app, "btnInsertInventory");
+                dialog = app.WaitFor<DlgInsertInventory>();
+                FillCard(app, dialog, 1, editor =>
+                {
+                    FillProduct(editor, "FENOBARBITAL SODICO", "FB-90", 100);
+                    editor.Controls.Find("txtSupplierCnpj", true)[0].Text = "11.222.333/0001-81";
+                    editor.Controls.Find("txtSupplierName", true)[0].Text = "Distribuidora Insumos";
+                });
+                PressOk(app, dialog);
+                // The first OK, with no line to save, also ends in the success message.
+                WaitForMessages(app, "Cadastro concluído com sucesso.", 2);
+
+                Assert.Equal(1, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM MANUFACTURE_GROUP").To<int>());
+                Assert.Equal(100m, Stock("FENOBARBITAL SODICO", "FB-90"));
+                Assert.Equal("11222333000181", DataObjectRow.ExecuteScalar(
+                    "SELECT C.CNPJ FROM MANUFACTURE_GROUP MG INNER JOIN MANUFACTURE_GROUP_CHEMISTRY MGC ON MGC.MANUFACTURE_GROUP_ID = MG.ID " +
+                    "INNER JOIN COMPANY C ON C.ID = MGC.SUPPLIER_COMPANY_ID WHERE MG.NUMBER = ?", "FB-90"));
             }
         }
 

@@ -23,7 +23,7 @@ namespace Caldazo.Sngpc.App.Sections.Timeline.Dialogs
         {
             InitializeComponent();
 
-            Queue.MapEditor<InventoryProductItem>(new ProductEditor());
+            Queue.MapEditor<InventoryProductItem>(new ProductEditor(EditorRoles.AllProducts, true));
         }
 
         public DateTime InventoryDate { get; set; }

@@ -18,7 +18,13 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
             this.dtpMaturity = new System.Windows.Forms.DateTimePicker();
             this.lblCount = new System.Windows.Forms.Label();
             this.nudCount = new System.Windows.Forms.NumericUpDown();
+            this.pnlSupplier = new System.Windows.Forms.Panel();
+            this.lblSupplierCnpj = new System.Windows.Forms.Label();
+            this.txtSupplierCnpj = new System.Windows.Forms.TextBox();
+            this.lblSupplierName = new System.Windows.Forms.Label();
+            this.txtSupplierName = new System.Windows.Forms.TextBox();
             ((System.ComponentModel.ISupportInitialize)(this.nudCount)).BeginInit();
+            this.pnlSupplier.SuspendLayout();
             this.SuspendLayout();
             // 
             // lblProduct
@@ -82,8 +88,48 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
             this.nudCount.Size = new System.Drawing.Size(134, 20);
             this.nudCount.TabIndex = 3;
             // 
+            // pnlSupplier
+            // 
+            this.pnlSupplier.Controls.Add(this.txtSupplierName);
+            this.pnlSupplier.Controls.Add(this.lblSupplierName);
+            this.pnlSupplier.Controls.Add(this.txtSupplierCnpj);
+            this.pnlSupplier.Controls.Add(this.lblSupplierCnpj);
+            this.pnlSupplier.Location = new System.Drawing.Point(0, 100);
+            this.pnlSupplier.Name = "pnlSupplier";
+            this.pnlSupplier.Size = new System.Drawing.Size(443, 47);
+            this.pnlSupplier.TabIndex = 4;
+            // 
+            // lblSupplierCnpj
+            // 
+            this.lblSupplierCnpj.Location = new System.Drawing.Point(12, 2);
+            this.lblSupplierCnpj.Name = "lblSupplierCnpj";
+            this.lblSupplierCnpj.Size = new System.Drawing.Size(130, 15);
+            this.lblSupplierCnpj.Text = "CNPJ do Fornecedor";
+            // 
+            // txtSupplierCnpj
+            // 
+            this.txtSupplierCnpj.Location = new System.Drawing.Point(12, 19);
+            this.txtSupplierCnpj.Name = "txtSupplierCnpj";
+            this.txtSupplierCnpj.Size = new System.Drawing.Size(130, 20);
+            this.txtSupplierCnpj.TabIndex = 0;
+            // 
+            // lblSupplierName
+            // 
+            this.lblSupplierName.Location = new System.Drawing.Point(150, 2);
+            this.lblSupplierName.Name = "lblSupplierName";
+            this.lblSupplierName.Size = new System.Drawing.Size(282, 15);
+            this.lblSupplierName.Text = "Fornecedor do insumo";
+            // 
+            // txtSupplierName
+            // 
+            this.txtSupplierName.Location = new System.Drawing.Point(150, 19);
+            this.txtSupplierName.Name = "txtSupplierName";
+            this.txtSupplierName.Size = new System.Drawing.Size(282, 20);
+            this.txtSupplierName.TabIndex = 1;
+            // 
             // ProductEditor
             // 
+            this.Controls.Add(this.pnlSupplier);
             this.Controls.Add(this.nudCount);
             this.Controls.Add(this.lblCount);
             this.Controls.Add(this.dtpMaturity);
@@ -93,8 +139,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
             this.Controls.Add(this.cmbProduct);
             this.Controls.Add(this.lblProduct);
             this.Name = "ProductEditor";
-            this.Size = new System.Drawing.Size(443, 105);
+            this.Size = new System.Drawing.Size(443, 152);
             ((System.ComponentModel.ISupportInitialize)(this.nudCount)).EndInit();
+            this.pnlSupplier.ResumeLayout(false);
+            this.pnlSupplier.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -110,5 +158,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
         private System.Windows.Forms.DateTimePicker dtpMaturity;
         private System.Windows.Forms.Label lblCount;
         private System.Windows.Forms.NumericUpDown nudCount;
+        private System.Windows.Forms.Panel pnlSupplier;
+        private System.Windows.Forms.Label lblSupplierCnpj;
+        private System.Windows.Forms.TextBox txtSupplierCnpj;
+        private System.Windows.Forms.Label lblSupplierName;
+        private System.Windows.Forms.TextBox txtSupplierName;
     }
 }

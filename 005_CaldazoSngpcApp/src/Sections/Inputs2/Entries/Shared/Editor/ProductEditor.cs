@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
+using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Purchase.Editor;
 using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors;
 using Caldazo.Sngpc.Interaction.Lib.Interaction.Editors.Bind;
+using Caldazo.Text.Validators;
 
 namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
 {
@@ -57,11 +60,17 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
 
         /// <summary>
         /// ProductsInStock (as saídas: perda, transferência): só os produtos com estoque, e o lote
-        /// é um dos lotes cadastrados do produto.
+        /// é um dos lotes cadastrados do produto. withSupplier (o inventário, que não tem nota fiscal):
+        /// um insumo informa o seu fornecedor, cadastrado pelo CNPJ como o da compra.
         /// </summary>
-        public ProductEditor(EditorRoles role)
+        public ProductEditor(EditorRoles role, bool withSupplier = false)
         {
             InitializeComponent();
+
+            pnlSupplier.Visible = withSupplier;
+            if (!withSupplier)
+                Height -= pnlSupplier.Height;
+            Func<bool> isChemistry = () => withSupplier && (cmbProduct.SelectedItem as ProductModel)?.Type == ProductTypes.Chemistry;
 
             var binder = CreateBinder<ProductModel>().BindHelper;
 
@@ -106,6 +115,22 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
                 .OnLoad((control, model) => control.Value = model.Count)
                 .OnSave((control, model) => model.Count = control.Value)
                 .Validate(control => control.Value > 0, "Informe a quantidade.");
+
+            binder.Bind(txtSupplierCnpj)
+                .OnLoad((control, model) => control.Text = model.SupplierId == null ? string.Empty : Supplier.SelectById(model.SupplierId.Value).CNPJ.ToCnpjFormat())
+                .ValidateIf(isChemistry, control => CNPJ.IsValid(control.Text), "CNPJ inválido. Informe no formato 99.999.999/9999-99.");
+
+            binder.Bind(txtSupplierName)
+                .OnLoad((control, model) => control.Text = model.SupplierName)
+                .OnSave((control, model) =>
+                {
+                    if (!isChemistry()) return;
+                    var supplier = new SupplierModel { Cnpj = txtSupplierCnpj.Text.NumbersOnly(), Name = control.Text.Trim() };
+                    PurchaseSupplierEditor.Register(supplier);
+                    model.SupplierId = supplier.Id;
+                    model.SupplierName = supplier.Name;
+                })
+                .ValidateIf(isChemistry, control => control.Text.Trim() != string.Empty, "Informe o nome do fornecedor.");
         }
 
         private static long? FindManGroup(long? productId, string number)
