@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
@@ -65,11 +64,9 @@ namespace SngpcApp.Tests
         [Fact]
         public void ASubstanceLine_NamesItsSupplier_AndOneWithoutIsRefused()
         {
-            var dir = Directory.CreateDirectory(MainWindowSession.ProductsDir).FullName;
-            File.WriteAllLines(Path.Combine(dir, "chemistries.txt"), new[] { "91010;FENOBARBITAL SODICO" });
             using (var app = MainWindowSession.Start(_database, Register))
             {
-                MakerServicesTests.RunUpdate(app, "mnuUpdateChemistries");
+                MakerServicesTests.UpdateChemistries(app, "91010;FENOBARBITAL SODICO");
                 PressButton(app, "btnInsertInventory");
                 var dialog = app.WaitFor<DlgInsertInventory>();
                 FillCard(app, dialog, 1, editor => FillProduct(editor, "FENOBARBITAL SODICO", "FB-90", 100));

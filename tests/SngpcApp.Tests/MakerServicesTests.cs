@@ -104,10 +104,20 @@ namespace SngpcApp.Tests
         }
 
         /// <summary>
+        /// The stand-in serves these substances ("DCB;NAME"), and Ferramentas > Atualizar substâncias
+        /// brings them in.
+        /// </summary>
+        internal static void UpdateChemistries(MainWindowSession app, params string[] lines)
+        {
+            File.WriteAllLines(Path.Combine(Directory.CreateDirectory(MainWindowSession.ProductsDir).FullName, "chemistries.txt"), lines);
+            RunUpdate(app, "mnuUpdateChemistries");
+        }
+
+        /// <summary>
         /// Clicks the menu item and waits for the update window's last message, then for the
         /// window to close.
         /// </summary>
-        internal static string RunUpdate(MainWindowSession app, string menuItem)
+        private static string RunUpdate(MainWindowSession app, string menuItem)
         {
             app.Click(menuItem);
             var form = app.WaitFor<UpdateInfoForm>();

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
@@ -129,11 +128,9 @@ namespace SngpcApp.Tests
         [Fact]
         public void APurchaseOfASubstanceFromTheUpdate_OpensInTheTimeline()
         {
-            var dir = Directory.CreateDirectory(MainWindowSession.ProductsDir).FullName;
-            File.WriteAllLines(Path.Combine(dir, "chemistries.txt"), new[] { "91010;FENOBARBITAL SODICO" });
             using (var app = MainWindowSession.Start(_database, Register))
             {
-                MakerServicesTests.RunUpdate(app, "mnuUpdateChemistries");
+                MakerServicesTests.UpdateChemistries(app, "91010;FENOBARBITAL SODICO");
                 var dialog = Open(app, "mnuNewPurchase");
                 FillCard(app, dialog, 0, editor => FillSupplier(editor, "90211"));
                 FillCard(app, dialog, 1, editor => FillProduct(editor, "FENOBARBITAL SODICO", "FB-77", 250));
