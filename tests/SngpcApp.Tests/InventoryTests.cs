@@ -5,6 +5,8 @@ using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Inventory;
+using Caldazo.Sngpc.App.Sections.Inputs2.Extensions;
+using Caldazo.Sngpc.App.Sections.Inputs2.Operations.Models;
 using Caldazo.Sngpc.App.Sections.Timeline.Dialogs;
 using Xunit;
 using static SngpcApp.Tests.OperationCards;
@@ -77,22 +79,55 @@ namespace SngpcApp.Tests
 
                 PressButton(app, "btnInsertInventory");
                 dialog = app.WaitFor<DlgInsertInventory>();
-                FillCard(app, dialog, 1, editor =>
-                {
-                    FillProduct(editor, "FENOBARBITAL SODICO", "FB-90", 100);
-                    editor.Controls.Find("txtSupplierCnpj", true)[0].Text = "11.222.333/0001-81";
-                    editor.Controls.Find("txtSupplierName", true)[0].Text = "Distribuidora Insumos";
-                });
+                FillCard(app, dialog, 1, editor => FillSubstance(editor, 100));
                 PressOk(app, dialog);
                 // The first OK, with no line to save, also ends in the success message.
                 WaitForMessages(app, "Cadastro concluído com sucesso.", 2);
 
                 Assert.Equal(1, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM MANUFACTURE_GROUP").To<int>());
                 Assert.Equal(100m, Stock("FENOBARBITAL SODICO", "FB-90"));
-                Assert.Equal("11222333000181", DataObjectRow.ExecuteScalar(
+                Assert.Equal("33415826000170", DataObjectRow.ExecuteScalar(
                     "SELECT C.CNPJ FROM MANUFACTURE_GROUP MG INNER JOIN MANUFACTURE_GROUP_CHEMISTRY MGC ON MGC.MANUFACTURE_GROUP_ID = MG.ID " +
                     "INNER JOIN COMPANY C ON C.ID = MGC.SUPPLIER_COMPANY_ID WHERE MG.NUMBER = ?", "FB-90"));
             }
+        }
+
+        [Fact]
+        public void AnAdjustmentOfASubstance_NamesItsSupplier_AndReachesItsBatch()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                MakerServicesTests.UpdateChemistries(app, "92011;FENOBARBITAL SODICO");
+                PressButton(app, "btnInsertInventory");
+                var inventory = app.WaitFor<DlgInsertInventory>();
+                FillCard(app, inventory, 1, editor => FillSubstance(editor, 100));
+                PressOk(app, inventory);
+                WaitForMessages(app, "Cadastro concluído com sucesso.", 1);
+                WaitUntil(() => !app.Ui(() => inventory.Visible));
+
+                Select(app, "Ajuste");
+                PressButton(app, "btnEdit");
+                var dialog = app.WaitFor<DlgInventoryAdjust>();
+                // The date card, the inventory's line (with its supplier), then the empty card.
+                FillCard(app, dialog, 2, editor =>
+                {
+                    FillSubstance(editor, 5);
+                    ((ComboBox) editor.Controls["cmbKind"]).SelectedIndex = 1; // Venda
+                });
+                Assert.Equal("INSUMOS PAULISTA LTDA", app.Ui(() => dialog.Queue.Items.FindModels<AdjustProductModel>().Last().SupplierName));
+                PressOk(app, dialog);
+                WaitForMessages(app, "Cadastro concluído com sucesso.", 2);
+
+                Assert.Equal(95m, Stock("FENOBARBITAL SODICO", "FB-90"));
+                Assert.Equal(1, DataObjectRow.ExecuteScalar("SELECT COUNT(*) FROM MANUFACTURE_GROUP").To<int>());
+            }
+        }
+
+        private static void FillSubstance(Control editor, int count)
+        {
+            FillProduct(editor, "FENOBARBITAL SODICO", "FB-90", count);
+            editor.Controls.Find("txtSupplierCnpj", true)[0].Text = "33.415.826/0001-70";
+            editor.Controls.Find("txtSupplierName", true)[0].Text = "Insumos Paulista Ltda";
         }
 
         private static void Register()

@@ -36,6 +36,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Editor
             this.nudCount = new System.Windows.Forms.NumericUpDown();
             this.lblKind = new System.Windows.Forms.Label();
             this.cmbKind = new System.Windows.Forms.ComboBox();
+            this.lblSupplierCnpj = new System.Windows.Forms.Label();
+            this.txtSupplierCnpj = new System.Windows.Forms.TextBox();
+            this.lblSupplierName = new System.Windows.Forms.Label();
+            this.txtSupplierName = new System.Windows.Forms.TextBox();
             this.lblJustification = new System.Windows.Forms.Label();
             this.txtJustification = new System.Windows.Forms.TextBox();
             ((System.ComponentModel.ISupportInitialize)(this.nudCount)).BeginInit();
@@ -101,24 +105,56 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Editor
             this.cmbKind.Size = new System.Drawing.Size(134, 21);
             this.cmbKind.TabIndex = 3;
             // 
+            // lblSupplierCnpj
+            // 
+            this.lblSupplierCnpj.Location = new System.Drawing.Point(12, 102);
+            this.lblSupplierCnpj.Name = "lblSupplierCnpj";
+            this.lblSupplierCnpj.Size = new System.Drawing.Size(130, 15);
+            this.lblSupplierCnpj.Text = "CNPJ do Fornecedor";
+            // 
+            // txtSupplierCnpj
+            // 
+            this.txtSupplierCnpj.Location = new System.Drawing.Point(12, 119);
+            this.txtSupplierCnpj.Name = "txtSupplierCnpj";
+            this.txtSupplierCnpj.Size = new System.Drawing.Size(130, 20);
+            this.txtSupplierCnpj.TabIndex = 4;
+            // 
+            // lblSupplierName
+            // 
+            this.lblSupplierName.Location = new System.Drawing.Point(150, 102);
+            this.lblSupplierName.Name = "lblSupplierName";
+            this.lblSupplierName.Size = new System.Drawing.Size(282, 15);
+            this.lblSupplierName.Text = "Fornecedor do insumo";
+            // 
+            // txtSupplierName
+            // 
+            this.txtSupplierName.Location = new System.Drawing.Point(150, 119);
+            this.txtSupplierName.Name = "txtSupplierName";
+            this.txtSupplierName.Size = new System.Drawing.Size(282, 20);
+            this.txtSupplierName.TabIndex = 5;
+            // 
             // lblJustification
             // 
-            this.lblJustification.Location = new System.Drawing.Point(12, 102);
+            this.lblJustification.Location = new System.Drawing.Point(12, 149);
             this.lblJustification.Name = "lblJustification";
             this.lblJustification.Size = new System.Drawing.Size(300, 15);
             this.lblJustification.Text = "Justificativa";
             // 
             // txtJustification
             // 
-            this.txtJustification.Location = new System.Drawing.Point(12, 119);
+            this.txtJustification.Location = new System.Drawing.Point(12, 166);
             this.txtJustification.Name = "txtJustification";
             this.txtJustification.Size = new System.Drawing.Size(420, 20);
-            this.txtJustification.TabIndex = 4;
+            this.txtJustification.TabIndex = 6;
             // 
             // AdjustProductEditor
             // 
             this.Controls.Add(this.txtJustification);
             this.Controls.Add(this.lblJustification);
+            this.Controls.Add(this.txtSupplierName);
+            this.Controls.Add(this.lblSupplierName);
+            this.Controls.Add(this.txtSupplierCnpj);
+            this.Controls.Add(this.lblSupplierCnpj);
             this.Controls.Add(this.cmbKind);
             this.Controls.Add(this.lblKind);
             this.Controls.Add(this.nudCount);
@@ -128,7 +164,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Editor
             this.Controls.Add(this.cmbProduct);
             this.Controls.Add(this.lblProduct);
             this.Name = "AdjustProductEditor";
-            this.Size = new System.Drawing.Size(443, 150);
+            this.Size = new System.Drawing.Size(443, 197);
             ((System.ComponentModel.ISupportInitialize)(this.nudCount)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -145,6 +181,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Editor
         private System.Windows.Forms.NumericUpDown nudCount;
         private System.Windows.Forms.Label lblKind;
         private System.Windows.Forms.ComboBox cmbKind;
+        private System.Windows.Forms.Label lblSupplierCnpj;
+        private System.Windows.Forms.TextBox txtSupplierCnpj;
+        private System.Windows.Forms.Label lblSupplierName;
+        private System.Windows.Forms.TextBox txtSupplierName;
         private System.Windows.Forms.Label lblJustification;
         private System.Windows.Forms.TextBox txtJustification;
     }

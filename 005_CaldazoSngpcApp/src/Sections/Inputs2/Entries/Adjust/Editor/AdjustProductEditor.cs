@@ -10,7 +10,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Editor
 {
     /// <summary>
     /// Edita um cartão de ajuste: o produto, o lote, a quantidade, a natureza (a compra entra no
-    /// estoque, as outras saem) e a justificativa.
+    /// estoque, as outras saem), o fornecedor de um insumo e a justificativa.
     /// </summary>
     public partial class AdjustProductEditor : DynamicInteractionEditor
     {
@@ -40,6 +40,8 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Editor
                 .OnLoad((control, model) => control.Value = Math.Abs(model.Count))
                 .OnSave((control, model) => model.Count = control.Value)
                 .Validate(control => control.Value > 0, "Informe a quantidade.");
+
+            ProductEditor.BindSupplier(binder, cmbProduct, txtSupplierCnpj, txtSupplierName, true);
 
             binder.Bind(cmbKind)
                 .OnInitialize((control, model) =>

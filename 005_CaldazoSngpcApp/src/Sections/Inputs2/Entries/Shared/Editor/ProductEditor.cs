@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.DataObjects;
 using Caldazo.Psicotropicos.Lib.Sngpc2.Common;
@@ -70,7 +71,6 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
             pnlSupplier.Visible = withSupplier;
             if (!withSupplier)
                 Height -= pnlSupplier.Height;
-            Func<bool> isChemistry = () => withSupplier && (cmbProduct.SelectedItem as ProductModel)?.Type == ProductTypes.Chemistry;
 
             var binder = CreateBinder<ProductModel>().BindHelper;
 
@@ -116,6 +116,18 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
                 .OnSave((control, model) => model.Count = control.Value)
                 .Validate(control => control.Value > 0, "Informe a quantidade.");
 
+            BindSupplier(binder, cmbProduct, txtSupplierCnpj, txtSupplierName, withSupplier);
+        }
+
+        /// <summary>
+        /// O fornecedor de um insumo nos cartões sem nota fiscal (o inventário e os seus ajustes):
+        /// o CNPJ e o nome, cadastrado pelo CNPJ como o da compra; a linha mostra o nome cadastrado.
+        /// </summary>
+        internal static void BindSupplier<TModel>(BindHelper<TModel> binder, ComboBox cmbProduct, TextBox txtSupplierCnpj, TextBox txtSupplierName, bool withSupplier)
+            where TModel : ProductModel, new()
+        {
+            Func<bool> isChemistry = () => withSupplier && (cmbProduct.SelectedItem as ProductModel)?.Type == ProductTypes.Chemistry;
+
             binder.Bind(txtSupplierCnpj)
                 .OnLoad((control, model) => control.Text = model.SupplierId == null ? string.Empty : Supplier.SelectById(model.SupplierId.Value).CNPJ.ToCnpjFormat())
                 .ValidateIf(isChemistry, control => CNPJ.IsValid(control.Text), "CNPJ inválido. Informe no formato 99.999.999/9999-99.");
@@ -128,7 +140,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared.Editor
                     var supplier = new SupplierModel { Cnpj = txtSupplierCnpj.Text.NumbersOnly(), Name = control.Text.Trim() };
                     PurchaseSupplierEditor.Register(supplier);
                     model.SupplierId = supplier.Id;
-                    model.SupplierName = supplier.Name;
+                    model.SupplierName = Supplier.SelectById(supplier.Id.Value).Name;
                 })
                 .ValidateIf(isChemistry, control => control.Text.Trim() != string.Empty, "Informe o nome do fornecedor.");
         }
