@@ -98,12 +98,7 @@ namespace SngpcApp.Tests
             using (var app = MainWindowSession.Start(_database, Register))
             {
                 MakerServicesTests.UpdateChemistries(app, "92011;FENOBARBITAL SODICO");
-                PressButton(app, "btnInsertInventory");
-                var inventory = app.WaitFor<DlgInsertInventory>();
-                FillCard(app, inventory, 1, editor => FillSubstance(editor, 100));
-                PressOk(app, inventory);
-                WaitForMessages(app, "Cadastro concluído com sucesso.", 1);
-                WaitUntil(() => !app.Ui(() => inventory.Visible));
+                EnterInventory(app, editor => FillSubstance(editor, 100));
 
                 Select(app, "Ajuste");
                 PressButton(app, "btnEdit");
@@ -142,10 +137,19 @@ namespace SngpcApp.Tests
 
         private static void EnterInventory(MainWindowSession app)
         {
+            EnterInventory(app, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 10),
+                editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 4));
+        }
+
+        /// <summary>
+        /// Novo inventário with one card filled by each of lines, in order.
+        /// </summary>
+        private static void EnterInventory(MainWindowSession app, params Action<Control>[] lines)
+        {
             PressButton(app, "btnInsertInventory");
             var dialog = app.WaitFor<DlgInsertInventory>();
-            FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 10));
-            FillCard(app, dialog, 2, editor => FillProduct(editor, "DIAZEPAM 10MG", "L200", 4));
+            for (var i = 0; i < lines.Length; i++)
+                FillCard(app, dialog, i + 1, lines[i]);
             PressOk(app, dialog);
             WaitForMessages(app, "Cadastro concluído com sucesso.", 1);
             WaitUntil(() => !app.Ui(() => dialog.Visible));
