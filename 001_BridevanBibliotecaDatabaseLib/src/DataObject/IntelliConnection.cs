@@ -107,6 +107,9 @@ namespace Bridevan.Biblioteca.DatabaseLib.DataObject
 
             IntelliConnection varReturn = null;
 
+            lock (_connectionList)
+            {
+
             // Obtem a lista de conexes livres.
             IEnumerable<IntelliConnection> objQuery = from item in _connectionList
                                                       where item._status == IntelliConnection.UdtStatus.Free
@@ -161,6 +164,8 @@ namespace Bridevan.Biblioteca.DatabaseLib.DataObject
                         );
                     }
                 }
+            }
+
             }
 
             return varReturn;
