@@ -70,10 +70,20 @@ namespace Bridevan.Biblioteca.DatabaseLib.DataObject
 
                         if (_formOpened)
                         {
-                            _form.BeginInvoke(new Action(() =>
+                            // Wait until the UI thread has created the window before closing it.
+                            while (_formOpened && (_form == null || !_form.IsHandleCreated))
                             {
-                                _form.Close();
-                            }));
+                                Thread.Sleep(50);
+                            }
+
+                            var form = _form;
+                            if (form != null && _formOpened)
+                            {
+                                form.BeginInvoke(new Action(() =>
+                                {
+                                    form.Close();
+                                }));
+                            }
 
                         }
 
