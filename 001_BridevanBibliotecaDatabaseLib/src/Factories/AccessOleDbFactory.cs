@@ -71,6 +71,16 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
       return connection;
     }
 
+    private static void CopyStream(Stream source, Stream target)
+    {
+      byte[] buffer = new byte[81920];
+      int read;
+      while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
+      {
+        target.Write(buffer, 0, read);
+      }
+    }
+
     private FileInfo[] GetBackups()
     {
       DirectoryInfo di = new DirectoryInfo(basePath);
@@ -110,6 +120,7 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
         // matches the "*.mdb.*" pattern GetBackups searches. CreateNew throws if the name already
         // exists.
         FileStream fsTarget = new FileStream(basePath + "\\" + dataSource + "." + DateTime.Now.Ticks.ToString() + CSTR_BACKUP_EXTENSION, FileMode.CreateNew, FileAccess.Write, FileShare.None);
+        CopyStream(fsSource, fsTarget);
         fsTarget.Close();
 
         fsSource.Close();
@@ -130,6 +141,7 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
       {
         FileStream fsSource = new FileStream(fiBackup.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         FileStream fsTarget = new FileStream(tempFile, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
+        CopyStream(fsSource, fsTarget);
         fsTarget.Close();
 
         fsSource.Close();
