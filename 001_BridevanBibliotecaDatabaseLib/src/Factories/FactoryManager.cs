@@ -345,10 +345,9 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
 
         private string GetDatabase (string connectionString)
             {
-            // The value must be followed by ';', so a pair at the end of the string with no
-            // trailing semicolon is not found. When the pair is not found, Groups[1].Value is
-            // empty, so this returns an empty string rather than null.
-            Regex expression = new Regex (@"database=([^;]*);", RegexOptions.IgnoreCase);
+            // The value ends at the next ';' or at the end of the string. When the pair is not
+            // found, Groups[1].Value is empty, so this returns an empty string rather than null.
+            Regex expression = new Regex (@"database=([^;]*)(?:;|$)", RegexOptions.IgnoreCase);
             Match match = expression.Match (connectionString);
 
             if (match.Groups.Count < 1)
@@ -378,8 +377,8 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
 
         private string GetDriver (string connectionString)
             {
-            // Same matching rule as GetDatabase: the value is lowercased, and it is empty when the
-            // pair is missing or has no trailing ';'.
+            // The value is lowercased, and it is empty when the pair is missing or has no
+            // trailing ';'.
             Regex expression = new Regex (@"driver=([^;]*);", RegexOptions.IgnoreCase);
             Match match = expression.Match (connectionString);
 
@@ -395,8 +394,8 @@ namespace Bridevan.Biblioteca.DatabaseLib.Factories
 
         private string GetProvider (string connectionString)
             {
-            // Same matching rule as GetDatabase: the value is lowercased, and it is empty when the
-            // pair is missing or has no trailing ';'.
+            // The value is lowercased, and it is empty when the pair is missing or has no
+            // trailing ';'.
             Regex expression = new Regex (@"provider=([^;]*);", RegexOptions.IgnoreCase);
             Match match = expression.Match (connectionString);
 
