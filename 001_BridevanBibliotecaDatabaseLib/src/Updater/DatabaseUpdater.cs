@@ -243,7 +243,7 @@ namespace Bridevan.Biblioteca.DatabaseLib.Updater
             // ExecuteScalar returns null when the table has no rows. Seeding exactly one row with
             // 0 matters because every version UPDATE has no WHERE clause and must hit a single
             // row.
-            if (objValue == null)
+            if (objValue == null || objValue is DBNull)
             {
                 //Caso não exista nada na tabela, deletar tudo
                 strSelect = String.Format("DELETE FROM {0};", MstrDatabaseUpdateTable);
@@ -263,15 +263,16 @@ namespace Bridevan.Biblioteca.DatabaseLib.Updater
         {
             _mlngVersionCount++;
             // The method runs outside any transaction, and the version is stored only after it
-            // returns.
+            // returns. A step that throws is passed over: its version is neither stored nor kept in
+            // memory, and the later steps still run.
             if (lngSequenceVersion > _mlngVersionField)
             {
                 try
                 {
                     SQlMethod();
-                    _mlngVersionField = lngSequenceVersion;
-                    String strUpdate = String.Format("UPDATE {0} SET {1} = {2}", MstrDatabaseUpdateTable, MstrVersionField, _mlngVersionField);
+                    String strUpdate = String.Format("UPDATE {0} SET {1} = {2}", MstrDatabaseUpdateTable, MstrVersionField, lngSequenceVersion);
                     DataObjectRow.ExecuteNonQuery(strUpdate);
+                    _mlngVersionField = lngSequenceVersion;
                 }
                 catch (Exception exc)
                 {
