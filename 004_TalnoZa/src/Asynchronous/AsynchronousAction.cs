@@ -33,7 +33,7 @@ namespace TalnoZa.Asynchronous
                                                         _stopped = true;
                                                     }
 
-                                                    if (!_thread.Join(TimeSpan.FromSeconds(6)))
+                                                    if (_thread != null && !_thread.Join(TimeSpan.FromSeconds(6)))
                                                     {
                                                         _thread.Abort();
                                                     }
