@@ -77,11 +77,26 @@ namespace TalnoZa.Asynchronous
             }
             catch (Exception)
             {
-                // Here Return runs on the worker thread, not a UI thread. ret is still null if
-                // func itself threw.
-                if (_asyncAction.Return != null)
+                // Return is posted to the target UI thread, and nothing is delivered once the
+                // action has been terminated. ret is still null if func itself threw.
+                try
                 {
-                    _asyncAction.Return(ret);
+                    if (_asyncAction.IsRunning && _asyncAction.Return != null)
+                    {
+                        Action deliver = () =>
+                        {
+                            _asyncAction.Return(ret);
+                            _asyncAction.Busy = false;
+                        };
+                        if (_asyncAction.Owner == null)
+                            _asyncAction.Manager.MainForm.BeginInvoke(deliver);
+                        else
+                            _asyncAction.Owner.BeginInvoke(deliver);
+                        return;
+                    }
+                }
+                catch (Exception)
+                {
                 }
                 _asyncAction.Busy = false;
             }
@@ -138,7 +153,7 @@ namespace TalnoZa.Asynchronous
         /// </summary>
         internal void Terminate()
         {
-            if (_thread != null && _thread.ThreadState == ThreadState.Running)
+            if (_thread != null && _thread.IsAlive)
             {
                 if (!_thread.Join(TimeSpan.FromSeconds(5)))
                 {
