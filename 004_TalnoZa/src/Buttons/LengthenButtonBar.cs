@@ -356,7 +356,7 @@ namespace TalnoZa.Buttons
                         LengthenButton lobjButton = mobjButtons[lintIndexClick];
                         if (ButtonClick != null)
                         {
-                            ButtonClick(this.ButtonClick, new LengthenButtonEventArgs(lobjButton));
+                            ButtonClick(this, new LengthenButtonEventArgs(lobjButton));
                         }
                     }
                     break;
