@@ -8,7 +8,7 @@ namespace Caldazo.Text.Validators
     /// </summary>
     public class CNPJ
     {
-        private static Regex mobjRegexCNPJ = new Regex(@"\d\d\.\d\d\d\.\d\d\d\/\d\d\d\d\-\d\d", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+        private static Regex mobjRegexCNPJ = new Regex(@"^\d\d\.\d\d\d\.\d\d\d\/\d\d\d\d\-\d\d\z", RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
         /// <summary>
         /// Valida a string de entrada contra a expressão regular para CNPJ.
