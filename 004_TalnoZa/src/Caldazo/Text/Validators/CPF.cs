@@ -10,7 +10,7 @@ namespace Caldazo.Text.Validators
     /// </summary>
     public class CPF
     {
-        private static Regex mobjRegexCPF = new Regex(@"\d\d\d\.\d\d\d\.\d\d\d\-\d\d", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+        private static Regex mobjRegexCPF = new Regex(@"\A\d\d\d\.\d\d\d\.\d\d\d\-\d\d\z", RegexOptions.Compiled | RegexOptions.IgnoreCase);
         private const int CPF_MAX_DIGITS = 11;
         /// <summary>
         /// Valida a string de entrada contra a expressão regular para CPF.
