@@ -235,7 +235,7 @@ namespace TalnoZa
             //checa se há algum delegado para o handler do evento
             //caso exista, chama o delegado
             if (OnCollectionChanged != null)
-                OnCollectionChanged(colEv, index, newValue, oldValue);
+                OnCollectionChanged(colEv, index, oldValue, newValue);
         }
 
         #region ImplementaCollectionBase
