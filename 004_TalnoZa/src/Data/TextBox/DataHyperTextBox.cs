@@ -106,9 +106,12 @@ namespace TalnoZa.Data.TextBox
         protected override void OnCollectionFillRequired(CollectionFillRequireArgs e)
         {
             //Add all additional item at first place
-            foreach (var additionalItem in AdditionalItems)
+            if (e.Offset == 0)
             {
-                e.ItemsList.Add(additionalItem);
+                foreach (var additionalItem in AdditionalItems)
+                {
+                    e.ItemsList.Add(additionalItem);
+                }
             }
 
             if (!_mblnDatabaseLoadDisable)
@@ -116,7 +119,9 @@ namespace TalnoZa.Data.TextBox
 				var sqlBuilder = new StringBuilder();
                 sqlBuilder.Append(" SELECT ");
                 sqlBuilder.Append(SQLFormat.Limit(_mintLimit));
-                sqlBuilder.Append(SQLFormat.OffSet(e.Offset));
+                // Only the first page holds the additional items, so they are not counted in the
+                // database offset of later pages.
+                sqlBuilder.Append(SQLFormat.OffSet(Math.Max(0, e.Offset - AdditionalItems.Count)));
                 sqlBuilder.Append(_mstrDataFieldText);
                 sqlBuilder.Append(",");
                 sqlBuilder.Append(_mstrDataFieldValue);
