@@ -38,14 +38,15 @@ namespace TalnoZa
         public override bool Equals(object obj)
         {
             HyperTextItem other;
-            // A null argument or another type throws here instead of returning false.
-            other = (HyperTextItem)obj;
+            // A null argument or another type yields false.
+            other = obj as HyperTextItem;
+            if (other == null) return false;
             return other.mstrText == this.mstrText;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return mstrText == null ? 0 : mstrText.GetHashCode();
         }
     }
 }
