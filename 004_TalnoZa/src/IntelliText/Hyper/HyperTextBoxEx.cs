@@ -112,7 +112,14 @@ namespace TalnoZa.IntelliText.Hyper
             {
                 if (!search.Cancelled)
                 {
-                    BeginInvoke(new System.Threading.WaitCallback(ShowSearchResults), search);
+                    try
+                    {
+                        BeginInvoke(new System.Threading.WaitCallback(ShowSearchResults), search);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // The control was disposed or lost its handle; the result is no longer needed.
+                    }
                 }
             }
         }
@@ -427,9 +434,9 @@ namespace TalnoZa.IntelliText.Hyper
 
                     if (mblnAcceptOnlyNumbers)
                     {
-                        // Rejects control characters too, so Backspace cannot delete in
+                        // Control characters such as Back pass, so deleting still works in
                         // numbers-only mode.
-                        if (!char.IsNumber((char)m.WParam))
+                        if (!char.IsNumber((char)m.WParam) && !char.IsControl((char)m.WParam))
                         {
                             // Cancel char add
                             return;
