@@ -114,6 +114,7 @@ namespace TalnoZa.IntelliText.Hyper
                 // The scroll bar is shown only when some items don't fit in the visible rows.
                 int vscroll_max = CalculateScrollMaximum(mobjResult.ResultItems.Length);
 
+                vScroll.LargeChange = 1;
                 vScroll.Maximum = vscroll_max;
                 vScroll.Visible = (vscroll_max > 0);
             }
@@ -939,6 +940,17 @@ namespace TalnoZa.IntelliText.Hyper
             System.Diagnostics.Trace.WriteLine("MOUSE WHEEL = " + e.Delta);
         }
 
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+
+            if (vScroll != null)
+            {
+                ProcessVScroll();
+                ChangeOffsetIndex(vScroll.Value);
+            }
+        }
+
         #endregion
 
         private void vScroll_ValueChanged(object sender, EventArgs e)
@@ -1000,12 +1012,13 @@ namespace TalnoZa.IntelliText.Hyper
                 // moving.
                 mintLineIndexPreSelected = 0;
                 mintOffsetIndex = 0;
+                vScroll.Value = 0;
             }
 
             // Scrolls until the pre-selected line is visible, which leaves it in the top row.
             // HasResult stops the loop when there are no items, because then every index maps to
             // NONE.
-            while (HasResult() && LineIndex2RectangleIndex(mintLineIndexPreSelected) == NONE)
+            while (HasResult() && GetLineRectangles().Length > 0 && LineIndex2RectangleIndex(mintLineIndexPreSelected) == NONE)
             {
                 ScrollUp();
             }
@@ -1032,11 +1045,12 @@ namespace TalnoZa.IntelliText.Hyper
             {
                 mintLineIndexPreSelected = 0;
                 mintOffsetIndex = 0;
+                vScroll.Value = 0;
             }
 
             // Scrolls down until the line is visible, which leaves it in the bottom row. Moving
             // from 5 to 6 with 6 rows gives an offset of 1.
-            while (HasResult() && LineIndex2RectangleIndex(mintLineIndexPreSelected) == NONE)
+            while (HasResult() && GetLineRectangles().Length > 0 && LineIndex2RectangleIndex(mintLineIndexPreSelected) == NONE)
             {
                 ScrollDown();
             }
