@@ -44,6 +44,7 @@ namespace TalnoZa.ListView
 
         List<DataField> mobjColumnsList = new List<DataField>();
         object _dataSource = null;
+        DataTable _viewTable = null;
         string mstrDataMember = string.Empty;
         string _iconFieldName = string.Empty;
         int _originalLastColumnWidth = 0;
@@ -63,6 +64,7 @@ namespace TalnoZa.ListView
             get { return _dataSource; }
             set {
                 _dataSource = value;
+                _viewTable = null;
                 LoadData();
             }
         }
@@ -258,8 +260,9 @@ namespace TalnoZa.ListView
 					}
 					else if (_dataSource is DataView)
 					{
-                        // ToTable builds a new table from the view's rows.
-                        return ((DataView)_dataSource).ToTable();
+                        // ToTable builds a table from the view's rows once per DataSource; later
+                        // calls return that same table.
+                        return _viewTable ?? (_viewTable = ((DataView)_dataSource).ToTable());
 					}
 					else
 					{
@@ -279,7 +282,7 @@ namespace TalnoZa.ListView
 				}
 				else if (_dataSource is DataView)
 				{
-                    return ((DataView)_dataSource).ToTable();
+                    return _viewTable ?? (_viewTable = ((DataView)_dataSource).ToTable());
 				}
 				else
 				{
