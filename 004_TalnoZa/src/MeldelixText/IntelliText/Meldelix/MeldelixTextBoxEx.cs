@@ -151,11 +151,16 @@ namespace TalnoZa.MeldelixText.IntelliText.Meldelix
             // controller.
             lock (sc)
             {
-                if (!sc.Cancelled)
+                if (!sc.Cancelled && !IsDisposed)
                 {
                     // BeginInvoke moves the display of results back to the UI thread without
                     // blocking this worker.
-                    this.BeginInvoke(new WaitCallback(ShowSearchResults), sc);
+                    try
+                    {
+                        this.BeginInvoke(new WaitCallback(ShowSearchResults), sc);
+                    }
+                    catch (ObjectDisposedException) { }
+                    catch (InvalidOperationException) { }
                 }
             }           
         }
@@ -448,9 +453,9 @@ namespace TalnoZa.MeldelixText.IntelliText.Meldelix
 
                     if (mblnAcceptOnlyNumbers)
                     {
-                        // With digits only on, control characters are rejected as well, since they
-                        // are not numbers.
-                        if (!char.IsNumber((char)m.WParam.ToInt32()))
+                        // With digits only on, control characters still pass so editing keys keep
+                        // working.
+                        if (!char.IsControl((char)m.WParam.ToInt32()) && !char.IsNumber((char)m.WParam.ToInt32()))
                         {
                             return;
                         }
