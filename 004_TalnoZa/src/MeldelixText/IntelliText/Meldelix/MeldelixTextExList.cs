@@ -107,6 +107,17 @@ namespace TalnoZa.MeldelixText.IntelliText.Meldelix
             Invalidate(false);
         }
 
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+
+            // The visible row count depends on the height, so the scroll range follows it.
+            if (vScroll != null)
+            {
+                ProcessVScroll();
+            }
+        }
+
         private void ProcessVScroll()
         {
             // The scroll bar appears only when there are more items than visible rows.
@@ -114,6 +125,7 @@ namespace TalnoZa.MeldelixText.IntelliText.Meldelix
             {
                 int max = CalculateScrollMaximum(mobjResult.ResultItems.Length);
 
+                vScroll.LargeChange = 1;
                 vScroll.Maximum = max;
                 vScroll.Visible = max > 0;
             }
