@@ -812,6 +812,17 @@ namespace TalnoZa.MeldelixText
                                                  Item = x
                                                })
                           .Where(x => IsStringsEquals(text, x.Item)).ToArray();
+        // Later pages are loaded until one holds a match or the results run out.
+        while (!queryResult.Any() && _items.Count > 0 && OffsetIndex + PageSize < TotalCount)
+        {
+          OffsetIndex += PageSize;
+          RefreshData(text);
+          queryResult = _items.Select((x, index) => new {
+                                                 Index = index,
+                                                 Item = x
+                                               })
+                          .Where(x => IsStringsEquals(text, x.Item)).ToArray();
+        }
         if (queryResult.Any())
         {
           // With several case-insensitive matches, an exact case-sensitive match is preferred,
@@ -821,10 +832,15 @@ namespace TalnoZa.MeldelixText
             ?? queryResult.First(x => IsStringsEquals(text, x.Item));
 
           int index = itemToSelect.Index; 
-          SelectedIndex = index;
+          SelectedIndex = OffsetIndex + index;
         }
         else
         {
+          if (OffsetIndex != 0)
+          {
+            OffsetIndex = 0;
+            RefreshData(text);
+          }
           SelectedIndex = -1;
         }
       }
