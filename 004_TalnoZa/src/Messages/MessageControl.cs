@@ -150,7 +150,7 @@ namespace TalnoZa.Messages
                                 objCol[key] = val;
                             }
 
-                            string strLinkText = objCol["text"];
+                            string strLinkText = objCol["text"] ?? string.Empty;
                             string strLinkName = objCol["name"];
 
                             mstrInternalMessage = mstrInternalMessage.Insert(mobjCurrMatch.Index, strLinkText);
