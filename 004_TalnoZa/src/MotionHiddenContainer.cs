@@ -328,8 +328,8 @@ namespace TalnoZa
 			LinearGradientBrush brIt = new LinearGradientBrush(new Rectangle(rect.X, rect.Bottom, rect.Width, intHeight),
 				clrcolor1, clrColor2, LinearGradientMode.Vertical);
 			Blend b = new Blend();
-			b.Factors = new float[] { 0.2F };
-			b.Positions = new float[] { 1.7F };
+			b.Factors = new float[] { 0F, 0.2F };
+			b.Positions = new float[] { 0F, 1F };
 			brIt.Blend = b;
 			g.FillRectangle(brIt, objRect);
 
@@ -442,6 +442,8 @@ namespace TalnoZa
 		#region Component Designer generated code
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+				DeactivateTimer(this);
 			if (disposing && (components != null))
 			{
 				components.Dispose();
