@@ -102,11 +102,11 @@ namespace TalnoZa.Navigation.Pages
 			{
 				if(mintPagesCount != value)
 				{
-					// This compares the offset with the old count, since the new count is stored
-					// only below.
-					if (mintPageOffset > mintPagesCount)
+					// This compares the offset with the new count, although the new count is
+					// stored only below.
+					if (mintPageOffset >= value)
 					{
-						int intCurrentPage = mintPagesCount - MAX_PAGES;
+						int intCurrentPage = value - MAX_PAGES;
 						if (intCurrentPage < 0)
 						{
 							intCurrentPage = 0;
@@ -220,8 +220,8 @@ namespace TalnoZa.Navigation.Pages
 			
 			LinearGradientBrush lgb = new LinearGradientBrush(new Rectangle(rect.X, rect.Y, rect.Width, 6), c1, c2, LinearGradientMode.Vertical);
 			Blend b = new Blend();
-			b.Factors		= new float[]{0.2f, };
-			b.Positions		= new float[]{1.7f, };
+			b.Factors		= new float[]{0f, 0.2f, };
+			b.Positions		= new float[]{0f, 1f, };
 			lgb.Blend		= b;
 
 			g.FillRectangle(lgb, rectShadow);
