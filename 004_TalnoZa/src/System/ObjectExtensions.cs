@@ -192,8 +192,13 @@ namespace System
         }
         public static byte[] GetBytes(this Stream stream)
         {
+            stream.Position = 0;
             var bytes = new byte[stream.Length];
-            stream.Read(bytes, 0, bytes.Length);
+            int total = 0, read;
+            while (total < bytes.Length && (read = stream.Read(bytes, total, bytes.Length - total)) > 0)
+            {
+                total += read;
+            }
             return bytes;
         }
         public static int IndexOf<TArray>(this TArray[] o, TArray value)
