@@ -66,6 +66,8 @@ namespace TalnoZa
 						{
 							if (SelectedIndex == NO_ITEM)
 								SelectedIndex = 0;
+							else if (SelectedIndex >= mobjItemCollection.Count)
+								SelectedIndex = mobjItemCollection.Count - 1;
 						}
 						else
 						{
