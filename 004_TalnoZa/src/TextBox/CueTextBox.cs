@@ -123,7 +123,7 @@ namespace TalnoZa.TextBox
         /// <param name="g">graphics object</param>
         private void UpdateBufferedGraphics(Graphics g)
         {
-            if (_oldRect != ClientRectangle)
+            if (_oldRect != ClientRectangle || _bufferedGraphics == null)
             {
                 DisposeBufferedGraphics();
                 _bufferedGraphics =
@@ -221,8 +221,8 @@ namespace TalnoZa.TextBox
 
             base.WndProc(ref m);
             if (m.Msg == _WM_PAINT)
-                OnPaint(new PaintEventArgs(Graphics.FromHwnd(
-                    m.HWnd), ClientRectangle));
+                using (Graphics g = Graphics.FromHwnd(m.HWnd))
+                    OnPaint(new PaintEventArgs(g, ClientRectangle));
         }
     }
 }
