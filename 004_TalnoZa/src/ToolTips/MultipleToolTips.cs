@@ -141,6 +141,9 @@ namespace TalnoZa.ToolTips
                 Component objComponent = objKey as Component;
                 ToolTip[] toolTipArray = (ToolTip[])this.mobjTipsMap[objControl ?? objComponent];
 
+                if (objControl == null)
+                    continue;
+
                 Control extractObj = this.ExtractControl(objControl ?? objComponent);
 
                 if (! this.IsControlVisible(extractObj))
@@ -161,6 +164,9 @@ namespace TalnoZa.ToolTips
                 Control  objControl = objKey as Control;
                 Component objComponent = objKey as Component;
                 ToolTip[] toolTipArray = (ToolTip[])this.mobjTipsMap[objControl ?? objComponent];
+
+                if (objControl == null)
+                    continue;
 
                 Control extractObj = this.ExtractControl(objControl ?? objComponent);
 
