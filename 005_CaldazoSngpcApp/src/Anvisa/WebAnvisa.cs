@@ -1376,7 +1376,7 @@ namespace Caldazo.Sngpc.App.Anvisa
             {
                 var rawDate = new String(input.Where(x=> char.IsNumber(x) || "/: ".Contains(x)).ToArray()).Trim();
                 DateTime? valDate = null;
-                if (input.Length >= "00/00/0000".Length)
+                if (rawDate.Length >= "00/00/0000".Length)
                     valDate = DateTime.Parse(rawDate.Substring(0, "00/00/0000".Length));
                 return valDate;
             }
@@ -1428,6 +1428,7 @@ namespace Caldazo.Sngpc.App.Anvisa
         {
             lock (this)
             {
+                asyncException = null;
                 medicineList.Clear();
                 chemistryList.Clear();
 
@@ -1549,7 +1550,7 @@ namespace Caldazo.Sngpc.App.Anvisa
                                     var tdContent = tdMatch.Groups["content"].Value;
                                     if (dcbList.Contains(tdContent))
                                     {
-                                        downloadCounter++;
+                                        Interlocked.Increment(ref downloadCounter);
                                         ThreadPool.QueueUserWorkItem(GetChemistryInformationAsync,
                                             new object[] {content, documents, progressControl, chemistryManGroupList});
                                     }
@@ -1567,7 +1568,7 @@ namespace Caldazo.Sngpc.App.Anvisa
                                 if (regMsList.Contains(documents[3]))
                                 {
 
-                                    downloadCounter++;
+                                    Interlocked.Increment(ref downloadCounter);
                                     ThreadPool.QueueUserWorkItem(GetMedicineInformationAsync,
                                         new object[] { content, documents, progressControl, false, medicineManGroupList });
                                 }
@@ -1603,6 +1604,7 @@ namespace Caldazo.Sngpc.App.Anvisa
         {
             lock (this)
             {
+                asyncException = null;
                 medicineList.Clear();
                 chemistryList.Clear();
 
@@ -1700,7 +1702,7 @@ namespace Caldazo.Sngpc.App.Anvisa
                                 }
 
                                 if (asyncException != null) break;
-                                downloadCounter++;
+                                Interlocked.Increment(ref downloadCounter);
                                 ThreadPool.QueueUserWorkItem(GetChemistryInformationAsync,
                                     new object[] {content, documents, progressControl});
                             }
@@ -1713,7 +1715,7 @@ namespace Caldazo.Sngpc.App.Anvisa
                                 }
 
                                 if (asyncException != null) break;
-                                downloadCounter++;
+                                Interlocked.Increment(ref downloadCounter);
                                 ThreadPool.QueueUserWorkItem(GetMedicineInformationAsync,
                                     new object[] { content, documents, progressControl });
                             }
@@ -2187,7 +2189,7 @@ namespace Caldazo.Sngpc.App.Anvisa
             }
             finally
             {
-                downloadCounter--;
+                Interlocked.Decrement(ref downloadCounter);
                 downloadEvent.Set();
             }
         }
@@ -2201,8 +2203,9 @@ namespace Caldazo.Sngpc.App.Anvisa
                 var regMs = (string) m[0];
                 var keyValues = (NameValueCollection) m[1];
 
-                if (mobjMedicineInfos.ContainsKey(regMs))
-                    return;
+                lock (mobjMedicineInfos)
+                    if (mobjMedicineInfos.ContainsKey(regMs))
+                        return;
 
                 if (regMs.StartsWith("1"))
                 {
@@ -2213,6 +2216,7 @@ namespace Caldazo.Sngpc.App.Anvisa
 
                     if (string.IsNullOrEmpty(result["strCodApres"]))
                     {
+                        lock (mobjMedicineErrorList)
                         if (!mobjMedicineErrorList.Contains(CleanDots(regMs)))
                         {
                             mobjMedicineErrorList.Add(CleanDots(regMs));
@@ -2226,11 +2230,15 @@ namespace Caldazo.Sngpc.App.Anvisa
                     }
                     else
                     {
-                        mobjMedicineInfos[regMs] = result;
+                        lock (mobjMedicineInfos)
+                            mobjMedicineInfos[regMs] = result;
                     }
                 }
                 else
                 {
+                    lock (mobjMedicineErrorList)
+                        if (!mobjMedicineErrorList.Contains(CleanDots(regMs)))
+                            mobjMedicineErrorList.Add(CleanDots(regMs));
                     WriteTrace(
                                 string.Format("Atenção: Registro MS não encontrado ({0})",
                                     regMs));
@@ -2244,7 +2252,7 @@ namespace Caldazo.Sngpc.App.Anvisa
             }
             finally
             {
-                downloadCounter--;
+                Interlocked.Decrement(ref downloadCounter);
                 downloadEvent.Set();
             }
         }
@@ -2416,7 +2424,7 @@ namespace Caldazo.Sngpc.App.Anvisa
             }
             finally
             {
-                downloadCounter--;
+                Interlocked.Decrement(ref downloadCounter);
                 downloadEvent.Set();
             }
         }
@@ -2751,6 +2759,7 @@ namespace Caldazo.Sngpc.App.Anvisa
         {
             lock (this)
             {
+                asyncException = null;
                 foreach (var chemistry in chemistries)
                 {
                     while (downloadCounter > CONNECTION_COUNT)
@@ -2760,7 +2769,7 @@ namespace Caldazo.Sngpc.App.Anvisa
 
                     if (asyncException != null) break;
                     var clonedCollection = CloneCollection(inventoryInputs);
-                    downloadCounter++;
+                    Interlocked.Increment(ref downloadCounter);
                     ThreadPool.QueueUserWorkItem(RemoveChemistryAsync, new object[] {chemistry, clonedCollection});
                 }
 
@@ -2832,7 +2841,7 @@ namespace Caldazo.Sngpc.App.Anvisa
             }
             finally
             {
-                downloadCounter--;
+                Interlocked.Decrement(ref downloadCounter);
                 downloadEvent.Set();
             }
         }
@@ -2865,7 +2874,7 @@ namespace Caldazo.Sngpc.App.Anvisa
             }
             finally
             {
-                downloadCounter--;
+                Interlocked.Decrement(ref downloadCounter);
                 downloadEvent.Set();
             }
         }
@@ -2874,6 +2883,7 @@ namespace Caldazo.Sngpc.App.Anvisa
         {
             lock (this)
             {
+                asyncException = null;
                 foreach (var medInfo in medicines)
                 {
                     while (downloadCounter > CONNECTION_COUNT)
@@ -2883,7 +2893,7 @@ namespace Caldazo.Sngpc.App.Anvisa
 
                     if (asyncException != null) break;
                     var clonedCollection = CloneCollection(inventoryInputs);
-                    downloadCounter++;
+                    Interlocked.Increment(ref downloadCounter);
                     ThreadPool.QueueUserWorkItem(RemoveMedicineAsync, new object[] {medInfo, clonedCollection});
                 }
 
@@ -2918,6 +2928,7 @@ namespace Caldazo.Sngpc.App.Anvisa
         {
             lock (this)
             {
+                asyncException = null;
                 foreach (var chemistry in chemistries)
                 {
                     while (downloadCounter > CONNECTION_COUNT)
@@ -2927,7 +2938,7 @@ namespace Caldazo.Sngpc.App.Anvisa
 
                     if (asyncException != null) break;
                     var clonedCollection = CloneCollection(inventoryInputs);
-                    downloadCounter++;
+                    Interlocked.Increment(ref downloadCounter);
                     ThreadPool.QueueUserWorkItem(SendChemistryAsync,
                         new object[] {chemistry, clonedCollection});
                 }
@@ -2961,7 +2972,7 @@ namespace Caldazo.Sngpc.App.Anvisa
             var ni = CultureInfo.CurrentCulture.NumberFormat;
             inventoryInputs["txtQtdInsumo"] = length.ToString( "0.0###", ni);
             var result = PostInsertChemistry(inventoryInputs);
-            if (result.ToLower().IndexOf("Item incluído no inventário com sucesso") != -1)
+            if (result.ToLower().IndexOf("item incluído no inventário com sucesso") == -1)
             {
                 throw new WebAnvisaException("Erro ao tentar inserir insumo.");
             }
@@ -2986,7 +2997,7 @@ namespace Caldazo.Sngpc.App.Anvisa
             }
             finally
             {
-                downloadCounter--;
+                Interlocked.Decrement(ref downloadCounter);
                 downloadEvent.Set();
             }
         }
@@ -3027,7 +3038,7 @@ namespace Caldazo.Sngpc.App.Anvisa
             }
             finally
             {
-                downloadCounter--;
+                Interlocked.Decrement(ref downloadCounter);
                 downloadEvent.Set();
             }
         }
@@ -3036,6 +3047,7 @@ namespace Caldazo.Sngpc.App.Anvisa
         {
             lock (this)
             {
+                asyncException = null;
                 foreach (var medInfo in medicines)
                 {
                     while (downloadCounter > CONNECTION_COUNT)
@@ -3119,7 +3131,7 @@ namespace Caldazo.Sngpc.App.Anvisa
                             return result;
                         }
                     }
-                    catch (AttackDetectedOnAnvisaException e)
+                    catch (Exception e) when (e is AttackDetectedOnAnvisaException || e is WebAnvisaAttackDetectedException || e is WebAnvisaLoginCorruptedException)
                     {
                         MessageProvider.Instance.ShowMessage(MessageIcon.Error,e.Message, null, 
                             MessageProvider.MessageStreamTypes.RegistryInput);
@@ -3201,6 +3213,7 @@ namespace Caldazo.Sngpc.App.Anvisa
                 lock (this)
                 {
                     mobjMedicineInfos.Clear();
+                    asyncException = null;
                     foreach (var medInfo in medicines)
                     {
                         while (downloadCounter > CONNECTION_COUNT)
@@ -3209,7 +3222,7 @@ namespace Caldazo.Sngpc.App.Anvisa
                         }
 
                         if (asyncException != null) break;
-                        this.downloadCounter++;
+                        Interlocked.Increment(ref this.downloadCounter);
                         var clonedCollection = CloneCollection(inventoryInputs);
                         ThreadPool.QueueUserWorkItem(GetInputMedicineInfoAsync,
                             new object[] {medInfo.RegisterMs, clonedCollection});
