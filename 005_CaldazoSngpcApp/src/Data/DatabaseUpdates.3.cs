@@ -75,12 +75,17 @@ namespace Caldazo.Sngpc.App.Data
                                                             name, null, null, null, null, address, gender, birthday);
 
                     // SELL, REL_PATIENT_PRESCRIPTION and PRESCRIPTION all keep their PATIENT_ID
-                    // columns, which now hold customer IDs.
-                    trans.ExecuteNonQuery("UPDATE SELL SET PATIENT_ID = ? WHERE PATIENT_ID = ?", newId, id);
-                    trans.ExecuteNonQuery("UPDATE REL_PATIENT_PRESCRIPTION SET PATIENT_ID = ? WHERE PATIENT_ID = ?", newId, id);
-                    trans.ExecuteNonQuery("UPDATE PRESCRIPTION SET PATIENT_ID = ? WHERE PATIENT_ID = ?", newId, id);
+                    // columns, which now hold customer IDs. They are stored negated first and
+                    // turned positive after the loop, so no row is remapped twice.
+                    trans.ExecuteNonQuery("UPDATE SELL SET PATIENT_ID = ? WHERE PATIENT_ID = ?", -newId, id);
+                    trans.ExecuteNonQuery("UPDATE REL_PATIENT_PRESCRIPTION SET PATIENT_ID = ? WHERE PATIENT_ID = ?", -newId, id);
+                    trans.ExecuteNonQuery("UPDATE PRESCRIPTION SET PATIENT_ID = ? WHERE PATIENT_ID = ?", -newId, id);
                     
                 }
+
+                trans.ExecuteNonQuery("UPDATE SELL SET PATIENT_ID = -PATIENT_ID WHERE PATIENT_ID < 0");
+                trans.ExecuteNonQuery("UPDATE REL_PATIENT_PRESCRIPTION SET PATIENT_ID = -PATIENT_ID WHERE PATIENT_ID < 0");
+                trans.ExecuteNonQuery("UPDATE PRESCRIPTION SET PATIENT_ID = -PATIENT_ID WHERE PATIENT_ID < 0");
             });
             queue.Execute();
 
@@ -270,7 +275,9 @@ namespace Caldazo.Sngpc.App.Data
             // latest sale is written last and is the one kept.
             var patientQueryRows = DataObjectRow.Select(@"SELECT p.ID as PATIENT_ID, relp.AGE, relp.AGE_UNIT, s.SELL_DATE FROM PATIENT p
                                     INNER JOIN REL_PATIENT_PRESCRIPTION relp ON (relp.PATIENT_ID = p.ID)
-                                    INNER JOIN SELL s ON (s.PATIENT_ID = p.ID) ORDER BY SELL_DATE ASC");
+                                    INNER JOIN SELL s ON (s.PATIENT_ID = p.ID)
+                                    WHERE EXISTS (SELECT 1 FROM REL_SELL_MANUFACTURE_GROUP rs WHERE rs.SELL_ID = s.ID AND rs.PRESCRIPTION_ID = relp.PRESCRIPTION_ID)
+                                    ORDER BY SELL_DATE ASC");
 
             foreach (var queryRow in patientQueryRows)
             {
