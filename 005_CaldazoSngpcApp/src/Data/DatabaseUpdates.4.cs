@@ -98,10 +98,10 @@ namespace Caldazo.Sngpc.App.Data
 
             //Passo 2: Verificar se o inventário consolidado (ou o último inventário) é o do dia 16 ou se é em outro dia, 
             var inventory = new Inventory(Inventory.SelectConsolidedInventoryConfirmed());
-            // If the confirmed consolidated inventory is not dated today, a new open inventory
-            // (Confirmed = 0, type 10) is created for today; otherwise that same inventory is
-            // reopened in place.
-            if (inventory.InventoryDate != DateTime.Now.Date)
+            // If the confirmed consolidated inventory is not dated on the mark day, a new open
+            // inventory (Confirmed = 0, type 10) is created for today; otherwise that same
+            // inventory is reopened in place.
+            if (inventory.InventoryDate.Date != dateMark)
             {
                 //Passo 3: Se for outro dia, cria um novo inventório neste dia e marca como aberto
                 inventory = new Inventory { Confirmed = 0, InventoryType = 10, InventoryDate = DateTime.Now.Date };
@@ -449,10 +449,12 @@ namespace Caldazo.Sngpc.App.Data
         {
             long lastInventoryId = Inventory.SelectLastInventoryId();
             // A result of -1 means no inventory exists, so an empty open one is inserted.
-            // DeleteBut still receives -1 in that case.
+            // DeleteBut then receives the id of that new inventory.
             if (lastInventoryId == -1)
             {
-                (new Inventory { Confirmed = 0 }).Insert();
+                var newInventory = new Inventory { Confirmed = 0 };
+                newInventory.Insert();
+                lastInventoryId = newInventory.Id;
             }
             else
             {
