@@ -74,7 +74,7 @@ namespace Caldazo.Sngpc.App.Data
 			// If there is none, the id stays 0.
 			if (inventoryId == 0)
 			{
-				DataObjectRow dataObjectRow = DataObjectRow.SelectSingle(@"SELECT MAX(ID) FROM INVENTORY WHERE CONFIRMED = 1 AND INVENTORY_TYPE>=10");
+				DataObjectRow dataObjectRow = DataObjectRow.SelectSingle(@"SELECT MAX(ID) AS ID FROM INVENTORY WHERE CONFIRMED = 1 AND INVENTORY_TYPE>=10");
 				if (dataObjectRow["id"] != DBNull.Value)
 				{
 					inventoryId = System.Convert.ToInt64(dataObjectRow["id"]);
