@@ -158,14 +158,18 @@ namespace Caldazo.Sngpc.App.Data
                 lngCount = 0;
                 foreach (DataRow objRow in objLocalDS.Tables[0].Rows)
                 {
+                    objCollabData.Tables[0].ImportRow(objRow);
+                    lngCount++;
                     if (lngCount % 10 == 0)
                     {
                         CollaboratorID = objUpdateMaster.UpdateChemistryList(objCollabData, this.CollaboratorID);
                         objCollabData.Tables[0].Rows.Clear();
                     }
-                    objCollabData.Tables[0].ImportRow(objRow);
-                    lngCount++;
                     this.mobjUpdateInfoForm.SetProgressValue((int)lngCount);
+                }
+                if (objCollabData.Tables[0].Rows.Count > 0)
+                {
+                    CollaboratorID = objUpdateMaster.UpdateChemistryList(objCollabData, this.CollaboratorID);
                 }
             }
             catch (Exception ex)
