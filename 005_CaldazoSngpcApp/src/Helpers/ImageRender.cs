@@ -21,8 +21,10 @@ namespace Caldazo.Sngpc.App.Helpers
         public override void Draw(Graphics g)
         {
             var image = GetImage();
-            // The whole image is drawn at its natural pixel size. GetImage must not return null
-            // here.
+            // The whole image is drawn at its natural pixel size. With no image, nothing is
+            // drawn.
+            if (image == null)
+                return;
             g.DrawImage(image, _layoutRectF, new RectangleF(PointF.Empty, image.Size), GraphicsUnit.Pixel);
         }
 
