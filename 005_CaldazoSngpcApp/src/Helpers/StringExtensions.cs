@@ -30,7 +30,7 @@ namespace Caldazo.Sngpc.App.Helpers
                     var key = match.Groups["block"].IfNotNull(group => group.Value);
                     if (key != null && map.ContainsKey(key))
                     {
-                        var replacement = map[key].IfNotNull(o => o.ToString());
+                        var replacement = map[key].IfNotNull(o => o.ToString()) ?? string.Empty;
                         value = value.Remove(match.Index, match.Length)
                                      .Insert(match.Index, replacement);
                     }
