@@ -537,8 +537,8 @@ namespace Caldazo.Sngpc.App.IdleProcesses
                                 {
                                     var fileName = BackupTemporaryDir.GetFileNameFromFilePath(destinationPath);
                                     // userDir does not necessarily end with a backslash here,
-                                    // unlike BaseDir, so the file name is appended to it directly.
-                                    fileName = userDir + fileName;
+                                    // unlike BaseDir, so the two are joined with Path.Combine.
+                                    fileName = Path.Combine(userDir, fileName);
 
                                     if (File.Exists(fileName))
                                     {
