@@ -54,7 +54,7 @@ namespace Caldazo.Sngpc.App.IdleProcesses
 
         /// <summary>
         /// The first call reports true and starts the stopwatch. After that it is true only when
-        /// more than the interval has passed since the previous call.
+        /// more than the interval has passed since the previous check.
         /// </summary>
         private Boolean TimeElapsed()
         {
@@ -69,10 +69,13 @@ namespace Caldazo.Sngpc.App.IdleProcesses
                 // Elapsed.Minutes is only the minutes part of the elapsed time, from 0 to 59, so
                 // spans of an hour or more are counted by their leftover minutes.
                 lbElapsed = (this._timerWatch.Elapsed.Minutes > DUPLICATION_VERIFICATION_TIMER_IN_MINUTES);
-                // The stopwatch restarts on every call, so the span measured is the time since the
-                // last DoProcess call, not since the last check.
-                this._timerWatch.Reset();
-                this._timerWatch.Start();
+                // The stopwatch restarts only when the check runs, so the span measured is the time
+                // since the last check, not since the last DoProcess call.
+                if (lbElapsed)
+                {
+                    this._timerWatch.Reset();
+                    this._timerWatch.Start();
+                }
             }
 
             return lbElapsed;
