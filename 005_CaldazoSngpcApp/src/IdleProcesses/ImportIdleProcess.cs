@@ -92,7 +92,7 @@ namespace Caldazo.Sngpc.App.IdleProcesses
             {
                 // Trailing backslashes are removed and one is added back, so the directory path
                 // ends in exactly one separator.
-                DirectoryInfo oInfo = new DirectoryInfo(strPath.Trim(new[] {'\\'}) + "\\");
+                DirectoryInfo oInfo = new DirectoryInfo(strPath.TrimEnd(new[] {'\\'}) + "\\");
                 FileInfo[] aoFiles = oInfo.GetFiles("*" + IMPORT_EXTENSION);
 
                 if (aoFiles.Length > 0)
@@ -349,6 +349,7 @@ namespace Caldazo.Sngpc.App.IdleProcesses
         private void ImportToTickets(FileInfo[] filesToImport, Boolean removeFile)
         {
             Dictionary<string, List<ProductLine>> aoFileLines = new Dictionary<string, List<ProductLine>>();
+            Dictionary<string, String> aoFileTags = new Dictionary<string, String>();
 
             // Files are processed oldest first, by creation time.
             Array.Sort(filesToImport, new FileComparer());
@@ -367,6 +368,7 @@ namespace Caldazo.Sngpc.App.IdleProcesses
                     aoFileLines[loFile.Name] = new List<ProductLine>();
 
                     loImporter.Import(loFileStream);
+                    aoFileTags[loFile.Name] = ToHex(loImporter.MD5Tag);
 
                     foreach (PurchaseMedicineLine loLine in loImporter.PurchaseLines)
                     {
@@ -390,8 +392,8 @@ namespace Caldazo.Sngpc.App.IdleProcesses
                 }
             }
 
-            // The importer's MD5Tag is read after the read loop has finished, so every file's
-            // hashes use the value from the last file imported.
+            // The importer's MD5Tag is kept for each file during the read loop, so every file's
+            // hashes use the value from its own import.
             foreach (FileInfo loFile in filesToImport)
             {
                 Int32 liLineCount = 0;
@@ -404,7 +406,7 @@ namespace Caldazo.Sngpc.App.IdleProcesses
                     // The hash covers the line's position in its file, the tag and the line text.
                     // For example, line 3 gives "3" + tag hex + text.
                     sb.Append(liLineCount);
-                    sb.Append(ToHex(loImporter.MD5Tag));
+                    sb.Append(aoFileTags[loFile.Name]);
                     sb.Append(loLine.Line);
 
                     MD5CryptoServiceProvider loCrypto = new MD5CryptoServiceProvider();
