@@ -43,7 +43,7 @@ namespace Caldazo.Sngpc.App
         void ProcessFile(string filename, List<object> inventoryModels, short productClass) {
             using (var stream = File.OpenText(filename)) {
                 // RemoveEmptyEntries drops empty columns, so field positions depend on which
-                // columns hold data; a blank line yields an empty array and fails on field[0].
+                // columns hold data; a blank line yields an empty array, which is skipped.
                 var fields = ReadLines(stream)
                     .Select(line => line.Split(new[] {';'}, StringSplitOptions.RemoveEmptyEntries)
                             .Select(s => s.Trim()).ToArray())
@@ -98,6 +98,9 @@ namespace Caldazo.Sngpc.App
                 // A line whose first field is "Lote:" is a batch line and attaches to the most
                 // recent product line; any other line starts a new group. Batch lines before the
                 // first product line go into a group whose Root is null.
+                if (field.Length == 0) {
+                    continue;
+                }
                 if (field[0] == "Lote:") {
                     root.ManGroups.Add(field);
                 } else {
