@@ -163,7 +163,7 @@ namespace Caldazo.Sngpc.App.Importers.Movimention.MedicineImportation
 
             this.CustomerDocumentNumber = Line[(int)FieldIndexes.CustomerDocumentNumber];
 
-            this.CustomerDocumentType = Convert.ToInt32(Line[(int)FieldIndexes.CustomerDocumentType]);
+            this.CustomerDocumentType = string.IsNullOrEmpty(Line[(int)FieldIndexes.CustomerDocumentType]) ? (int?)null : Convert.ToInt32(Line[(int)FieldIndexes.CustomerDocumentType]);
 
             this.Dispatcher = Line[(int)FieldIndexes.CustomerDocumentInstitute];
 
@@ -254,7 +254,7 @@ namespace Caldazo.Sngpc.App.Importers.Movimention.MedicineImportation
                 }
             }
 
-            throw new InvalidOperationException("obj não é do tipo SellMedicineLine");
+            return false;
         }
 
         /// <summary>
