@@ -163,9 +163,9 @@ namespace Caldazo.Sngpc.App.Importers.Movimention.MedicineImportation
                 throw new LineIsNotValidException("Campo de CNPJ de origem inválido: '" + this.Line[(int)FieldIndexes.TicketSaleCNPJOrigin] + "'", true);
             }
 
-            if (!NUMBER_REGEX.IsMatch(this.Line[(int)FieldIndexes.TicketSaleOperationType]))
+            if (!NUMBER_REGEX.IsMatch(this.Line[(int)FieldIndexes.TicketSaleNumber]))
             {
-                throw new LineIsNotValidException("Campo de nota fiscal inválido: '" + this.Line[(int)FieldIndexes.TicketSaleOperationType] + "'", true);
+                throw new LineIsNotValidException("Campo de nota fiscal inválido: '" + this.Line[(int)FieldIndexes.TicketSaleNumber] + "'", true);
             }
 
             if (!DATE_REGEX.IsMatch(this.Line[(int)FieldIndexes.TicketSaleDate]))
@@ -198,6 +198,8 @@ namespace Caldazo.Sngpc.App.Importers.Movimention.MedicineImportation
                 {
                     return base.Equals(line);
                 }
+
+                return false;
             }
            
             throw new InvalidOperationException("obj não é do tipo TransferMedicineLine");
