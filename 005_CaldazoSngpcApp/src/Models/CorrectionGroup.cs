@@ -37,8 +37,8 @@ namespace Caldazo.Sngpc.App.Models
             // with Type 0 stays.
             if (_localCorrection.Id != 0)
             {
+                mobjCorrection.Dispose();
                 mobjCorrection = _localCorrection;
-                _localCorrection.Dispose();
             }
 
             // Observations reload only when a stored correction exists; otherwise the current list
