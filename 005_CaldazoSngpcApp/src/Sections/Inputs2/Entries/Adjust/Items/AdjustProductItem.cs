@@ -118,7 +118,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Items
                     // Each search word is used as a regular expression, not literal text, and
                     // every word must match somewhere in the joined fields. An empty query gives
                     // no words, so All returns true and the entry shows.
-                    _visibleOnSearch = searchSeeds.All(searchSeed => Regex.IsMatch(wholeRef, searchSeed, RegexOptions.IgnoreCase));
+                    _visibleOnSearch = searchSeeds.All(searchSeed => IsSeedMatch(wholeRef, searchSeed));
                 }
                 else
                 {
@@ -129,6 +129,19 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Entries.Adjust.Items
             }
 
             return _visibleOnSearch;
+        }
+
+        // A word that is not a valid regular expression is matched as literal text instead.
+        private static bool IsSeedMatch(string wholeRef, string searchSeed)
+        {
+            try
+            {
+                return Regex.IsMatch(wholeRef, searchSeed, RegexOptions.IgnoreCase);
+            }
+            catch (ArgumentException)
+            {
+                return wholeRef.IndexOf(searchSeed, StringComparison.OrdinalIgnoreCase) >= 0;
+            }
         }
 
         public override void Paint(Graphics g, Font font, ItemStates state)
