@@ -37,7 +37,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             var productModels = items.FindModels<ProductModel>();
             var deletedProductModels = items.FindDeletedModels<ProductModel>();
 
-            ValidatePreviousMovimentations(lostModel.LostDate.Value);
+            if (lostModel != null)
+            {
+                ValidatePreviousMovimentations(lostModel.LostDate.Value);
+            }
 
             // Filled only inside the transaction callback and read by the after-callback. It stays
             // null if the transaction work never runs, which the after-callback treats as an
@@ -154,7 +157,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             }
 
             CountEngine.CreateHandler(trans, model.ManGroupId.Value, lostMotiveModel.LostDate.Value)
-                .Change(model.Count);
+                .Change(model.OldCount ?? model.Count);
 
             trans.ExecuteNonQuery(@"DELETE FROM REL_LOST_MANUFACTURE_GROUP WHERE ID = ?", model.RelManGroupId);
         }
