@@ -45,8 +45,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 			var productModels = items.FindModels<ProductModel>();
 			var deletedProductModels = items.FindDeletedModels<ProductModel>();
 
-			// Runs immediately when Execute is called, not inside the queued transaction.
-			ValidatePreviousMovimentations(transferModel.OperationDate.Value);
+			// Runs immediately when Execute is called, not inside the queued transaction. Without
+			// a transfer model it is skipped, so the check inside the transaction reports it.
+			if (transferModel != null)
+				ValidatePreviousMovimentations(transferModel.OperationDate.Value);
 
 			IEnumerable<ProductModel> unifiedProducts = null;
 			//Comandos enfileirados são executadas no contexto da mesma transação do fbTransaction
@@ -150,7 +152,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 			if (!model.ManGroupId.HasValue) throw new InvalidOperationException("ManGroupId não pode ser nulo");
 
 			// Returns the removed quantity to the batch balance on the operation date.
-			CountEngine.CreateHandler(trans, model.ManGroupId.Value, transferModel.OperationDate.Value).Change(model.Count);
+			CountEngine.CreateHandler(trans, model.ManGroupId.Value, transferModel.OperationDate.Value).Change(model.OldCount ?? model.Count);
 
 			//Deletando relacionamento
 			trans.ExecuteNonQuery("DELETE FROM REL_TRANSFER_MANUFACTURE_GROUP WHERE ID = ?",
