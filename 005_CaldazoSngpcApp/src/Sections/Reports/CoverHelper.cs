@@ -41,6 +41,7 @@ namespace Caldazo.Sngpc.App.Sections.Reports
                 case "PERNAMBUCO":
                 case "RONDÔNIA":
                 case "RORÂIMA":
+                case "RORAIMA":
                 case "SÃO PAULO":
                 case "SANTA CATARINA":
                 case "SERGIPE":
@@ -49,6 +50,7 @@ namespace Caldazo.Sngpc.App.Sections.Reports
                     return "SECRETARIA DE SAÚDE DO ESTADO DE " + stateName.ToUpper();
                 case "BAHIA":
                 case "PARAIBA":
+                case "PARAÍBA":
                     return "SECRETARIA DE SAÚDE DO ESTADO DA " + stateName.ToUpper();
                 case "DISTRITO FEDERAL":
                     return "SECRETARIA DE SAÚDE DO " + stateName.ToUpper();
