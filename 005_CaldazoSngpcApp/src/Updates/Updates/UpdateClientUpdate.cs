@@ -16,12 +16,18 @@ namespace Caldazo.Sngpc.App.Updates.Updates
         {
             try
             {
-                // Create truncates or makes the file, then writes the embedded client. Any
+                // Create truncates or makes each file, then writes the embedded client and config. Any
                 // exception yields false, so a locked or unwritable file is only reported through
                 // the return value.
                 using (FileStream fileStream = _fileSystemService.GetAppFile("UpdateClient.exe", true).Create())
                 {
                     byte[] buffer = ModuleUpdatesResources.UpdateClient;
+                    fileStream.Write(buffer, 0, buffer.Length);
+                }
+
+                using (FileStream fileStream = _fileSystemService.GetAppFile("UpdateConfig.xml", true).Create())
+                {
+                    byte[] buffer = ModuleUpdatesResources.UpdateConfig;
                     fileStream.Write(buffer, 0, buffer.Length);
                 }
 
@@ -44,7 +50,7 @@ namespace Caldazo.Sngpc.App.Updates.Updates
 
         /// <summary>
         /// Updates when either file is missing or differs from its embedded copy. DoUpdate rewrites
-        /// only the client, so a differing config keeps this returning true on each start.
+        /// both the client and the config.
         /// </summary>
         public override bool MustUpdate()
         {
