@@ -42,7 +42,7 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Animation
         {
             // Every animation advances each tick. Finished ones are removed only once all report
             // no next frame, so a short animation waits for the longest.
-            if (this._animations.All(x => !x.Animation.NextFrame()))
+            if (this._animations.Count(x => x.Animation.NextFrame()) == 0)
             {
                 // The loop runs over a copy because entries are removed from the list while
                 // iterating.
