@@ -160,6 +160,8 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues
             set
             {
                 _confirmText = value;
+                _buttonConfirm.Text = value;
+                _owner.Invalidate();
             }
         }
 
@@ -175,6 +177,8 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues
             set
             {
                 _cancelText = value;
+                _buttonCancel.Text = value;
+                _owner.Invalidate();
             }
         }
 
@@ -289,7 +293,7 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues
                 .Apply(node =>
                 {
                     // The text is copied at build time; setting ConfirmText or CancelText later
-                    // does not change the button that is already drawn.
+                    // updates the button text as well.
                     node.Text = _confirmText;
                     node.PositionHandler = new AnchoredPosition(_layerMain)
                         .Anchor(AnchorPoints.Left, 67);
@@ -604,7 +608,10 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues
         private void ApplyClickStyle(int clickedIndex)
         {
             // Runs only on a change, so a press with no button under it leaves the styles alone.
-            _buttonNodes[clickedIndex].Apply(_styleClicked);
+            if (clickedIndex != NONE)
+            {
+                _buttonNodes[clickedIndex].Apply(_styleClicked);
+            }
         }
 
         /// <summary>
