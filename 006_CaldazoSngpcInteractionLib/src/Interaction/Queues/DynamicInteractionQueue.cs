@@ -156,6 +156,10 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues {
             }
 
             InhibitInput = false;
+
+            if (callbackOnFinish != null) {
+                callbackOnFinish(this, EventArgs.Empty);
+            }
         }
 
         protected void ClearMaps() {
