@@ -104,12 +104,15 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues
                 this.BeginInvoke(new Action(() => { this.FindForm()?.SelectNextControl(this, false, true, true, false); }));
                     break;
                 case Keys.Left:
+                    e.IsInputKey = true;
                     _buttonsBar.OnKeyLeft();
                     break;
                 case Keys.Right:
+                    e.IsInputKey = true;
                     _buttonsBar.OnKeyRight();
                     break;
                 case Keys.Return:
+                    e.IsInputKey = true;
                     _buttonsBar.OnKeyEnter();
                     break;
                 default:
