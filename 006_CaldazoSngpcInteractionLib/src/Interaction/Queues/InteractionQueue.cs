@@ -119,7 +119,7 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues
             var keyCode = (Keys)(int)m.WParam;
             // Fires only for exactly Control, so Ctrl+Shift+Enter is not treated as confirm.
             // Returning true marks the key as handled.
-            if (ModifierKeys == Keys.Control && keyCode == Keys.Return)
+            if (m.Msg == WM_KEYDOWN && ModifierKeys == Keys.Control && keyCode == Keys.Return)
             {
                 this._queueController.Confirm();
                 return true;
@@ -458,9 +458,9 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues
             if (!InhibitInput)
             {
                 // Indices are clamped because items may have changed since they were set.
-                _activeSelRect.Bounds = _activeSelIndex == NONE ? Rectangle.Empty : rects[Math.Min(_activeSelIndex, rects.Length - 1)];
-                _hoverSelRect.Bounds = _hoverIndex == NONE ? Rectangle.Empty : rects[Math.Min(_hoverIndex, rects.Length - 1)];
-                _clickedSelRect.Bounds = _clickedIndex == NONE ? Rectangle.Empty : rects[Math.Min(_clickedIndex, rects.Length - 1)];
+                _activeSelRect.Bounds = _activeSelIndex == NONE || rects.Length == 0 ? Rectangle.Empty : rects[Math.Min(_activeSelIndex, rects.Length - 1)];
+                _hoverSelRect.Bounds = _hoverIndex == NONE || rects.Length == 0 ? Rectangle.Empty : rects[Math.Min(_hoverIndex, rects.Length - 1)];
+                _clickedSelRect.Bounds = _clickedIndex == NONE || rects.Length == 0 ? Rectangle.Empty : rects[Math.Min(_clickedIndex, rects.Length - 1)];
 
                 _activeSelRect.PaintBackground(e.Graphics);
                 _hoverSelRect.PaintBackground(e.Graphics);
@@ -613,7 +613,7 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Queues
                     // view.
                     if (selIndex <= 0)
                     {
-                        ControlStatusView.ShowSearch();
+                        ControlStatusView?.ShowSearch();
                         return;
                     }
                     MoveCursor(ref selIndex, count, x => x - offset, i =>
