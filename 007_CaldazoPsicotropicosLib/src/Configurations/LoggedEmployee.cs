@@ -7,7 +7,7 @@ using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
 namespace Caldazo.Psicotropicos.Lib.Configurations {
     /// <summary>
     /// Rights of the current session, either a regular employee or an IntelliUser; the flags stay
-    /// set until changed through the setters.
+    /// set until changed through the setters or until an employee logs in after an IntelliUser.
     /// </summary>
     public class LoggedEmployee : SingletonPattern<LoggedEmployee> {
         Employee _mobjEmployee;
@@ -18,10 +18,15 @@ namespace Caldazo.Psicotropicos.Lib.Configurations {
 
         /// <summary>
         /// Only the employee whose id matches the RT employee id gets change and send rights;
-        /// others keep whatever flags were set before.
+        /// others keep whatever flags were set before, except those an IntelliUser session gave.
         /// </summary>
         public void LoadEmployee(Employee objEmployee, long lngRtEmployeeID) {
             _mobjEmployee = objEmployee;
+            if (_mblnIsIntelliUser) {
+                _mblnCanChangeData = _mblnCanSendXml = false;
+            }
+            _mobjIntelliUser = null;
+            _mblnIsIntelliUser = false;
 
             if (_mobjEmployee.Id == lngRtEmployeeID) {
                 _mblnCanChangeData = true;
