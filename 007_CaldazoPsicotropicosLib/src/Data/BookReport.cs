@@ -580,14 +580,13 @@ namespace Caldazo.Psicotropicos.Lib.Data
 
                     ) ORDER BY PRODUCT_NAME, OPERATION_DATE, PRODUCT_NAME,OPERATION_ORDER;";
 
-            // The date parameters here are bound to DateTime.MinValue and DateTime.MaxValue, so
-            // the movement branches cover every stored date and the startDate and endDate
-            // arguments do not reach the query.
-            DbParameter pStartDate = FactoryManager.Instance.DefaultFactory.CreateDbParameter("@START_DATE", DateTime.MinValue);
-            DbParameter pEndDate = FactoryManager.Instance.DefaultFactory.CreateDbParameter("@END_DATE", DateTime.MaxValue);
+            // The date parameters here are bound to startDate and endDate, so the movement
+            // branches cover only the requested period.
+            DbParameter pStartDate = FactoryManager.Instance.DefaultFactory.CreateDbParameter("@START_DATE", startDate);
+            DbParameter pEndDate = FactoryManager.Instance.DefaultFactory.CreateDbParameter("@END_DATE", endDate);
             // covisaBookId selects which book's REL_BOOK_MAN_GROUP rows provide the opening and
-            // closing balances; an ID with no such rows still returns all movements, just without
-            // balance rows.
+            // closing balances; an ID with no such rows still returns the period's movements, just
+            // without balance rows.
             DbParameter pBookId = FactoryManager.Instance.DefaultFactory.CreateDbParameter("@BOOK_ID", covisaBookId);
 
             // All three parameters must be present, since the query references @BOOK_ID as well as
