@@ -236,20 +236,20 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                 return new CovisaBook() { InitialDate = DateTime.MinValue };
             }
 
-            sb.Append("SELECT * FROM COVISA_BOOK WHERE LIST_TYPE = ? AND INITIAL_DATE >= ?");
+            sb.Append("SELECT * FROM COVISA_BOOK WHERE LIST_TYPE = ? AND INITIAL_DATE <= ?");
 
             List<CovisaBook> objs =
                     new CovisaBook().SelectInternal(new List<CovisaBook>(),
                     sb.ToString(), bookListType, dateTime) as List<CovisaBook>;
             CovisaBook bResult = null;
 
-            // A closed book with FinalDate <= date ends the search. An open book is kept as a
+            // A closed book with FinalDate >= date ends the search. An open book is kept as a
             // candidate, but a later row can replace it.
             foreach (CovisaBook cb in objs)
             {
                 if (cb.State == CovisaBook.CS_CLOSED)
                 {
-                    if (cb.FinalDate <= dateTime)
+                    if (cb.FinalDate >= dateTime)
                     {
                         bResult = cb;
                         break;
