@@ -432,9 +432,9 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 
         public static void FixDuplicatedCustomer()
         {
-            // Groups are keyed by document number alone. Within a group, the first customer is
+            // Groups are keyed by the whole document tuple. Within a group, the first customer is
             // kept and each later one is merged into it.
-            var dupls = GetDuplications().ToLookup(customer => customer.DocumentNumber).ToList();
+            var dupls = GetDuplications().ToLookup(customer => new { customer.DocumentNumber, customer.DocumentType, customer.Dispatcher, customer.DocumentState }).ToList();
 
             // This sentinel only has to differ from the first real number, so that the first
             // customer becomes the one kept.
@@ -447,7 +447,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             {
                 foreach(var cust in grp)
                 {
-                    if(cust.DocumentNumber == last.DocumentNumber)
+                    if(cust.DocumentNumber == last.DocumentNumber && cust.DocumentType == last.DocumentType
+                       && cust.Dispatcher == last.Dispatcher && cust.DocumentState == last.DocumentState)
                     {
                         lock (DatabaseLock.SYNC_ROOT)
                         {
