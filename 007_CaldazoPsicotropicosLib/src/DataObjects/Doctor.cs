@@ -323,7 +323,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             objStringBuilder.AppendFormat("(");
 
             // The regex takes runs of characters that are neither whitespace nor '$'. An empty or
-            // blank name yields no words, which leaves the parentheses with nothing inside them.
+            // blank name yields no words, so the parentheses then hold a condition that is always true.
             foreach (var var in objSplitRegex.Matches(name))
             {
                 var propertyValue = ((Match)var).Groups["word"].Value;
@@ -339,6 +339,10 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                 parameters.Add("%" + propertyValue.ToUpperInvariant() + "%");
                 firstForEach = true;
 
+            }
+            if (!firstForEach)
+            {
+                objStringBuilder.Append("1=1");
             }
             objStringBuilder.Append(") ");
             objStringBuilder.Append("ORDER BY DOCTOR.NAME");
@@ -397,9 +401,9 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         {
             var collection = GetDuplications();
 
-            // Groups are keyed by register alone. Copies that share a register but differ in
-            // council or state therefore fall into one group and are merged as well.
-            var groupDoctors = collection.ToLookup(customer => customer.ProfessionalRegister).ToList();
+            // Groups are keyed by council, state and register, so only true copies of the same
+            // doctor fall into one group and are merged.
+            var groupDoctors = collection.ToLookup(customer => new { customer.ProfessionalRegister, customer.ProfessionalConcil, customer.ConcilState }).ToList();
 
             // The sentinel register 0 ensures the first doctor of the first group becomes the kept
             // record.
@@ -409,7 +413,9 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             {
                 foreach (var b in v)
                 {
-                    if (b.ProfessionalRegister == doctor.ProfessionalRegister)
+                    if (b.ProfessionalRegister == doctor.ProfessionalRegister
+                        && b.ProfessionalConcil == doctor.ProfessionalConcil
+                        && b.ConcilState == doctor.ConcilState)
                     {
                         lock (DatabaseLock.SYNC_ROOT)
                         {
