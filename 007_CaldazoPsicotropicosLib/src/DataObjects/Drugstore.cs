@@ -229,29 +229,12 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         }
 
         /// <summary>
-        /// Creates the company first so that its generated id can become the drugstore's
-        /// COMPANY_ID, then inserts the drugstore. d.Insert is the override below, which builds a
-        /// company of its own as well.
+        /// Inserts the drugstore through d.Insert, the override below, which creates the company
+        /// and uses its generated id as the drugstore's COMPANY_ID.
         /// </summary>
         [DataObjectMethod(DataObjectMethodType.Insert)]
         public static Drugstore Insert(Drugstore d)
         {
-            var objCompany = new Company();
-            objCompany.CNPJ = d.CNPJ;
-            objCompany.Name = d.Name;
-
-            objCompany.Licence = d.Licence;
-            objCompany.Region = d.Region;
-            objCompany.Address = d.Address;
-            objCompany.City = d.City;
-            objCompany.Fone = d.Fone;
-            objCompany.Fax = d.Fax;
-            objCompany.SecretaryOfHealth = d.SecretaryOfHealth;
-            objCompany.HealthAuthority = d.HealthAuthority;
-            objCompany.Insert();
-
-            d.Id = objCompany.Id;
-
             return (Drugstore)d.Insert();
         }
 
@@ -485,7 +468,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                                                                                 INNER JOIN
                                                                                 (SELECT COUNT(COMPANY_ID) AS COUNTER, COMPANY_ID
 
-                                                                                FROM DRUGSTORE GROUP BY COMPANY_ID) C
+                                                                                FROM DRUGSTORE GROUP BY COMPANY_ID HAVING COUNT(COMPANY_ID) > 1) C
 
                                                                                 ON COMPANY.ID = C.COMPANY_ID") as List<Drugstore>;
         }
