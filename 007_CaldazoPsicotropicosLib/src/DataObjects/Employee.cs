@@ -222,7 +222,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 		public static bool HasEmployee()
 		{
 			Employee objEmpl = new Employee();
-			return (int)objEmpl.InternalExecuteScalar("select count(id) from EMPLOYEE emp ") > 0;
+			return Convert.ToInt64(objEmpl.InternalExecuteScalar("select count(id) from EMPLOYEE emp ")) > 0;
 		}
 
 		[DataObjectMethod(DataObjectMethodType.Insert)]
