@@ -158,7 +158,12 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         {
             // confirmar
             InventoryDate = confirmDate;
+            Confirmed = 1;
             Update();
+            if (OnConfirmInventory != null)
+            {
+                OnConfirmInventory(this, new ConfirmInventoryArgs(this));
+            }
         }
 
         public static void ConfirmAllInventories()
@@ -674,7 +679,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             var objInventoryFrom =
                 lstInventory.Where(x => x.InventoryDate <= dtMovimentation).FirstOrDefault();
             var objInventoryTo =
-                lstInventory.Where(x => x.InventoryDate >= dtMovimentation).FirstOrDefault();
+                lstInventory.Where(x => x.InventoryDate >= dtMovimentation).LastOrDefault();
 
             lstInventory.Clear();
             if (objInventoryFrom != null)
@@ -1068,7 +1073,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         /// <returns></returns>
         public static DateTime GetNextConsolidedInventory(DateTime dtMovDate)
         {
-            var obj = DataObjectRow.ExecuteScalar("Select inventory_date FROM inventory WHERE inventory_date>=? AND inventory_type>=10", dtMovDate);
+            var obj = DataObjectRow.ExecuteScalar("Select inventory_date FROM inventory WHERE inventory_date>=? AND inventory_type>=10 ORDER BY inventory_date ASC", dtMovDate);
             if (obj == null)
             {
                 return DateTime.MaxValue;
@@ -1109,14 +1114,14 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 
         #region Dispensation
         /// <summary>
-        /// Select Op for a giving inventory
+        /// Select a giving inventory
         /// </summary>
         /// <param name="id">Inventory Id</param>
         /// <returns></returns>
         public static Inventory Select(long id)
         {
             const string strSQL =
-                "SELECT * FROM OPERATION WHERE INVENTORY_ID = ?";
+                "SELECT * FROM INVENTORY WHERE ID = ?";
             var list = Query<Inventory>(strSQL, id);
 
             return list.FirstOrDefault();
