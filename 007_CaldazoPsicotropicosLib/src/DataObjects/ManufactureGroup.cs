@@ -695,7 +695,7 @@ INNER JOIN
 FROM MANUFACTURE_GROUP WHERE MANUFACTURE_GROUP.PRODUCT_ID = ? GROUP BY NUMBER) MG
 
 ON MANUFACTURE_GROUP.NUMBER = MG.NUMBER
-WHERE MG.COUNTER > 1 ORDER BY MANUFACTURE_GROUP.NUMBER", new object[] { lngProductId }) as List<ManufactureGroup>;
+WHERE MG.COUNTER > 1 AND MANUFACTURE_GROUP.PRODUCT_ID = ? ORDER BY MANUFACTURE_GROUP.NUMBER", new object[] { lngProductId, lngProductId }) as List<ManufactureGroup>;
 
             if (objManufactureGroupColl != null && objManufactureGroupColl.Count > 0)
             {
