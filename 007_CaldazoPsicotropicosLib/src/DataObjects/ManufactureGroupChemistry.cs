@@ -160,7 +160,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             ManufactureGroup manGroup = new ManufactureGroup() { Number = m.Number, ProductId = m.ProductId, ProductLength = m.ProductLength, MeasureType = m.MeasureType };
             manGroup.Insert(); m.Id = manGroup.Id;
 
-            return (ManufactureGroupChemistry)m.Insert();
+            return (ManufactureGroupChemistry)m.InsertChemistryOnly();
         }
 
         /// <summary>
@@ -232,6 +232,11 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             {
                 throw ex;
             }
+        }
+
+        private DataObject InsertChemistryOnly()
+        {
+            return base.Insert();
         }
 
         public override DataObject Update()
