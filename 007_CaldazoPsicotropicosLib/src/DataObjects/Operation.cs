@@ -205,9 +205,10 @@ FROM (SELECT * FROM OPERATION) OP
 ", rowsPerPage, page * rowsPerPage));
 
             // Only the date parts are compared, written as month-day-year literals, so the text
-            // must match how the server reads dates; an operation later than midnight on the end
-            // day can fall outside the range.
-            sql.Append(string.Format("WHERE (OP.OPERATION_DATE >= '{0}' AND OP.OPERATION_DATE <= '{1}') ",  initialDate.Date.ToString("MM-dd-yyyy"), endDate.Date.ToString("MM-dd-yyyy")));
+            // must match how the server reads dates; the upper bound is the start of the day after
+            // the end day, so the whole end day is included. DateTime.MaxValue (no end date) has no
+            // day after it and stays the bound.
+            sql.Append(string.Format("WHERE (OP.OPERATION_DATE >= '{0}' AND OP.OPERATION_DATE < '{1}') ",  initialDate.Date.ToString("MM-dd-yyyy"), (endDate.Date < DateTime.MaxValue.Date ? endDate.Date.AddDays(1) : endDate.Date).ToString("MM-dd-yyyy")));
 
             // foi informado um termo para fazer a pesquisa.
             if(!string.IsNullOrEmpty(query))
