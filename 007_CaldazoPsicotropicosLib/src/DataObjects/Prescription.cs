@@ -230,9 +230,9 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             strSql.Append("(");
             strSql.Append("(");
             strSql.Append(SQLFormat.SuperLike(columns, strFind, SQLFormat.EnumSQLLogic.OR));
-            // AND binds tighter than OR, so this reads (filter AND customer) OR patient. A row
-            // whose patient matches is returned even when the filter does not match.
-            strSql.Append(") AND (p.customer_id = ?) OR (p.patient_id = ?)"); //não esquecer a ordem do campos passado no 3rcmd
+            // The customer and patient tests are grouped, so this reads filter AND (customer OR
+            // patient). A row is returned only when the filter matches.
+            strSql.Append(") AND ((p.customer_id = ?) OR (p.patient_id = ?))"); //não esquecer a ordem do campos passado no 3rcmd
             strSql.Append(")");
 
             var strSql1 = strSql.ToString();
