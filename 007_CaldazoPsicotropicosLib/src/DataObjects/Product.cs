@@ -496,7 +496,12 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             {
                 dataSet = DataSource(strSQLStatement.ToString(), regMs);
             }
-            return dataSet.Tables[0].Rows[0];
+            if(dataSet.Tables[0].Rows.Count > 0)
+            {
+                return dataSet.Tables[0].Rows[0];
+            }
+
+            return null;
         }
 
         public static int GetCount()
