@@ -798,7 +798,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                               FROM   rel_inventory_manufacture_group rimg 
                                         INNER JOIN inventory i on (i.id=rimg.inventory_id and i.inventory_type=0 )
                               WHERE  ? <= i.inventory_date AND  i.inventory_date <= ?
-                              GROUP BY id
+                              GROUP BY rimg.id
                               HAVING sum(prod_length)<>0
                 ";
             try
