@@ -319,7 +319,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 		public static RelSellManufactureGroup GetFromSellManufactureGroup(Int64 lngManGrpID, Int64 lngSellID)
 		{
 			RelSellManufactureGroup objRelSellManufactureGroup = new RelSellManufactureGroup();
-			objRelSellManufactureGroup.SelectInternal("SELECT * FROM rel_sell_manufacture_group where sell_id=? AND manufacture_group_id=?", lngManGrpID, lngSellID);
+			objRelSellManufactureGroup.SelectInternal("SELECT * FROM rel_sell_manufacture_group where sell_id=? AND manufacture_group_id=?", lngSellID, lngManGrpID);
 			// A positive Id is the test for a match; otherwise the method returns null rather than
 			// an empty object.
 			if (objRelSellManufactureGroup.Id > 0)
@@ -365,8 +365,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 			sSQL.Append(" FROM ");
 			sSQL.Append(" rel_sell_manufacture_group rsmg  ");
 			sSQL.Append("         INNER JOIN sell s ON (rsmg.sell_id=s.id ) ");
-			sSQL.Append("         INNER JOIN customer c  ON (p.customer_id=c.id ) ");
 			sSQL.Append("         INNER JOIN prescription p  ON (rsmg.prescription_id=p.id ) ");
+			sSQL.Append("         INNER JOIN customer c  ON (p.customer_id=c.id ) ");
 			sSQL.Append("         INNER JOIN manufacture_group mg ON (rsmg.manufacture_group_id=mg.id ) ");
 			sSQL.Append("         INNER JOIN VW_PRODUCT_MANUFACTURE prod ON (mg.product_id=prod.product_id ) ");
 			sSQL.Append("         INNER JOIN manufacture m ON (prod.manufacture_id=m.id ) ");
@@ -389,9 +389,9 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 			if (objRelSellManufactureGroup!= null)
 			{
 				objRelSellManufactureGroup.Id = (Int64)dt["id"];
-				// A NULL correction_id is stored as 0, not null, so after this load CorrectionID
-				// reads 0 instead of null.
-				objRelSellManufactureGroup.CorrectionID	 = ((dt["correction_id"] == System.DBNull.Value) ? 0 : (Int64)dt["correction_id"]);
+				// A NULL correction_id stays null, so after this load CorrectionID
+				// reads null.
+				objRelSellManufactureGroup.CorrectionID	 = ((dt["correction_id"] == System.DBNull.Value) ? (Int64?)null : (Int64)dt["correction_id"]);
 				objRelSellManufactureGroup.ManufactureGroupId = (Int64)dt["manufacture_group_id"];
 				objRelSellManufactureGroup.MeasureType = ((dt["measure_type"] == System.DBNull.Value) ? 0 : Convert.ToInt64(dt["measure_type"]));
 				// The unboxing cast to int only succeeds when the provider returns this column as
@@ -438,8 +438,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 			sSQL.Append(" FROM ");
 			sSQL.Append (" rel_sell_manufacture_group rsmg ");
 			sSQL.Append(" 		INNER JOIN sell s ON (rsmg.sell_id=s.id ) ");
-			sSQL.Append(" 		INNER JOIN customer c  ON (p.customer_id=c.id ) ");
 			sSQL.Append(" 		INNER JOIN prescription p  ON (rsmg.prescription_id=p.id ) ");
+			sSQL.Append(" 		INNER JOIN customer c  ON (p.customer_id=c.id ) ");
 			// The chemistry batch view is INNER JOINed, so a batch missing from it returns no data
 			// here.
 			sSQL.Append(" 		INNER JOIN vw_manufacture_group_chemistry mgc ON (rsmg.manufacture_group_id=mgc.manufacture_group_id ) ");
@@ -461,7 +461,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 			if (objRelSellManufactureGroup!= null)
 			{
 				objRelSellManufactureGroup.Id = (Int64)dt["id"];
-				objRelSellManufactureGroup.CorrectionID = ((dt["correction_id"] == System.DBNull.Value) ? 0 : (Int64)dt["correction_id"]);
+				objRelSellManufactureGroup.CorrectionID = ((dt["correction_id"] == System.DBNull.Value) ? (Int64?)null : (Int64)dt["correction_id"]);
 				objRelSellManufactureGroup.ManufactureGroupId = (Int64)dt["manufacture_group_id"];
 				objRelSellManufactureGroup.MeasureType = ((dt["measure_type"] == System.DBNull.Value) ? 0 : Convert.ToInt64(dt["measure_type"]));
 				objRelSellManufactureGroup.SubMeasureType = ((dt["sub_measure_type"] == System.DBNull.Value) ? 0 : (int)(dt["sub_measure_type"]));
