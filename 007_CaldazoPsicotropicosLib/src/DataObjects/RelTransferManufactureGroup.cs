@@ -300,7 +300,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 			sb.Append(" vw_origin.cnpj_name as ticketsale_origin, ");
 			sb.Append(" vw_destiny.cnpj_name as ticketsale_destiny, ");
 			sb.Append(" rtmg.prod_length as product_length, t.transfer_date, rtmg.measure_type, rtmg.correction_id, ");
-			sb.Append(" prod.full_name, prod.product_id,rtmg.id, rtmg.transfer_id ");
+			sb.Append(" prod.full_name, prod.product_id,rtmg.id, rtmg.transfer_id, rtmg.previous ");
 			sb.Append(" FROM ");
 			sb.Append(" rel_transfer_manufacture_group rtmg  ");
 			sb.Append("         INNER JOIN transfer t ON (rtmg.transfer_id=t.id ) ");
@@ -326,9 +326,9 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 			if (objRelTransferManufactureGroup != null)
 			{
 				objRelTransferManufactureGroup.Id = (Int64)row["id"];
-				// A NULL correction_id is stored as 0, not null, so after this load CorrectionID
-				// reads 0.
-				objRelTransferManufactureGroup.CorrectionID = ((row["correction_id"] == System.DBNull.Value) ? 0 : (Int64)row["correction_id"]);
+				// A NULL correction_id stays null, so after this load CorrectionID
+				// reads null.
+				objRelTransferManufactureGroup.CorrectionID = ((row["correction_id"] == System.DBNull.Value) ? (Int64?)null : (Int64)row["correction_id"]);
 				objRelTransferManufactureGroup.ManufactureGroupId = (Int64)row["manufacture_group_id"];
 				objRelTransferManufactureGroup.MeasureType = ((row["measure_type"] == System.DBNull.Value) ? 0 : Convert.ToInt64(row["measure_type"]));
 				objRelTransferManufactureGroup.Previous = ((row["previous"] != System.DBNull.Value) && Convert.ToBoolean(row["previous"]));
@@ -386,7 +386,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 			if (objRelTransferManufactureGroup != null)
 			{
 				objRelTransferManufactureGroup.Id = (Int64)row["id"];
-				objRelTransferManufactureGroup.CorrectionID = ((row["correction_id"] == System.DBNull.Value) ? 0 : (Int64)row["correction_id"]);
+				objRelTransferManufactureGroup.CorrectionID = ((row["correction_id"] == System.DBNull.Value) ? (Int64?)null : (Int64)row["correction_id"]);
 				objRelTransferManufactureGroup.ManufactureGroupId = (Int64)row["manufacture_group_id"];
 				objRelTransferManufactureGroup.MeasureType = ((row["measure_type"] == System.DBNull.Value) ? 0 : Convert.ToInt64(row["measure_type"]));
 				objRelTransferManufactureGroup.ProductLength = (Decimal)row["product_length"];
