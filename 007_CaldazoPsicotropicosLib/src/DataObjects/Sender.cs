@@ -325,19 +325,25 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             }
         }
 
+        private Bridevan.Biblioteca.DatabaseLib.DataObject.DataObject InsertSenderRow()
+        {
+            return base.Insert();
+        }
+
         [DataObjectMethod(DataObjectMethodType.Insert)]
         public static Sender Insert(Sender d)
         {
-            // Unlike the instance Insert, this does not set CompanyType. The call below then runs
-            // the instance Insert, which creates a second company and replaces d.Id.
+            // Like the instance Insert, this creates the sender company first. The call below then
+            // writes only the SENDER row with the new company key.
             Company objCompany = new Company();
             objCompany.CNPJ = d.CNPJ;
             objCompany.Name = d.Name;
+            objCompany.CompanyType = 1;
             objCompany.Insert();
 
             d.Id = objCompany.Id;
 
-            return d.Insert() as Sender;
+            return d.InsertSenderRow() as Sender;
         }
 
         [DataObjectMethod(DataObjectMethodType.Update)]
