@@ -275,6 +275,11 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             return new Supplier();
         }
 
+        private DataObject InsertSupplierRow()
+        {
+            return base.Insert();
+        }
+
         [DataObjectMethod(DataObjectMethodType.Select)]
         public static List<Supplier> SelectAll()
         {
@@ -341,9 +346,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         }
 
         /// <summary>
-        /// Creates the COMPANY row and sets d.Id, then calls the instance Insert, which creates a
-        /// company again with type 2 and points d at that one. The first company row is left with
-        /// no supplier referring to it.
+        /// Creates the COMPANY row with type 2 and sets d.Id, then inserts only the SUPPLIER row,
+        /// which refers to that company.
         /// </summary>
         [DataObjectMethod(DataObjectMethodType.Insert)]
         public static Supplier Insert(Supplier d)
@@ -351,10 +355,11 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             var cony = new Company();
             cony.CNPJ = d.CNPJ;
             cony.Name = d.Name;
+            cony.CompanyType = 2; //fornecedor/distribuidora
             cony.Insert();
             d.Id = cony.Id;
 
-            Supplier myInsertedDistributor = (Supplier)d.Insert();
+            Supplier myInsertedDistributor = (Supplier)d.InsertSupplierRow();
 
             return myInsertedDistributor;
         }
