@@ -25,9 +25,9 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 
         public DateTime? LastInventoryDate
         {
-            // A null column reads as DateTime.MinValue, not null, because the value is fetched as
-            // a non-nullable DateTime.
-            get { return GetValue<DateTime>("LAST_INVENTORY_DATE", default(DateTime)); }
+            // A null column reads as null, because the value is fetched as
+            // a nullable DateTime.
+            get { return GetValue<DateTime?>("LAST_INVENTORY_DATE", null); }
             set { SetValue("LAST_INVENTORY_DATE", value); }
         }
 
