@@ -432,7 +432,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                                                        if (!FixMessageType(x))
                                                            return true;
 
-                                                       var xml = x.GetXml().Decode(TopMessage.DEFAULT_ENCODING);
+                                                       var xml = x.GetXml().Decode(Encoding.UTF8);
                                                        if (xml.IsEmpty())
                                                            return true;
 
@@ -654,7 +654,7 @@ FROM TOP_MESSAGE") as List<TopMessage>;
             if (buffer == null)
                 return null;
 
-            return buffer.Decode(DEFAULT_ENCODING);
+            return buffer.Decode(Encoding.UTF8);
         }
 
         [DataObjectMethod(DataObjectMethodType.Select)]
@@ -685,7 +685,7 @@ FROM TOP_MESSAGE") as List<TopMessage>;
         [DataObjectMethod(DataObjectMethodType.Select)]
         public static List<TopMessage> SelectNotValidated()
         {
-            return new TopMessage().SelectInternal(new List<TopMessage>(), "SELECT * FROM TOP_MESSAGE") as List<TopMessage>;
+            return new TopMessage().SelectInternal(new List<TopMessage>(), "SELECT * FROM TOP_MESSAGE WHERE (VALIDATED IS NULL) OR (VALIDATED <= 0)") as List<TopMessage>;
         }
 
         public static DataSet SelectAllToGridView()
@@ -976,7 +976,7 @@ FROM TOP_MESSAGE ORDER BY END_DATE DESC");
 
                 return true;
             }
-            catch (Exception) { }
+            catch (XmlException) { }
 
             return false;
         }
