@@ -295,8 +295,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
                                                                       SQLFormat.EnumSQLLogic.AND)).Append(" AND ");
            strSqlBuilder.Append(" OPERATION_DATE >= ? AND OPERATION_DATE <= ?");
            // Only rows that have a correction are listed. The third parameter is compared with
-           // PRODUCT_CLASS, not OPERATION_TYPE.
-           strSqlBuilder.Append(" AND PRODUCT_CLASS = ? AND CORRECTION_ID IS NOT NULL");
+           // OPERATION_TYPE.
+           strSqlBuilder.Append(" AND OPERATION_TYPE = ? AND CORRECTION_ID IS NOT NULL");
            strSqlBuilder.Append(" ORDER BY OPERATION_DATE DESC, ID DESC");
 
            string strSql = strSqlBuilder.ToString();
