@@ -60,7 +60,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 
         public override DataObject CreateNew()
         {
-            return new Doctor();
+            return new ViewDoctor();
         }
 
         protected override string[] ReadOnlyFields
