@@ -36,10 +36,9 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         public ViewMessage(long lngId)
             : base("VW_MESSAGE")
         {
-            // This constructor reads TOP_MESSAGE by its ID column, while the rest of the class
-            // reads VW_MESSAGE; a row found here still exposes its key through Id, which reads the
-            // top_message_id column.
-            SelectInternal("SELECT * FROM TOP_MESSAGE WHERE ID = ?", lngId);
+            // This constructor reads VW_MESSAGE by its top_message_id column, like the rest of the
+            // class; a row found here exposes its key through Id, which reads the same column.
+            SelectInternal("SELECT * FROM VW_MESSAGE WHERE top_message_id = ?", lngId);
         }
         #endregion
 
