@@ -80,7 +80,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         public static DataObjectRow SelectRow(Int64 lngProductId)
         {
             StringBuilder strQuery = new StringBuilder();
-            strQuery.Append("SELECT * FROM VW_PROD_MEDICINE_MANUFACTURE WHERE product_id=").Append(lngProductId);
+            strQuery.Append("SELECT * FROM VW_PROD_CHEMISTRY_MANUFACTURE WHERE product_id=").Append(lngProductId);
             DataObjectRow dr = null;
 
             try
