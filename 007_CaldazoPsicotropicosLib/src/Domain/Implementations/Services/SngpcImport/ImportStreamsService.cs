@@ -19,6 +19,8 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport
         [Inject]
         private IFileSystemService _fileSystemService;
 
+        private string[] _pendingFilenames = new string[0];
+
         public ImportStreamsService()
         {
             // Fills the [Inject] fields; until this runs _fileSystemService is null.
@@ -34,17 +36,19 @@ namespace Caldazo.Psicotropicos.Lib.Domain.Implementations.Services.SngpcImport
         {
             // ToArray opens every file right away, so the caller owns all returned streams at once
             // and must dispose them.
-            return GetFilenamesToImport().Select(x => _fileSystemService.OpenRead(x)).ToArray();
+            _pendingFilenames = GetFilenamesToImport();
+            return _pendingFilenames.Select(x => _fileSystemService.OpenRead(x)).ToArray();
         }
 
         public void Cleanup()
         {
-            // Searches the folder again, so a file that arrives after GetPendingStreams is deleted
-            // without having been read.
-            foreach (string filename in GetFilenamesToImport())
+            // Deletes only the files opened by the last GetPendingStreams, so a file that arrives
+            // afterwards is kept for the next import.
+            foreach (string filename in _pendingFilenames)
             {
                 _fileSystemService.DeleteFile(filename);
             }
+            _pendingFilenames = new string[0];
         }
 
         private string[] GetFilenamesToImport()
