@@ -50,12 +50,13 @@ namespace Caldazo.Psicotropicos.Lib.Notification
             try
             {
                 var maintenance = new Maintenance.Maintenance();
-                // Any failure is swallowed, so the caller cannot tell whether the mail went out.
+                // Any failure is passed on to the caller, so it can tell whether the mail went out.
                 maintenance.SendMail(mstrSubject, mstrBody);
             }
             catch (Exception e)
             {
                 e.ToString();
+                throw;
             }
         }
         #endregion
