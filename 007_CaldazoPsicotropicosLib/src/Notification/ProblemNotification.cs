@@ -47,11 +47,12 @@ namespace Caldazo.Psicotropicos.Lib.Notification
                 var mobjCredentials = new System.Net.NetworkCredential("info@mail.example", "<SMTP_PASSWORD>");
                 mobjSmtpClient.Credentials = mobjCredentials;
 
-                // Send failures are swallowed, so Send never reports an error to the caller.
+                // Send failures are passed on to the caller.
                 mobjSmtpClient.Send(mobjMailMessage);
             }
             catch (Exception)
             {
+                throw;
             }
         }
         #endregion
