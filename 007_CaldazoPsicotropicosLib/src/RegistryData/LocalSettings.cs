@@ -147,9 +147,8 @@ namespace Caldazo.Psicotropicos.Lib.RegistryData
                 catch (AbandonedMutexException)
                 {
                     // An abandoned mutex is still owned by this thread after the exception.
-                    // Because this flag is set, Dispose does not release it, and the ownership
-                    // stays with this thread.
-                    _errorAcquiring = true;
+                    // Because this flag stays clear, Dispose releases it as usual.
+                    _errorAcquiring = false;
                 }
             }
 
