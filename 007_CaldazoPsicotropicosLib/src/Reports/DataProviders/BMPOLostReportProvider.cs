@@ -61,7 +61,7 @@ namespace Caldazo.Psicotropicos.Lib.Reports.DataProviders
 				// A motive not in the requested lists is replaced by EMPTY_LIST as the LIST filter
 				// value.
 				int filterListValue = filterLists.Contains(motive) ? motive : Constants.EMPTY_LIST;
-				rows = DataObjectRow.Select("SELECT * FROM VW_BMPO_LOST WHERE LOST_DATE >= ? AND LOST_DATE <= ? AND MOTIVE>-1 AND LIST = ? ORDER BY MEDICINE_NAME", start, end, filterListValue);
+				rows = DataObjectRow.Select("SELECT * FROM VW_BMPO_LOST WHERE LOST_DATE >= ? AND LOST_DATE <= ? AND MOTIVE>=-1 AND LIST = ? ORDER BY MEDICINE_NAME", start, end, filterListValue);
 			}
 
 			foreach (DataObjectRow row in rows)
