@@ -49,9 +49,9 @@ namespace Caldazo.Psicotropicos.Lib.Reports.DataProviders
 
                 // Rows with zero quantity are kept here, unlike the purchase report.
                 row["prod_length"] = Convert.ToDouble(row["prod_length"]).ToString("n4");
-                // Here the unit is read with PharmacotechniqueMeasureUnit and stored in
+                // Here the unit is read with ChemistryMeasureUnit and stored in
                 // NAME_MEASURE_TYPE, so MEASURE_TYPE keeps its numeric code.
-                var row_measure_type = (PharmacotechniqueMeasureUnit)row["MEASURE_TYPE"].To<short>();
+                var row_measure_type = (ChemistryMeasureUnit)row["MEASURE_TYPE"].To<short>();
                 row["NAME_MEASURE_TYPE"] = row_measure_type.GetDescription();
                 var motive = row["motive"].To<short>();
                 // A motive of -1 is skipped, so that row keeps the raw value -1 and is not given a
