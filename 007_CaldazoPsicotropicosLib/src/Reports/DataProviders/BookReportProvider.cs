@@ -171,7 +171,7 @@ namespace Caldazo.Psicotropicos.Lib.Reports.DataProviders
                     "                                     INNER JOIN MANUFACTURE ON MANUFACTURE.ID = PRODUCT.MANUFACTURE_ID\r\n" +
                     "                                    \r\n" +
                     "                                WHERE P1.PRODUCT_TYPE = 1 AND PRODUCT.PRODUCT_TYPE = 0 AND LOST.LOST_DATE >= ? AND LOST.LOST_DATE <= ?\r\n" +
-                    "                    ) ORDER BY PRODUCT_ID, ID, PRODUCT_NAME, OPERATION_DATE;";
+                    "                    ) ORDER BY PRODUCT_ID, OPERATION_DATE, ID, PRODUCT_NAME;";
 
             List<DataObjectRow> list;
             lock (Caldazo.Psicotropicos.Lib.DataObjects.DatabaseLock.SYNC_ROOT)
