@@ -277,7 +277,7 @@ namespace Caldazo.Psicotropicos.Lib.Reports.DataProviders
                         else
                         {
                             objRow["OPERATION_TYPE_CHAR"] = "S";
-                            objRow["CURRENT_LENGTH"] = dblCurrentLength - Convert.ToDouble(objRow["PRODUCT_LENGTH"]);
+                            objRow["CURRENT_LENGTH"] = dblPreviousLength - Convert.ToDouble(objRow["PRODUCT_LENGTH"]);
                             objRow["PRODUCT_LENGTH"] = Convert.ToDouble(objRow["PRODUCT_LENGTH"]) * -1;
                             dblCurrentLength = Convert.ToDouble(objRow["CURRENT_LENGTH"]);
                         }
