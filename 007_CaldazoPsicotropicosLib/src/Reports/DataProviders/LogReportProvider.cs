@@ -34,7 +34,7 @@ namespace Caldazo.Psicotropicos.Lib.Reports.DataProviders
             var parameterList = new List<object>();
 
             DateTime dtmFirst = default(DateTime);
-            DateTime dtmLast = default(DateTime);
+            DateTime dtmLast = DateTime.MaxValue.Date;
 
             var sqlQuery = new StringBuilder();
             // An empty start date leaves the default DateTime, so the lower bound then matches
