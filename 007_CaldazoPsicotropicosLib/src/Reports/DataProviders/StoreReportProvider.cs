@@ -57,6 +57,11 @@ namespace Caldazo.Psicotropicos.Lib.Reports.DataProviders
                             query += string.Format(" AND P.PRODUCT_CLASS = {0} ", listOption);
                         }
 
+                        if (!selectedLists.IsEmpty())
+                        {
+                            query += @" AND (C.LIST IN " + BuildListFilter(selectedLists, queryArgs) + " OR C.LIST IS NULL)";
+                        }
+
                         query += @" GROUP BY P.ID
   ORDER BY PRODUCT_NAME; ";
                         break;
@@ -81,6 +86,11 @@ namespace Caldazo.Psicotropicos.Lib.Reports.DataProviders
                         if (listOption != -1)
                         {
                             query += string.Format(" AND P.PRODUCT_CLASS = {0} ", listOption);
+                        }
+
+                        if (!selectedLists.IsEmpty())
+                        {
+                            query += @" AND (P.LIST IN " + BuildListFilter(selectedLists, queryArgs) + " OR P.LIST IS NULL)";
                         }
 
                         query += @" GROUP BY P.ID
