@@ -75,7 +75,7 @@ namespace Caldazo.Psicotropicos.Lib.Reports.Tags
 						// Insert at an index greater than Count throws
 						// ArgumentOutOfRangeException, so this branch only succeeds when
 						// paramIndex is at most Count.
-						if (parameters.Count < paramIndex)
+						if (paramIndex <= parameters.Count)
 						{
 							parameters.Insert(paramIndex, tagInfo[attribute]);
 						}
@@ -108,6 +108,7 @@ namespace Caldazo.Psicotropicos.Lib.Reports.Tags
 				// list as they are consumed, so the loop ends when the list is empty.
 				while (rows.Count > 0)
 				{
+					int rowsBefore = rows.Count;
 					string input = tagInfo.Content;
 					// Tag positions refer to the whole template, so subtracting the end of the
 					// opening tag turns them into positions within Content.
@@ -284,6 +285,10 @@ namespace Caldazo.Psicotropicos.Lib.Reports.Tags
 						}
 					}
 					transformedInput.Append(input);
+					if (rows.Count == rowsBefore)
+					{
+						break;
+					}
 				}
 			}
 			else if (showEmpty)
