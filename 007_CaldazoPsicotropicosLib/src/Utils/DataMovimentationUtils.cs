@@ -736,7 +736,7 @@ namespace Caldazo.Psicotropicos.Lib.Utils
                 // still stay non-negative without it.
                 if (dtMovDate > dtPreviousMovDate && dcmLength >= 0m && dcmDelta >= 0m)
                 {
-                    DateTime dtVioleteDate = ManufactureGroup.GetNegativeStockDate(dtPreviousMovDate, dtMovDate.AddDays(-1), lngManufactureGroupID, dcmLength, transaction);
+                    DateTime dtVioleteDate = ManufactureGroup.GetNegativeStockDate(dtPreviousMovDate, dtMovDate.AddDays(-1), lngManufactureGroupID, -dcmPreviousLength, transaction);
                     if (dtVioleteDate > DateTime.MinValue)
                     {
                         dtMovDate = dtVioleteDate;
