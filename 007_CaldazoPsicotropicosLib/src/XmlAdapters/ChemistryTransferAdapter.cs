@@ -37,12 +37,17 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
 
 
         /// <summary>
-        /// Only the transfer date groups entries here. Items with the same date but a different
-        /// invoice still land under the head entry's invoice.
+        /// Entries are grouped by transfer date and by the invoice header as written: number,
+        /// operation type, invoice date, origin and destination.
         /// </summary>
         private bool IsSimilar(ViewTransferChemistry viewTransferChemistry)
         {
-            if ((mobjViewTransferChemistry.TransferDate == viewTransferChemistry.TransferDate))
+            if ((mobjViewTransferChemistry.TransferDate == viewTransferChemistry.TransferDate)
+                && mobjViewTransferChemistry.TicketSaleNumber.ToString().Trim().ToUpper() == viewTransferChemistry.TicketSaleNumber.ToString().Trim().ToUpper()
+                && mobjViewTransferChemistry.TicketSaleOperationType.ToString() == viewTransferChemistry.TicketSaleOperationType.ToString()
+                && mobjViewTransferChemistry.TicketSaleDate.ToString("yyyy-MM-dd") == viewTransferChemistry.TicketSaleDate.ToString("yyyy-MM-dd")
+                && Clean.RemoveSymbols(mobjViewTransferChemistry.TicketSaleOriginCNPJ).Trim() == Clean.RemoveSymbols(viewTransferChemistry.TicketSaleOriginCNPJ).Trim()
+                && Clean.RemoveSymbols(mobjViewTransferChemistry.TicketSaleDestinyCNPJ).Trim() == Clean.RemoveSymbols(viewTransferChemistry.TicketSaleDestinyCNPJ).Trim())
             {
                 return true;
             }
@@ -51,7 +56,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
 
         /// <summary>
         /// Writes one transfer block: invoice from the head entry, one substance per entry with the
-        /// same date, then the transfer date.
+        /// same date and invoice, then the transfer date.
         /// </summary>
         public override void WriteXml(XmlWriter xmlWriter)
         {
@@ -109,7 +114,7 @@ namespace Caldazo.Psicotropicos.Lib.XmlAdapters
                 }
                 else
                 {
-                    // Kept for the adapter of another transfer date.
+                    // Kept for the adapter of another transfer date or invoice.
                     mobjViewTransferChemistryList.Add(listItemViewTransferMedicine);
                 }
             }
