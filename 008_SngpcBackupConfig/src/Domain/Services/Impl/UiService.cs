@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using Caldazo.Psicotropicos.Lib.Domain.Interfaces.Views.Shared;
 using Sngpc.Backup.Config.Domain.Services.Interfaces;
@@ -45,6 +46,8 @@ namespace Sngpc.Backup.Config.Domain.Services.Impl
         asyncProcDialog.Message = message;
       }
 
+      ExceptionDispatchInfo failure = null;
+
       ThreadPool.QueueUserWorkItem(state =>
       {
         try
@@ -54,9 +57,8 @@ namespace Sngpc.Backup.Config.Domain.Services.Impl
         catch (Exception e)
         {
           Trace.WriteLine(e);
-          // A rethrow on a pool thread is unhandled and ends the process, so callers catch errors
-          // inside their action.
-          throw;
+          // The error is kept and rethrown on the calling thread once the dialog has closed.
+          failure = ExceptionDispatchInfo.Capture(e);
         }
         finally
         {
@@ -78,6 +80,8 @@ namespace Sngpc.Backup.Config.Domain.Services.Impl
       asyncProcDialog.ShowDialog();
 
       asyncProcDialog.Load -= AsyncProcDialog_OnLoad;
+
+      failure?.Throw();
     }
 
     public T WaitFunc<T>(Func<T> func, string message = null)
