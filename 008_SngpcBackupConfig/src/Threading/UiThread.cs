@@ -33,6 +33,7 @@ namespace Sngpc.Backup.Config.Threading
                 Task task = new Task(action);
                 // Blocks the caller until the action has run on the interface thread.
                 task.RunSynchronously(_uiTaskSched);
+                task.Wait();
             }
             catch(Exception)
             {
