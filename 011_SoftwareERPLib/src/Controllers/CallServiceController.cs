@@ -209,7 +209,6 @@ namespace SoftwareERP.Lib.Controllers
             objCallService.Nature = intNature;
             objCallService.CompanyID = lngCompanyID;
 
-            objCallService.MyType = Constants.CALLSERVICE_ORIGIN.FROM_CUSTOMER;
             objCallService.Status = Constants.CALLSERVICE_STATUS.READED; // atendendo
 
             objCallService.EmployeeID = lngEmployeeID;
