@@ -125,6 +125,9 @@ namespace SoftwareERP.Lib.DataObjects {
         /// </summary>
         public decimal Discount {
             get {
+                if (this["discount"] == System.DBNull.Value) {
+                    return 0;
+                }
                 return Convert.ToDecimal(this["discount"]);
             }
             set {
@@ -453,9 +456,11 @@ namespace SoftwareERP.Lib.DataObjects {
             // counts itself. With no matching rows, all three stay 0 and the result holds just the
             // total row.
             foreach (System.Data.DataRow oRow in oDataSet.Tables[0].Rows) {
-                decTotalValue += Convert.ToDecimal(oRow["total_value"]);
-                decTotalDiscount += Convert.ToDecimal(oRow["discount"]);
-                decTotal += Convert.ToDecimal(oRow["total"]);
+                Decimal decRowValue = oRow["total_value"] == System.DBNull.Value ? 0 : Convert.ToDecimal(oRow["total_value"]);
+                Decimal decRowDiscount = oRow["discount"] == System.DBNull.Value ? 0 : Convert.ToDecimal(oRow["discount"]);
+                decTotalValue += decRowValue;
+                decTotalDiscount += decRowDiscount;
+                decTotal += oRow["total"] == System.DBNull.Value ? decRowValue - decRowDiscount : Convert.ToDecimal(oRow["total"]);
             }
 
 
@@ -477,9 +482,9 @@ namespace SoftwareERP.Lib.DataObjects {
 
         [DataObjectMethod(DataObjectMethodType.Select)]
         public static System.Data.DataSet SelectTotalPaymentType(long lngCompanyID, int intMonth, int intYear) {
-            // Each payment type's sum is SUM(total_value) minus SUM(discount). This equals the
-            // per-row difference only while neither column is null in any counted row.
-            String strSql = @"select pt.description, (SUM(r.total_value)-SUM(discount)) as total";
+            // Each payment type's sum is SUM(total_value) minus SUM(discount), a null value or
+            // discount counting as 0, as in the total row of SelectByCompany.
+            String strSql = @"select pt.description, (SUM(COALESCE(r.total_value, 0))-SUM(COALESCE(discount, 0))) as total";
             strSql += " from receivable r left join company c on c.id = r.company_id";
             strSql += "                 left join paymant_type pt on pt.id = r.paymant_type_id";
 
