@@ -77,7 +77,7 @@ namespace SoftwareERP.Lib.Security
 		public static void Encrypt(string fileIn, string fileOut, string Password)
 		{
             FileStream fin = new FileStream(fileIn, FileMode.Open, FileAccess.Read);
-			FileStream fout = new FileStream(fileOut, FileMode.OpenOrCreate, FileAccess.Write);
+			FileStream fout = new FileStream(fileOut, FileMode.Create, FileAccess.Write);
  
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password,
 			   Encoding.ASCII.GetBytes("SALT_PLACEHOLDER"));
@@ -163,7 +163,7 @@ namespace SoftwareERP.Lib.Security
 		public static void Decrypt(string fileIn, string fileOut, string Password)
 		{
             FileStream fin = new FileStream(fileIn, FileMode.Open, FileAccess.Read);
-			FileStream fout = new FileStream(fileOut, FileMode.OpenOrCreate, FileAccess.Write);
+			FileStream fout = new FileStream(fileOut, FileMode.Create, FileAccess.Write);
 
             PasswordDeriveBytes pdb = new PasswordDeriveBytes(Password,
 				Encoding.ASCII.GetBytes("SALT_PLACEHOLDER"));
