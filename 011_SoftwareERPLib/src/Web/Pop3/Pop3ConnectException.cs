@@ -26,7 +26,7 @@ namespace SoftwareERP.Lib.Web.Pop3
 
         public override string ToString()
         {
-            return m_exceptionString;
+            return InnerException != null ? base.ToString() : m_exceptionString;
         }
     }
 }
