@@ -38,7 +38,10 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             var productModels = items.FindModels<ProductModel>();
             var deletedProductModels = items.FindDeletedModels<ProductModel>();
 
-            ValidatePreviousMovimentations(purchaseModel.OperationDate.Value);
+            if (purchaseModel != null)
+            {
+                ValidatePreviousMovimentations(purchaseModel.OperationDate.Value);
+            }
 
             IEnumerable<ProductModel> unifiedProducts = null;
 
@@ -272,7 +275,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
             }
 
             CountEngine.CreateHandler(trans, model.ManGroupId.Value, purchaseModel.OperationDate.Value)
-                .Change(-model.Count);
+                .Change(-(model.OldCount ?? model.Count));
 
             trans.ExecuteNonQuery(@"DELETE FROM REL_PURCHASE_MANUFACTURE_GROUP WHERE ID = ?", model.RelManGroupId);
         }

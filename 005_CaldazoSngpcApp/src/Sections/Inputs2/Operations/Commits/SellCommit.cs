@@ -719,7 +719,7 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
                 throw new InvalidOperationException("ManGroupId não pode ser nulo");
 
             // The stock is given back at the current sale date before the row is deleted.
-            CountEngine.CreateHandler(trans, model.ManGroupId.Value, sellModel.SellDate.Value).Change(model.Count);
+            CountEngine.CreateHandler(trans, model.ManGroupId.Value, sellModel.SellDate.Value).Change(model.OldCount ?? model.Count);
 
             trans.ExecuteNonQuery("DELETE FROM REL_SELL_MANUFACTURE_GROUP WHERE ID = ?", model.RelManGroupId);
         }
@@ -739,9 +739,12 @@ namespace Caldazo.Sngpc.App.Sections.Inputs2.Operations.Commits
 
             // These two checks run outside the transaction and see the raw product list, not the
             // unified one.
-            ValidatePreviousMovimentations(sellModel.SellDate.Value);
+            if (sellModel != null)
+            {
+                ValidatePreviousMovimentations(sellModel.SellDate.Value);
 
-            ValidateExtendedUse(sellModel, productModels);
+                ValidateExtendedUse(sellModel, productModels);
+            }
 
             IEnumerable<ProductModel> unifiedProducts = null;
 
