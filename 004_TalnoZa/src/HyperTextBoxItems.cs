@@ -279,16 +279,15 @@ namespace TalnoZa {
 			}
 
 			public override bool Equals(object obj) {
-				// Comparing with null or any other type throws instead of returning false. Only
-				// Text is compared.
+				// Null or any other type is not equal. Only Text is compared.
 				if (!(obj is FilterInfo)) {
-					throw new InvalidOperationException("obj não é do tipo FilterInfo");
+					return false;
 				}
 				return ((obj as FilterInfo)._mstrText == _mstrText);
 			}
 
 			public override int GetHashCode() {
-				return base.GetHashCode();
+				return _mstrText.GetHashCode();
 			}
 		}
 

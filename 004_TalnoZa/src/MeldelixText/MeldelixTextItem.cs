@@ -29,7 +29,7 @@ namespace TalnoZa.MeldelixText
 
     /// <summary>
     /// Items are equal when both Text and Tag match, otherwise reference equality from the base
-    /// applies. GetHashCode is not overridden, so hashing does not follow this equality.
+    /// applies. GetHashCode follows Text, so equal items hash alike.
     /// </summary>
     public override bool Equals(object obj)
     {
@@ -40,6 +40,11 @@ namespace TalnoZa.MeldelixText
       }
 
       return base.Equals(obj);
+    }
+
+    public override int GetHashCode()
+    {
+      return Text == null ? 0 : Text.GetHashCode();
     }
   }
 }
