@@ -279,7 +279,7 @@ namespace TalnoZa.MeldelixText.Data.TextBox
             if (!this._mblnDatabaseLoadDisable)
             {
                 var sign = CreateSign(e);
-                var collection = this._cacheManager.Query(sign, e.Offset, e.IsFilterOn, e.FilterText, LIMIT);
+                var collection = this._cacheManager.Query(sign, e.Offset, e.IsFilterOn, e.FilterText, this._mintLimit);
 
                 e.ItemsList = collection.ToList();
             }
