@@ -130,11 +130,11 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             sbSQL.Append(SQLFormat.OffSet(offset));
             sbSQL.Append(" * FROM VW_MEDICINE ");
 
-            // The filter expression is followed by AND. The date and class placeholders come after
+            // The filter expression is followed by AND. The date and type placeholders come after
             // anything SuperLike adds, and their values are passed in that order.
             sbSQL.Append(" WHERE ").Append(SQLFormat.SuperLike(strArryColumns, strFind, SQLFormat.EnumSQLLogic.OR, SQLFormat.EnumSQLLogic.AND)).Append(" AND ");
             sbSQL.Append(" OPERATION_DATE >= ? AND OPERATION_DATE <= ?");
-            sbSQL.Append(" AND PRODUCT_CLASS = ? AND CORRECTION_ID IS NOT NULL");
+            sbSQL.Append(" AND OPERATION_TYPE = ? AND CORRECTION_ID IS NOT NULL");
             sbSQL.Append(" ORDER BY OPERATION_DATE DESC, ID DESC");
 
             string strSQL = sbSQL.ToString();
