@@ -46,10 +46,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 		public static bool HasEmployeeAssociated(long lngDrugstoreId)
 		{
             RelDrugstoreEmployee objRelDrugstoreEmployee = new RelDrugstoreEmployee();
-            // The (int) cast needs the scalar to come back boxed as an int. Any other numeric type
-            // throws InvalidCastException. The method is true when at least one employee is linked
-            // to the drugstore.
-            return (int)objRelDrugstoreEmployee.InternalExecuteScalar("select count(id) from REL_DRUGSTORE_EMPLOYEE rde where rde.DRUGSTORE_COMPANY_ID = " + lngDrugstoreId) > 0;
+            // The method is true when at least one employee is linked to the drugstore.
+            return Convert.ToInt64(objRelDrugstoreEmployee.InternalExecuteScalar("select count(id) from REL_DRUGSTORE_EMPLOYEE rde where rde.DRUGSTORE_COMPANY_ID = " + lngDrugstoreId)) > 0;
 		}
 
         public static bool HaveRelation(long drugstoreId, long employeeId)
