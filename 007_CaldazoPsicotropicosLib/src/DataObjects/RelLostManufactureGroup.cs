@@ -224,8 +224,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 				// These direct casts need the columns to come back boxed as long and decimal
 				// exactly, or they throw.
 				objRelLostManufactureGroup.Id = (long)objDataObjectRow["id"];
-				// Null columns become 0, or false for Previous, instead of being left null.
-				objRelLostManufactureGroup.CorrectionID = objDataObjectRow["correction_id"] == DBNull.Value ? 0 : Convert.ToInt64(objDataObjectRow["correction_id"]);
+				// Null columns other than correction_id become 0, or false for Previous.
+				objRelLostManufactureGroup.CorrectionID = objDataObjectRow["correction_id"] == DBNull.Value ? (long?)null : Convert.ToInt64(objDataObjectRow["correction_id"]);
 				objRelLostManufactureGroup.ManufactureGroupId = (long)objDataObjectRow["manufacture_group_id"];
 				objRelLostManufactureGroup.MeasureType = objDataObjectRow["measure_type"] == DBNull.Value ? 0 : Convert.ToInt64(objDataObjectRow["measure_type"]);
 				objRelLostManufactureGroup.Previous = objDataObjectRow["previous"] != DBNull.Value  && Convert.ToBoolean(objDataObjectRow["previous"]);
@@ -252,7 +252,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             strSQL.Append(" rlmg.prod_length as product_length, l.lost_date, rlmg.motive, ");
             strSQL.Append(" mgc.full_name as manufacture_group_full_name, ");
             strSQL.Append("rlmg.measure_type as measure_type, ");
-            strSQL.Append(" prod.full_name, prod.product_id, rlmg.id, rlmg.stock_length, rlmg.lost_id ");
+            strSQL.Append(" prod.full_name, prod.product_id, rlmg.id, rlmg.correction_id, rlmg.stock_length, rlmg.lost_id ");
             strSQL.Append(" FROM ");
             strSQL.Append(" rel_lost_manufacture_group rlmg  ");
             strSQL.Append("         INNER JOIN lost l ON (rlmg.lost_id=l.id ) ");
@@ -275,7 +275,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             if (objRelLostManufactureGroup != null)
             {
                 objRelLostManufactureGroup.Id = (long)objDataObjectRow["id"];
-                objRelLostManufactureGroup.CorrectionID = objDataObjectRow["correction_id"] == DBNull.Value ? 0 : Convert.ToInt64(objDataObjectRow["correction_id"]);
+                objRelLostManufactureGroup.CorrectionID = objDataObjectRow["correction_id"] == DBNull.Value ? (long?)null : Convert.ToInt64(objDataObjectRow["correction_id"]);
                 objRelLostManufactureGroup.ManufactureGroupId = (long)objDataObjectRow["manufacture_group_id"];
                 objRelLostManufactureGroup.MeasureType = objDataObjectRow["measure_type"] == DBNull.Value ? 0 : Convert.ToInt64(objDataObjectRow["measure_type"]);
                 objRelLostManufactureGroup.ProductLength = (decimal)objDataObjectRow["product_length"];

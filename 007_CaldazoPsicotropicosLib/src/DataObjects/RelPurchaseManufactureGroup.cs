@@ -251,9 +251,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             if (objRelPurchaseManufactureGroup != null)
             {
                 objRelPurchaseManufactureGroup.Id = (Int64)drwPurchaseMAnufactureGroup["id"];
-                // A NULL correction_id is loaded as 0 rather than null, so after this call
-                // CorrectionID is never null and a later Update writes 0 instead of NULL.
-                objRelPurchaseManufactureGroup.CorrectionID = (drwPurchaseMAnufactureGroup["correction_id"] == DBNull.Value ? 0 : (Int64)drwPurchaseMAnufactureGroup["correction_id"]);
+                // A NULL correction_id stays null, so a later Update writes NULL back.
+                objRelPurchaseManufactureGroup.CorrectionID = (drwPurchaseMAnufactureGroup["correction_id"] == DBNull.Value ? (Int64?)null : (Int64)drwPurchaseMAnufactureGroup["correction_id"]);
                 objRelPurchaseManufactureGroup.ManufactureGroupId = (Int64)drwPurchaseMAnufactureGroup["manufacture_group_id"];
                 // measure_type, stock_length and previous fall back to 0 or false when NULL; id,
                 // manufacture_group_id, prod_length and purchase_id are cast directly and throw on
@@ -304,9 +303,9 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             if (objRelPurchaseManufactureGroup != null)
             {
                 objRelPurchaseManufactureGroup.Id = (Int64)drwPurchaseMAnufactureGroup["id"];
-                // As in SelectAndLoad, a NULL correction_id becomes 0. Previous is not loaded here
+                // As in SelectAndLoad, a NULL correction_id stays null. Previous is not loaded here
                 // and keeps its current value.
-                objRelPurchaseManufactureGroup.CorrectionID = (drwPurchaseMAnufactureGroup["correction_id"] == DBNull.Value ? 0 : (Int64)drwPurchaseMAnufactureGroup["correction_id"]);
+                objRelPurchaseManufactureGroup.CorrectionID = (drwPurchaseMAnufactureGroup["correction_id"] == DBNull.Value ? (Int64?)null : (Int64)drwPurchaseMAnufactureGroup["correction_id"]);
                 objRelPurchaseManufactureGroup.ManufactureGroupId = (Int64)drwPurchaseMAnufactureGroup["manufacture_group_id"];
                 // measure_type comes from manufacture_group_chemistry through a LEFT JOIN; with no
                 // matching row it is NULL and loads as 0.
