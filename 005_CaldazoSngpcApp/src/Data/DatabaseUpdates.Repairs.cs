@@ -9,7 +9,7 @@ using Constants = Caldazo.Psicotropicos.Lib.Utils.Constants;
 namespace Caldazo.Sngpc.App.Data
 {
     /// <summary>
-    /// Data repairs that the numbered steps of DatabaseUpdates.2 run (and FixChemUnitOfMeasurement,
+    /// Data repairs that the numbered steps of UpdateVersion run (and FixChemUnitOfMeasurement,
     /// run at every update). Each one only touches rows in the wrong state, so a second run changes
     /// nothing.
     /// </summary>
