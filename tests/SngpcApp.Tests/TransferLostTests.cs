@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Bridevan.Biblioteca.DatabaseLib.DataObject;
 using Caldazo.Psicotropicos.Lib.Configurations;
 using Caldazo.Psicotropicos.Lib.Patterns.Singleton;
+using Caldazo.Sngpc.App.Sections.Inputs2.Entries.Shared;
 using Xunit;
 using static SngpcApp.Tests.OperationCards;
 
@@ -109,15 +111,59 @@ namespace SngpcApp.Tests
             }
         }
 
+        [Fact]
+        public void ASavedLossLine_EditedAndThenRemoved_GivesBackItsSavedCount()
+        {
+            using (var app = MainWindowSession.Start(_database, Register))
+            {
+                var dialog = Open(app, "mnuNewLost");
+                FillCard(app, dialog, 0, editor => ((ComboBox)editor.Controls["cmbMotive"]).SelectedIndex = 1, "cmbMotive");
+                FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 3), "cmbProduct");
+                PressOk(app, dialog);
+                app.WaitForMessage("Cadastro concluído com sucesso.");
+                WaitUntil(() => !app.Ui(() => dialog.Visible));
+                Thread.Sleep(500);
+                Assert.Equal(7m, Stock("CLONAZEPAM 2MG", "L100"));
+
+                // Opened again from the Timeline: the line's count changed to 5, the line removed
+                // (Delete on its card) and a line of 1 entered in its place.
+                app.Ui(() => ((ListView)Find(app, "lstOperations")).Items.Cast<ListViewItem>().First(x => x.Text.StartsWith("Perda")).Selected = true);
+                PressButton(app, "btnEdit");
+                dialog = app.WaitFor<DlgOperation>();
+                FillCard(app, dialog, 1, editor => ((NumericUpDown)editor.Controls["nudCount"]).Value = 5, "cmbProduct");
+                PressDelete(app, dialog, 1);
+                FillCard(app, dialog, 1, editor => FillProduct(editor, "CLONAZEPAM 2MG", "L100", 1), "cmbProduct");
+                PressOk(app, dialog);
+                WaitForMessages(app, "Cadastro concluído com sucesso.", 2);
+
+                // The removed line gives back the 3 it took: 10 - 1.
+                Assert.Equal(9m, Stock("CLONAZEPAM 2MG", "L100"));
+            }
+        }
+
         /// <summary>
-        /// A product with 10 units in its batch L100.
+        /// Selects the card at that index and presses Delete on the cards, as the user removes a line.
+        /// </summary>
+        private static void PressDelete(MainWindowSession app, DlgOperation dialog, int index)
+        {
+            app.Ui(() =>
+            {
+                dialog.Queue.SelectedIndex = index;
+                var key = Message.Create(dialog.Queue.Handle, 0x100, (IntPtr)(int)Keys.Delete, IntPtr.Zero);
+                dialog.Queue.PreProcessControlMessage(ref key);
+            });
+            Thread.Sleep(500);
+        }
+
+        /// <summary>
+        /// A product (of class 0, as the program registers it) with 10 units in its batch L100.
         /// </summary>
         private static void Register()
         {
             SingletonPattern<MainConfig>.Instance.LoadDefaultConfig();
 
             var manufacture = DataObjectRow.ExecuteScalar("INSERT INTO MANUFACTURE (NAME) VALUES (?) RETURNING ID", "LABORATORIO");
-            var product = DataObjectRow.ExecuteScalar("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE) VALUES (?, ?, ?, 1) RETURNING ID",
+            var product = DataObjectRow.ExecuteScalar("INSERT INTO PRODUCT (NAME, REGISTER_MS, MANUFACTURE_ID, PRODUCT_ACTIVE, PRODUCT_CLASS) VALUES (?, ?, ?, 1, 0) RETURNING ID",
                 "CLONAZEPAM 2MG", "1000100010001", manufacture);
             DataObjectRow.ExecuteNonQuery("INSERT INTO MANUFACTURE_GROUP (NUMBER, PRODUCT_ID, PROD_LENGTH, MEDICINE_MEASURE_TYPE) VALUES (?, ?, 10, 0)",
                 "L100", product);
