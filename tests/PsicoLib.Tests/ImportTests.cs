@@ -59,6 +59,24 @@ namespace PsicoLib.Tests
             Assert.Equal(pendingBefore, buffer.GetPendingLines().Count());
         }
 
+        [Fact]
+        public void CleanupKeepsAFileThatArrivedAfterTheStreamsWereTaken()
+        {
+            var streams = new ImportStreamsService();
+            var read = Path.Combine(AppRegistry.Instance.ImportDir, "compras.ibk");
+            var arrived = Path.Combine(AppRegistry.Instance.ImportDir, "chegou.ibk");
+            File.WriteAllText(read, PurchaseLine + "\r\n");
+
+            foreach (var stream in streams.GetPendingStreams())
+                stream.Dispose();
+            File.WriteAllText(arrived, PurchaseLine + "\r\n");
+            streams.Cleanup();
+
+            Assert.False(File.Exists(read));
+            Assert.True(File.Exists(arrived));
+            File.Delete(arrived);
+        }
+
         private class PendingView : IImportServiceView
         {
             public IImportResults Results { get; private set; }
