@@ -11,7 +11,10 @@ namespace Reports.Tests
     /// as a table with the view's columns), with a few movements: product 1 (list 1) bought on
     /// 05/03/2026 and sold on 10/03/2026 under a prescription of doctor 1, product 2 (list 2) bought
     /// on 06/03/2026, and a purchase of product 1 on 02/04/2026, outside March. Doctor 2 prescribed
-    /// nothing. Without pooling and with a lock folder of its own (see notes/firebird-embedded.md).
+    /// nothing. The loss views VW_BSPO_LOST and VW_BMPO_LOST, also tables with the views' columns,
+    /// hold a damaged 25.5 ml of product 2 on 12/03/2026 and a negative inventory adjustment of
+    /// product 1 (motive -1, with its justification) on 20/03/2026. Without pooling and with a lock
+    /// folder of its own (see notes/firebird-embedded.md).
     /// </summary>
     public class ReportsDatabase : IDisposable
     {
@@ -38,6 +41,10 @@ namespace Reports.Tests
             "CREATE TABLE VW_MEDICINE (ID BIGINT, OPERATION_TYPE INTEGER, OPERATION_DATE TIMESTAMP, OPERATION VARCHAR(100), DOCUMENT_NUMBER VARCHAR(20), PRODUCT_NAME VARCHAR(100), " +
                 "MANUFACTURE_GROUP_NUMBER VARCHAR(20), PRODUCT_LENGTH NUMERIC(15,4), STOCK_LENGTH NUMERIC(15,4), PRODUCT_ID BIGINT, MANUFACTURE_GROUP_ID BIGINT, PRODUCT_CLASS INTEGER, " +
                 "CORRECTION_ID BIGINT, CUSTOMER_ID BIGINT, PATIENT_ID BIGINT, SUPPLIER_ID BIGINT)",
+            "CREATE TABLE VW_BSPO_LOST (ID BIGINT, LOST_DATE TIMESTAMP, LIST INTEGER, PRODUCT_ID BIGINT, CHEMISTRY_NAME VARCHAR(100), CODE_DCB VARCHAR(20), " +
+                "MANUFACTURE_GROUP_NUMBER VARCHAR(20), PROD_LENGTH NUMERIC(15,4), MEASURE_TYPE SMALLINT, MOTIVE SMALLINT, PRODUCT_CLASS INTEGER, NAME_MEASURE_TYPE VARCHAR(50))",
+            "CREATE TABLE VW_BMPO_LOST (ID BIGINT, LOST_DATE TIMESTAMP, LIST INTEGER, PRODUCT_ID BIGINT, MEDICINE_NAME VARCHAR(100), REGISTER_MS VARCHAR(20), " +
+                "MANUFACTURE_NAME VARCHAR(100), MANUFACTURE_GROUP_NUMBER VARCHAR(20), PROD_LENGTH NUMERIC(15,4), MOTIVE SMALLINT, PRODUCT_CLASS INTEGER, JUSTIFY BLOB SUB_TYPE TEXT)",
             "INSERT INTO MANUFACTURE VALUES (1, 'LABORATORIO ALFA')",
             "INSERT INTO PRODUCT VALUES (1, 'RIVOTRIL 2MG 30 COMP', 'DCB1', 0, NULL, '1010001', 1, 18)",
             "INSERT INTO PRODUCT VALUES (2, 'CLONAZEPAM', 'DCB1', 1, 1, NULL, 1, 0)",
@@ -60,6 +67,8 @@ namespace Reports.Tests
             "INSERT INTO VW_MEDICINE VALUES (2, 1, '2026-03-06', 'DISTRIBUIDORA BETA', 'NF-502', 'ZOLPIDEM 10MG 20 COMP', 'LT200', 5, 5, 3, 2, 0, NULL, NULL, NULL, 1)",
             "INSERT INTO VW_MEDICINE VALUES (3, 1, '2026-04-02', 'DISTRIBUIDORA BETA', 'NF-503', 'RIVOTRIL 2MG 30 COMP', 'LT100', 10, 18, 1, 1, 0, NULL, NULL, NULL, 1)",
             "INSERT INTO VW_MEDICINE VALUES (1, 2, '2026-03-10', 'CLIENTE CARLOS', 'REC-77', 'RIVOTRIL 2MG 30 COMP', 'LT100', 2, 8, 1, 1, 0, NULL, 1, 1, NULL)",
+            "INSERT INTO VW_BSPO_LOST VALUES (1, '2026-03-12', 1, 2, 'CLONAZEPAM', 'DCB1', 'LT300', 25.5, 2, 2, 0, NULL)",
+            "INSERT INTO VW_BMPO_LOST VALUES (1, '2026-03-20', 1, 1, 'RIVOTRIL 2MG 30 COMP', '1010001', 'LABORATORIO ALFA', 'LT100', 1, -1, 0, 'Caixa faltante na contagem')",
         };
 
         public ReportsDatabase()

@@ -53,6 +53,23 @@ namespace Reports.Tests
         }
 
         [Fact]
+        public void BspoLostReportNamesTheSubstancesUnit()
+        {
+            var html = Render("BSPOLost", "BSPO.startDate", "2026-03-01", "BSPO.endDate", "2026-03-31", "BSPO.list", "1", "BSPO.lists", "1,2");
+
+            Assert.Contains("<td>12/03/2026</td><td>CLONAZEPAM</td><td>Avaria</td>", html);
+            Assert.Contains("<td>Mililitros</td>", html);
+        }
+
+        [Fact]
+        public void BmpoLostReportShowsAnInventoryAdjustmentWithItsJustification()
+        {
+            var html = Render("BMPOLost", "BMPO.startDate", "2026-03-01", "BMPO.endDate", "2026-03-31", "BMPO.list", "1", "BMPO.lists", "1,2");
+
+            Assert.Contains("<td>20/03/2026</td><td>RIVOTRIL 2MG 30 COMP</td><td>Caixa faltante na contagem</td>", html);
+        }
+
+        [Fact]
         public void AFieldTagNamingNoColumnRaisesReportTagAttributeException()
         {
             ReportTransformer.Instance.ReportParameters.Clear();
