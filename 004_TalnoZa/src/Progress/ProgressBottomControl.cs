@@ -105,7 +105,7 @@ namespace TalnoZa.Progress
             // The fill is (Progress - Min) divided by (Max - Min), times the client width, rounded up. For
             // example, Progress 25 with range 0..100 and width 200 gives 50 px. Any positive
             // fraction gives at least 1 px.
-            rect.Width = (int)Math.Ceiling((double)(double)(_progress - Min) / (double)(double)delta * rect.Width);
+            rect.Width = (int)Math.Ceiling((double)(_progress - Min) / (double)delta * rect.Width);
 
             // The black background from Clear stays visible to the right of the filled width.
             g.FillRectangle(new SolidBrush(ForegroundColor), rect);
