@@ -807,22 +807,17 @@ namespace TalnoZa.MeldelixText
         OffsetIndex = 0;
         OverIndex = -1;
         RefreshData(text);
+        // Later pages are loaded until one holds a match or the results run out.
+        while (!_items.Any(x => IsStringsEquals(text, x)) && _items.Count > 0 && OffsetIndex + PageSize < TotalCount)
+        {
+          OffsetIndex += PageSize;
+          RefreshData(text);
+        }
         var queryResult = _items.Select((x, index) => new {
                                                  Index = index,
                                                  Item = x
                                                })
                           .Where(x => IsStringsEquals(text, x.Item)).ToArray();
-        // Later pages are loaded until one holds a match or the results run out.
-        while (!queryResult.Any() && _items.Count > 0 && OffsetIndex + PageSize < TotalCount)
-        {
-          OffsetIndex += PageSize;
-          RefreshData(text);
-          queryResult = _items.Select((x, index) => new {
-                                                 Index = index,
-                                                 Item = x
-                                               })
-                          .Where(x => IsStringsEquals(text, x.Item)).ToArray();
-        }
         if (queryResult.Any())
         {
           // With several case-insensitive matches, an exact case-sensitive match is preferred,
