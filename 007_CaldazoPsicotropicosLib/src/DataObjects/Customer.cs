@@ -434,7 +434,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
         {
             // Groups are keyed by the whole document tuple. Within a group, the first customer is
             // kept and each later one is merged into it.
-            var dupls = GetDuplications().ToLookup(customer => new { customer.DocumentNumber, customer.DocumentType, customer.Dispatcher, customer.DocumentState }).ToList();
+            Func<Customer, object> document = customer => new { customer.DocumentNumber, customer.DocumentType, customer.Dispatcher, customer.DocumentState };
+            var dupls = GetDuplications().ToLookup(document).ToList();
 
             // This sentinel only has to differ from the first real number, so that the first
             // customer becomes the one kept.
@@ -447,8 +448,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             {
                 foreach(var cust in grp)
                 {
-                    if(cust.DocumentNumber == last.DocumentNumber && cust.DocumentType == last.DocumentType
-                       && cust.Dispatcher == last.Dispatcher && cust.DocumentState == last.DocumentState)
+                    if(document(cust).Equals(document(last)))
                     {
                         lock (DatabaseLock.SYNC_ROOT)
                         {

@@ -403,7 +403,8 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 
             // Groups are keyed by council, state and register, so only true copies of the same
             // doctor fall into one group and are merged.
-            var groupDoctors = collection.ToLookup(customer => new { customer.ProfessionalRegister, customer.ProfessionalConcil, customer.ConcilState }).ToList();
+            Func<Doctor, object> register = customer => new { customer.ProfessionalRegister, customer.ProfessionalConcil, customer.ConcilState };
+            var groupDoctors = collection.ToLookup(register).ToList();
 
             // The sentinel register 0 ensures the first doctor of the first group becomes the kept
             // record.
@@ -413,9 +414,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
             {
                 foreach (var b in v)
                 {
-                    if (b.ProfessionalRegister == doctor.ProfessionalRegister
-                        && b.ProfessionalConcil == doctor.ProfessionalConcil
-                        && b.ConcilState == doctor.ConcilState)
+                    if (register(b).Equals(register(doctor)))
                     {
                         lock (DatabaseLock.SYNC_ROOT)
                         {
