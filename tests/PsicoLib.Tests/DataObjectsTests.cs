@@ -58,8 +58,9 @@ namespace PsicoLib.Tests
             var keptDoctors = DataObjectRow.Select("SELECT PROFESSIONAL_CONCIL, ID FROM DOCTOR WHERE PROFESSIONAL_REGISTER = ? ORDER BY PROFESSIONAL_CONCIL", 123);
             Assert.Equal(new object[] { 1, 2 }, keptCustomers.Select(x => x["DOCUMENT_TYPE"]).ToArray());
             Assert.Equal(new object[] { "CRM", "CRO" }, keptDoctors.Select(x => x["PROFESSIONAL_CONCIL"]).ToArray());
-            Assert.Equal(Convert.ToInt64(keptCustomers[1]["ID"]), new Prescription(prescription).CustomerId);
-            Assert.Equal(Convert.ToInt64(keptDoctors[1]["ID"]), new Prescription(prescription).DoctorId);
+            var moved = new Prescription(prescription);
+            Assert.Equal(Convert.ToInt64(keptCustomers[1]["ID"]), moved.CustomerId);
+            Assert.Equal(Convert.ToInt64(keptDoctors[1]["ID"]), moved.DoctorId);
         }
     }
 }

@@ -155,7 +155,10 @@ namespace SngpcApp.Tests
             WaitUntil(() => !app.Ui(() => dialog.Visible));
         }
 
-        private static void Select(MainWindowSession app, string text)
+        /// <summary>
+        /// Selects the Timeline's first row of that operation, once the list shows it.
+        /// </summary>
+        internal static void Select(MainWindowSession app, string text)
         {
             WaitUntil(() => app.Ui(() => ((ListView) Find(app, "lstOperations")).Items.Cast<ListViewItem>().Any(x => x.Text.StartsWith(text))));
             app.Ui(() => ((ListView) Find(app, "lstOperations")).Items.Cast<ListViewItem>().First(x => x.Text.StartsWith(text)).Selected = true);

@@ -122,12 +122,11 @@ namespace SngpcApp.Tests
                 PressOk(app, dialog);
                 app.WaitForMessage("Cadastro concluído com sucesso.");
                 WaitUntil(() => !app.Ui(() => dialog.Visible));
-                Thread.Sleep(500);
                 Assert.Equal(7m, Stock("CLONAZEPAM 2MG", "L100"));
 
                 // Opened again from the Timeline: the line's count changed to 5, the line removed
                 // (Delete on its card) and a line of 1 entered in its place.
-                app.Ui(() => ((ListView)Find(app, "lstOperations")).Items.Cast<ListViewItem>().First(x => x.Text.StartsWith("Perda")).Selected = true);
+                InventoryTests.Select(app, "Perda");
                 PressButton(app, "btnEdit");
                 dialog = app.WaitFor<DlgOperation>();
                 FillCard(app, dialog, 1, editor => ((NumericUpDown)editor.Controls["nudCount"]).Value = 5, "cmbProduct");
