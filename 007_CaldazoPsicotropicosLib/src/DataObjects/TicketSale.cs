@@ -406,8 +406,7 @@ namespace Caldazo.Psicotropicos.Lib.DataObjects
 
         public static TicketSale SelectByNumberAndDestinyCompanyId(long number, long companyId)
         {
-            // Although the name mentions the destination, this filters on ORIGIN_COMPANY_ID.
-            var list = new TicketSale().SelectInternal(new List<TicketSale>(), "SELECT * FROM TICKET_SALE WHERE ((NUMBER = ?) AND (ORIGIN_COMPANY_ID = ?))", number, companyId) as List<TicketSale>;
+            var list = new TicketSale().SelectInternal(new List<TicketSale>(), "SELECT * FROM TICKET_SALE WHERE ((NUMBER = ?) AND (DESTINY_COMPANY_ID = ?))", number, companyId) as List<TicketSale>;
             if (list == null || list.Count <= 0) return null;
             return list[0];
         }

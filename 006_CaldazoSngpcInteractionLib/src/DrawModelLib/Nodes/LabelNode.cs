@@ -17,19 +17,16 @@ namespace Caldazo.Sngpc.Interaction.Lib.DrawModelLib.Nodes
         public Font Font { get; set; }
         public Color Color { get; set; }
 
-        /// <summary>
-        /// Only this constructor sets a colour and font; the one taking a parent leaves them unset.
-        /// </summary>
         public LabelNode()
             : this(null)
         {
-            Color = Color.Black;
-            Font = new Font("Franklin Gothic Book", 20, FontStyle.Regular, GraphicsUnit.Pixel);
         }
 
         public LabelNode(DrawNode parentNode)
             : base(parentNode)
         {
+            Color = Color.Black;
+            Font = new Font("Franklin Gothic Book", 20, FontStyle.Regular, GraphicsUnit.Pixel);
             _dummyBitmap = new Bitmap(10, 10);
             _dummyGraphics = Graphics.FromImage(_dummyBitmap);
         }

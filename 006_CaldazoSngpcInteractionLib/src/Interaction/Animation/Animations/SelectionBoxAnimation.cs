@@ -73,11 +73,13 @@ namespace Caldazo.Sngpc.Interaction.Lib.Interaction.Animation.Animations {
         #region Public Methods
 
         /// <summary>
-        /// An instant move jumps straight to the new rectangle but leaves any queued steps in
-        /// place. Those steps still run on the next frames.
+        /// An instant move jumps straight to the new rectangle and drops any queued steps, so no
+        /// earlier move shifts the box afterwards.
         /// </summary>
         public void MoveTo(Rectangle newRect, bool isInstantTransition = false) {
             if (isInstantTransition) {
+                _topFrames.Clear();
+                _heightFrames.Clear();
                 _currentRect = newRect;
                 return;
             }
