@@ -101,7 +101,7 @@ namespace SngpcApp.Tests
         }
 
         // Mono's message box is a form holding its text in a field; the caption is the form's text.
-        private static string MessageBoxText(Form form)
+        internal static string MessageBoxText(Form form)
         {
             if (form.GetType().Name != "MessageBoxForm") return null;
             var field = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
